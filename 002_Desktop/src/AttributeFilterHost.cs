@@ -1,0 +1,6 @@
+/// <summary>
+/// Contract resolver that filters by attribute type.
+/// </summary>
+internal sealed class AttributeFilterHost : EmptyStringContractResolver
+{
+}

@@ -1,0 +1,52 @@
+internal sealed class ChannelBindings : ReflectiveModel
+{
+    public readonly ResourceHandle2 MainChannel;
+    public readonly ResourceHandle2 AuxChannel;
+    public readonly ResourceHandle2 DepthChannel;
+    public readonly ResourceHandle2 NormalChannel;
+    public readonly ResourceHandle2 ColorChannel;
+    public readonly ResourceHandle2 GlowChannel;
+    public readonly ResourceHandle2 MaskChannel;
+
+    /// <summary>
+    /// Main and Aux are built empty and then named; the other five come from hpv with null and -1.
+    /// </summary>
+    public ChannelBindings()
+    {
+        MainChannel = new ResourceHandle2();
+        MainChannel.__nb58addc1f9be1ce966783dce(StringResolver.GetString(1490290981));
+        AuxChannel = new ResourceHandle2();
+        AuxChannel.__nb58addc1f9be1ce966783dce(StringResolver.GetString(1490291593));
+        DepthChannel = ResourceHandle2.hpv(StringResolver.GetString(1490291308), null, -1);
+        NormalChannel = ResourceHandle2.hpv(StringResolver.GetString(1490548173), null, -1);
+        ColorChannel = ResourceHandle2.hpv(StringResolver.GetString(1490548155), null, -1);
+        GlowChannel = ResourceHandle2.hpv(StringResolver.GetString(1490547990), null, -1);
+        MaskChannel = ResourceHandle2.hpv(StringResolver.GetString(1490547954), null, -1);
+
+        // MainChannel gets no hnn call, unlike the other six.
+        AuxChannel.hnn(StringResolver.GetString(1490547821));
+        DepthChannel.hnn(StringResolver.GetString(1490547824));
+        NormalChannel.hnn(StringResolver.GetString(1490547739));
+        ColorChannel.hnn(StringResolver.GetString(1490547751));
+        GlowChannel.hnn(StringResolver.GetString(1490548674));
+        MaskChannel.hnn(StringResolver.GetString(1490548707));
+
+        // The channels share settings in three groups: Main with Aux, Depth with Normal, and
+        // Color, Glow and Mask. A new channel must match its group in both blocks.
+        MainChannel.hmx().rqw(StringResolver.GetString(1490296172));
+        AuxChannel.hmx().rqw(StringResolver.GetString(1490296172));
+        DepthChannel.hmx().rqw(StringResolver.GetString(1490312470));
+        NormalChannel.hmx().rqw(StringResolver.GetString(1490312470));
+        ColorChannel.hmx().rqw(StringResolver.GetString(1490329982));
+        GlowChannel.hmx().rqw(StringResolver.GetString(1490329982));
+        MaskChannel.hmx().rqw(StringResolver.GetString(1490329982));
+
+        MainChannel.hmx().rqr().vla(StringResolver.GetString(1490296363));
+        AuxChannel.hmx().rqr().vla(StringResolver.GetString(1490296363));
+        DepthChannel.hmx().rqr().vla(StringResolver.GetString(1490312118));
+        NormalChannel.hmx().rqr().vla(StringResolver.GetString(1490312118));
+        ColorChannel.hmx().rqr().vla(StringResolver.GetString(1490333443));
+        GlowChannel.hmx().rqr().vla(StringResolver.GetString(1490333443));
+        MaskChannel.hmx().rqr().vla(StringResolver.GetString(1490333443));
+    }
+}

@@ -1,0 +1,22 @@
+internal sealed class CompromisePresetProjection : ShapeBase
+{
+	/// <summary>
+	/// Constructor
+	/// </summary>
+	public CompromisePresetProjection()
+	{
+		tvy(StringResolver.GetString(1490171540));
+		__n978826d366502e3cb71d3fd1(StringResolver.GetString(1490171561));
+	}
+
+	/// <summary>
+	/// Fixed preset coefficients; the base method that derives them from a standard latitude is
+	/// never called here.
+	/// </summary>
+	protected override void ApplyDefaults(ResourceHandle2 e)
+	{
+		SetParamA(0.90977);
+		SetParamB(1.65014);
+		SetParamC(3.00896);
+	}
+}

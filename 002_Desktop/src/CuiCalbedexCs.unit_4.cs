@@ -1,0 +1,23 @@
+using System;
+
+internal sealed class ObjectFactory : NodeAllocator
+{
+    public override T __nce56902a32f9d09931a28a44<T>()
+    {
+        // T needs a public parameterless constructor and must implement IPoolItem<T>, otherwise
+        // the cast throws InvalidCastException.
+        T item = Activator.CreateInstance<T>();
+        ((IPoolItem<T>)(object)item).Accept(this);
+        return item;
+    }
+
+    public override void __n7f2b9964635b8fd534dc2044<T>(PoolBase pool) { }
+
+    /// <summary>
+    /// Only clears the caller's reference; the object is not kept for reuse.
+    /// </summary>
+    public override void __nddccaab62ba226d51d9aa00f<T>(ref T value)
+    {
+        value = default;
+    }
+}

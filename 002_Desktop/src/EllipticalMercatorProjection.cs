@@ -1,0 +1,145 @@
+using System;
+
+/// <summary>
+/// Defines the Mercator projection.
+/// </summary>
+internal sealed class EllipticalMercatorProjection : ProjectionBase
+{
+      private const int PJ_TOL_MAXITER = 6;
+      private const double TOL = 1e-10;
+
+      double exponent;
+      double cosChi0;
+      double halfEccentricity;
+      double offsetK;
+      double scale;
+      double sinChi0;
+
+      /// <summary>
+      /// The constructor method.
+      /// </summary>
+      public EllipticalMercatorProjection()
+      {
+            tvy(StringResolver.GetString(1490171831));
+            __n978826d366502e3cb71d3fd1(StringResolver.GetString(1490171722));
+      }
+
+      /// <summary>
+      /// Precomputes the conformal-sphere constants once, so the per-point loops only evaluate
+      /// trigonometry for each point.
+      /// </summary>
+      protected override void Initialize(ResourceHandle2 handle)
+      {
+            halfEccentricity = 0.5 * tvb();
+            double t = System.Math.Cos(tvh());
+            t *= t;
+            // exponent is the scaling from ellipsoid to conformal sphere; with zero eccentricity
+            // the added term vanishes and exponent is 1.
+            exponent = System.Math.Sqrt(1 + tvf() * t * t * tuz());
+            t = System.Math.Sin(tvh());
+            double ts;
+            // sinChi0 is assigned inside the argument, and ts keeps the conformal latitude of the
+            // origin for offsetK below.
+            cosChi0 = System.Math.Cos(ts = MathUtil.zbf(sinChi0 = t / exponent));
+            t *= tvb();
+            // offsetK makes the conformal latitude at the projection origin match the origin
+            // latitude.
+            offsetK = System.Math.Log(System.Math.Tan(Math.PI / 4.0 + 0.5 * ts)) - exponent * (System.Math.Log(System.Math.Tan(Math.PI / 4.0 + 0.5 * tvh())) - halfEccentricity * System.Math.Log((1.0 + t) / (1.0 - t)));
+            scale = tvp() * System.Math.Sqrt(tux()) / (1.0 - t * t);
+      }
+
+      /// <summary>
+      /// Performs the ellipsoidal Mercator forward projection.
+      /// </summary>
+      /// <param name="xy">Array of (lambda,phi) pairs.</param>
+      /// <param name="xyz">Array of x,y pairs.</param>
+      /// <param name="offset">Index to first coordinate pair of input array.</param>
+      /// <param name="count">Number of points to transform.</param>
+      protected override void __n201dec5cc520f7ae5f2d306f(
+                   double[] xy,
+                   double[] xyz,
+                   int offset,
+                   int count)
+      {
+            for (int i = offset; i < offset + count; i++)
+            {
+                  int iLambda = i * 2 + 1;
+                  int iPhi = i * 2;
+
+                  int iX = i * 2;
+                  int iY = i * 2 + 1;
+                  double sinphi = tvb() * System.Math.Sin(xy[iLambda]);
+                  // Converts the geodetic latitude to a conformal latitude using exponent,
+                  // halfEccentricity and offsetK.
+                  double ts = 2.0 * System.Math.Atan(System.Math.Exp(exponent * (System.Math.Log(System.Math.Tan(Math.PI / 4.0 + 0.5 * xy[iLambda])) - halfEccentricity * System.Math.Log((1.0 + sinphi) / (1.0 - sinphi))) + offsetK)) - Math.PI / 2.0;
+                  double @long = exponent * xy[iPhi];
+                  double sinz = System.Math.Cos(ts);
+                  // The sphere is rotated so that the origin latitude becomes the equator of an
+                  // oblique Mercator.
+                  double z = MathUtil.zbf(cosChi0 * System.Math.Sin(ts) - sinChi0 * sinz * System.Math.Cos(@long));
+
+                  double x = MathUtil.zbf(sinz * System.Math.Sin(@long) / System.Math.Cos(z));
+
+                  xyz[iX] = scale * x;
+                  xyz[iY] = scale * System.Math.Log(System.Math.Tan(Math.PI / 4.0 + 0.5 * z));
+            }
+      }
+
+      /// <summary>
+      /// Performs the ellipsoidal Mercator inverse projection.
+      /// </summary>
+      /// <param name="xyz">Array of x,y pairs.</param>
+      /// <param name="xy">Array of (lambda,phi) pairs.</param>
+      /// <param name="offset">Index to first coordinate pair of input array.</param>
+      /// <param name="count">Number of points to transform.</param>
+      protected override void __n609acedf15e80798adca4bca(
+                   double[] xyz,
+                   double[] xy,
+                   int offset,
+                   int count)
+      {
+            for (int i = offset; i < offset + count; i++)
+            {
+                  int iLambda = i * 2 + 1;
+                  int iPhi = i * 2;
+
+                  int iX = i * 2;
+                  int iY = i * 2 + 1;
+                  // Inverts the Mercator y equation to get the rotated latitude, which is then
+                  // rotated back to the conformal latitude z.
+                  double x = 2.0 * (System.Math.Atan(System.Math.Exp(xyz[iY] / scale)) - Math.PI / 4.0);
+                  double y = xyz[iX] / scale;
+                  double sinz = System.Math.Cos(x);
+                  double z = MathUtil.zbf(cosChi0 * System.Math.Sin(x) + sinChi0 * sinz * System.Math.Cos(y));
+                  double @long = MathUtil.zbf(sinz * System.Math.Sin(y) / System.Math.Cos(z));
+                  double lastz = (offsetK - System.Math.Log(System.Math.Tan(Math.PI / 4.0 + 0.5 * z))) / exponent;
+                  {
+                        int j;
+
+                        // Newton iteration for geodetic latitude, capped at 6 steps; each step
+                        // removes delta and stops once |delta| < 1e-10.
+                        for (j = PJ_TOL_MAXITER; j > 0; j--)
+                        {
+                              double sinphi = tvb() * System.Math.Sin(z);
+                              double delta = (lastz + System.Math.Log(System.Math.Tan(Math.PI / 4.0 + 0.5 * z)) - halfEccentricity * System.Math.Log((1.0 + sinphi) / (1.0 - sinphi))) * (1.0 - sinphi * sinphi) * System.Math.Cos(z) * tuz();
+                              z -= delta;
+                              if (System.Math.Abs(delta) < TOL)
+                                    break;
+                        }
+
+                        // If it does not converge both outputs become NaN, so callers must check
+                        // for NaN instead of expecting an exception.
+                        if (j <= 0)
+                        {
+                              xy[iPhi] = double.NaN;
+                              xy[iLambda] = double.NaN;
+                        }
+                        else
+                        {
+                              xy[iLambda] = z;
+                              xy[iPhi] = @long / exponent;
+                        }
+                  }
+            }
+      }
+}

@@ -1,0 +1,16 @@
+using System;
+
+internal sealed class FileSource : Context2 {
+    public ClientSession Host;
+
+    public FileSource(ClientSession session) {
+        Host = session;
+    }
+
+    public void ProcessPoints(CacheEntry entry, Action<byte[], int, int> callback, string path, ref byte[] output, ref byte[] buffer) {
+        BinaryFileCodec.ReadCompressedFile(path, entry.Level(), entry.Key(), ref buffer, true);
+        int length = BinaryFileCodec.DecodeDeltaStream(buffer, ref output, entry.ScaleTable().ogy().ColorMode);
+        // The third argument is the decoded byte length divided by 8; 800 decoded bytes give 100.
+        callback(output, length, length / 8);
+    }
+}

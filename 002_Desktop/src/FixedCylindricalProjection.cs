@@ -1,0 +1,16 @@
+internal sealed class FixedCylindricalProjection : CylindricalProjection
+{
+    public FixedCylindricalProjection()
+    {
+        tvy(StringResolver.GetString(1490176306));
+        __n978826d366502e3cb71d3fd1(StringResolver.GetString(1490176199));
+    }
+
+    /// <summary>
+    /// The parameters are constant; the handle is never read here.
+    /// </summary>
+    protected override void Initialize(ResourceHandle2 handle)
+    {
+        SetParameters(2.0, 2.0, true);
+    }
+}

@@ -1,0 +1,1 @@
+using System;using Microsoft.Win32;internal  sealed  class  SessionEventArgs : EventArgs {private readonly ContentLoadException session;public  SessionEventArgs  (ContentLoadException session ) {this.session =session ;}public Job GetResult() {return session.GetSource() ;}public ContentLoadException GetSession() {return session ;}}

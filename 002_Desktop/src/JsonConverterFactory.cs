@@ -1,0 +1,563 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
+
+/// Builds converters for types and resolves names and namespace paths for them.
+internal static class JsonConverterFactory
+{
+    private static readonly CamelCasePropertyNamesContractResolver CamelCaseResolver = new CamelCasePropertyNamesContractResolver();
+
+    /// <summary>
+    /// A nullable descriptor is turned into an array of its value type, not into Nullable&lt;T&gt;,
+    /// before conversion.
+    /// </summary>
+    public static Asset CreateConverter(ValueDescriptor p, ConversionContext context)
+    {
+        System.Type type;
+        if (p.IsNullable)
+        {
+            type = p.GetValueType().MakeArrayType();
+        }
+        else
+        {
+            type = p.GetValueType();
+        }
+        return CreateConverter(type, context);
+    }
+
+    /// <summary>
+    /// The checks run in order and the first match wins. Enum, primitive, string, binary and date
+    /// types are matched before Nullable&lt;T&gt;, dictionaries and collections, and those before
+    /// the general reference and value type fallbacks.
+    /// </summary>
+    public static Asset CreateConverter(System.Type type, ConversionContext context)
+    {
+        if (type == null) throw new ArgumentNullException(nameof(type));
+        if (type.IsEnum)
+        {
+            return new EnumConverter(type);
+        }
+        if (type == typeof(bool))
+        {
+            return new DefaultPluginDescriptor();
+        }
+        if (type == typeof(char))
+        {
+            return new EmptyDescriptor();
+        }
+        if (IsNumericType(type))
+        {
+            return new EmptyNameProvider();
+        }
+        if (type == typeof(void))
+        {
+            return new ProviderDescriptor();
+        }
+        if (type == typeof(string))
+        {
+            return new CompositeConverter(new Asset[] { new EmptyDescriptor(), new EndConverter() });
+        }
+        if (type == typeof(object) || type == typeof(System.Xml.Linq.XElement) || type.Name.ToLower() == "xelement")
+        {
+            return new EmptyNameProvider2();
+        }
+        // Binary data gets the three-part converter only in a request or response context.
+        // Anywhere else it is treated like object.
+        if (type == typeof(byte[]) || type.Name.ToLower() == "byte[]" || type == typeof(System.IO.Stream))
+        {
+            return context == ConversionContext.Request || context == ConversionContext.Response
+                ? new CompositeConverter(new Asset[] { new DefaultDescriptor(), new EmptyDescriptor(), new EndConverter() })
+                : (Asset)new EmptyNameProvider2();
+        }
+        if (type == typeof(System.DateTime) || type == typeof(System.DateTimeOffset))
+        {
+            return new NoOpMetadataProvider();
+        }
+        if (type == typeof(System.Guid))
+        {
+            return new EmptyDescriptor();
+        }
+        if (type == typeof(DynamicType))
+        {
+            return new ProtocolMarkerConverter();
+        }
+
+        // Nullable<T> recurses on T in the standard context and adds an end marker.
+        System.Type baseType = Nullable.GetUnderlyingType(type);
+        if (baseType != null)
+        {
+            return new CompositeConverter(new Asset[] { CreateConverter(baseType, ConversionContext.Standard), new EndConverter() });
+        }
+        // A dictionary's key and value both use the standard context. Only the key is unwrapped
+        // with AtLoad, and only when it is a reference type.
+        if (ProxyWriterBase.IsDictionaryType(type))
+        {
+            var genericParams = type.GetGenericArguments();
+            var keyType = genericParams[0];
+            var valueType = genericParams[1];
+
+            Asset keyConverter = CreateConverter(keyType, ConversionContext.Standard);
+            Asset valueConverter = CreateConverter(valueType, ConversionContext.Standard);
+
+            if (!keyType.IsValueType)
+            {
+                if (keyConverter is CompositeConverter cl)
+                    keyConverter = cl.AtLoad();
+            }
+
+            return new CompositeConverter(new Asset[] { new CompositeSource(keyConverter, valueConverter), new EndConverter() });
+        }
+        // Collection items are converted in the standard context. Reference-type items have a
+        // composite converter unwrapped with AtLoad before being wrapped.
+        if (IsCollectionType(type))
+        {
+            System.Type item = GetItemType(type);
+            Asset converter = CreateConverter(item, ConversionContext.Standard);
+
+            if (!item.IsValueType)
+            {
+                if (converter is CompositeConverter cl)
+                    converter = cl.AtLoad();
+            }
+
+            return new CompositeConverter(new Asset[] { new DescriptorWrapper(converter), new EndConverter() });
+        }
+
+        if (!type.IsValueType && !type.IsPrimitive)
+        {
+            return new CompositeConverter(new Asset[] { new ObjectTypeConverter(type), new EndConverter() });
+        }
+        if (type.IsValueType)
+        {
+            return new ObjectTypeConverter(type);
+        }
+        // This is reached only by a type that is neither a value type nor a reference type, which
+        // the checks above leave no room for in practice.
+        throw new NotSupportedException(
+            "Cannot process the type: Class " + type.FullName + " could not be processed as XmlType.");
+    }
+
+    public static bool IsNullableType(System.Type type)
+    {
+        return Nullable.GetUnderlyingType(type) != null;
+    }
+
+    public static bool IsCollectionType(System.Type type)
+    {
+        return GetItemType(type) != null;
+    }
+
+    public static bool IsGenericConstruct(System.Type type)
+    {
+        return GetGenericArgumentsOrNull(type) != null;
+    }
+
+    public static bool IsPlainValueType(System.Type type)
+    {
+        return !type.FullName.ToLower().Contains("plain") && type.IsValueType;
+    }
+
+    /// <summary>
+    /// Arrays are matched by element type. Other generic types are matched by name prefix only, so
+    /// any generic type whose name starts with List, IList, ICollection or IEnumerable counts, and
+    /// its first type argument is returned. Null means the type is not a collection.
+    /// </summary>
+    public static System.Type GetItemType(System.Type type)
+    {
+        if (type.IsArray)
+        {
+            return type.GetElementType();
+        }
+
+        System.Type interfaceType = null;
+
+        if (type.Name.StartsWith("IEnumerable", StringComparison.CurrentCultureIgnoreCase))
+        {
+            if (type.IsGenericType)
+            {
+                interfaceType = type.GetGenericArguments()[0];
+            }
+        }
+
+        if (type.Name.StartsWith("List", StringComparison.CurrentCultureIgnoreCase))
+        {
+            if (type.IsGenericType)
+            {
+                interfaceType = type.GetGenericArguments()[0];
+            }
+        }
+        if (type.Name.StartsWith("ICollection", StringComparison.CurrentCultureIgnoreCase))
+        {
+            if (type.IsGenericType)
+            {
+                interfaceType = type.GetGenericArguments()[0];
+            }
+        }
+        if (type.Name.StartsWith("IList", StringComparison.CurrentCultureIgnoreCase))
+        {
+            if (type.IsGenericType)
+            {
+                interfaceType = type.GetGenericArguments()[0];
+            }
+        }
+        return interfaceType;
+    }
+
+    public static System.Type[] GetGenericArgumentsOrNull(System.Type type)
+    {
+        if (type.IsGenericType)
+        {
+            var genericArguments = type.GetGenericArguments();
+            return genericArguments;
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// The match ignores case, so "SUM" and "Sum" are both reserved.
+    /// </summary>
+    public static bool IsReservedName(string methodName)
+    {
+        string lowerCaseName = methodName.ToLower();
+        switch (lowerCaseName)
+        {
+            case "sum":
+            case "avg":
+            case "first":
+            case "last":
+                return true;
+            default:
+                return false;
+        }
+    }
+
+    public static bool IsFloatingPointType(System.Type type)
+    {
+        System.TypeCode typeCode = Type.GetTypeCode(type);
+
+        switch (typeCode)
+        {
+            case TypeCode.Int64:
+            case TypeCode.UInt64:
+            case TypeCode.Decimal:
+                return true;
+        }
+        return false;
+    }
+
+    private static bool IsNumericType(System.Type type)
+    {
+        System.TypeCode typeCode = Type.GetTypeCode(type);
+
+        switch (typeCode)
+        {
+            case TypeCode.SByte:
+            case TypeCode.Byte:
+            case TypeCode.Int16:
+            case TypeCode.UInt16:
+            case TypeCode.Int32:
+            case TypeCode.UInt32:
+            case TypeCode.Int64:
+            case TypeCode.UInt64:
+            case TypeCode.Single:
+            case TypeCode.Double:
+            case TypeCode.Decimal:
+                return true;
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// A prefix before the first underscore that is all upper case keeps the name as it is, for
+    /// example "HTTP_Code". Only its first letter is lowered, and only when decapitalize is set.
+    /// Any other name goes through Json.NET's camel-case resolver.
+    /// </summary>
+    public static string ResolvePropertyName(string name, bool decapitalize)
+    {
+        int pos = name.IndexOf('_');
+        // An underscore at position 0 does not count as a prefix.
+        if (pos > 0)
+        {
+            bool allCaps = true;
+            for (int i = 0; i < pos; i++)
+            {
+                allCaps = allCaps && char.IsUpper(name[i]);
+            }
+
+            if (allCaps)
+            {
+                if (decapitalize)
+                    name = name.Substring(0, 1).ToLower() + name.Substring(1);
+                return name;
+            }
+        }
+        return CamelCaseResolver.GetResolvedPropertyName(name);
+    }
+
+    /// <summary>
+    /// Converts the first letter of the given text to upper case.
+    /// </summary>
+    public static string CapitalizeFirst(string type)
+    {
+        if (!string.IsNullOrEmpty(type) && type.Length > 0)
+            return type.Substring(0, 1).ToUpper() + type.Substring(1);
+        return type;
+    }
+
+    public static string GetRelativeNamespace(System.Type baseType, System.Type thisType, ReplacementRules rules)
+    {
+        if(baseType.Namespace == null)
+            throw new NullReferenceException();
+        if(thisType.Namespace == null)
+            throw new NullReferenceException();
+
+        // find common parent of thisType and baseType Namespace
+        var dir = baseType.Namespace.Split(new string[]{"."}, StringSplitOptions.None).Select(a => new NamespaceNode(a)).ToArray();
+        // Links each segment to its neighbours so a matched node can later walk forward from its
+        // remainder to the end of the namespace.
+        for (int i = 1; i < dir.Length; ++i)
+        {
+            dir[i].SetPrevious(dir[i - 1]);
+            dir[i - 1].SetNext(dir[i]);
+        }
+
+        var rel = thisType.Namespace.Split(new string[]{"."}, StringSplitOptions.None).Select(a => new NamespaceNode(a)).ToArray();
+        for (int i = 1; i < rel.Length; ++i)
+        {
+            rel[i].SetPrevious(rel[i - 1]);
+            rel[i - 1].SetNext(rel[i]);
+        }
+
+        // Only the shorter namespace's length is compared; segments past it never get a match flag
+        // or a remainder set.
+        int looplen =  Math.Min((dir.Length), (rel.Length));
+        var commonBranch = 0;
+        // Stops at the first differing segment, so every matched node is part of an unbroken
+        // shared prefix from the root. For "A.B.C" against "A.B.D" only A and B end up matched.
+        for (; commonBranch < looplen; ++commonBranch)
+        {
+            if(!(dir[commonBranch].MatchSegment(rel[commonBranch])))
+                break;
+        }
+
+        // Whether the last base segment matched decides the case: set means the base namespace is
+        // a full prefix of the other one.
+        var d = dir.Last();
+
+        var sb = new System.Text.StringBuilder();
+
+        // Same namespace on both sides, so the path is the current directory.
+        if (rel.Length == dir.Length && d.IsMatched())
+        {
+            sb.Append(".");
+        }
+        else if (d.IsMatched() && rel.Length > dir.Length)
+        {
+            sb.Append("./");
+            NamespaceNode tempNode = d.GetRemainder();
+            while(tempNode != null)
+            {
+                sb.Append(ResolvePropertyName(tempNode.GetName(), false) + "/");
+                tempNode = tempNode.GetNext();
+            }
+        }
+        else
+        {
+            // Walks from the deepest base segment upward and adds one "../" for each unmatched
+            // segment. The first matched segment ends the walk, unless its path starts with a
+            // replacement-rule key.
+            for (var i = dir.Length - 1; i >= 0; --i)
+            {
+                // The root segment (i == 0) never takes this branch, even when unmatched.
+                if (i > 0 && dir[i].IsMatched() != true)
+                {
+                    sb.Append("../");
+                }
+                else if (dir[i].IsMatched() && rules.StartsWithAnyKey(dir[i].BuildPath(null)) != true)
+                {
+                    NamespaceNode tempNode = dir[i].GetRemainder();
+                    while(tempNode != null)
+                    {
+                        sb.Append(ResolvePropertyName(tempNode.GetName(), false) + "/");
+                        tempNode = tempNode.GetNext();
+                    }
+                    break;
+                }
+                else
+                {
+                    sb.Append("../");
+                    foreach (var node in rel)
+                    {
+                        sb.Append(ResolvePropertyName(node.GetName(), false) + "/");
+                    }
+                }
+            }
+        }
+        // Every branch builds a path ending in "/", and this strips exactly one trailing
+        // separator.
+        return GetShortenedPath(sb.ToString());
+    }
+
+    public static string GetNamespacePath(System.Type type)
+    {
+        if(type.Namespace == null)
+            throw new NullReferenceException();
+
+        // Segments are joined with "/" and each is camel-cased, so "My.Api" becomes "my/api".
+        var segments = type.Namespace.Split(new string[]{"."}, StringSplitOptions.None).Select(a => new NamespaceNode(a)).ToArray();
+        var sb = new System.Text.StringBuilder();
+        for (int i = 0; i < segments.Length; i++)
+        {
+            sb.Append(ResolvePropertyName(segments[i].GetName(), false));
+            if (i < segments.Length - 1)
+            {
+                sb.Append('/');
+            }
+        }
+        return GetShortenedPath(sb.ToString());
+    }
+
+    private static string GetShortenedPath(string path)
+    {
+        string modifiedPath = path;
+        if (modifiedPath.EndsWith("/") || modifiedPath.EndsWith("\\"))
+        {
+            modifiedPath = modifiedPath.Substring(0, path.Length - 1);
+        }
+        return modifiedPath;
+    }
+
+    public static string GetTypeName(System.Type type)
+    {
+        if (type.IsValueType)
+        {
+            if (type.IsEnum)
+                return GetCsSharpEnumName(type);
+            if (IsNumericType(type))
+                return "decimal";
+            if (type == typeof(bool))
+                return "bool";
+            if (type == typeof(DynamicType))
+                return "string";
+        }
+        if (type.Name.ToLowerInvariant() == "byte[]")
+            return "byte[]";
+        return "byte[]";
+    }
+
+    /// <summary>
+    /// An enum that defines the value 0 stops early. Otherwise the converter key is appended.
+    /// </summary>
+    private static string GetCsSharpEnumName(System.Type enumType)
+    {
+        if (enumType.IsEnumDefined(0))
+            return "decimal";
+        string name = "decimal";
+        return name + CreateConverter(enumType, ConversionContext.Standard).Key() + ")";
+    }
+
+    /// <summary>
+    /// One segment of a dotted namespace, doubly linked to its neighbours. MatchSegment records on
+    /// the node that it matched and where the other namespace carries on past it.
+    /// </summary>
+    private sealed class NamespaceNode
+    {
+        private readonly string name;
+        private NamespaceNode previous;
+        private NamespaceNode next;
+        private bool matched;
+        private NamespaceNode remainder;
+
+        public NamespaceNode(string name)
+        {
+            this.name = name;
+        }
+
+        public string GetName()
+        {
+            return name;
+        }
+
+        public NamespaceNode GetPrevious()
+        {
+            return previous;
+        }
+
+        public void SetPrevious(NamespaceNode node)
+        {
+            previous = node;
+        }
+
+        public NamespaceNode GetNext()
+        {
+            return next;
+        }
+
+        public void SetNext(NamespaceNode node)
+        {
+            next = node;
+        }
+
+        public bool IsMatched()
+        {
+            return matched;
+        }
+
+        public void SetMatched(bool value)
+        {
+            matched = value;
+        }
+
+        public NamespaceNode GetRemainder()
+        {
+            return remainder;
+        }
+
+        public void SetRemainder(NamespaceNode node)
+        {
+            remainder = node;
+        }
+
+        /// <summary>
+        /// Names are compared case-sensitively. On a match the remainder points at the other
+        /// namespace's next segment, or null when that namespace ends here.
+        /// </summary>
+        public bool MatchSegment(NamespaceNode other)
+        {
+            if (!GetName().Equals(other.GetName(), StringComparison.InvariantCulture))
+            {
+                return false;
+            }
+            SetRemainder(other.GetNext());
+            SetMatched(true);
+            return true;
+        }
+
+        /// <summary>
+        /// Builds a "/"-joined path from this segment onward. It follows the remainder when one is
+        /// set, so after a match it continues into the other namespace, not this one.
+        /// </summary>
+        public string BuildPath(StringBuilder builder)
+        {
+            if (builder == null)
+            {
+                builder = new StringBuilder();
+            }
+            builder.Append(ResolvePropertyName(GetName(), false));
+            if (GetRemainder() != null)
+            {
+                builder.Append('/');
+                GetRemainder().BuildPath(builder);
+            }
+            else if (GetNext() != null)
+            {
+                builder.Append('/');
+                GetNext().BuildPath(builder);
+            }
+            return builder.ToString();
+        }
+    }
+}

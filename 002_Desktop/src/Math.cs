@@ -1,0 +1,239 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Runtime.CompilerServices;
+
+#pragma warning disable 1591
+
+/// <summary>
+/// Whole-number value that wraps a long. Equality, hashing and ordering all defer to the long, and
+/// conversions to and from long are implicit in both directions.
+/// </summary>
+internal struct DynamicType : IEquatable<DynamicType>, IComparable<DynamicType>, IComparable
+{
+    private long value;
+
+    public DynamicType(long value)
+    {
+        this.value = value;
+    }
+
+    public static implicit operator DynamicType(long value) => new DynamicType(value);
+
+    public static implicit operator long(DynamicType value) => value.value;
+
+    /// <summary>
+    /// Uses invariant culture so the text has no group separators or culture-specific sign, and
+    /// Parse reads it back to the same value whatever the thread's culture.
+    /// </summary>
+    public override string ToString() => value.ToString(CultureInfo.InvariantCulture);
+
+    public long AsLong() => value;
+
+    public override bool Equals(object other) => other is DynamicType value && Equals(value);
+
+    public override int GetHashCode() => value.GetHashCode();
+
+    /// <summary>
+    /// NumberStyles.Integer allows surrounding whitespace and a leading sign, but no decimal point
+    /// or thousands separator. Null, bad format or a value outside the long range returns false and
+    /// sets result to default (zero); it never wraps.
+    /// </summary>
+    public static bool TryParse(string s, out DynamicType result)
+    {
+        if (long.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out var val))
+        {
+            result = new DynamicType(val);
+            return true;
+        }
+        result = default;
+        return false;
+    }
+
+    /// <summary>
+    /// Takes the same input as TryParse. Null, bad format and overflow all surface here as
+    /// ArgumentException, never FormatException or OverflowException.
+    /// </summary>
+    public static DynamicType Parse(string s)
+    {
+        if (long.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out var val))
+        {
+            return new DynamicType(val);
+        }
+        throw new ArgumentException($"{nameof(DynamicType)} '{s}' has an invalid format.");
+    }
+
+    /// <summary>
+    /// Null, empty or whitespace-only input, or input equal to the one resolved string, yields
+    /// null. Any other text goes to Parse, so non-numeric text still throws.
+    /// </summary>
+    public static DynamicType? ParseNullable(string s)
+    {
+        if (string.IsNullOrWhiteSpace(s) || s == StringResolver.GetString(1490415993))
+        {
+            return default;
+        }
+        return Parse(s);
+    }
+
+    public bool Equals(DynamicType other)
+    {
+        return value == other.value;
+    }
+
+    public int CompareTo(DynamicType other) => ((long)this).CompareTo((long)other);
+
+    /// <summary>
+    /// Null sorts before every value (returns 1), as IComparable expects. Any object that is not a
+    /// DynamicType throws rather than comparing.
+    /// </summary>
+    public int CompareTo(object obj)
+    {
+        if (obj == null) return 1;
+        if (obj is DynamicType val)
+        {
+            return ((long)this).CompareTo((long)val);
+        }
+        throw new ArgumentException(StringResolver.GetString(1490408310) + obj);
+    }
+}
+
+/// <summary>
+/// At most one per target, and it is not inherited. Data holds the tag bytes.
+/// </summary>
+[AttributeUsage(AttributeTargets.Class | AttributeTargets.Property | AttributeTargets.Field | AttributeTargets.Event | AttributeTargets.Parameter | AttributeTargets.ReturnValue | AttributeTargets.GenericParameter, AllowMultiple = false, Inherited = false)]
+[Marker]
+internal sealed class LayoutAttribute : Attribute
+{
+    public readonly byte[] Data;
+    public LayoutAttribute(byte id)
+    {
+        Data = new byte[] { id };
+    }
+    /// <summary>
+    /// The array is stored as given, not copied, so later writes to it show through Data. Null is
+    /// accepted and stored.
+    /// </summary>
+    public LayoutAttribute(byte[] id)
+    {
+        Data = id;
+    }
+}
+
+/// <summary>
+/// IList&lt;byte&gt; that forwards every member to a private List&lt;byte&gt;. It is always
+/// writable, and bad indexes throw ArgumentOutOfRangeException from the list.
+/// </summary>
+internal abstract class ByteListBase : FormattableBase, IList<byte>
+{
+    private readonly List<byte> list;
+    /// <summary>
+    /// Capacity only presizes the list, and Count starts at zero. A negative capacity throws.
+    /// </summary>
+    protected ByteListBase(int capacity)
+    {
+        list = new List<byte>(capacity);
+    }
+
+    /// <summary>
+    /// Copies the items, so later changes to the source are not seen. A null collection throws.
+    /// </summary>
+    protected ByteListBase(IEnumerable<byte> collection)
+    {
+        list = new List<byte>(collection);
+    }
+
+    public int IndexOf(byte item) => list.IndexOf(item);
+
+    public void Insert(int index, byte item)
+    {
+        list.Insert(index, item);
+    }
+
+    public void RemoveAt(int index)
+    {
+        list.RemoveAt(index);
+    }
+
+    public byte this[int index]
+    {
+        get => list[index];
+        set => list[index] = value;
+    }
+
+    public void Add(byte item)
+    {
+        list.Add(item);
+    }
+
+    public void Clear()
+    {
+        list.Clear();
+    }
+
+    public bool Contains(byte item) => list.Contains(item);
+
+    public void CopyTo(byte[] array, int arrayIndex)
+    {
+        list.CopyTo(array, arrayIndex);
+    }
+
+    public int Count => list.Count;
+
+    public bool IsReadOnly => false;
+
+    public bool Remove(byte item) => list.Remove(item);
+
+    public IEnumerator<byte> GetEnumerator() => list.GetEnumerator();
+
+    System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => list.GetEnumerator();
+}
+
+/// <summary>
+/// Holds 25 handles, each configured once in the constructor and read-only after that. The number
+/// in a field name does not follow the id order; for example, Parameter01 uses 3028 and Parameter03
+/// uses 3027.
+/// </summary>
+internal sealed class ParameterTable : ReflectiveModel
+{
+    public readonly ResourceHandle2 Parameter01, Parameter02, Parameter03, Parameter04, Parameter05;
+    public readonly ResourceHandle2 Parameter06, Parameter07, Parameter08, Parameter09, Parameter10;
+    public readonly ResourceHandle2 Parameter11, Parameter12, Parameter13, Parameter14, Parameter15;
+    public readonly ResourceHandle2 Parameter16, Parameter17, Parameter18, Parameter19, Parameter20;
+    public readonly ResourceHandle2 Parameter21, Parameter22, Parameter23, Parameter24, Parameter25;
+
+    public ParameterTable()
+    {
+        // Parameter01–06 share the same second and third strings; only the id and first string
+        // differ.
+        Parameter01 = ConfigExtensions.Configure(ResourceHandle2.FromId(3028), StringResolver.GetString(1490134295), StringResolver.GetString(1490311587), StringResolver.GetString(1490306363));
+        Parameter02 = ConfigExtensions.Configure(ResourceHandle2.FromId(3029), StringResolver.GetString(1490134310), StringResolver.GetString(1490311587), StringResolver.GetString(1490306363));
+        Parameter03 = ConfigExtensions.Configure(ResourceHandle2.FromId(3027), StringResolver.GetString(1490134322), StringResolver.GetString(1490311587), StringResolver.GetString(1490306363));
+        Parameter04 = ConfigExtensions.Configure(ResourceHandle2.FromId(3030), StringResolver.GetString(1490134238), StringResolver.GetString(1490311587), StringResolver.GetString(1490306363));
+        Parameter05 = ConfigExtensions.Configure(ResourceHandle2.FromId(3026), StringResolver.GetString(1490134251), StringResolver.GetString(1490311587), StringResolver.GetString(1490306363));
+        Parameter06 = ConfigExtensions.Configure(ResourceHandle2.FromId(3025), StringResolver.GetString(1490134264), StringResolver.GetString(1490311587), StringResolver.GetString(1490306363));
+
+        // Parameter07–12 share a second group of strings.
+        Parameter07 = ConfigExtensions.Configure(ResourceHandle2.FromId(3022), StringResolver.GetString(1490134148), StringResolver.GetString(1490311573), StringResolver.GetString(1490306347));
+        Parameter08 = ConfigExtensions.Configure(ResourceHandle2.FromId(3023), StringResolver.GetString(1490134163), StringResolver.GetString(1490311573), StringResolver.GetString(1490306347));
+        Parameter09 = ConfigExtensions.Configure(ResourceHandle2.FromId(3021), StringResolver.GetString(1490134207), StringResolver.GetString(1490311573), StringResolver.GetString(1490306347));
+        Parameter10 = ConfigExtensions.Configure(ResourceHandle2.FromId(3024), StringResolver.GetString(1490134091), StringResolver.GetString(1490311573), StringResolver.GetString(1490306347));
+        Parameter11 = ConfigExtensions.Configure(ResourceHandle2.FromId(3020), StringResolver.GetString(1490134104), StringResolver.GetString(1490311573), StringResolver.GetString(1490306347));
+        Parameter12 = ConfigExtensions.Configure(ResourceHandle2.FromId(3019), StringResolver.GetString(1490134117), StringResolver.GetString(1490311573), StringResolver.GetString(1490306347));
+
+        // Parameter13–25 share a third group of strings.
+        Parameter13 = ConfigExtensions.Configure(ResourceHandle2.FromId(3007), StringResolver.GetString(1490134129), StringResolver.GetString(1490311540), StringResolver.GetString(1490306273));
+        Parameter14 = ConfigExtensions.Configure(ResourceHandle2.FromId(3008), StringResolver.GetString(1490134044), StringResolver.GetString(1490311540), StringResolver.GetString(1490306273));
+        Parameter15 = ConfigExtensions.Configure(ResourceHandle2.FromId(3012), StringResolver.GetString(1490134055), StringResolver.GetString(1490311540), StringResolver.GetString(1490306273));
+        Parameter16 = ConfigExtensions.Configure(ResourceHandle2.FromId(3009), StringResolver.GetString(1490134066), StringResolver.GetString(1490311540), StringResolver.GetString(1490306273));
+        Parameter17 = ConfigExtensions.Configure(ResourceHandle2.FromId(3013), StringResolver.GetString(1490135005), StringResolver.GetString(1490311540), StringResolver.GetString(1490306273));
+        Parameter18 = ConfigExtensions.Configure(ResourceHandle2.FromId(3010), StringResolver.GetString(1490135016), StringResolver.GetString(1490311540), StringResolver.GetString(1490306273));
+        Parameter19 = ConfigExtensions.Configure(ResourceHandle2.FromId(3014), StringResolver.GetString(1490135027), StringResolver.GetString(1490311540), StringResolver.GetString(1490306273));
+        Parameter20 = ConfigExtensions.Configure(ResourceHandle2.FromId(3011), StringResolver.GetString(1490134942), StringResolver.GetString(1490311540), StringResolver.GetString(1490306273));
+        Parameter21 = ConfigExtensions.Configure(ResourceHandle2.FromId(3015), StringResolver.GetString(1490134953), StringResolver.GetString(1490311540), StringResolver.GetString(1490306273));
+        Parameter22 = ConfigExtensions.Configure(ResourceHandle2.FromId(3016), StringResolver.GetString(1490134964), StringResolver.GetString(1490311540), StringResolver.GetString(1490306273));
+        Parameter23 = ConfigExtensions.Configure(ResourceHandle2.FromId(3017), StringResolver.GetString(1490134879), StringResolver.GetString(1490311540), StringResolver.GetString(1490306273));
+        Parameter24 = ConfigExtensions.Configure(ResourceHandle2.FromId(3018), StringResolver.GetString(1490134890), StringResolver.GetString(1490311540), StringResolver.GetString(1490306273));
+        Parameter25 = ConfigExtensions.Configure(ResourceHandle2.FromId(3006), StringResolver.GetString(1490134901), StringResolver.GetString(1490311540), StringResolver.GetString(1490306273));
+    }
+}

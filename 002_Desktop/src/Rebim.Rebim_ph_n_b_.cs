@@ -1,0 +1,36 @@
+public interface ClientSession {
+T Resolve<T>(string name);
+}
+internal interface ArrayReply {
+Algorithm GetCurrentFrame();
+}
+public struct BundleResult {
+public int Id;
+public float Weight;
+public string Name;
+public string Label;
+public string Description;
+public Vector3 Position;
+public BoundingBox2 Style;
+public System.Collections.Generic.List<CacheEntry3> Items;
+}
+internal enum QualityRating : int {
+None = 0,
+Poor = 1,
+Moderate = 2,
+Good = 3,
+Excellent = 4,
+}
+/// <summary>
+/// Values are sparse and not ordered by name, so store and compare the number and never the
+/// declaration position.
+/// </summary>
+internal enum Rating : int {
+Unknown = 0,
+Ideal = 1,
+Excellent = 3,
+Good = 6,
+Moderate = 8,
+Fair = 20,
+Poor = 50,
+}

@@ -1,0 +1,179 @@
+using System;
+using System.Runtime.InteropServices;
+internal struct SourceSpan {
+public int X;
+public int Y;
+public int Width;
+public int Height;
+}
+internal interface IDistanceProvider {
+Latitude Create();
+}
+internal sealed class ClassModel {
+public string Title;
+public System.Collections.Generic.List<PanelItem> Items;
+public bool IsVisible;
+public bool IsEnabled;
+public ValueDescriptor Owner;
+public string Description;
+public bool IsSelected;
+public bool IsLocked;
+}
+/// <summary>
+/// Member order below is the vtable layout after IUnknown. Adding, removing or reordering members
+/// shifts every later slot.
+/// </summary>
+[ComImport]
+[Guid("23170F69-40C1-278A-0000-000300040000")]
+[InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+internal interface INativeStream {
+/// <summary>
+/// PreserveSig returns the HRESULT as an int instead of throwing, so callers must check it. The
+/// size argument is the array's length parameter for marshalling and must match the bytes in data
+/// meant to be written.
+/// </summary>
+[PreserveSig]
+int WriteBuffer([In] [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 1)] byte[] data, uint size, IntPtr processedSize);
+/// <summary>
+/// Without PreserveSig, a failing HRESULT surfaces here as a COMException.
+/// </summary>
+void ReadAt(long offset, uint origin, IntPtr newPosition);
+[PreserveSig]
+int SetOffset(long offset);
+}
+/// <summary>
+/// Keep the delegate referenced while native code holds its pointer. A collected delegate leaves a
+/// dangling callback.
+/// </summary>
+[UnmanagedFunctionPointer(CallingConvention.StdCall)]
+internal delegate int CountCallback(out uint count);
+public sealed class ShaderBundle {
+public Containers Device;
+public ShaderLibrary<IndirectDrawResources.VertexShaderKind, IndirectDrawResources.PixelShaderKind, IndirectDrawResources.ComputeShaderKind> GsShaders;
+public ShaderLibrary<RenderStates.VertexShaderKind, RenderStates.PixelShaderKind, WinDX.DXUtils.EmptyEnum> FjShaders;
+public ShaderLibrary<CutlineGenerator.VertexShader, CutlineGenerator.PixelShader, CutlineGenerator.ComputeShader> AilShaders;
+public ShaderLibrary<Renderer.VertexShader, Renderer.PixelShader, Renderer.ComputeShader> BleShaders;
+}
+/// <summary>
+/// The same vtable rule applies: slot order follows declaration order, so keep every member where
+/// it is.
+/// </summary>
+[ComImport]
+[Guid("23170F69-40C1-278A-0000-000600600000")]
+[InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+internal interface ComArchive {
+/// <summary>
+/// Returns the raw HRESULT instead of throwing, so the caller must test it.
+/// </summary>
+[PreserveSig]
+int Register(IStreamHost stream, [In] ref ulong maxCheckStartPosition, [MarshalAs(UnmanagedType.Interface)] IDataSink callback);
+void Flush();
+uint GetVersion();
+void SetProperty(uint index, ItemProperty propertyId, ref VariantValue value);
+/// <summary>
+/// Raw HRESULT again, like Register, while the other members throw on failure.
+/// </summary>
+[PreserveSig]
+int ReadValues(uint[] indices, uint count, int mode, [MarshalAs(UnmanagedType.Interface)] StreamWriterBase callback);
+void GetArchiveProperty(uint propertyId, ref VariantValue value);
+uint GetRevision();
+/// <summary>
+/// The marshaller converts the returned BSTR to a string and frees it.
+/// </summary>
+void GetInfo(uint index, [MarshalAs(UnmanagedType.BStr)] out string name, out ItemProperty propertyId, out ushort varType);
+uint GetPropertyCount();
+void UpdateInfo(uint index, [MarshalAs(UnmanagedType.BStr)] string name, ref uint propertyId, ref ushort varType);
+}
+internal interface Asset : System.IEquatable<Asset> {
+string GetKey();
+System.Collections.Generic.IReadOnlyList<string> GetTags();
+}
+public interface MappingOptions {
+byte[] ReadBytes(System.Xml.Linq.XElement element, string name);
+System.IO.Stream OpenStream(System.Xml.Linq.XElement element, string name);
+}
+internal interface ContractResolver {
+ClassWriterBase BuildPlan(ReplacementRules rules, System.Collections.Generic.List<ClassModel> classes, System.Collections.Generic.List<PanelItem> items, int depth);
+}
+internal interface IRecordFormat {
+TimeSpan GetDuration();
+}
+public interface Context2 {
+BimServer.Rendering.PointClouds.Contracts.PointCloudProcessingData GetProcessingData(string path);
+BimServer.Rendering.PointClouds.Contracts.PointCloudProcessingNode GetProcessingNode(string name);
+void ProcessPoints(CacheEntry entry, Action<byte[], int, int> writer, string path, ref byte[] positions, ref byte[] colors);
+}
+internal interface SerializableBase {
+void Interpolate(ResourceHandle2 source, ResourceHandle2 target, double[] sourceValues, double[] targetValues, int start, int count);
+}
+internal interface IParameterBinder {
+void ApplyParameters(ParameterValue[] parameters, object[] values);
+}
+internal interface IMergeable {
+bool TryMerge(IMergeable other, out System.Collections.Generic.List<string> conflicts);
+}
+internal interface ServiceBase {
+string[] GetNames();
+ReflectiveModel GetModel(string name);
+}
+public sealed class ErrorInfo2 {
+public string Message;
+public Desktop.Commands.ErrorType Error;
+public bool IsFatal;
+}
+internal interface IRefreshable {
+void Refresh();
+}
+internal interface IDescribable {
+AccessMode GetResult();
+}
+internal interface ISettingsProvider {
+Altitude GetSettings();
+}
+public struct AdjacencyGraph {
+public int[] Ids;
+public int[] Offsets;
+public short[] Flags;
+public float[] Weights;
+public Vector3 Origin;
+public float Scale;
+}
+public interface IRenderPass {
+bool IsInitialized();
+void Attach(ShaderBundle bundle);
+void Detach(ShaderBundle bundle);
+void Reset();
+ShaderLibrary<WinDX.DXUtils.EmptyEnum, WinDX.DXUtils.EmptyEnum, ShaderStage2.CS> Transform(ShaderLibrary<WinDX.DXUtils.EmptyEnum, WinDX.DXUtils.EmptyEnum, ShaderStage2.CS> library);
+void Release();
+bool IsValid();
+}
+/// <summary>
+/// The self-referencing constraint plus new() lets a pool create a fresh T with the parameterless
+/// constructor.
+/// </summary>
+internal interface IPoolItem<T> where T : class, IPoolItem<T>, new() {
+void Accept(NodeAllocator allocator);
+void Reject(NodeAllocator allocator);
+}
+internal struct AngularPoint {
+public double Easting;
+public double Northing;
+}
+internal interface IStatisticsSource {
+System.Collections.Generic.IList<Filter2> GetItems();
+}
+internal interface IParameterSet {
+DilutionOfPrecision GetCursor();
+}
+internal interface PoolBase {
+object GetValue();
+void SetValue(object value);
+}
+internal interface IStreamTranscoder {
+void Transcode(System.IO.Stream input, System.IO.Stream output, long inputLength, long outputLength, TranscodeOptions options);
+}
+/// <summary>
+/// Same lifetime rule as CountCallback: hold the delegate for as long as native code may call it.
+/// </summary>
+[UnmanagedFunctionPointer(CallingConvention.StdCall)]
+internal delegate int QueryCallback([In] ref Guid classId, [In] ref Guid interfaceId, [MarshalAs(UnmanagedType.Interface)] out object instance);

@@ -1,0 +1,397 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using System.Xml;
+using System.Xml.Schema;
+using System.Xml.Serialization;
+using Desktop.Commands;
+using SharpGen.Runtime;
+
+internal struct MemberDescriptor
+{
+    public Type MemberType;
+    public string Name;
+    private readonly bool isSimple;
+    private readonly bool isSequence;
+    private readonly bool isNullableEnum;
+    private readonly bool isNullableValue;
+    private readonly bool hasFormat;
+    private readonly string format;
+    private readonly bool isRequired;
+    private readonly bool isFlagged;
+    public MemberDescriptor(string name, Type type, bool required)
+    {
+        MemberType = type;
+        Name = name;
+        isSimple = JsonConverterFactory.IsGenericConstruct(MemberType);
+        isSequence = JsonConverterFactory.IsCollectionType(MemberType);
+        isNullableEnum = JsonConverterFactory.IsNullableType(MemberType) && Nullable.GetUnderlyingType(MemberType).IsEnum;
+        isNullableValue = JsonConverterFactory.IsNullableType(MemberType) && JsonConverterFactory.IsPlainValueType(Nullable.GetUnderlyingType(MemberType));
+        hasFormat = false;
+        format = null;
+        isRequired = required;
+        isFlagged = JsonConverterFactory.IsFloatingPointType(MemberType);
+    }
+    public MemberDescriptor(string name, Type type, bool required, string format)
+        : this(name, type, required)
+    {
+        hasFormat = true;
+        // A blank format still counts as HasFormat but yields a null format.
+        this.format = !string.IsNullOrWhiteSpace(format) ? format : null;
+    }
+    public bool IsSimple() { return isSimple; }
+    public bool IsSequence() { return isSequence; }
+    public bool IsNullableEnum() { return isNullableEnum; }
+    public bool IsNullableValue() { return isNullableValue; }
+    public bool IsSimpleNonSequence() { return (IsSimple() && (!IsSequence())); }
+    public bool HasFormat() { return hasFormat; }
+    public string GetFormat() { return format; }
+    public bool IsRequired() { return isRequired; }
+    public bool IsFlagged() { return isFlagged; }
+}
+internal static class ParallelTree
+{
+    public static List<T> CollectDescendants<T>(this IEnumerable<T> items, Func<T, IEnumerable<T>> childSelector, Func<T, bool> predicate) where T : class
+    {
+        // Null input gives null rather than an empty list.
+        if (items is null) return null;
+        var results = new List<T>();
+        ForEachDescendant(items, childSelector, item =>
+        {
+            if (predicate(item)) results.Add(item);
+        }, true);
+        return results;
+    }
+    public static void ForEachDescendant<T>(IEnumerable<T> items, Func<T, IEnumerable<T>> childSelector, Action<T> action, bool topFirst) where T : class
+    {
+        if (items is null) return;
+        foreach (var item in items)
+        {
+            // topFirst true visits a parent before its children and false visits it after them. A
+            // null children sequence ends that branch.
+            if (topFirst) action(item);
+            var children = childSelector(item);
+            ForEachDescendant(children, childSelector, action, topFirst);
+            if (!topFirst) action(item);
+        }
+    }
+    /// <summary>
+    /// A leaf counts 1, and an inner node adds 1 only when leavesOnly is false. For a root with two
+    /// leaf children this gives 2 with leavesOnly and 3 without. childSelector must return an empty
+    /// sequence, not null, for leaves.
+    /// </summary>
+    public static int CountDescendants<T>(this IEnumerable<T> items, Func<T, IEnumerable<T>> childSelector, bool leavesOnly) { return items.Select<T, int>(item => { var children = childSelector(item); return ((children.Count() != 0) ? (children.CountDescendants(childSelector, leavesOnly) + (leavesOnly ? 0 : 1)) : 1); }).Aggregate<int, int>(0, (sum, count) => { return sum + count; }); }
+    public static int MaxDepth<T>(this IEnumerable<T> items, Func<T, IEnumerable<T>> childSelector) { return items.MaxDepthFrom(childSelector, 1); }
+    /// <summary>
+    /// An empty sequence returns the seed depth, so MaxDepth of an empty list is 1, as is a single
+    /// leaf; root plus one child gives 2.
+    /// </summary>
+    static int MaxDepthFrom<T>(this IEnumerable<T> items, Func<T, IEnumerable<T>> childSelector, int depth) { return items.Aggregate<T, int>(depth, (max, item) => { var children = childSelector(item); var childDepth = ((children.Count() == 0) ? depth : children.MaxDepthFrom(childSelector, depth + 1)); return (max > childDepth) ? max : childDepth; }); }
+    /// <summary>
+    /// ToList enumerates the lazy Where again, so predicate runs twice for each top-level item and
+    /// must answer the same both times. Child lists are pruned in place, and only the top level is
+    /// a new list.
+    /// </summary>
+    public static List<T> PruneTree<T>(this List<T> items, Func<T, List<T>> childSelector, Func<T, bool> predicate) { if (items is null) return null; if (items.Count == 0) return new List<T>(); var kept = items.Where(item => { return predicate(item); }); foreach (var item in kept) item.PruneChildren(childSelector, predicate); return kept.ToList(); }
+    /// <summary>
+    /// The loop walks a copy so RemoveAt does not break the enumeration. A removed child's subtree
+    /// is not visited, and with duplicate entries IndexOf removes the first equal one.
+    /// </summary>
+    static void PruneChildren<T>(this T node, Func<T, List<T>> childSelector, Func<T, bool> predicate) { var res = childSelector(node); if (res is null) return; foreach (var child in new List<T>(res)) { if (!predicate(child)) { var idx = res.IndexOf(child); res.RemoveAt(idx); continue; } child.PruneChildren(childSelector, predicate); } }
+}
+public sealed class ErrorReporter
+{
+    /// <summary>
+    /// These are HRESULTs wrapping Win32 errors 39 and 112, as 0x80070027 and 0x80070070.
+    /// </summary>
+    const int HResultHandleDiskFull = -2147024857;
+    const int HResultDiskFull = -2147024784;
+    static bool dialogShown;
+    /// <summary>
+    /// Each inner level appends its message and stack trace. If building the text throws, the text
+    /// gathered so far is returned.
+    /// </summary>
+    public static string FlattenMessage(Exception exception) { Exception innerException = null; var text = exception.Message; try { for (innerException = exception.InnerException; innerException != null; innerException = innerException.InnerException) { var text2 = string.Join(StringResolver.GetString(1490418028), new string[] { text, StringResolver.GetString(1490391973) + innerException.Message, innerException.StackTrace }); text = text2; } } catch (Exception) { } return text; }
+    static ErrorInfo2 OutOfMemoryError() { return new ErrorInfo2 { Error = ErrorType.OutOfMemory, Message = StringResolver.GetString(1490391885) }; }
+    /// <summary>
+    /// Order matters: the first matching type wins, so ArgumentException subclasses map to
+    /// InvalidInput. Unmatched exceptions fall through to the disk-full check and then recurse into
+    /// InnerException until an Unknown fatal result.
+    /// </summary>
+    public static ErrorInfo2 ToErrorInfo(Exception ex)
+    {
+        if (ex is ArgumentException || ex is XElementSerializer.MissingElementException || ex is XElementSerializer.InvalidValueException) return new ErrorInfo2 { Error = ErrorType.InvalidInput };
+        if (ex is UnsupportedFormatException) return new ErrorInfo2 { Error = ErrorType.UnsupportedFormat };
+        if (ex is ValueRule.ValidationException) return new ErrorInfo2 { Error = ErrorType.ValidationFailed };
+        if (ex is ValueRule.ConflictException) return new ErrorInfo2 { Error = ErrorType.Conflict };
+        if (ex is ValueRule.NotFoundException) return new ErrorInfo2 { Error = ErrorType.NotFound };
+        if (ex is ValueRule.LimitException) return new ErrorInfo2 { Error = ErrorType.LimitExceeded };
+        if (ex is ValueRule.RightsException) return new ErrorInfo2 { Error = ErrorType.RightsFail };
+        if (ex is ValueRule.BuildingNotReadyException) return new ErrorInfo2 { Error = ErrorType.BuildingNotReady };
+        if (ex is ServiceClient.ServiceFaultException)
+        {
+            string code = ((ServiceClient.ServiceFaultException)ex).Code;
+            if (code == StringResolver.GetString(1490391685) || code == StringResolver.GetString(1490391727) || code == StringResolver.GetString(1490391736)) return new ErrorInfo2 { Error = ErrorType.UserError, Message = ex.Message };
+            if (code == StringResolver.GetString(1490391644)) return new ErrorInfo2 { Error = ErrorType.ServiceError };
+            // Service codes not listed above are treated as fatal.
+            return new ErrorInfo2 { Error = ErrorType.ServiceError, IsFatal = true };
+        }
+        if (ex is DeviceSession.DeviceLostException) return new ErrorInfo2 { Error = ErrorType.DeviceLost };
+        SharpGenException nex = ex as SharpGenException;
+        // The else branch is skipped for SharpGen exceptions, so a SharpGen exception with another
+        // result code goes straight to the disk-full and inner-exception checks.
+        if (nex != null)
+        {
+            // OutOfMemory is compared by Code alone, while DeviceRemoved compares the whole
+            // result.
+            if (nex.ResultCode.Code == Result.OutOfMemory.Code) return OutOfMemoryError();
+            if (nex.ResultCode == Vortice.DXGI.ResultCode.DeviceRemoved) return new ErrorInfo2 { Error = ErrorType.UserError, Message = StringResolver.GetString(1490391657) };
+        }
+        else
+        {
+            if (ex is OutOfMemoryException) return OutOfMemoryError();
+            if (ex is System.Net.WebException || ex is System.Net.Sockets.SocketException || ex is System.Net.Http.HttpRequestException || ex is ServiceClient.HttpLoadException) return new ErrorInfo2 { Error = ErrorType.UserError, Message = StringResolver.GetString(1490391586) };
+            if (ex is UserMessageException) return new ErrorInfo2 { Error = ErrorType.UserError, Message = ex.Message };
+            if (ex is BuildException) return new ErrorInfo2 { Error = ErrorType.UserError, Message = ex.Message };
+        }
+        if (IsDiskFull(ex)) return new ErrorInfo2 { Error = ErrorType.UserError, Message = StringResolver.GetString(1490394562) };
+        if (ex.InnerException != null) return ToErrorInfo(ex.InnerException);
+        return new ErrorInfo2 { Error = ErrorType.Unknown, IsFatal = true };
+    }
+    static bool IsDiskFull(Exception ex) { if (ex.HResult == HResultHandleDiskFull) return true; return ex.HResult == HResultDiskFull; }
+    public static void ShowErrorDialogOnce() {
+        // The flag is set before the dialog, so further calls return at once. Invoke runs the box
+        // on the main form's thread and blocks the caller until it is closed.
+        if (dialogShown) return; dialogShown = true; string msg = StringResolver.GetString(1490394516) + StringResolver.GetString(1490394481) + StringResolver.GetString(1490394319); AppState.MainForm.Invoke(new Action(() => { MessageBox.Show(AppState.MainForm, msg, StringResolver.GetString(1490391955)); }));
+    }
+}
+internal struct Velocity : IFormattable, IEquatable<Velocity>, ICloneable<Velocity>, IXmlSerializable
+{
+    private Clock speed;
+    private Altitude2 heading;
+    public Velocity(Clock speed, Altitude2 heading) {
+        this.speed = speed;
+        this.heading = heading;
+    }
+    public Velocity(Clock speed, double heading) {
+        this.speed = speed;
+        this.heading = new Altitude2(heading);
+    }
+    public Velocity(double speed, DotSpatial.Positioning.SpeedUnit unit, Altitude2 heading) {
+        this.speed = new Clock(speed, unit);
+        this.heading = heading;
+    }
+    public Velocity(double speed, DotSpatial.Positioning.SpeedUnit unit, double heading) {
+        this.speed = new Clock(speed, unit);
+        this.heading = new Altitude2(heading);
+    }
+    public Velocity(string speed, string heading, CultureInfo culture) {
+        this.speed = new Clock(speed, culture);
+        this.heading = new Altitude2(heading, culture);
+    }
+    public Velocity(XmlReader reader) {
+        // A struct constructor must assign every field before calling an instance method such as
+        // ReadXml.
+        speed = Clock.Invalid;
+        heading = Altitude2.Invalid;
+        ReadXml(reader);
+    }
+    public static readonly Velocity Zero = new Velocity(Clock.Zero, Altitude2.Zero);
+    public static readonly Velocity Unknown = new Velocity(Clock.Invalid, Altitude2.Invalid);
+    public Clock GetSpeed() {
+        return speed;
+    }
+    public Altitude2 GetHeading() {
+        return heading;
+    }
+    public bool HasValue() {
+        return speed.HasValue() && heading.HasValue();
+    }
+    public bool IsUndefined() {
+        return speed.IsInvalid() || heading.IsInvalid();
+    }
+    public static bool operator ==(Velocity left, Velocity right) {
+        return left.Equals(right);
+    }
+    public static bool operator !=(Velocity left, Velocity right) {
+        return !left.Equals(right);
+    }
+    public override int GetHashCode() {
+        // XOR means equal speed and heading values with their fields swapped hash alike. This is
+        // allowed, since only Equals decides equality.
+        return speed.GetHashCode() ^ heading.GetHashCode();
+    }
+    public override bool Equals(object obj) {
+        if (!(obj is Velocity)) return false;
+        return Equals((Velocity)obj);
+    }
+    public override string ToString() {
+        return ToString(StringResolver.GetString(1490367183), CultureInfo.CurrentCulture);
+    }
+    public bool Equals(Velocity other) {
+        if (!speed.Equals(other.GetSpeed())) return false;
+        return heading.Equals(other.GetHeading());
+    }
+    /// <summary>
+    /// This compares both parts to the given number of decimals instead of exactly.
+    /// </summary>
+    public bool AlmostEquals(Velocity other, int decimals) {
+        if (!speed.AlmostEquals(other.GetSpeed(), decimals)) return false;
+        return heading.AlmostEquals(other.GetHeading(), decimals);
+    }
+    public string ToString(string format, IFormatProvider formatProvider) {
+        // A provider that is not a CultureInfo makes this cast throw InvalidCastException.
+        CultureInfo culture = (CultureInfo)formatProvider ?? CultureInfo.CurrentCulture;
+        if (string.IsNullOrEmpty(format)) {
+            format = StringResolver.GetString(1490367175);
+        }
+        return speed.ToString(format, culture) + StringResolver.GetString(1490414976) + heading.ToString(format, culture);
+    }
+    XmlSchema IXmlSerializable.GetSchema() {
+        return null;
+    }
+    public void WriteXml(XmlWriter writer) {
+        writer.WriteStartElement(StringResolver.GetString(1490336781));
+        speed.WriteXml(writer);
+        writer.WriteEndElement();
+        writer.WriteStartElement(StringResolver.GetString(1490336769));
+        heading.WriteXml(writer);
+        writer.WriteEndElement();
+    }
+    public void ReadXml(XmlReader reader) {
+        // If the reader is not on the speed element, it moves down to it. The speed then heading
+        // order must match WriteXml.
+        if (!reader.IsStartElement(StringResolver.GetString(1490336781))) {
+            reader.ReadToDescendant(StringResolver.GetString(1490336781));
+        }
+        speed.ReadXml(reader);
+        heading.ReadXml(reader);
+        // This consumes the end element that closes the pair.
+        reader.Read();
+    }
+    public Velocity Clone() {
+        return new Velocity(speed, heading);
+    }
+}
+internal sealed class ObliqueMercatorProjection3 : DualStepSolver
+{
+    double lambdaCos;
+    double lambdaCosSquared;
+    double c;
+    double dSquared;
+    double d;
+    double[] coefficients;
+    double meridianOrigin;
+    double n;
+    double r;
+    double tanSquared;
+    double tan;
+    public ObliqueMercatorProjection3()
+    {
+        SetName(StringResolver.GetString(1490177610));
+        SetCode(StringResolver.GetString(1490177631));
+    }
+    protected override void ApplyForwardFallback(double[] src, double[] result, int offset, int numPoints)
+    {
+        var num = offset;
+        // Points are interleaved pairs: point i has x at 2i and the latitude or y at 2i+1. Both
+        // arrays must hold at least 2·(offset+numPoints) values.
+        while (num < (offset + numPoints))
+        {
+            int num2 = num * 2 + 1;
+            int num3 = num * 2;
+            int num4 = num * 2;
+            int num5 = num * 2 + 1;
+            result[num4] = Math.Asin((Math.Cos(src[num2]) * Math.Sin(src[num3])));
+            result[num5] = Math.Atan2(Math.Tan(src[num2]), Math.Cos(src[num3])) - CentralLatitude();
+            num++;
+        }
+    }
+
+    protected override void ApplyForwardCore(double[] src, double[] result, int offset, int numPoints)
+    {
+        var num = offset;
+        while (num < (offset + numPoints))
+        {
+            int num2 = num * 2 + 1;
+            int num3 = num * 2;
+            int num4 = num * 2;
+            int num5 = num * 2 + 1;
+            // C# evaluates arguments left to right, so n = sin(phi) and c = cos(phi) are stored
+            // before the series runs; the next line then turns n into 1/sqrt(1 - e²·sin²phi).
+            result[num5] = MathUtil.EvaluateTrigSeries(src[num2], n = Math.Sin(src[num2]), c = Math.Cos(src[num2]), coefficients);
+            n = 1.0 / Math.Sqrt(1.0 - (EccentricitySquared() * n * n));
+            tan = Math.Tan(src[num2]);
+            tanSquared = tan * tan;
+            lambdaCos = src[num3] * c;
+            // c is read as cos(phi) on the line above before this overwrites it with
+            // e'^2·cos²(phi), where e'^2 = e²/(1-e²).
+            c = c * ((EccentricitySquared() * c) / (1.0 - EccentricitySquared()));
+            lambdaCosSquared = lambdaCos * lambdaCos;
+            // The constants are 1/6 and 1/120 of the series; 0.0416... below is 1/24.
+            result[num4] = (n * lambdaCos) * (1.0 - ((lambdaCosSquared * tanSquared) * (0.16666666666666666 - (((8.0 - tanSquared) + (8.0 * c)) * lambdaCosSquared * 0.008333333333333333))));
+            // Subtracting meridianOrigin measures the result from the central latitude rather than
+            // the equator.
+            result[num5] = result[num5] - (meridianOrigin - (((n * tan) * lambdaCosSquared) * (0.5 + ((((5.0 - tanSquared) + (6.0 * c)) * lambdaCosSquared) * 0.041666666666666664))));
+            num++;
+        }
+    }
+
+    protected override void ApplyInverseCore(double[] src, double[] result, int offset, int numPoints)
+    {
+        var num = offset;
+        while (num < (offset + numPoints))
+        {
+            double latitude;
+            int num2 = num * 2 + 1;
+            int num3 = num * 2;
+            int num4 = num * 2;
+            int num5 = num * 2 + 1;
+            latitude = MathUtil.EvaluateClenshawSeries(meridianOrigin + src[num5], EccentricitySquared(), coefficients);
+            tan = Math.Tan(latitude);
+            tanSquared = tan * tan;
+            n = Math.Sin(latitude);
+            r = 1.0 / (1.0 - (EccentricitySquared() * n * n));
+            n = Math.Sqrt(r);
+            // r goes from 1/(1-e²sin²phi) to (1-e²)/(1-e²sin²phi)^1.5, and n is its square root,
+            // so n/r below is the ratio of the two curvature radii.
+            r = r * ((1.0 - EccentricitySquared()) * n);
+            d = src[num4] / n;
+            dSquared = d * d;
+            result[num2] = latitude - ((((n * tan) / r) * dSquared) * (0.5 - (((1.0 + (3.0 * tanSquared)) * dSquared) * 0.041666666666666664)));
+            // The constants are 1/3 and 1/15 of the inverse series.
+            result[num3] = (d * (1.0 + ((tanSquared * dSquared) * (-0.3333333333333333 + (((1.0 + (3.0 * tanSquared)) * dSquared) * 0.06666666666666667))))) / Math.Cos(latitude);
+            num++;
+        }
+    }
+
+    protected override void ApplyInverseFallback(double[] src, double[] result, int offset, int numPoints)
+    {
+        var num = offset;
+        while (num < (offset + numPoints))
+        {
+            int num2 = num * 2 + 1;
+            int num3 = num * 2;
+            int num4 = num * 2;
+            int num5 = num * 2 + 1;
+            // d holds the latitude shifted back by the central latitude and is reused on the next
+            // line.
+            result[num2] = Math.Asin(Math.Sin(d = src[num5] + CentralLatitude()) * Math.Cos(src[num4]));
+            result[num3] = Math.Atan2(Math.Tan(src[num4]), Math.Cos(d));
+            num++;
+        }
+    }
+
+    protected override void SetupParameters(ResourceHandle2 parameters)
+    {
+        // For a sphere, coefficients and meridianOrigin stay unset, and only the fallback methods
+        // work without them.
+        if (!IsEllipsoidal())
+            return;
+        coefficients = MathUtil.BuildCoefficients(EccentricitySquared());
+        meridianOrigin = MathUtil.EvaluateTrigSeries(CentralLatitude(), Math.Sin(CentralLatitude()), Math.Cos(CentralLatitude()), coefficients);
+    }
+}

@@ -1,0 +1,85 @@
+internal sealed class SphericalProjection : DualStepSolver {
+	private double[] seriesCoefficients;
+	private double authalicQ;
+
+	public SphericalProjection() {
+		__n978826d366502e3cb71d3fd1(StringResolver.GetString(1490177549));
+		tvy(StringResolver.GetString(1490177552));
+	}
+	/// <summary>
+	/// Coordinates are interleaved pairs: index 2·ll holds x or longitude, and 2·ll+1 holds y or
+	/// latitude. offset and count are in points, not array elements.
+	/// </summary>
+	protected override void __n241c4e479b6263acbe22052b(double[] src, double[] dst, int offset, int count) {
+		for (int ll = offset; ll < (offset + count); ++ll) {
+			int i = 2 * ll + 1;
+			int j = 2 * ll;
+			var ii = 2 * ll;
+			var jj = 2 * ll + 1;
+			dst[ii] = tvp() * src[j];
+			dst[jj] = 0.5 * MathUtil.AuthalicQ(System.Math.Sin(src[i]), tvb(), tux()) / tvp();
+		}
+	}
+	protected override void ApplyForwardFallback(double[] src, double[] dst, int offset, int count) {
+		for (int ll = offset; ll < (offset + count); ++ll) {
+			int i = 2 * ll + 1;
+			int j = 2 * ll;
+
+			var ii = 2 * ll;
+			var jj = 2 * ll + 1;
+			dst[ii] = tvp() * src[j];
+			// Spherical form: y = sin φ / tvp().
+			dst[jj] = System.Math.Sin(src[i]) / tvp();
+		}
+	}
+	protected override void ApplyInverseCore(double[] src, double[] dst, int offset, int count) {
+		for (int ll = offset; ll < (offset + count); ++ll) {
+			int i = 2 * ll + 1;
+			int j = 2 * ll;
+
+			var ii = 2 * ll;
+			var jj = 2 * ll + 1;
+			dst[i] = MathUtil.EvaluateSineSeries(System.Math.Asin(2.0 * src[jj] * tvp() / authalicQ), seriesCoefficients);
+			dst[j] = src[ii] / tvp();
+		}
+	}
+	protected override void ApplyInverseFallback(double[] src, double[] dst, int offset, int count) {
+		for (int ll = offset; ll < (offset + count); ++ll) {
+			int i = 2 * ll + 1;
+			int j = 2 * ll, ii = 2 * ll, jj = 2 * ll + 1;
+			double t;
+			// Scales the source y in place. Values beyond 1 by more than 1e-10 yield NaN for both
+			// outputs. Values within the tolerance clamp to ±π/2.
+			if ((t = System.Math.Abs(src[jj] *= tvp())) - 1e-10 <= 1.0) {
+				if (t >= 1.0)
+					dst[i] = src[jj] < 0.0 ? -0.5 * System.Math.PI : 0.5 * System.Math.PI;
+				else
+					dst[i] = System.Math.Asin(src[jj]);
+				dst[ii] = src[j] / tvp();
+			} else
+				dst[ii] = dst[i] = double.NaN;
+		}
+	}
+	protected override void ApplyParameters(ResourceHandle2 pcs) {
+		double phi;
+		// Uses hnu() when it has a value, otherwise hoq(). If both are empty, .Value throws.
+		if (pcs.hnu().HasValue)
+			phi = AngleExtensions.ToRadians(pcs.hnu().Value);
+		else
+			phi = AngleExtensions.ToRadians(pcs.hoq().Value);
+		double cosPhi;
+		tvq(cosPhi = System.Math.Cos(phi));
+		// A negative cos φ throws code −24.
+		if (cosPhi < 0)
+			throw new ProjectionException(-24);
+		// When tvd() is false, tvq stays cos φ and no series or authalic values are computed.
+		if (!tvd())
+			return;
+		double t = System.Math.Sin(phi);
+		// Replaces tvq with tvp()/sqrt(1 − tvf()·sin²φ).
+		tvq(tvp()/System.Math.Sqrt(1.0 - tvf()*t*t));
+		tvc(System.Math.Sqrt(tvf()));
+		seriesCoefficients = MathUtil.ComputeSeriesCoefficients(tvf());
+		authalicQ = MathUtil.AuthalicQ(1.0, tvb(), tux());
+	}
+}

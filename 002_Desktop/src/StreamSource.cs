@@ -1,0 +1,19 @@
+using System;
+
+internal sealed class StreamSource : StreamBase, IDisposable, IByteReader, IStreamHost
+{
+    public void Dispose()
+    {
+        if (this.qai != null) this.qai.Dispose();
+        this.qai = null;
+    }
+
+    /// <summary>
+    /// A size above int.MaxValue turns negative in the cast.
+    /// </summary>
+    public uint ReadBytes(byte[] buf, uint sz)
+    {
+        var i = this.qai.Read(buf, 0, (int)sz);
+        return (uint)i;
+    }
+}

@@ -1,0 +1,71 @@
+/// <summary>
+/// Display schema for a styled value with title, subtitle, value, unit, color, width and height
+/// entries.
+/// </summary>
+internal sealed class StyleSchema : ReflectiveModel
+{
+    public readonly ResourceHandle2 TitleProperty;
+    public readonly ResourceHandle2 SubtitleProperty;
+    public readonly ResourceHandle2 ValueProperty;
+    public readonly ResourceHandle2 UnitProperty;
+    public readonly ResourceHandle2 ColorProperty;
+    public readonly ResourceHandle2 WidthProperty;
+    public readonly ResourceHandle2 HeightProperty;
+
+    public StyleSchema()
+    {
+        // Each entry is registered with a resolved name, no default value and -1 as its last
+        // argument.
+        TitleProperty = ResourceHandle2.hpv(StringResolver.GetString(1490292089), null, -1);
+        SubtitleProperty = ResourceHandle2.hpv(StringResolver.GetString(1490291942), null, -1);
+        ValueProperty = ResourceHandle2.hpv(StringResolver.GetString(1490291795), null, -1);
+        UnitProperty = ResourceHandle2.hpv(StringResolver.GetString(1490292673), null, -1);
+        ColorProperty = ResourceHandle2.hpv(StringResolver.GetString(1490292558), null, -1);
+        WidthProperty = ResourceHandle2.hpv(StringResolver.GetString(1490292537), null, -1);
+        HeightProperty = ResourceHandle2.hpv(StringResolver.GetString(1490292391), null, -1);
+
+        // A second resolved string is then assigned to each entry through hnn.
+        TitleProperty.hnn(StringResolver.GetString(1490292242));
+        SubtitleProperty.hnn(StringResolver.GetString(1490291151));
+        ValueProperty.hnn(StringResolver.GetString(1490291174));
+        UnitProperty.hnn(StringResolver.GetString(1490291075));
+        ColorProperty.hnn(StringResolver.GetString(1490291130));
+        WidthProperty.hnn(StringResolver.GetString(1490291025));
+        HeightProperty.hnn(StringResolver.GetString(1490290958));
+
+        // All seven entries get the same string through rqw on hmx, so they are configured
+        // uniformly.
+        TitleProperty.hmx().rqw(StringResolver.GetString(1490295676));
+        SubtitleProperty.hmx().rqw(StringResolver.GetString(1490295676));
+        ValueProperty.hmx().rqw(StringResolver.GetString(1490295676));
+        UnitProperty.hmx().rqw(StringResolver.GetString(1490295676));
+        ColorProperty.hmx().rqw(StringResolver.GetString(1490295676));
+        WidthProperty.hmx().rqw(StringResolver.GetString(1490295676));
+        HeightProperty.hmx().rqw(StringResolver.GetString(1490295676));
+
+        // Likewise each entry receives one shared string through rqr and vla; keep these lists in
+        // step when adding a property.
+        TitleProperty.hmx().rqr().vla(StringResolver.GetString(1490337368));
+        SubtitleProperty.hmx().rqr().vla(StringResolver.GetString(1490337368));
+        ValueProperty.hmx().rqr().vla(StringResolver.GetString(1490337368));
+        UnitProperty.hmx().rqr().vla(StringResolver.GetString(1490337368));
+        ColorProperty.hmx().rqr().vla(StringResolver.GetString(1490337368));
+        WidthProperty.hmx().rqr().vla(StringResolver.GetString(1490337368));
+        HeightProperty.hmx().rqr().vla(StringResolver.GetString(1490337368));
+    }
+}
+
+/// <summary>
+/// Schema with a primary and a secondary entry only, built the same way without further setup.
+/// </summary>
+internal sealed class LabelSchema : ReflectiveModel
+{
+    public readonly ResourceHandle2 PrimaryProperty;
+    public readonly ResourceHandle2 SecondaryProperty;
+
+    public LabelSchema()
+    {
+        PrimaryProperty = ResourceHandle2.hpv(StringResolver.GetString(1490130560), null, -1);
+        SecondaryProperty = ResourceHandle2.hpv(StringResolver.GetString(1490130472), null, -1);
+    }
+}

@@ -1,0 +1,38 @@
+internal sealed class UtmProjection : ComponentBase {
+	public UtmProjection() {
+		tvy(StringResolver.GetString(1490171613));
+	}
+	protected override void ApplyConfig(ResourceHandle2 pcs) {
+		// Sets a false northing of 10000000 m when hnd() is true (the southern-hemisphere UTM
+		// convention), otherwise 0. False easting is 500000 m.
+		tvo(pcs.hnd()==true ? 10000000 : 0);
+		pcs.hmu(tvn());
+		tvm(500000);
+		pcs.hms(tvl());
+		int? zoneNo = pcs.hoe();
+		int zone;
+		if (zoneNo.HasValue) {
+			zoneNo = pcs.hoe();
+			zone = zoneNo.Value;
+			// Only zones 1..60 are accepted, and they are made 0-based. Anything else throws code
+			// 35.
+			if (zone <= 0 || zone > 60)
+				throw new ProjectionException(35);
+			zone--;
+		} else {
+			// Zone index is floor((lon+180°)/6). For example, lon 3° gives floor(30.5), which is
+			// 30, then clamped to 0..59.
+			zone = (int) System.Math.Floor((MathUtil.WrapAngle(tvj())+System.Math.PI)*30.000000/System.Math.PI);
+			if (zone < 0)
+				zone = 0;
+			if (zone >= 60)
+				zone = 59;
+		}
+		// Central meridian is (zone+0.5)·6° − 180°. Index 30 gives 3°.
+		tvk((zone + 0.5) * System.Math.PI / 30.000000 - System.Math.PI);
+		pcs.hpp(tvj());
+		tvq(0.9996);
+		tvi(0.000000);
+		base.ApplyConfig(pcs);
+	}
+}

@@ -1,0 +1,803 @@
+using System.Collections.Generic;
+using Vortice.Direct3D11;
+using Vortice.Direct3D;
+using Vortice.D3DCompiler;
+using System;
+#pragma warning disable IDE0059 // Unnecessary assignment of a value
+
+/// <summary>
+/// Oblique Mercator projection with a spherical branch and an ellipsoidal branch chosen in Setup
+/// from tvf.
+/// </summary>
+internal sealed class ObliqueMercatorProjection : ProjectionBase
+{
+    private const double HalfPi = 1.5707963267948966;
+
+    private double _a;
+    private double _alpha;
+    private double _b;
+    private double _cosGamma0;
+    private double _cosRotation;
+    private double _e;
+    private bool _isEllipsoidal;
+    private double _gamma0;
+    private double _centralLongitude;
+    private bool _applyRotation;
+    private double _sinGamma0;
+    private double _sinRotation;
+
+    public ObliqueMercatorProjection()
+    {
+        tvy(StringResolver.GetString(1490176968));
+        __n978826d366502e3cb71d3fd1(StringResolver.GetString(1490176911));
+    }
+
+    /// <summary>
+    /// Forward transform over coordinate pairs stored as x at 2*i and y at 2*i+1; only pairs from
+    /// start to start+count-1 are read and written.
+    /// </summary>
+    protected override void __n201dec5cc520f7ae5f2d306f(double[] input, double[] output, int start, int count)
+    {
+        for (int i = start; i < start + count; i++)
+        {
+            int xIndex = i * 2;
+            int yIndex = i * 2 + 1;
+            double u, v, s;
+            double sinBLambda = Math.Sin(_b * input[xIndex]);
+
+            // Points within 1e-10 of a pole have an infinite or zero q, so s is fixed at plus or
+            // minus sin(gamma0) and u is taken linearly from latitude.
+            if (Math.Abs(Math.Abs(input[yIndex]) - HalfPi) <= 1e-10)
+            {
+                s = input[yIndex] < 0d ? -_sinGamma0 : _sinGamma0;
+                u = _a * input[yIndex] / _b;
+            }
+            else
+            {
+                double q = _e / (_isEllipsoidal
+                    ? Math.Pow(MathUtil.zbr(input[yIndex], Math.Sin(input[yIndex]), tvb()), _b)
+                    : HalfColatitudeTangent(input[yIndex]));
+                double halfDifference = 0.5 * (q - 1d / q);
+                s = 2d * (halfDifference * _sinGamma0 - sinBLambda * _cosGamma0) / (q + 1d / q);
+                double cosBLambda = Math.Cos(_b * input[xIndex]);
+                // Below 1e-07 the atan argument would blow up; u then falls back to a linear term
+                // in longitude instead.
+                if (Math.Abs(cosBLambda) >= 1e-07)
+                {
+                    u = _a * Math.Atan((halfDifference * _cosGamma0 + sinBLambda * _sinGamma0) / cosBLambda) / _b;
+                    // Atan only covers half a turn, so points with negative cos(B*lambda) are
+                    // moved by pi*A/B onto the far branch.
+                    if (cosBLambda < 0d)
+                    {
+                        u += Math.PI * _a / _b;
+                    }
+                }
+                else
+                {
+                    u = _a * _b * input[xIndex];
+                }
+            }
+
+            // When |s| is within 1e-10 of 1 the log term below tends to infinity, so the point is
+            // written as NaN rather than as an infinite value.
+            if (Math.Abs(Math.Abs(s) - 1d) <= 1e-10)
+            {
+                output[xIndex] = double.NaN;
+                output[yIndex] = double.NaN;
+            }
+            else
+            {
+                v = 0.5 * _a * Math.Log((1d - s) / (1d + s)) / _b;
+                if (!_applyRotation)
+                {
+                    output[xIndex] = u;
+                    output[yIndex] = v;
+                }
+                else
+                {
+                    output[xIndex] = v * _cosRotation + u * _sinRotation;
+                    output[yIndex] = u * _cosRotation - v * _sinRotation;
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Inverse transform over the same interleaved pair layout as the forward transform.
+    /// </summary>
+    protected override void __n609acedf15e80798adca4bca(double[] input, double[] output, int start, int count)
+    {
+        for (int i = start; i < start + count; i++)
+        {
+            int xIndex = i * 2;
+            int yIndex = i * 2 + 1;
+            double u, v;
+
+            if (!_applyRotation)
+            {
+                u = input[xIndex];
+                v = input[yIndex];
+            }
+            else
+            {
+                v = input[xIndex] * _cosRotation - input[yIndex] * _sinRotation;
+                // With rotation the stored (x, y) pair is (v, u) rotated by alpha; this applies
+                // the inverse of the forward rotation so u and v come back before unprojecting.
+                u = input[yIndex] * _cosRotation + input[xIndex] * _sinRotation;
+            }
+
+            double q = Math.Exp(-_b * v / _a);
+            double halfDifference = 0.5 * (q - 1d / q);
+            double sinBu = Math.Sin(_b * u / _a);
+            double up = 2d * (sinBu * _cosGamma0 + halfDifference * _sinGamma0) / (q + 1d / q);
+
+            // When |up| is within 1e-10 of 1 the point is at a pole, so longitude is set to 0 and
+            // latitude to plus or minus HalfPi instead of dividing by zero in the square root.
+            if (Math.Abs(Math.Abs(up) - 1d) < 1e-10)
+            {
+                output[xIndex] = 0d;
+                output[yIndex] = up < 0d ? -HalfPi : HalfPi;
+            }
+            else
+            {
+                output[yIndex] = _e / Math.Sqrt((1d + up) / (1d - up));
+                if (_isEllipsoidal)
+                {
+                    output[yIndex] = MathUtil.zbt(Math.Pow(output[yIndex], 1d / _b), tvb());
+                    // zbt returning double.MaxValue is treated as a failure signal; the point
+                    // becomes NaN and the longitude step below is skipped.
+                    if (output[yIndex] == double.MaxValue)
+                    {
+                        output[xIndex] = double.NaN;
+                        output[yIndex] = double.NaN;
+                        continue;
+                    }
+                }
+                else
+                {
+                    output[yIndex] = HalfPi - 2d * Math.Atan(output[yIndex]);
+                }
+
+                output[xIndex] = -Math.Atan2(halfDifference * _cosGamma0 - sinBu * _sinGamma0, Math.Cos(_b * u / _a)) / _b;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Derives A, B, E and gamma0 from the parameters; these must be set before either transform
+    /// runs.
+    /// </summary>
+    protected override void Setup(ResourceHandle2 parameters)
+    {
+        double f, d, cosPhi0, k, sinPhi0;
+        double toRadians = parameters.hmx().rqx().cvc();
+
+        // Rotation is applied when the hpc value is absent or zero; any nonzero value keeps raw
+        // (u, v) output.
+        _applyRotation = !parameters.hpc().HasValue || parameters.hpc().Value == 0;
+        _centralLongitude = parameters.hni().Value * toRadians;
+        if (parameters.hog().HasValue)
+        {
+            _alpha = parameters.hog().Value * toRadians;
+        }
+
+        // Alpha near 0 or plus or minus 90 degrees, or a tvh latitude near a pole, makes the setup
+        // degenerate, so these cases throw ProjectionException 32 before any division.
+        if (Math.Abs(_alpha) < 1e-07 || Math.Abs(Math.Abs(tvh()) - HalfPi) <= 1e-07 || Math.Abs(Math.Abs(_alpha) - HalfPi) <= 1e-07)
+        {
+            throw new ProjectionException(32);
+        }
+
+        _isEllipsoidal = tvf() > 0d;
+        k = _isEllipsoidal ? Math.Sqrt(tux()) : 1d;
+
+        if (Math.Abs(tvh()) > 1e-10)
+        {
+            sinPhi0 = Math.Sin(tvh());
+            cosPhi0 = Math.Cos(tvh());
+            if (_isEllipsoidal)
+            {
+                double con = 1d - tvf() * sinPhi0 * sinPhi0;
+                _b = cosPhi0 * cosPhi0;
+                _b = Math.Sqrt(1d + tvf() * _b * _b / tux());
+                _a = _b * tvp() * k / con;
+                d = _b * k / (cosPhi0 * Math.Sqrt(con));
+            }
+            else
+            {
+                _b = 1d;
+                _a = tvp();
+                d = 1d / cosPhi0;
+            }
+
+            // d is at least 1 in exact arithmetic; rounding can push d*d-1 slightly negative, so
+            // it is clamped to 0 before the square root.
+            if ((f = d * d - 1d) <= 0d)
+            {
+                f = 0d;
+            }
+            else
+            {
+                f = Math.Sqrt(f);
+                // f takes the sign of the tvh latitude so the southern hemisphere uses the
+                // mirrored branch.
+                if (tvh() < 0d)
+                {
+                    f = -f;
+                }
+            }
+
+            _e = f = f + d;
+            if (_isEllipsoidal)
+            {
+                _e *= Math.Pow(MathUtil.zbr(tvh(), sinPhi0, tvb()), _b);
+            }
+            else
+            {
+                _e *= HalfColatitudeTangent(tvh());
+            }
+        }
+        else
+        {
+            // With tvh at zero, d, f and E all reduce to 1; for example gamma0 then equals
+            // asin(sin(alpha)), which is alpha itself.
+            _b = 1d / k;
+            _a = tvp();
+            _e = d = f = 1d;
+        }
+
+        _gamma0 = Math.Asin(Math.Sin(_alpha) / d);
+        // The central longitude is shifted by asin(0.5*(f-1/f)*tan(gamma0))/B; with f = 1 the
+        // shift is 0 and the stored value is the central longitude unchanged.
+        tvk(_centralLongitude - Math.Asin(0.5 * (f - 1d / f) * Math.Tan(_gamma0)) / _b);
+        // The shifted longitude from tvj is written back to the parameters after tvk has set it.
+        parameters.hpp(tvj());
+        _sinGamma0 = Math.Sin(_gamma0);
+        _cosGamma0 = Math.Cos(_gamma0);
+        _sinRotation = Math.Sin(_alpha);
+        _cosRotation = Math.Cos(_alpha);
+    }
+
+    /// <summary>
+    /// Returns tan((90 degrees - latitude)/2); for latitude 0 this is tan(45 degrees) = 1.
+    /// </summary>
+    private static double HalfColatitudeTangent(double latitude)
+    {
+        return Math.Tan(0.5 * (HalfPi - latitude));
+    }
+}
+
+/// <summary>
+/// Builds seventeen setting nodes; the resource ids for some names and labels repeat across nodes.
+/// </summary>
+internal sealed class SettingsSchema : ReflectiveModel
+{
+    public readonly ResourceHandle2
+        SettingNode1,
+        SettingNode2,
+        SettingNode3,
+        SettingNode4,
+        SettingNode5,
+        SettingNode6,
+        SettingNode7,
+        SettingNode8,
+        SettingNode9,
+        SettingNode10,
+        SettingNode11,
+        SettingNode12,
+        SettingNode13,
+        SettingNode14,
+        SettingNode15,
+        SettingNode16,
+        SettingNode17;
+    public SettingsSchema()
+    {
+        SettingNode1 = ResourceHandle2.hpv(StringResolver.GetString(1490136147), null, -1);
+        SettingNode2 = ResourceHandle2.hpv(StringResolver.GetString(1490136116), null, -1);
+        SettingNode3 = ResourceHandle2.hpv(StringResolver.GetString(1490136981), null, -1);
+        SettingNode4 = ResourceHandle2.hpv(StringResolver.GetString(1490136950), null, -1);
+        SettingNode5 = ResourceHandle2.hpv(StringResolver.GetString(1490136790), null, -1);
+        SettingNode6 = ResourceHandle2.hpv(StringResolver.GetString(1490136758), null, -1);
+        SettingNode7 = ResourceHandle2.hpv(StringResolver.GetString(1490136758), null, -1);
+        SettingNode8 = ResourceHandle2.hpv(StringResolver.GetString(1490136657), null, -1);
+        SettingNode9 = ResourceHandle2.hpv(StringResolver.GetString(1490136625), null, -1);
+        SettingNode10 = ResourceHandle2.hpv(StringResolver.GetString(1490135441), null, -1);
+        SettingNode11 = ResourceHandle2.hpv(StringResolver.GetString(1490135409), null, -1);
+        SettingNode12 = ResourceHandle2.hpv(StringResolver.GetString(1490135248), null, -1);
+        SettingNode13 = ResourceHandle2.hpv(StringResolver.GetString(1490135119), null, -1);
+        SettingNode14 = ResourceHandle2.hpv(StringResolver.GetString(1490135099), null, -1);
+        SettingNode15 = ResourceHandle2.hpv(StringResolver.GetString(1490135974), null, -1);
+        SettingNode16 = ResourceHandle2.hpv(StringResolver.GetString(1490135891), null, -1);
+        SettingNode17 = ResourceHandle2.hpv(StringResolver.GetString(1490135974), null, -1);
+
+        SettingNode1.hnn(StringResolver.GetString(1490135789));
+        SettingNode2.hnn(StringResolver.GetString(1490135686));
+        SettingNode3.hnn(StringResolver.GetString(1490135724));
+        SettingNode4.hnn(StringResolver.GetString(1490135646));
+        SettingNode5.hnn(StringResolver.GetString(1490135648));
+        SettingNode6.hnn(StringResolver.GetString(1490135553));
+        SettingNode7.hnn(StringResolver.GetString(1490130381));
+        SettingNode8.hnn(StringResolver.GetString(1490130425));
+        SettingNode9.hnn(StringResolver.GetString(1490130322));
+        SettingNode10.hnn(StringResolver.GetString(1490130360));
+        SettingNode11.hnn(StringResolver.GetString(1490130282));
+        SettingNode12.hnn(StringResolver.GetString(1490130188));
+        SettingNode13.hnn(StringResolver.GetString(1490130221));
+        SettingNode14.hnn(StringResolver.GetString(1490130237));
+        SettingNode15.hnn(StringResolver.GetString(1490130125));
+        SettingNode16.hnn(StringResolver.GetString(1490130144));
+        SettingNode17.hnn(StringResolver.GetString(1490130068));
+
+        SettingNode1.hmx().rqw(StringResolver.GetString(1490295676));
+        SettingNode2.hmx().rqw(StringResolver.GetString(1490295676));
+        SettingNode3.hmx().rqw(StringResolver.GetString(1490295676));
+        SettingNode4.hmx().rqw(StringResolver.GetString(1490295676));
+        SettingNode5.hmx().rqw(StringResolver.GetString(1490295676));
+        SettingNode6.hmx().rqw(StringResolver.GetString(1490332512));
+        SettingNode7.hmx().rqw(StringResolver.GetString(1490332503));
+        SettingNode8.hmx().rqw(StringResolver.GetString(1490295676));
+        SettingNode9.hmx().rqw(StringResolver.GetString(1490295676));
+        SettingNode10.hmx().rqw(StringResolver.GetString(1490295676));
+        SettingNode11.hmx().rqw(StringResolver.GetString(1490295676));
+        SettingNode12.hmx().rqw(StringResolver.GetString(1490295676));
+        SettingNode13.hmx().rqw(StringResolver.GetString(1490295676));
+        SettingNode14.hmx().rqw(StringResolver.GetString(1490295676));
+        SettingNode15.hmx().rqw(StringResolver.GetString(1490295676));
+        SettingNode16.hmx().rqw(StringResolver.GetString(1490295676));
+        SettingNode17.hmx().rqw(StringResolver.GetString(1490295676));
+
+        SettingNode1.hmx().rqr().vla(StringResolver.GetString(1490337368));
+        SettingNode2.hmx().rqr().vla(StringResolver.GetString(1490337368));
+        SettingNode3.hmx().rqr().vla(StringResolver.GetString(1490337368));
+        SettingNode4.hmx().rqr().vla(StringResolver.GetString(1490337368));
+        SettingNode5.hmx().rqr().vla(StringResolver.GetString(1490337368));
+        SettingNode6.hmx().rqr().vla(StringResolver.GetString(1490332407));
+        SettingNode7.hmx().rqr().vla(StringResolver.GetString(1490332396));
+        SettingNode8.hmx().rqr().vla(StringResolver.GetString(1490337368));
+        SettingNode9.hmx().rqr().vla(StringResolver.GetString(1490337368));
+        SettingNode10.hmx().rqr().vla(StringResolver.GetString(1490337368));
+        SettingNode11.hmx().rqr().vla(StringResolver.GetString(1490337368));
+        SettingNode12.hmx().rqr().vla(StringResolver.GetString(1490337368));
+        SettingNode13.hmx().rqr().vla(StringResolver.GetString(1490337368));
+        SettingNode14.hmx().rqr().vla(StringResolver.GetString(1490337368));
+        SettingNode15.hmx().rqr().vla(StringResolver.GetString(1490337368));
+        SettingNode16.hmx().rqr().vla(StringResolver.GetString(1490337368));
+        SettingNode17.hmx().rqr().vla(StringResolver.GetString(1490337368));
+    }
+}
+
+/// <summary>
+/// Classe de buffer pour l'information de debogage
+/// </summary>
+public sealed partial class DoubleBufferedStats
+{
+    private Vortice.Direct3D11.ID3D11Buffer _time_Buffer,
+                                            _time_Buffer_Lagged,
+                                            _time_Buffer_Copy;
+    private int _draw_Count = 0,
+                    _PSSetSamplers_All_Count = 0,
+                    _cs_SetShader_Count = 0,
+                    _cs_SetSamplers_Count = 0,
+                    _testALLTime_frequenceMAX = 0,
+                    _testALLTime_harmonicMAX = 0,
+                    _testALLTime_PSSetSamplers_All_Duree_MAX = 0,
+                    _testALLTime_cs_SetSamplers_Duree_MAX = 0;
+    private bool _time_Buffer_State_Ready = false;
+    private bool _time_Buffer_State_Ready_USE = true;
+    public DoubleBufferedStats()
+    {
+        // Both staging buffers are 17344 bytes, the same as the 4336 ints of the copy buffer at 4
+        // bytes each, so CopyResource between them keeps matching sizes.
+        _time_Buffer = GraphicsDevice.Device11.CreateBuffer(17344, BindFlags.None, ResourceUsage.Staging, CpuAccessFlags.Read);
+        _time_Buffer_Lagged = GraphicsDevice.Device11.CreateBuffer(17344, BindFlags.None, ResourceUsage.Staging, CpuAccessFlags.Read);
+        int[] x = new int[4336];
+        _time_Buffer_Copy = GraphicsDevice.Device11.CreateBuffer(x, BindFlags.None, ResourceUsage.Default, CpuAccessFlags.None);
+    }
+    public bool IsReady() { return ViewRenderer.DebugCapture; }
+    public Vortice.Direct3D11.ID3D11Buffer GetActiveBuffer() { return _time_Buffer; }
+    /// <summary>
+    /// Swaps the current and lagged buffers, so the buffer read this frame is the one filled on the
+    /// previous call.
+    /// </summary>
+    public void SwapBuffers(bool changed)
+    {
+        var temp = _time_Buffer_Lagged;
+        _time_Buffer_Lagged = _time_Buffer;
+        _time_Buffer = temp;
+
+        if (IsReady())
+        {
+            // The copy into the new current buffer is skipped when changed is true.
+            if (!changed)
+                GraphicsDevice.Context11.CopyResource(_time_Buffer, _time_Buffer_Copy);
+        }
+
+        // The counters are cleared only when the previous call passed changed as true, since that
+        // flag is stored at the end of this method.
+        if (_time_Buffer_State_Ready_USE)
+        {
+            _draw_Count =
+                _PSSetSamplers_All_Count =
+                    _cs_SetShader_Count =
+                         _cs_SetSamplers_Count = 0;
+
+            _testALLTime_frequenceMAX =
+                _testALLTime_harmonicMAX =
+                     _testALLTime_PSSetSamplers_All_Duree_MAX =
+                         _testALLTime_cs_SetSamplers_Duree_MAX = 0;
+        }
+
+        {
+            // Saved for the next swap, where it decides whether the counters are reset.
+            _time_Buffer_State_Ready_USE = changed;
+            _time_Buffer_State_Ready = false;
+        }
+    }
+    private string FormatCounts(int count, int size, int extraCount, int extraSize)
+    {
+        string result = string.Empty;
+
+        // Above 10000 combined counts the figures are shown divided by 1024; below that they are
+        // shown as is, and size is divided by 3 in both cases.
+        if (count + extraCount > 10000)
+        {
+            result =
+                string.Format(StringResolver.GetString(1490370603), count / 0x400, size / 3 / 0x400) +
+                (extraCount > 0 ? string.Format(StringResolver.GetString(1490370608), extraCount / 0x400, extraSize / 3 / 0x400) : string.Empty);
+        }
+        else
+        {
+            result =
+                string.Format(StringResolver.GetString(1490371542), count, size / 3) +
+                (extraCount > 0 ? string.Format(StringResolver.GetString(1490370608), extraCount, extraSize / 3) : string.Empty);
+        }
+
+        return result;
+    }
+    public void ReportUsage(DebugOverlay overlay)
+    {
+        if (!IsReady())
+            return;
+
+        owv(overlay);
+    }
+    public void ReportStatistics(DebugOverlay overlay)
+    {
+        if (!IsReady())
+            return;
+
+        // owv is called with null here, while ReportUsage passes the overlay.
+        owv(null);
+        overlay.FrameStats.Add(StringResolver.GetString(1490371580) + _draw_Count.ToString() + StringResolver.GetString(1490371467) + _PSSetSamplers_All_Count.ToString() + StringResolver.GetString(1490371457) + _cs_SetShader_Count.ToString() + StringResolver.GetString(1490371467) + _cs_SetSamplers_Count.ToString());
+        overlay.FrameStats.Add(FormatCounts(_testALLTime_frequenceMAX, _testALLTime_PSSetSamplers_All_Duree_MAX, _testALLTime_harmonicMAX, _testALLTime_cs_SetSamplers_Duree_MAX));
+        overlay.FrameStats.Add(StringResolver.GetString(1490371472) + GraphicsDevice.GetCurrentUsage().ToString() + StringResolver.GetString(1490412803) + GraphicsDevice.GetAvailableMemory().ToString() + StringResolver.GetString(1490371504));
+    }
+}
+
+/// <summary>
+/// Compiles one shader per value of each enum: T0 for vertex, T1 for pixel, T2 for compute shaders,
+/// and stores each at the index of its enum value.
+/// </summary>
+public sealed class ShaderLibrary<T0, T1, T2> where T0 : System.Enum, System.IConvertible where T1 : System.Enum, System.IConvertible where T2 : System.Enum, System.IConvertible
+{
+    /// <summary>
+    /// Vertex shaders.
+    /// </summary>
+    protected Vortice.Direct3D11.ID3D11VertexShader[] VertexShaders;
+    /// <summary>
+    /// Pixel shaders.
+    /// </summary>
+    protected Vortice.Direct3D11.ID3D11PixelShader[] PixelShaders;
+    /// <summary>
+    /// Compute shaders.
+    /// </summary>
+    protected Vortice.Direct3D11.ID3D11ComputeShader[] ComputeShaders;
+    /// <summary>
+    /// The collection of shader signatures.
+    /// </summary>
+    public ShaderInputSignature[] InputSignatures;
+
+    protected string SourcePath;
+
+    protected string ShaderDirectory;
+
+    protected string ShaderVersion;
+
+    /// <summary>
+    /// This value is used to load assembly resources from this assembly.
+    /// </summary>
+    protected System.Reflection.Assembly ResourceAssembly;
+    private Vortice.Direct3D11.ID3D11Device device;
+
+    public ShaderLibrary(
+        Vortice.Direct3D11.ID3D11Device computeShaderDevice,
+        string inResourceName,
+        string outputShaderPath,
+        string shaderProfile,
+        string shaderProfilePrefix = null,
+        System.Collections.Generic.IEnumerable<ShaderMacro2> inInclusions = null)
+        : this(System.Reflection.Assembly.GetCallingAssembly(), computeShaderDevice, null, outputShaderPath, shaderProfile, shaderProfilePrefix, new IncludeResolver(inInclusions))
+    {
+        using (System.IO.Stream inStream = this.ResourceAssembly.GetManifestResourceStream(inResourceName))
+        {
+            if (inStream == null)
+            {
+                throw new System.Exception(StringResolver.GetString(1490173071) + inResourceName + StringResolver.GetString(1490173080));
+            }
+
+            // The prefix is placed before the resource text, so it becomes the first part of the
+            // compiled source.
+            SourcePath = shaderProfilePrefix + new System.IO.StreamReader(inStream).ReadToEnd();
+        }
+
+        CompileAll();
+    }
+
+    /// <summary>
+    /// This constructor is used internally to load embedded resources.
+    /// </summary>
+    protected ShaderLibrary(
+        System.Reflection.Assembly assembly,
+        Vortice.Direct3D11.ID3D11Device computeShaderDevice,
+        string shaderCode,
+        string outputShaderPath,
+        string shaderProfile,
+        string shaderProfilePrefix = null,
+        IncludeResolver inclusions = null)
+        : this(assembly, computeShaderDevice, shaderCode, (string)null, shaderProfile)
+    {
+        this.IncludeHandler = inclusions;
+
+        // The output path is combined under the application base directory and StringTable.Text.
+        this.ShaderDirectory = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, StringTable.Text, outputShaderPath);
+
+        // Only compiles when source code was given; the public constructor passes null here and
+        // compiles after loading its resource itself.
+        if (this.SourcePath != null)
+        {
+            this.CompileAll();
+        }
+    }
+
+    public System.Collections.Generic.List<Vortice.Direct3D11.ID3D11GeometryShader> GeometryShaders = new();
+
+    public System.Collections.Generic.List<Vortice.Direct3D11.ID3D11HullShader> HullShaders = new();
+
+    public System.Collections.Generic.List<Vortice.Direct3D11.ID3D11DomainShader> DomainShaders = new();
+
+    protected IncludeResolver IncludeHandler = new IncludeResolver(new ShaderMacro2[0]);
+    private ShaderLibrary(
+        System.Reflection.Assembly assembly,
+        Vortice.Direct3D11.ID3D11Device computeShaderDevice,
+        string shaderCode,
+        string outputShaderPath,
+        string shaderProfile)
+    {
+        this.ResourceAssembly = assembly;
+        this.device = computeShaderDevice;
+        this.SourcePath = shaderCode;
+        this.ShaderDirectory = outputShaderPath;
+        this.ShaderVersion = shaderProfile;
+    }
+
+    public ShaderLibrary<T0, T1, T2> WithResource(string inResourceName, string inShaderProfile)
+    {
+        // Load resource.
+        using (System.IO.Stream inStream = this.ResourceAssembly.GetManifestResourceStream(inResourceName))
+        {
+            if (inStream == null)
+            {
+                throw new System.Exception(StringResolver.GetString(1490173071) + inResourceName + StringResolver.GetString(1490173080));
+            }
+
+            string inPrefix = new System.IO.StreamReader(inStream).ReadToEnd();
+            string loadedProfile = inShaderProfile + StringResolver.GetString(1490173095) + this.SourcePath + StringResolver.GetString(1490418028) + inPrefix;
+
+            // Returns a new library compiled from the combined text; this instance is not changed.
+            return new(this.ResourceAssembly, this.device, loadedProfile, this.ShaderDirectory, this.ShaderVersion, null, this.IncludeHandler);
+        }
+    }
+
+    /// <summary>
+    /// Returns whether the current and original compute shader device contexts are different.
+    /// </summary>
+    public bool HasDeviceChanged()
+    {
+        return this.device != GraphicsDevice.Context11.Device;
+    }
+    private string ResolveShaderPath(string inPath)
+    {
+        string inEndofLocation = StringResolver.GetString(1490173006);
+        // On a match the first five characters from the match start are taken as the root; a
+        // relative root is replaced by a full path built from the shader directory.
+        int inStartFolder = inPath.IndexOf(inEndofLocation);
+        if (inStartFolder != -1)
+        {
+            string inRoot = inPath.Substring(0, inStartFolder + 5);
+            if (string.IsNullOrEmpty(System.IO.Path.GetPathRoot(inRoot)))
+            {
+                string fullRoot = System.IO.Path.GetFullPath(this.ShaderDirectory.Replace(System.IO.Path.GetFileName(this.ShaderDirectory), inRoot));
+                return inPath.Replace(inRoot, fullRoot);
+            }
+            else
+            {
+                return inPath;
+            }
+        }
+        else
+        {
+            return inPath;
+        }
+    }
+    private void CompileAll()
+    {
+        try
+        {
+            System.Array inVertexShaderDescriptors = System.Enum.GetValues(typeof(T0));
+            System.Array inPixelShaderDescriptors = System.Enum.GetValues(typeof(T1));
+            System.Array inComputeShaderDescriptors = System.Enum.GetValues(typeof(T2));
+
+            // Arrays are sized by enum value count but indexed by enum value, so each enum must
+            // hold the values 0 to count-1 without gaps or duplicates.
+            this.VertexShaders = new ID3D11VertexShader[inVertexShaderDescriptors.Length];
+            this.InputSignatures = new ShaderInputSignature[this.VertexShaders.Length];
+            this.PixelShaders = new ID3D11PixelShader[inPixelShaderDescriptors.Length];
+            this.ComputeShaders = new ID3D11ComputeShader[inComputeShaderDescriptors.Length];
+
+            System.Threading.Tasks.Parallel.For(0, inVertexShaderDescriptors.Length, (inIndex) =>
+            {
+                // Each parallel task gets its own resolver that shares the same include
+                // dictionary, which is only read during compilation.
+                IncludeResolver inInclude = new(this.IncludeHandler);
+                Blob inCompiledVertexShader = Vortice.D3DCompiler.Compiler.Compile(this.SourcePath, inVertexShaderDescriptors.GetValue(inIndex).ToString(), this.ShaderDirectory, new ShaderMacro[0], inInclude, StringResolver.GetString(1490173165) + this.ShaderVersion, ShaderFlags.None, EffectFlags.None);
+
+                object inValue = inVertexShaderDescriptors.GetValue(inIndex);
+
+                this.VertexShaders[(int)inValue] = this.device.CreateVertexShader(inCompiledVertexShader);
+                this.InputSignatures[(int)inValue] = ShaderInputSignature.FromBlob(inCompiledVertexShader);
+            });
+
+            System.Threading.Tasks.Parallel.For(0, inPixelShaderDescriptors.Length, (inIndex) =>
+            {
+                IncludeResolver inInclude = new(this.IncludeHandler);
+                Blob inCompiledPixelShader = Vortice.D3DCompiler.Compiler.Compile(this.SourcePath, inPixelShaderDescriptors.GetValue(inIndex).ToString(), this.ShaderDirectory, new ShaderMacro[0], inInclude, StringResolver.GetString(1490173155) + this.ShaderVersion, ShaderFlags.None, EffectFlags.None);
+
+                this.PixelShaders[(int)inPixelShaderDescriptors.GetValue(inIndex)] = this.device.CreatePixelShader(inCompiledPixelShader);
+            });
+
+            System.Threading.Tasks.Parallel.For(0, inComputeShaderDescriptors.Length, (inIndex) =>
+            {
+                IncludeResolver inInclude = new(this.IncludeHandler);
+                Blob inCompiledComputeShader = Vortice.D3DCompiler.Compiler.Compile(this.SourcePath, inComputeShaderDescriptors.GetValue(inIndex).ToString(), this.ShaderDirectory, new ShaderMacro[0], inInclude, StringResolver.GetString(1490173177) + this.ShaderVersion, ShaderFlags.None, EffectFlags.None);
+                this.ComputeShaders[(int)inComputeShaderDescriptors.GetValue(inIndex)] = this.device.CreateComputeShader(inCompiledComputeShader);
+            });
+        }
+        catch (System.Exception inException)
+        {
+            // Parallel.For wraps failures in AggregateException; only the first inner exception is
+            // reported.
+            if (inException is System.AggregateException inAggregateException && inAggregateException.InnerExceptions.Count > 0)
+            {
+                inException = inAggregateException.InnerExceptions[0];
+            }
+
+            string inMessage = inException.Message;
+            if (inException is SharpGen.Runtime.SharpGenException)
+            {
+                inMessage = this.ResolveShaderPath(inMessage);
+            }
+
+            // A new exception is thrown only when path rewriting changed the message; otherwise
+            // the original exception is rethrown.
+            if (inException.Message != inMessage)
+            {
+                throw new SharpGen.Runtime.SharpGenException(inMessage, null);
+            }
+
+            throw inException;
+        }
+    }
+
+    public void AddGeometryShader(Vortice.Direct3D11.ID3D11Device inDevice, string inShaderCode)
+    {
+        Blob inCompiledGeometryShader = null;
+        try
+        {
+            inCompiledGeometryShader = Vortice.D3DCompiler.Compiler.Compile(this.SourcePath, inShaderCode, this.ShaderDirectory, new ShaderMacro[0], this.IncludeHandler, StringResolver.GetString(1490172994) + this.ShaderVersion, ShaderFlags.None, EffectFlags.None);
+            this.GeometryShaders.Add(inDevice.CreateGeometryShader(inCompiledGeometryShader));
+        }
+        catch (System.Exception)
+        {
+            throw;
+        }
+    }
+
+    public void AddHullShader(Vortice.Direct3D11.ID3D11Device inDevice, string inShaderCode)
+    {
+        Blob inCompiledHullShader = null;
+        try
+        {
+            inCompiledHullShader = Vortice.D3DCompiler.Compiler.Compile(this.SourcePath, inShaderCode, this.ShaderDirectory, new ShaderMacro[0], this.IncludeHandler, StringResolver.GetString(1490173016) + this.ShaderVersion, ShaderFlags.None, EffectFlags.None);
+            this.HullShaders.Add(inDevice.CreateHullShader(inCompiledHullShader));
+        }
+        catch (System.Exception)
+        {
+            throw;
+        }
+    }
+
+    public void AddDomainShader(Vortice.Direct3D11.ID3D11Device inDevice, string inShaderCode)
+    {
+        Blob inCompiledDomainShader = null;
+        try
+        {
+            inCompiledDomainShader = Vortice.D3DCompiler.Compiler.Compile(this.SourcePath, inShaderCode, this.ShaderDirectory, new ShaderMacro[0], this.IncludeHandler, StringResolver.GetString(1490173038) + this.ShaderVersion, ShaderFlags.None, EffectFlags.None);
+            this.DomainShaders.Add(inDevice.CreateDomainShader(inCompiledDomainShader));
+        }
+        catch (System.Exception)
+        {
+            throw;
+        }
+    }
+
+    /// <summary>
+    /// This class provides helper implementation to resolve included files from inside assemblies.
+    /// </summary>
+    protected sealed class IncludeResolver : SharpGen.Runtime.CallbackBase, Vortice.Direct3D.Include
+    {
+        /// <summary>
+        /// This is used to store the included shader code.
+        /// </summary>
+        private System.Collections.Generic.Dictionary<string, byte[]> includedCode = new System.Collections.Generic.Dictionary<string, byte[]>();
+        public IncludeResolver(System.Collections.Generic.IEnumerable<ShaderMacro2> includes)
+        {
+            if (includes == null) return;
+
+            foreach (ShaderMacro2 kvp in includes)
+            {
+                string inLoadedIncludeFile = null;
+
+                using (System.IO.Stream inStream = kvp.xno.GetManifestResourceStream(kvp.xnp))
+                {
+                    if (inStream == null)
+                    {
+                        throw new System.Exception(StringResolver.GetString(1490173071) + kvp.xnp + StringResolver.GetString(1490173080));
+                    }
+
+                    inLoadedIncludeFile = new System.IO.StreamReader(inStream).ReadToEnd();
+                }
+
+                string inIncludeFile = kvp.xnp;
+                // The key is the text after the second-to-last dot, lowercased; for example
+                // A.B.common.hlsl becomes common.hlsl, which is matched against the include file
+                // name.
+                string inNormalizedPath = inIncludeFile.Substring(inIncludeFile.LastIndexOf('.', inIncludeFile.LastIndexOf('.') - 1) + 1).ToLower();
+                this.includedCode[inNormalizedPath] = System.Text.Encoding.UTF8.GetBytes(inLoadedIncludeFile);
+            }
+        }
+        public IncludeResolver(IncludeResolver source)
+        {
+            // The dictionary is shared by reference, not copied.
+            this.includedCode = source.includedCode;
+        }
+
+        public void Close(System.IO.Stream stream)
+        {
+            stream.Dispose();
+        }
+
+        public System.IO.Stream Open(Vortice.Direct3D.IncludeType type, string fileName, System.IO.Stream parentStream)
+        {
+            // Lookups use only the lowercased file name, so folders in include paths are ignored
+            // and names that differ only in case match the same entry.
+            string inFileName = System.IO.Path.GetFileName(fileName).ToLower();
+            if (this.includedCode.TryGetValue(inFileName, out byte[] inShaderByteCode))
+            {
+                return new System.IO.MemoryStream(inShaderByteCode);
+            }
+
+            // A null stream is returned for names that are not in the dictionary.
+            return null;
+        }
+    }
+}
