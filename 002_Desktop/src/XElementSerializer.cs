@@ -398,12 +398,12 @@ public partial class XElementSerializer
     {
         IEnumerable<T> ts;
 
-        // Blank input gives an empty collection. Items are split on single spaces only, so two
-        // spaces in a row pass an empty string to cast.
+        // Blank input gives an empty collection. Items are split on the separator WriteMember joins
+        // them with, so two separators in a row pass an empty string to cast.
         if (string.IsNullOrWhiteSpace(str))
             ts = new List<T>();
         else
-            ts = str.Split(' ').Select(x => cast(x, CultureInfo.InvariantCulture));
+            ts = str.Split(new[] { StringResolver.GetString(1490414976) }, StringSplitOptions.None).Select(x => cast(x, CultureInfo.InvariantCulture));
 
         if (toArray)
             return ts.ToArray();
@@ -480,7 +480,7 @@ public partial class XElementSerializer
             }
             else
             {
-                yield return ReadValue( t, StringResolver.GetString(1490410652), GetDbNull(), x, name, options );
+                yield return Deserialize( t, StringResolver.GetString(1490410652), GetDbNull(), x, name, options );
             }
         }
     }
@@ -488,11 +488,10 @@ public partial class XElementSerializer
     protected object ParseEnum( Type t, string s )
     {
         // The separator must come after at least one character, so a value that starts with it
-        // falls through to plain Enum.Parse. The split below uses ':', which has to match the
-        // separator written by WriteMember.
+        // falls through to plain Enum.Parse. The split uses the separator written by WriteMember.
         if (s.IndexOf(StringResolver.GetString(1490411475)) > 0)
         {
-            var parts = s.Split(':');
+            var parts = s.Split(new[] { StringResolver.GetString(1490411475) }, StringSplitOptions.None);
             // If the stored name is still defined on the enum, the name wins. Otherwise the number
             // is used, so renamed members still map by value. An unmatched name together with a
             // bad number throws FormatException from Int32.Parse.
@@ -533,14 +532,14 @@ public partial class XElementSerializer
             // Members whose type has this full name are skipped on read, just as WriteMember skips
             // them on write.
             if ( fi.FieldType.FullName == StringResolver.GetString(1490411499) ) continue;
-            fi.SetValue(obj, ReadValue( fi.FieldType, fi.Name, GetDataMemberValue( fi, obj ), ele, t2.ToString(), options ) );        
+            fi.SetValue(obj, Deserialize( fi.FieldType, fi.Name, GetDataMemberValue( fi, obj ), ele, t2.ToString(), options ) );        
         }
         foreach( PropertyInfo pi in TypeInspector.GetProperties( t2 ) )
         {
             // Properties that cannot be both read and written are skipped, because
             // GetDataMemberValue needs the getter and SetValue needs the setter.
             if( !pi.CanWrite || !pi.CanRead || pi.PropertyType.FullName == StringResolver.GetString(1490411499) ) continue;
-            pi.SetValue(obj, ReadValue( pi.PropertyType, pi.Name, GetDataMemberValue(pi, obj), ele, t2.ToString(), options ), null );
+            pi.SetValue(obj, Deserialize( pi.PropertyType, pi.Name, GetDataMemberValue(pi, obj), ele, t2.ToString(), options ), null );
         }
     }
 

@@ -1,13 +1,9 @@
-using Desktop.CAD;
-using Desktop.PasteImage.Model;
-using Desktop.Reports;
 using Desktop.RPC;
 using System;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Xml.Linq;
-using Desktop.Hypertext;
 
 namespace Desktop
 {

@@ -1,4 +1,3 @@
-using Desktop.PasteImage.Model;
 using System;
 using System.Collections.Generic;
 using System.IO.Compression;

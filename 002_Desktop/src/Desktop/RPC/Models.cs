@@ -1,5 +1,4 @@
 using DotSpatial.Positioning;
-using Models;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 
@@ -115,10 +114,10 @@ namespace Desktop.RPC
         public string CachePath;
 
         [DataMember(IsRequired = false)]
-        public LevelTypeEnum Type = LevelTypeEnum.Standard;
+        public LevelTypeEnum Type = LevelTypeEnum.FixedHeight;
 
         [DataMember(IsRequired = false)]
-        public LevelUserTypeEnum UserType = LevelUserTypeEnum.Standard;
+        public LevelUserTypeEnum UserType = LevelUserTypeEnum.Normal;
 
         [DataMember(IsRequired = false)]
         public ViewDrawingGeoInfo Geometry;	// Drawing geometry azimuth and transposition position
@@ -177,13 +176,13 @@ namespace Desktop.RPC
     }
 
     /// <summary>
-    /// Type stays Unknown until a value is set.
+    /// Type stays Invalid until a value is set.
     /// </summary>
     public class ViewProcessingTask
     {
         public int ID;
         public int BaseBuildingID;
-        public ProcessingTaskTypeEnum Type = ProcessingTaskTypeEnum.Unknown;
+        public ProcessingTaskTypeEnum Type = ProcessingTaskTypeEnum.Invalid;
         public string Definition;
         public string Name;
     }

@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using System.Threading;
+using Desktop;
+using Xunit;
+
+public class StartTests
+{
+    [Fact]
+    public void StartOpensTheMainWindowAndLeavesTheSettingsBehind()
+    {
+        Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "desktop-start-" + Guid.NewGuid().ToString("N")));
+        Directory.CreateDirectory(Settings.TempPath);
+        Settings.Instance = new Settings { WebUri = "page.txt", SiteRightID = 7 };
+        Settings.Save(false);
+
+        Exception failure = null;
+        Thread ui = new Thread(() =>
+        {
+            try { typeof(Program).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] }); }
+            catch (Exception ex) { failure = ex; }
+        });
+        ui.SetApartmentState(ApartmentState.STA);
+        ui.Start();
+        SpinWait.SpinUntil(() => AppState.MainWindow != null && AppState.MainWindow.IsHandleCreated && AppState.MainWindow.Visible, 20000);
+        Assert.True(AppState.MainWindow.Visible);
+        AppState.MainWindow.Invoke((Action)AppState.MainWindow.Close);
+        Assert.True(ui.Join(20000));
+        Assert.Null(failure);
+
+        using (FileStream stream = File.OpenRead(Settings.SettingsFileName))
+        {
+            Settings saved = new XElementSerializer().Deserialize<Settings>(XElementSerializer.LoadElement(stream));
+            Assert.Equal("page.txt", saved.WebUri);
+            Assert.Equal(7, saved.SiteRightID);
+            Assert.True(saved.LastExitClean);
+        }
+    }
+}
