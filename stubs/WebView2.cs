@@ -14,7 +14,7 @@ namespace Microsoft.Web.WebView2.WinForms
     {
         public CoreWebView2 CoreWebView2 { get; private set; }
 
-        public Uri Source => CoreWebView2?.Source == null ? null : new Uri(CoreWebView2.Source);
+        public Uri Source => CoreWebView2?.Source == null ? null : new Uri(CoreWebView2.Source, UriKind.RelativeOrAbsolute);
 
         public Task EnsureCoreWebView2Async(CoreWebView2Environment environment)
         {

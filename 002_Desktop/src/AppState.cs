@@ -1,4 +1,6 @@
 using System;
+using System.Windows.Forms;
+using Windows.ApplicationModel;
 
 /// <summary>
 /// Process-wide state of the desktop program: its main window, whether it is closing, and the folder
@@ -12,6 +14,21 @@ internal static class AppState
 
     // Turns off the custom frame handling and host resizes; nothing sets it in this build.
     public static bool veq;
+
+    // Start flags carried in each diagnostics report; nothing sets them in this build.
+    public static bool StartupOption1, StartupOption2, StartupOption3;
+
+    // Whether the program runs with a package identity (without one, Package.Current throws).
+    public static bool IsPackaged()
+    {
+        try { return Package.Current != null; } catch (InvalidOperationException) { return false; }
+    }
+
+    // Ends the program once an installed update has been started in its place.
+    public static void vez()
+    {
+        Application.Exit();
+    }
 
     public static string GetDataFolder()
     {

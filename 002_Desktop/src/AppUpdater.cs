@@ -83,7 +83,7 @@ public abstract class AppUpdater
 
     public async Task ConfirmAndUpdateAsync()
     {
-        if (MessageBox.Show(AppState.vem, StringResolver.GetString(1490402083), StringResolver.GetString(1490401927), MessageBoxButtons.YesNo) != DialogResult.Yes)
+        if (MessageBox.Show(AppState.MainWindow, StringResolver.GetString(1490402083), StringResolver.GetString(1490401927), MessageBoxButtons.YesNo) != DialogResult.Yes)
             return;
 
         try
@@ -107,15 +107,15 @@ public abstract class AppUpdater
     }
 
     /// <summary>
-    /// The label covers AppState.vem only while installing. The finally block removes it even if
-    /// the install throws. This requires AppState.vem to be non-null.
+    /// The label covers AppState.MainWindow only while installing. The finally block removes it even if
+    /// the install throws. This requires AppState.MainWindow to be non-null.
     /// </summary>
     private async Task<UpdateResult> ShowProgressAsync() {
-        AppState.vem!.Controls.Add(progressLabel);
+        AppState.MainWindow!.Controls.Add(progressLabel);
         progressLabel.BringToFront();
         try {
             return await Instance.InstallUpdateAsync();
-        } finally { AppState.vem!.Controls.Remove(progressLabel); }
+        } finally { AppState.MainWindow!.Controls.Remove(progressLabel); }
     }
 
     public async Task<bool> ConfirmUpdateAsync(bool force) {
@@ -126,11 +126,11 @@ public abstract class AppUpdater
             if (!status.Succeeded() && force)
                 return false;
 
-            MessageBox.Show(AppState.vem, StringResolver.GetString(1490402281), StringResolver.GetString(1490402120));
+            MessageBox.Show(AppState.MainWindow, StringResolver.GetString(1490402281), StringResolver.GetString(1490402120));
 
             // Without a form there is nothing to host the progress label, so the install runs
             // directly.
-            UpdateResult result = AppState.vem is not null ? await ShowProgressAsync() : await Instance.InstallUpdateAsync();
+            UpdateResult result = AppState.MainWindow is not null ? await ShowProgressAsync() : await Instance.InstallUpdateAsync();
             if (!result.IsSuccess()) {
                 throw new Exception(result.ErrorMessage());
             }
@@ -153,7 +153,7 @@ public abstract class AppUpdater
         {
             // The default path is kept unless an argument ends with the suffix. When several
             // arguments match, the last one wins.
-            appInstallerPath = StringResolver.GetString(1490397054);
+            appInstallerPath = Desktop.Settings.Instance.AppInstallerPath ?? StringResolver.GetString(1490397054);
             foreach (var file in args)
                 if (file.EndsWith(StringResolver.GetString(1490396967)))
                     appInstallerPath = file;
@@ -180,7 +180,7 @@ public abstract class AppUpdater
                 using (var identity = WindowsIdentity.GetCurrent())
                 {
                     if (System.Linq.Enumerable.Count(packageManager.FindPackagesForUser(identity.User.ToString(), StringResolver.GetString(1490396554))) > 0)
-                        if (MessageBox.Show(AppState.vem, StringResolver.GetString(1490396581), StringResolver.GetString(1490396385), MessageBoxButtons.OKCancel) == DialogResult.OK)
+                        if (MessageBox.Show(AppState.MainWindow, StringResolver.GetString(1490396581), StringResolver.GetString(1490396385), MessageBoxButtons.OKCancel) == DialogResult.OK)
                             await store.UninstallStorePackageByStoreIdAsync(StringResolver.GetString(1490396315));
                 }
             }
@@ -193,7 +193,7 @@ public abstract class AppUpdater
             string appinstaller = appInstallerPath;
             try
             {
-                PackageInfo info = await PackageUpdater.iht(appinstaller);
+                PackageInfo info = await PackageUpdater.GetUpdateInformationAsync(appinstaller);
                 if (info.GetName() != null)
                     try
                     {
@@ -228,11 +228,11 @@ public abstract class AppUpdater
                 throw new Exception(StringResolver.GetString(1490396248));
 
             // Install info is read again here rather than reused from the check.
-            PackageInfo info = await PackageUpdater.iht(appInstallerPath!);
+            PackageInfo info = await PackageUpdater.GetUpdateInformationAsync(appInstallerPath!);
             if (!info.IsComplete())
                 return new UpdateResult(info.GetName());
 
-            var check = await PackageUpdater.ihr(info);
+            var check = await PackageUpdater.UpdateApplicationAsync(System.Threading.CancellationToken.None, info);
             if (check.IsDefault())
                 return new UpdateResult();
             else if (check.GetText() != null && check.GetText().ToLower().Contains(StringResolver.GetString(1490396278)))

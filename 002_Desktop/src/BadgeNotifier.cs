@@ -68,7 +68,7 @@ public sealed class BadgeNotifier
 
     public static void ClearBadge()
     {
-        if ( AppState.IsApi() == false )
+        if ( AppState.IsPackaged() == false )
             return;
 
         BadgeUpdateManager.CreateBadgeUpdaterForApplication().Clear();
@@ -85,7 +85,7 @@ public sealed class BadgeNotifier
         }
 
         // Outside the app's API mode the badge calls are skipped entirely, here as in ClearBadge.
-        if ( AppState.IsApi() == false )
+        if ( AppState.IsPackaged() == false )
             return;
 
         // Builds <badge value="..."/> and hands it to the app's badge updater, which replaces

@@ -217,7 +217,7 @@ public sealed class DiagnosticsReporter
             // Only characters in the range '0'..'z' are kept, and then at most the first eight of
             // those. The result can be shorter than eight if the hash yields fewer such
             // characters.
-            string hash = new string(PathHelper.ComputeHash(toHash).Where(c => c >= '0' && c <= 'z').Take(8).ToArray());
+            string hash = new string(PathHelper.ComputeMd5Base64(toHash).Where(c => c >= '0' && c <= 'z').Take(8).ToArray());
             info.UserDeviceHash = hash;
             if (cpuName == null)
             {

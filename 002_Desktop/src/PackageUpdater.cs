@@ -4,11 +4,8 @@ using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using Windows.ApplicationModel;
-using Windows.Foundation.Collections;
 using Windows.Management.Deployment;
-using Windows.UI.ViewManagement;
 using Windows.UI;
-using Windows.UI.Xaml;
 
 /// <summary>
 /// Checks an XML release note for a newer package version and installs it. Failures come back as
@@ -29,15 +26,15 @@ public sealed class PackageUpdater {
     }
 
 
-    private static async Task<OptionalText> UpdateApplicationAsync(CancellationToken token, PackageInfo info) {
+    internal static async Task<OptionalText> UpdateApplicationAsync(CancellationToken token, PackageInfo info) {
         try {
-            if (!info.duf()) {
+            if (!info.IsComplete()) {
                 throw new ArgumentException("Error_NoMatch_MustAppxBundle");
             }
 
             token.ThrowIfCancellationRequested();
             UpdateTelemetry.ffa(null, default(UpdateTelemetry.TelemetryLevel));
-            Uri uri = new(info.dtz());
+            Uri uri = new(info.GetSecondaryName());
             PackageManager packageManager = new();
             // ForceApplicationShutdown lets the update close this running app.
             DeploymentResult deploymentResult = await packageManager.UpdatePackageAsync(uri, null, DeploymentOptions.ForceApplicationShutdown);
@@ -49,7 +46,7 @@ public sealed class PackageUpdater {
             return new OptionalText("Error_ErrorCheckingUpdate" + exception.Message);
         }
     }
-    private static async Task<PackageInfo> GetUpdateInformationAsync(string url) {
+    internal static async Task<PackageInfo> GetUpdateInformationAsync(string url) {
         try {
             using Windows.Web.Http.HttpResponseMessage responseMessage = await httpClient.GetAsync(new Uri(url));
             string content = await responseMessage.Content.ReadAsStringAsync();
@@ -127,7 +124,7 @@ public sealed class PackageUpdater {
             userString = Environment.GetEnvironmentVariable("LocalAppData") + "_";
         }
 
-        userString = PathHelper.mgy(userString + Environment.MachineName);
+        userString = PathHelper.ComputeMd5Base64(userString + Environment.MachineName);
 
         // Keeps at most the first 8 characters between '0' and 'z' of the processed string, giving
         // a short seed input.

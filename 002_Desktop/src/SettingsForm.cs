@@ -291,7 +291,7 @@ public sealed class SettingsForm : Form
 
         this.Controls.Add(outsider);
         // The window title is taken from collected system info, not a fixed caption.
-        this.Text = DiagnosticsReporter.CollectSystemInfo(false).hsp();
+        this.Text = DiagnosticsReporter.CollectSystemInfo(false).BuildFingerprint();
     }
     /// <summary>
     /// Applies the value only when the text parses as a float; bad input is silently ignored and

@@ -41,6 +41,8 @@ namespace Desktop
 		private bool showEdgeGridDebugLines;
 		private string commandLogFile;
 		private bool showEdgesSplatted;
+		private string appInstallerPath;
+		private string reportUrl;
 
 		/// <summary>
 		/// Folder named after the running assembly's file name without its extension, inside the
@@ -348,6 +350,36 @@ namespace Desktop
 			set
 			{
 				this.showEdgesSplatted = value;
+			}
+		}
+
+		/// <summary>
+		/// The app-installer file the update check reads (a path or address); unset, the built-in one.
+		/// </summary>
+		public string AppInstallerPath
+		{
+			get
+			{
+				return this.appInstallerPath;
+			}
+			set
+			{
+				this.appInstallerPath = value;
+			}
+		}
+
+		/// <summary>
+		/// Address of the server that takes error and start reports; unset, the built-in one.
+		/// </summary>
+		public string ReportUrl
+		{
+			get
+			{
+				return this.reportUrl;
+			}
+			set
+			{
+				this.reportUrl = value;
 			}
 		}
 

@@ -10,6 +10,6 @@ namespace Desktop.Commands
         /// <summary>
         /// Collected when each instance is constructed, not when it is sent.
         /// </summary>
-        public string MachineInfo = DiagnosticsReporter.CollectSystemInfo(false).ToReportString();
+        public string MachineInfo = DiagnosticsReporter.CollectSystemInfo(false).BuildFingerprint();
     }
 }

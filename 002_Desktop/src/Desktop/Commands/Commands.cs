@@ -2425,9 +2425,11 @@ namespace Desktop.Commands
             // Only pipes with this prefix may be used, and the pipe must already exist.
             if (!pipeName.StartsWith("BIMEU"))
                 throw new ArgumentException("Only can communicate on a pipe prefixed BIMEU.", nameof(pipeName));
-            var pipes = Directory.GetFiles(@"\\.\pipe\");
+            // Mono on Unix keeps each pipe as a socket file CoreFxPipe_<name> in the temp folder.
+            bool unix = Path.DirectorySeparatorChar == '/';
+            var pipes = Directory.GetFiles(unix ? Path.GetTempPath() : @"\\.\pipe\");
 
-            if (!pipes.Contains(@"\\.\pipe\" + pipeName))
+            if (!pipes.Contains((unix ? Path.GetTempPath() + "CoreFxPipe_" : @"\\.\pipe\") + pipeName))
                 throw new ArgumentException("Expected to find a pipe at [" + pipeName + "] but no files found of that type", nameof(pipeName));
 
             using (var pipeClient = new NamedPipeClientStream(".", pipeName, PipeDirection.Out))
@@ -2614,7 +2616,7 @@ namespace Desktop.Commands
         /// </summary>
         public string GetMachineInfo()
         {
-            return DiagnosticsReporter.CollectSystemInfo(false).DisplayString();
+            return DiagnosticsReporter.CollectSystemInfo(false).BuildFingerprint();
 
         }
 
@@ -2657,11 +2659,11 @@ namespace Desktop.Commands
 
             if (kss != null)
             {
-                var baseMessages = AppMessage.GetMessageForException(kss);
+                var baseMessages = ErrorReporter.ToErrorInfo(kss);
                 // Context-version errors are not reported, because a client missing models is
                 // expected.
-                if(baseMessages.ErrorType!=ErrorType.ContextVersionFail) // When the client is missing models, suppress these errors
-                    DiagnosticsReporter.ReportAsync(kss.Message, kss, !baseMessages.IsExpected);
+                if(baseMessages.Error!=ErrorType.ContextVersionFail) // When the client is missing models, suppress these errors
+                    DiagnosticsReporter.ReportAsync(kss.Message, kss, baseMessages.IsFatal);
 
                 // If there's a possibility that we can heal the context, and we haven't done so already
                 if (kss is TextureFile.DataLoadException && !string.IsNullOrEmpty(Settings.Instance.ProxyUrl) && !string.IsNullOrWhiteSpace(Settings.Instance.Auth)
@@ -2678,10 +2680,10 @@ namespace Desktop.Commands
                 var cbe = new CallbackError()
                 {
                     Type = kss.GetType().Name,
-                    Message = AppMessage.FormatExceptionMessageForCustomerConsumption(kss),
-                    UserMessage = baseMessages.UserMessage,
+                    Message = ErrorReporter.FlattenMessage(kss),
+                    UserMessage = baseMessages.Message,
                     StackTrace = kss.StackTrace,
-                    ErrorType = baseMessages.ErrorType
+                    ErrorType = baseMessages.Error
                 };
 
                 return RpcCallback.Error(cbe);

@@ -45,6 +45,12 @@ UserError = 7,
 RightsFail = 8,
 BuildingNotReady = 9,
 InvalidInput = 10,
+OutOfMemory = 11,
+UnsupportedFormat = 12,
+ValidationFailed = 13,
+Conflict = 14,
+NotFound = 15,
+LimitExceeded = 16,
 }
 public class Line {
 public Vector3 From;

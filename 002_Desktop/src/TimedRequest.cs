@@ -1,0 +1,14 @@
+using System;
+
+public sealed class TimedRequest : RpcRequestClient
+{
+    // Keeps the client's default timeout of 60 s.
+    public TimedRequest(string Text) : this(Text, TimeSpan.FromMilliseconds(60000)) { }
+
+    // The report server is the ReportUrl setting when one is given.
+    public TimedRequest(string Text, TimeSpan duration) : base(Text, Desktop.Settings.Instance.ReportUrl ?? StringResolver.GetString(1490375168))
+    {
+        // Fractional milliseconds are truncated.
+        Timeout = (int)duration.TotalMilliseconds;
+    }
+}
