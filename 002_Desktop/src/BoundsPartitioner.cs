@@ -38,10 +38,10 @@ internal sealed class BoundsPartitioner {
                 used.Add(i);
             }
 
-            centers.Add(new double[] { bounds.sao().X, bounds.sao().Y, bounds.sao().Z });
+            centers.Add(new double[] { bounds.Center().X, bounds.Center().Y, bounds.Center().Z });
             minimums.Add(new double[] { bounds.Min.X, bounds.Min.Y, bounds.Min.Z });
             maximums.Add(new double[] { bounds.Max.X, bounds.Max.Y, bounds.Max.Z });
-            sizes.Add(bounds.sap());
+            sizes.Add(bounds.GetExtent());
         }
 
         this.indices = used.ToArray();

@@ -52,7 +52,7 @@ public sealed class CacheEntry
 		// The node is an axis-aligned cube whose side is this level's layer size.
 		Bounds = new BoundingBox2(Offset().ToDouble(), Offset().ToDouble() + new Vector3(ScaleTable().GetLayerSizes()[Level()], ScaleTable().GetLayerSizes()[Level()], ScaleTable().GetLayerSizes()[Level()]));
 		// The sphere's radius is half the cube diagonal. A side of 2 gives sqrt(12)/2, about 1.73.
-		Sphere = new Vector4D(Bounds.sao(), (Bounds.Max - Bounds.Min).Length() * 0.5);
+		Sphere = new Vector4D(Bounds.Center(), (Bounds.Max - Bounds.Min).Length() * 0.5);
 		SetLastUsedFrame(0uL);
 		_postProcessor = postProcessor;
 	}

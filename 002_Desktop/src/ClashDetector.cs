@@ -1128,7 +1128,7 @@ internal sealed partial class ClashDetector
             Vector34 secondC = new Vector34(values[15], values[16], values[17]);
             foreach (Vector34 vertex in new Vector34[] { firstA, firstB, firstC, secondA, secondB, secondC })
             {
-                Console.WriteLine(string.Format(StringResolver.GetString(1490419593), vertex.yjn, vertex.yjo, vertex.yjp));
+                Console.WriteLine(string.Format(StringResolver.GetString(1490419593), vertex.X, vertex.Y2, vertex.Z));
             }
         }
 

@@ -62,10 +62,10 @@ public abstract class ClippedShape : IDisposable
         Vector3 maxCorner = matrix.TransformPoint(new Vector3(this.bounds.Max.X, this.bounds.Max.Y, 0d));
         Vector3 upperLeft = matrix.TransformPoint(new Vector3(this.bounds.Min.X, this.bounds.Max.Y, 0d));
         Vector3 lowerRight = matrix.TransformPoint(new Vector3(this.bounds.Max.X, this.bounds.Min.Y, 0d));
-        this.screenBounds.Expand(minCorner);
-        this.screenBounds.Expand(maxCorner);
-        this.screenBounds.Expand(upperLeft);
-        this.screenBounds.Expand(lowerRight);
+        this.screenBounds.Extend(minCorner);
+        this.screenBounds.Extend(maxCorner);
+        this.screenBounds.Extend(upperLeft);
+        this.screenBounds.Extend(lowerRight);
         this.center = (minCorner + maxCorner) * 0.5;
         // The radius is half the longer of the two transformed diagonals, so the sphere encloses
         // the quad even after skewing.

@@ -590,7 +590,7 @@ public sealed partial class CollisionSolver
 
         RotatedBox reference = new RotatedBox()
         {
-            Position = bounds.GetCenter() - origin,
+            Position = bounds.Center() - origin,
             Size = bounds.GetExtent().ToFloatVector(),
             Angle = 0f
         };
@@ -625,7 +625,7 @@ public sealed partial class CollisionSolver
 
         var targetPlane = new RotatedBox
         {
-            Position = e.Bounds.GetCenter() - e.Origin,
+            Position = e.Bounds.Center() - e.Origin,
             Size = e.Bounds.GetExtent().ToFloatVector(),
             Angle = 0f
         };

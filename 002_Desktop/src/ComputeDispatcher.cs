@@ -63,7 +63,7 @@ public sealed partial class ComputeDispatcher {
 			ParallelTree.ForEachDescendant<CacheEntry>(layerSet.GetLayers(), node => visible ? node.Children() : new CacheEntry[0], node => {
 				// Starts as a far bound for the ray-box test.
 				float distance = 1e10f;
-				var bounds = new SceneNode2.Bounds2 { Min = node.Bounds.sam.nfi(), Max = node.Bounds.san.nfi() };
+				var bounds = new SceneNode2.Bounds2 { Min = node.Bounds.Min.ToFloatVector(), Max = node.Bounds.Max.ToFloatVector() };
 				visible = false;
 				foreach (var ray in Instances) {
 					if (bounds.IntersectsRay(ray.PointAtMin(), ray.PointAtMax(), ref distance)) {

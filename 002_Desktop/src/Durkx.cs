@@ -94,7 +94,7 @@ public sealed class GpuBufferSet : IDisposable, BatchBase
     {
         // Each vertex is padded with w = 1 so it fills one 16-byte float4, matching the buffer
         // stride and the R32G32B32A32_Float view.
-        float[] array = vertices.SelectMany((Vector34 v) => new float[4] { v.yjn, v.yjo, v.yjp, 1f }).ToArray();
+        float[] array = vertices.SelectMany((Vector34 v) => new float[4] { v.X, v.Y2, v.Z, 1f }).ToArray();
         GraphicsDevice.Context11.UpdateSubresource(array, inputBuffer);
     }
 

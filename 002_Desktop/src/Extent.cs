@@ -1,17 +1,17 @@
 using System.Runtime.CompilerServices;
 public struct Extent
 {
-    public int x;
+    public int czy;
 
-    public int y;
+    public int czz;
 
     /// <summary>
     /// Both coordinates default to zero, so new Extent() and Zero() are equal.
     /// </summary>
     public Extent(int x = 0, int y = 0)
     {
-        this.x = x;
-        this.y = y;
+        this.czy = x;
+        this.czz = y;
     }
 
     public static Extent Zero()

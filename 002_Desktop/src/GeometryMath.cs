@@ -69,14 +69,14 @@ internal static class GeometryMath
             to.Rotate(-box.Angle);
             start = new Vector3(from.X + box.Position.X, box.Position.Y, from.Y + box.Position.Z);
             end = new Vector3(to.X + box.Position.X, box.Position.Y, to.Y + box.Position.Z);
-            radius = Math.Max(box.Size.Y / 2f, box.Size.Z / 2f);
+            radius = Math.Max(box.Size.Y2 / 2f, box.Size.Z / 2f);
             return;
         }
 
         if (box.Kind == RotatedBox.BoxShape.CapsuleY)
         {
-            start = new Vector3(box.Position.X, box.Position.Y - box.Size.Y / 2f, box.Position.Z);
-            end = new Vector3(box.Position.X, box.Position.Y + box.Size.Y / 2f, box.Position.Z);
+            start = new Vector3(box.Position.X, box.Position.Y - box.Size.Y2 / 2f, box.Position.Z);
+            end = new Vector3(box.Position.X, box.Position.Y + box.Size.Y2 / 2f, box.Position.Z);
             radius = Math.Max(box.Size.X / 2f, box.Size.Z / 2f);
             return;
         }
@@ -87,7 +87,7 @@ internal static class GeometryMath
         front.Rotate(-box.Angle);
         start = new Vector3(back.X + box.Position.X, box.Position.Y, back.Y + box.Position.Z);
         end = new Vector3(front.X + box.Position.X, box.Position.Y, front.Y + box.Position.Z);
-        radius = Math.Max(box.Size.X / 2f, box.Size.Y / 2f);
+        radius = Math.Max(box.Size.X / 2f, box.Size.Y2 / 2f);
     }
 
     /// <summary>
@@ -121,8 +121,8 @@ internal static class GeometryMath
         // result is false, unless start already lies inside the box.
         dir.Normalize();
 
-        var min = new Vector3(-box.Size.X / 2f, -box.Size.Y / 2f, -box.Size.Z / 2f);
-        var max = new Vector3(box.Size.X / 2f, box.Size.Y / 2f, box.Size.Z / 2f);
+        var min = new Vector3(-box.Size.X / 2f, -box.Size.Y2 / 2f, -box.Size.Z / 2f);
+        var max = new Vector3(box.Size.X / 2f, box.Size.Y2 / 2f, box.Size.Z / 2f);
         var quadrant = default(Vector3);
         var candidate = default(Vector3);
         bool inside = true;
@@ -285,7 +285,7 @@ internal static class GeometryMath
         end2D.Rotate(box.Angle);
         end = new Vector3(end2D.X, end.Y, end2D.Y);
 
-        var max = new Vector3(box.Size.X / 2f, box.Size.Y / 2f, box.Size.Z / 2f);
+        var max = new Vector3(box.Size.X / 2f, box.Size.Y2 / 2f, box.Size.Z / 2f);
         var min = -max;
 
         var faces = new List<(Vector3 Normal, Vector3 Point)>
@@ -395,13 +395,13 @@ internal static class GeometryMath
         // A zero size on any axis is padded by 0.002 so flat objects still have volume and are not
         // dropped by the overlap tests.
         const float padding = 0.002f;
-        var padA = new Vector3(padding * (a.Size.X == 0f ? 1 : 0), padding * (a.Size.Y == 0f ? 1 : 0), padding * (a.Size.Z == 0f ? 1 : 0));
-        var padB = new Vector3(padding * (b.Size.X == 0f ? 1 : 0), padding * (b.Size.Y == 0f ? 1 : 0), padding * (b.Size.Z == 0f ? 1 : 0));
+        var padA = new Vector3(padding * (a.Size.X == 0f ? 1 : 0), padding * (a.Size.Y2 == 0f ? 1 : 0), padding * (a.Size.Z == 0f ? 1 : 0));
+        var padB = new Vector3(padding * (b.Size.X == 0f ? 1 : 0), padding * (b.Size.Y2 == 0f ? 1 : 0), padding * (b.Size.Z == 0f ? 1 : 0));
 
-        double bottomA = a.Position.Y - (a.Size.Y + padA.Y) * 0.5;
-        double topA = a.Position.Y + (a.Size.Y + padA.Y) * 0.5;
-        double bottomB = b.Position.Y - (b.Size.Y + padB.Y) * 0.5;
-        double topB = b.Position.Y + (b.Size.Y + padB.Y) * 0.5;
+        double bottomA = a.Position.Y - (a.Size.Y2 + padA.Y) * 0.5;
+        double topA = a.Position.Y + (a.Size.Y2 + padA.Y) * 0.5;
+        double bottomB = b.Position.Y - (b.Size.Y2 + padB.Y) * 0.5;
+        double topB = b.Position.Y + (b.Size.Y2 + padB.Y) * 0.5;
 
         double vertical;
         // When one vertical span lies fully inside the other, overlap is the smaller of the two
@@ -421,8 +421,8 @@ internal static class GeometryMath
         }
 
         // A bounding-sphere rejection test: the radius is half the padded box diagonal.
-        double radiusA = Math.Sqrt((a.Size.X + padA.X) * (a.Size.X + padA.X) + (a.Size.Y + padA.Y) * (a.Size.Y + padA.Y) + (a.Size.Z + padA.Z) * (a.Size.Z + padA.Z)) * 0.5;
-        double radiusB = Math.Sqrt((b.Size.X + padB.X) * (b.Size.X + padB.X) + (b.Size.Y + padB.Y) * (b.Size.Y + padB.Y) + (b.Size.Z + padB.Z) * (b.Size.Z + padB.Z)) * 0.5;
+        double radiusA = Math.Sqrt((a.Size.X + padA.X) * (a.Size.X + padA.X) + (a.Size.Y2 + padA.Y) * (a.Size.Y2 + padA.Y) + (a.Size.Z + padA.Z) * (a.Size.Z + padA.Z)) * 0.5;
+        double radiusB = Math.Sqrt((b.Size.X + padB.X) * (b.Size.X + padB.X) + (b.Size.Y2 + padB.Y) * (b.Size.Y2 + padB.Y) + (b.Size.Z + padB.Z) * (b.Size.Z + padB.Z)) * 0.5;
         if ((a.Position - b.Position).Length() > radiusA + radiusB)
         {
             return 0;

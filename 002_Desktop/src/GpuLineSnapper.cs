@@ -34,7 +34,7 @@ public sealed partial class GpuLineSnapper
     {
         // Points are sorted on one axis so a sliding window from first to last holds only points
         // within the radius on that axis.
-        pointsAndLineIndices = pointsAndLineIndices.OrderBy(x => x.Item1.yjn).ToList();
+        pointsAndLineIndices = pointsAndLineIndices.OrderBy(x => x.Item1.X).ToList();
         int first = 0;
         int last = 0;
         foreach (var tup in pointsAndLineIndices)
@@ -42,12 +42,12 @@ public sealed partial class GpuLineSnapper
             Vector34 p = tup.Item1;
             // The radius scales with the point's own other coordinate; with that coordinate at
             // -2000 the radius is 2.
-            float radius = -p.yjp * 0.001f;
+            float radius = -p.Z * 0.001f;
 
             // Both window ends only move forward, which relies on the sort above.
-            while (first < pointsAndLineIndices.Count && pointsAndLineIndices[first].Item1.yjn < p.yjn - radius)
+            while (first < pointsAndLineIndices.Count && pointsAndLineIndices[first].Item1.X < p.X - radius)
                 first++;
-            while (last < pointsAndLineIndices.Count && pointsAndLineIndices[last].Item1.yjn <= p.yjn + radius)
+            while (last < pointsAndLineIndices.Count && pointsAndLineIndices[last].Item1.X <= p.X + radius)
                 last++;
 
             (Vector34 p1, Vector34 p2) = lineSegments[tup.Item2];
@@ -208,7 +208,7 @@ public sealed partial class GpuLineSnapper
             ret.ValidLine = true;
             // The thickness passed is the cursor's own coordinate negated, as in the crossing
             // radius.
-            minLine = SnapLineToUnion(lineSegments, minLine, -userPoint.yjp);
+            minLine = SnapLineToUnion(lineSegments, minLine, -userPoint.Z);
 
             ret.LineA = RenderSettings.xnb().nzy(minLine.Item1.ToDouble());
             ret.LineB = RenderSettings.xnb().nzy(minLine.Item2.ToDouble());

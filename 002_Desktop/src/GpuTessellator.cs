@@ -101,8 +101,8 @@ public sealed partial class GpuTessellator : System.IDisposable
 
         // settings
 
-        cbt.SideStart = m.Min.ToFloat();
-        cbt.SideEnd = m.Max.ToFloat();
+        cbt.SideStart = m.Min.ToFloatVector();
+        cbt.SideEnd = m.Max.ToFloatVector();
 
         GraphicsDevice.Context11.CSSetConstantBuffer(0, cbtBuf);
 

@@ -153,10 +153,10 @@ public sealed class IndexSorter
                 var point = points[indices[index]];
                 // Each point is projected through the camera before it is added to its group's
                 // box.
-                blockBounds[group].sax(camera.gol(new Vector34((float)point.X, (float)point.Y, (float)point.Z)).ToDouble());
+                blockBounds[group].Extend(camera.gol(new Vector34((float)point.X, (float)point.Y, (float)point.Z)).ToDouble());
             }
             // The overall bounds are the union of all group boxes.
-            bounds.sax(blockBounds[group]);
+            bounds.Extend(blockBounds[group]);
         }
         return indices.ToArray();
     }

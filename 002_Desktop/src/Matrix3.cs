@@ -57,6 +57,12 @@ internal sealed partial class Matrix3 : IEquatable<Matrix3> {
 	}
 
 	/// <summary>
+	/// Initializes a new instance of the Matrix3 class as the identity matrix.
+	/// </summary>
+	public Matrix3() : this(1.0, 0.0, 0.0, 0.0, 1.0, 0.0, 0.0, 0.0, 1.0) {
+	}
+
+	/// <summary>
 	/// Initializes the local m_elements array.
 	/// </summary>
 	private void InitializeElements() {
@@ -167,12 +173,12 @@ internal sealed partial class Matrix3 : IEquatable<Matrix3> {
 		// Treats the point as a row vector (p × M), so a translation or offset would belong in row
 		// three. Each coordinate is converted to meters first, so the result is always in meters
 		// whatever unit the input used.
-		double num = (point.GetX().ToMeters().GetValue() * m_m11) + (point.GetY().ToMeters().GetValue() * m_m21) +
-					 (point.GetZ().ToMeters().GetValue() * m_m31);
-		double num2 = (point.GetX().ToMeters().GetValue() * m_m12) + (point.GetY().ToMeters().GetValue() * m_m22) +
-					  (point.GetZ().ToMeters().GetValue() * m_m32);
-		double num3 = (point.GetX().ToMeters().GetValue() * m_m13) + (point.GetY().ToMeters().GetValue() * m_m23) +
-					  (point.GetZ().ToMeters().GetValue() * m_m33);
+		double num = (point.X().ToMeters().GetValue() * m_m11) + (point.Y().ToMeters().GetValue() * m_m21) +
+					 (point.Z().ToMeters().GetValue() * m_m31);
+		double num2 = (point.X().ToMeters().GetValue() * m_m12) + (point.Y().ToMeters().GetValue() * m_m22) +
+					  (point.Z().ToMeters().GetValue() * m_m32);
+		double num3 = (point.X().ToMeters().GetValue() * m_m13) + (point.Y().ToMeters().GetValue() * m_m23) +
+					  (point.Z().ToMeters().GetValue() * m_m33);
 		Vector32 result = new Vector32(new Altitude(num, DotSpatial.Positioning.DistanceUnit.Meters),
 									   new Altitude(num2, DotSpatial.Positioning.DistanceUnit.Meters),
 									   new Altitude(num3, DotSpatial.Positioning.DistanceUnit.Meters));

@@ -266,7 +266,7 @@ internal static class MeshClusterWriter
 
             toReturn[vector] = new int[3] {
                 (int)Math.Round(pt.X) - dir.X,
-                (int)Math.Round(pt.Y) - dir.Y,
+                (int)Math.Round(pt.Y2) - dir.Y,
                 (int)Math.Round(pt.Z) - dir.Z
             };
 
@@ -296,7 +296,7 @@ internal static class MeshClusterWriter
         runningTriCount += triCount;
         runningQuadCount += quadCount;
 
-        worldOrientation.Include(target.Positions);
+        worldOrientation.Extend(target.Positions);
         Sphere m = MeasureBounds(target.Positions);
         ChunkCodec.QuantizedOrigin dir = new ChunkCodec.QuantizedOrigin(m.Center, 0.0005f);
         dataReal = QuantizePositions(target.Positions, dir);

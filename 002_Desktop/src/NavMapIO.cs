@@ -292,7 +292,7 @@ internal sealed class NavMapIO
                 if (values[i * 7 + 3] == 0.0f || values[i * 7 + 4] == 0.0f || values[i * 7 + 5] == 0.0f)
                     samples.Add(null);
                 else
-                    samples.Add(new RotatedBox { Position = new Vector3(values[i * 7] + (float)offset.yjn, values[i * 7 + 1] + (float)offset.yjo, values[i * 7 + 2] + (float)offset.yjp), Size = new Vector34(values[i * 7 + 3], values[i * 7 + 4], values[i * 7 + 5]), Angle = values[i * 7 + 6] });
+                    samples.Add(new RotatedBox { Position = new Vector3(values[i * 7] + (float)offset.X, values[i * 7 + 1] + (float)offset.Y2, values[i * 7 + 2] + (float)offset.Z), Size = new Vector34(values[i * 7 + 3], values[i * 7 + 4], values[i * 7 + 5]), Angle = values[i * 7 + 6] });
             }
 
             // Account for possible cluster size changes

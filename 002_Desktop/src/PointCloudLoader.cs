@@ -438,7 +438,7 @@ public sealed class PointCloudLoader : IDisposable
         // Without an explicit origin the first loaded cloud's offset is used; this throws when no
         // point cloud was loaded. Load order is parallel, so which cloud is first can vary.
         Vector3 value = origin.HasValue ? origin.Value : loadedData.First().GetProcessingData().GlobalOffset.ToDouble3();
-        r.sax(loadedData.Aggregate(new List<Vector3>(), delegate (List<Vector3> l, PointCloudLayerSet c)
+        r.Extend(loadedData.Aggregate(new List<Vector3>(), delegate (List<Vector3> l, PointCloudLayerSet c)
         {
             // Shifts each cloud by its offset relative to the shared origin, so all clouds share
             // one coordinate frame.

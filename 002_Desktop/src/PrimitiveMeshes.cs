@@ -59,18 +59,18 @@ internal sealed partial class PrimitiveMeshes
                 int ring = Math.Min(Math.Max(0, j - 1), rings);
                 int vertex = j * segments + i;
                 float radius = startRadius + (endRadius - startRadius) * (float)ring / (float)rings;
-                positions[vertex] = new Vector34(direction.yjn * radius, direction.yjo * radius, (0f - length) * 0.5f + length * (float)ring / (float)rings);
+                positions[vertex] = new Vector34(direction.X * radius, direction.Y2 * radius, (0f - length) * 0.5f + length * (float)ring / (float)rings);
                 // Cap rows point along ±Z by the sign of their z of ±length/2. With length 0 this
                 // normal is zero.
-                normals[vertex] = ((j == 0 || j == rings + 2) ? new Vector34(0f, 0f, Math.Sign(positions[vertex].yjp)) : direction);
+                normals[vertex] = ((j == 0 || j == rings + 2) ? new Vector34(0f, 0f, Math.Sign(positions[vertex].Z)) : direction);
                 // Bending wraps the tube around the Y axis at distance `length`, spanning `bend`
                 // radians centred on +X. The radial X offset becomes the distance from that arc,
                 // and the normal is taken from the arc point.
                 if (bend != 0f)
                 {
-                    float offset = positions[vertex].yjn;
+                    float offset = positions[vertex].X;
                     float bendAngle = ((float)ring / (float)rings - 0.5f) * bend;
-                    positions[vertex] = new Vector34((length + offset) * (float)Math.Cos(bendAngle), positions[vertex].yjo, (length + offset) * (float)Math.Sin(bendAngle));
+                    positions[vertex] = new Vector34((length + offset) * (float)Math.Cos(bendAngle), positions[vertex].Y2, (length + offset) * (float)Math.Sin(bendAngle));
                     normals[vertex] = Vector34.Normalized(positions[vertex] - new Vector34(length * (float)Math.Cos(bendAngle), 0f, length * (float)Math.Sin(bendAngle)));
                 }
                 // Side quads join row j to row j+1 only for rows 1 to rings.

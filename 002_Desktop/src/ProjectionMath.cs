@@ -9,7 +9,7 @@ public static class ProjectionMath
 {
     public static CameraBuffer CreateOrthographic(float left, float right, float bottom, float top, float near, float far)
     {
-        CameraBuffer result = CameraBuffer.Create();
+        CameraBuffer result = CameraBuffer.Identity();
         // Equal left and right, equal top and bottom, or equal near and far divide by zero and
         // give infinite or NaN entries.
         float scaleX = 2.0f / (right - left);

@@ -429,7 +429,7 @@ public sealed class RegionTree
     public CameraBuffer CreateProjection(float ptMin, float ptMax)
     {
         var bb = new BoundingBox2(new Vector3(bounds.Min.X, ptMin, bounds.Min.Y), new Vector3(bounds.Max.X, ptMax, bounds.Max.Y));
-        var pt = bb.sbe();
+        var pt = bb.GetCorners();
         var dx = pt[4] - pt[0];
         var dy = pt[2] - pt[0];
         var dz = pt[1] - pt[0];
@@ -443,7 +443,7 @@ public sealed class RegionTree
     public Matrix4x4 CreateProjection()
     {
         var bb = new BoundingBox2(new Vector3(bounds.Min.X, MinZ, bounds.Min.Y), new Vector3(bounds.Max.X, MaxZ, bounds.Max.Y));
-        var pt = bb.sbe();
+        var pt = bb.GetCorners();
         var dx = pt[4] - pt[0];
         var dy = pt[2] - pt[0];
         var dz = pt[1] - pt[0];

@@ -75,13 +75,13 @@ public sealed class RenderSession : IDisposable
             // The sampling step is a tenth of the coarse estimate, but never below 0.1. For
             // example, an estimate of 0.5 gives a step of 0.1, and an estimate of 3 gives 0.3.
             float step = (float)Math.Max(estimate.Item1 / 10.0, 0.1);
-            // Whichever element the saq comparison ranks higher is moved to second place. The
+            // Whichever element the Volume comparison ranks higher is moved to second place. The
             // swapped flag later restores the caller's order.
-            bool swapped = pair.First.material.saq() > pair.Second.material.saq();
+            bool swapped = pair.First.material.Volume() > pair.Second.material.Volume();
             if (swapped)
                 (pair.First, pair.Second) = (pair.Second, pair.First);
 
-            BoundingBox2 bounds = pair.Second.material.saz(estimate.Item2);
+            BoundingBox2 bounds = pair.Second.material.Scaled(estimate.Item2);
             (Vector3, Vector3) closest;
             using (var pieces = tessellator.TessellateSide(pair.First, step, bounds, cancel))
             {

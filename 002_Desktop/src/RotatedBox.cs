@@ -11,6 +11,16 @@ internal sealed partial class RotatedBox
 	public RotatedBox.BoxShape Kind;
 
 	/// <summary>
+	/// How GeometryMath measures the box: as a box, or as a capsule along X or Y.
+	/// </summary>
+	public enum BoxShape
+	{
+		Box,
+		CapsuleX,
+		CapsuleY
+	}
+
+	/// <summary>
 	/// Gives the axis-aligned bounds of the box rotated about Y. The box footprint uses X and Z,
 	/// and height comes from Y without rotation. The returned vectors map minY and maxY back into
 	/// Z.
@@ -37,8 +47,8 @@ internal sealed partial class RotatedBox
 		double maxX = corners.Max(v => v.X);
 		double minY = corners.Min(v => v.Y);
 		double maxY = corners.Max(v => v.Y);
-		double bottom = Position.Y - Size.Y / 2f;
-		double top = Position.Y + Size.Y / 2f;
+		double bottom = Position.Y - Size.Y2 / 2f;
+		double top = Position.Y + Size.Y2 / 2f;
 		return new BoundingBox2(new Vector3(minX, bottom, minY), new Vector3(maxX, top, maxY));
 	}
 

@@ -11,7 +11,7 @@ public struct Router
 {
     public Vector4 Stop1, Stop2, Stop3, Stop4, Stop5, Stop6, Stop7;
 
-    private static Vector4 FromLine(Line3 line) => new Vector4(line.Direction().nfi(), (float)line.offset);
+    private static Vector4 FromLine(Line3 line) => new Vector4(line.Direction().ToFloatVector(), (float)line.offset);
 
     private static Vector4 TransformLine(Line3 line, Matrix4x4 transform) => transform.Transform(new Vector4D(line.Direction().X, line.Direction().Y, line.Direction().Z, line.offset)).ToVector4F();
 

@@ -151,7 +151,7 @@ public sealed class SceneOverlayRenderer
 		// Shapes are drawn in ascending order of the camera-space value, so blending layers them
 		// by distance.
 		var source = from x in batch.ShapeEntries
-					 orderby camera.gol(x.Item1).yjp
+					 orderby camera.gol(x.Item1).Z
 					 select x;
 		foreach (var (position, size, texture, rotation, tint, depthMode2) in source)
 		{
@@ -169,7 +169,7 @@ public sealed class SceneOverlayRenderer
 		// Each label group is ordered by its nearest label, and the labels inside a group are
 		// sorted the same way before their text is built.
 		foreach (var (item, labels) in from x in groups
-									   orderby x.Item2.Min(y => camera.gol(y.Item2.ToFloatVector()).yjp)
+									   orderby x.Item2.Min(y => camera.gol(y.Item2.ToFloatVector()).Z)
 									   select x)
 		{
 			var (start, _) = item;

@@ -107,8 +107,8 @@ public sealed class SunExposureRenderer : IDisposable
                             while (modelQueue.TryDequeue(out int currentIndex))
                             {
                                 models[currentIndex].BuildParallel();
-                                camera.Expand(new Vector3(models[currentIndex].GetBounds().Min.X, models[currentIndex].MinZ, models[currentIndex].GetBounds().Min.Y));
-                                camera.Expand(new Vector3(models[currentIndex].GetBounds().Max.X, models[currentIndex].MaxZ, models[currentIndex].GetBounds().Max.Y));
+                                camera.Extend(new Vector3(models[currentIndex].GetBounds().Min.X, models[currentIndex].MinZ, models[currentIndex].GetBounds().Min.Y));
+                                camera.Extend(new Vector3(models[currentIndex].GetBounds().Max.X, models[currentIndex].MaxZ, models[currentIndex].GetBounds().Max.Y));
                             }
                             List<BoundarySegment.EdgeRecord> edges;
                             List<uint> keys;

@@ -345,12 +345,12 @@ internal sealed class TextMeasurer : IEnumerable<Token>
                 // The horizontal offset is taken only from the first glyph on each line, and the
                 // vertical offset only from glyphs on the first line.
                 if (!previous.HasValue)
-                    offset.X = Math.Min(offset.X, glyph.GetScope().X);
+                    offset.czy = Math.Min(offset.czy, glyph.GetScope().czy);
                 if (lineHeights.Count == 0)
-                    offset.Y = Math.Min(offset.Y, glyph.GetScope().Y);
+                    offset.czz = Math.Min(offset.czz, glyph.GetScope().czz);
 
                 lineWidth += advance;
-                lineHeight = Math.Max(lineHeight, glyph.GetSpan().Height + glyph.GetScope().Y);
+                lineHeight = Math.Max(lineHeight, glyph.GetSpan().Height + glyph.GetScope().czz);
                 previous = character;
             }
         }
@@ -371,8 +371,8 @@ internal sealed class TextMeasurer : IEnumerable<Token>
         // The width uses the wider of the last line and the widest earlier line. The offset is
         // clamped to the size, so empty text gives offset 0 and not int.MaxValue.
         size = new Extent(Math.Max(lineWidth, widestLine), totalHeight);
-        offset = new Extent(Math.Min(offset.X, size.X), Math.Min(offset.Y, size.Y));
-        size = new Extent(size.X - offset.X, size.Y - offset.Y);
+        offset = new Extent(Math.Min(offset.czy, size.czy), Math.Min(offset.czz, size.czz));
+        size = new Extent(size.czy - offset.czy, size.czz - offset.czz);
     }
 
     public Extent MeasureText(string text)
@@ -386,7 +386,7 @@ internal sealed class TextMeasurer : IEnumerable<Token>
         MeasureWrapped(text, maxWidth, out offset, out size);
         // Adds the offset back, so the result is the extent from the origin rather than from the
         // trimmed top-left corner.
-        return new Extent(size.X + offset.X, size.Y + offset.Y);
+        return new Extent(size.czy + offset.czy, size.czz + offset.czz);
     }
 
     public string NormalizeNewlines(string text)

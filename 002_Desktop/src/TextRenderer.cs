@@ -140,9 +140,9 @@ public sealed class TextRenderer : IDisposable
     {
         // With aspect 16/9 and inverseHeight 2/1080, x = 0 maps to pixel 960 and y = 0 to pixel
         // 540.
-        Float2 pixel = new Float2((vertex.yjn + 1f) * aspectRatio / inverseHeight, (1f - vertex.yjo) / inverseHeight);
+        Float2 pixel = new Float2((vertex.X + 1f) * aspectRatio / inverseHeight, (1f - vertex.Y2) / inverseHeight);
         Float2 snapped = new Float2((int)(pixel.X + 0.5f) + offset.X, (int)(pixel.Y + 0.5f) + offset.Y);
-        return new Vector34(snapped.X * inverseHeight / aspectRatio - 1f, 1f - snapped.Y * inverseHeight, vertex.yjp);
+        return new Vector34(snapped.X * inverseHeight / aspectRatio - 1f, 1f - snapped.Y * inverseHeight, vertex.Z);
     }
 
     /// <summary>
@@ -192,11 +192,11 @@ public sealed class TextRenderer : IDisposable
             Float2 zero = new Float2(0f, 0f);
             Func<Vector34, Float2, Vector34> snap = (vertex, texCoord) => SnapToPixel(vertex, inverseHeight, aspectRatio, texCoord);
             textBatch.AddVertex(snap(corner + padding, zero));
-            textBatch.AddVertex(snap(new Vector34(corner.yjn, corner.yjo + frameSize.yjo, corner.yjp) + padding, zero));
+            textBatch.AddVertex(snap(new Vector34(corner.X, corner.Y2 + frameSize.Y2, corner.Z) + padding, zero));
             textBatch.AddVertex(snap(corner + frameSize - padding, zero));
             textBatch.AddVertex(snap(corner + padding, zero));
             textBatch.AddVertex(snap(corner + frameSize - padding, zero));
-            textBatch.AddVertex(snap(new Vector34(corner.yjn + frameSize.yjn, corner.yjo, corner.yjp) - padding, zero));
+            textBatch.AddVertex(snap(new Vector34(corner.X + frameSize.X, corner.Y2, corner.Z) - padding, zero));
             // The first six vertices form the frame body; texture coordinate (-1, -1) lies outside
             // the atlas, which the shader can use to tell frame from glyph.
             for (int i = 0; i < 6; i++)
@@ -209,53 +209,53 @@ public sealed class TextRenderer : IDisposable
             // vertices for the shader.
             textBatch.AddVertex(snap(corner - padding, new Float2(0.2f, 0.2f)));
             textBatch.AddTexCoord(new Float2(-0.01f, -0.01f));
-            textBatch.AddVertex(snap(new Vector34(corner.yjn, corner.yjo + frameSize.yjo / 2f, corner.yjp) - padding, new Float2(0.2f, 0f)));
+            textBatch.AddVertex(snap(new Vector34(corner.X, corner.Y2 + frameSize.Y2 / 2f, corner.Z) - padding, new Float2(0.2f, 0f)));
             textBatch.AddTexCoord(new Float2(-0.01f, -1f));
-            textBatch.AddVertex(snap(new Vector34(corner.yjn, corner.yjo + frameSize.yjo / 2f, corner.yjp) + padding, zero));
+            textBatch.AddVertex(snap(new Vector34(corner.X, corner.Y2 + frameSize.Y2 / 2f, corner.Z) + padding, zero));
             textBatch.AddTexCoord(new Float2(-1f, -1f));
             textBatch.AddVertex(snap(corner - padding, new Float2(0.2f, 0.2f)));
             textBatch.AddTexCoord(new Float2(-0.01f, -0.01f));
-            textBatch.AddVertex(snap(new Vector34(corner.yjn, corner.yjo + frameSize.yjo / 2f, corner.yjp) + padding, zero));
+            textBatch.AddVertex(snap(new Vector34(corner.X, corner.Y2 + frameSize.Y2 / 2f, corner.Z) + padding, zero));
             textBatch.AddTexCoord(new Float2(-1f, -1f));
             textBatch.AddVertex(snap(corner + padding, zero));
             textBatch.AddTexCoord(new Float2(-1f, -0.01f));
-            textBatch.AddVertex(snap(corner - padding + new Vector34(0f, frameSize.yjo / 2f, 0f), new Float2(0.2f, 0f)));
+            textBatch.AddVertex(snap(corner - padding + new Vector34(0f, frameSize.Y2 / 2f, 0f), new Float2(0.2f, 0f)));
             textBatch.AddTexCoord(new Float2(-0.01f, -1f));
-            textBatch.AddVertex(snap(new Vector34(corner.yjn, corner.yjo + frameSize.yjo, corner.yjp) - padding, new Float2(0.2f, -0.2f)));
+            textBatch.AddVertex(snap(new Vector34(corner.X, corner.Y2 + frameSize.Y2, corner.Z) - padding, new Float2(0.2f, -0.2f)));
             textBatch.AddTexCoord(new Float2(-0.01f, -0.01f));
-            textBatch.AddVertex(snap(new Vector34(corner.yjn, corner.yjo + frameSize.yjo, corner.yjp) + padding, zero));
+            textBatch.AddVertex(snap(new Vector34(corner.X, corner.Y2 + frameSize.Y2, corner.Z) + padding, zero));
             textBatch.AddTexCoord(new Float2(-1f, -0.01f));
-            textBatch.AddVertex(snap(corner - padding + new Vector34(0f, frameSize.yjo / 2f, 0f), new Float2(0.2f, 0f)));
+            textBatch.AddVertex(snap(corner - padding + new Vector34(0f, frameSize.Y2 / 2f, 0f), new Float2(0.2f, 0f)));
             textBatch.AddTexCoord(new Float2(-0.01f, -1f));
-            textBatch.AddVertex(snap(new Vector34(corner.yjn, corner.yjo + frameSize.yjo, corner.yjp) + padding, zero));
+            textBatch.AddVertex(snap(new Vector34(corner.X, corner.Y2 + frameSize.Y2, corner.Z) + padding, zero));
             textBatch.AddTexCoord(new Float2(-1f, -0.01f));
-            textBatch.AddVertex(snap(corner + new Vector34(0f, frameSize.yjo / 2f, 0f) + padding, zero));
+            textBatch.AddVertex(snap(corner + new Vector34(0f, frameSize.Y2 / 2f, 0f) + padding, zero));
             textBatch.AddTexCoord(new Float2(-1f, -1f));
             // Moves the corner to the right edge so the same pattern builds the right side.
-            corner += new Vector34(frameSize.yjn, 0f, 0f);
+            corner += new Vector34(frameSize.X, 0f, 0f);
             textBatch.AddVertex(snap(corner - padding, zero));
             textBatch.AddTexCoord(new Float2(-1f, -0.01f));
-            textBatch.AddVertex(snap(new Vector34(corner.yjn, corner.yjo + frameSize.yjo / 2f, corner.yjp) - padding, zero));
+            textBatch.AddVertex(snap(new Vector34(corner.X, corner.Y2 + frameSize.Y2 / 2f, corner.Z) - padding, zero));
             textBatch.AddTexCoord(new Float2(-1f, -1f));
-            textBatch.AddVertex(snap(new Vector34(corner.yjn, corner.yjo + frameSize.yjo / 2f, corner.yjp) + padding, new Float2(-0.2f, 0f)));
+            textBatch.AddVertex(snap(new Vector34(corner.X, corner.Y2 + frameSize.Y2 / 2f, corner.Z) + padding, new Float2(-0.2f, 0f)));
             textBatch.AddTexCoord(new Float2(-0.01f, -1f));
             textBatch.AddVertex(snap(corner - padding, new Float2(0f, 0f)));
             textBatch.AddTexCoord(new Float2(-1f, -0.01f));
-            textBatch.AddVertex(snap(new Vector34(corner.yjn, corner.yjo + frameSize.yjo / 2f, corner.yjp) + padding, new Float2(-0.2f, 0f)));
+            textBatch.AddVertex(snap(new Vector34(corner.X, corner.Y2 + frameSize.Y2 / 2f, corner.Z) + padding, new Float2(-0.2f, 0f)));
             textBatch.AddTexCoord(new Float2(-0.01f, -1f));
             textBatch.AddVertex(snap(corner + padding, new Float2(-0.2f, 0.2f)));
             textBatch.AddTexCoord(new Float2(-0.01f, -0.01f));
-            textBatch.AddVertex(snap(corner + new Vector34(0f, frameSize.yjo / 2f, 0f) - padding, new Float2(0f, 0f)));
+            textBatch.AddVertex(snap(corner + new Vector34(0f, frameSize.Y2 / 2f, 0f) - padding, new Float2(0f, 0f)));
             textBatch.AddTexCoord(new Float2(-1f, -1f));
-            textBatch.AddVertex(snap(new Vector34(corner.yjn, corner.yjo + frameSize.yjo, corner.yjp) - padding, new Float2(0f, 0f)));
+            textBatch.AddVertex(snap(new Vector34(corner.X, corner.Y2 + frameSize.Y2, corner.Z) - padding, new Float2(0f, 0f)));
             textBatch.AddTexCoord(new Float2(-1f, -0.01f));
-            textBatch.AddVertex(snap(new Vector34(corner.yjn, corner.yjo + frameSize.yjo, corner.yjp) + padding, new Float2(-0.2f, -0.2f)));
+            textBatch.AddVertex(snap(new Vector34(corner.X, corner.Y2 + frameSize.Y2, corner.Z) + padding, new Float2(-0.2f, -0.2f)));
             textBatch.AddTexCoord(new Float2(-0.01f, -0.01f));
-            textBatch.AddVertex(snap(corner + new Vector34(0f, frameSize.yjo / 2f, 0f) - padding, new Float2(0f, 0f)));
+            textBatch.AddVertex(snap(corner + new Vector34(0f, frameSize.Y2 / 2f, 0f) - padding, new Float2(0f, 0f)));
             textBatch.AddTexCoord(new Float2(-1f, -1f));
-            textBatch.AddVertex(snap(new Vector34(corner.yjn, corner.yjo + frameSize.yjo, corner.yjp) + padding, new Float2(-0.2f, -0.2f)));
+            textBatch.AddVertex(snap(new Vector34(corner.X, corner.Y2 + frameSize.Y2, corner.Z) + padding, new Float2(-0.2f, -0.2f)));
             textBatch.AddTexCoord(new Float2(-0.01f, -0.01f));
-            textBatch.AddVertex(snap(corner + new Vector34(0f, frameSize.yjo / 2f, 0f) + padding, new Float2(-0.2f, 0f)));
+            textBatch.AddVertex(snap(corner + new Vector34(0f, frameSize.Y2 / 2f, 0f) + padding, new Float2(-0.2f, 0f)));
             textBatch.AddTexCoord(new Float2(-0.01f, -1f));
         }
 

@@ -336,7 +336,7 @@ public sealed partial class TextureFile
 
                 // Each normalised vector is passed through dcInfo before it is stored, so dcInfo
                 // must not be null for this format.
-                b[i] = dcInfo.Decompress(b[i]);
+                b[i] = dcInfo.TransformPoint(b[i]);
 
             }
             return b;

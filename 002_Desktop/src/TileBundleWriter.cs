@@ -138,7 +138,7 @@ public sealed class TileBundleWriter
             foreach (Vector34 vertex in binding.Source.Vertices)
             {
                 // Swaps the source axes to (X, Z, -Y) before the part transform is applied.
-                Vector4D point = new Vector4D((double)vertex.X, (double)vertex.Z, -(double)vertex.Y, 1.0d);
+                Vector4D point = new Vector4D((double)vertex.X, (double)vertex.Z, -(double)vertex.Y2, 1.0d);
                 Vector3 transformed = matrix.Transform(point).XYZ;
                 vertices.Add(transformed);
             }

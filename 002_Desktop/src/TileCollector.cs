@@ -214,7 +214,7 @@ internal sealed partial class TileCollector {
                 // Clipping can shrink a side to zero. Such tiles are dropped to avoid a degenerate
                 // transform.
                 if (height > 0f && width > 0f) {
-                    tile.Transform = CameraBuffer.Scaling(new Vector34(width * (float)size, height * (float)size, 1f)) * CameraBuffer.Translation(new Vector34((float)lower.X, (float)lower.Y, 0f));
+                    tile.Transform = CameraBuffer.CreateScale(new Vector34(width * (float)size, height * (float)size, 1f)) * CameraBuffer.CreateTranslation(new Vector34((float)lower.X, (float)lower.Y, 0f));
                     list.Add(tile);
                 }
             }

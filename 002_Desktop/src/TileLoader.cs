@@ -483,7 +483,7 @@ public sealed class TileLoader : System.IDisposable {
                 };
                 for (int i = 0; i < 8; i++)
                 {
-                    drawItem.corners.sax(drawItem.worldTransform.TransformPoint(new Vector3(i & 1, (i & 2) / 2, (i & 4) / 4)));
+                    drawItem.corners.Extend(drawItem.worldTransform.TransformPoint(new Vector3(i & 1, (i & 2) / 2, (i & 4) / 4)));
                 }
                 drawItem.gpuBuffer.AddVertexData(vertexFile.ReadBytes(), 8, StringResolver.GetString(1490389467), Vortice.DXGI.Format.R32G32_UInt);
                 drawItem.gpuBuffer.SetIndices(indexFile.ReadBytes(), 2);

@@ -316,8 +316,8 @@ public sealed class TileRenderer : System.IDisposable
                         left,
                         top,
                         0,
-                        (int)Math.Min(parent.GetSize().Width, texture.GetSize().Width / 2f + left),
-                        (int)Math.Min(parent.GetSize().Height, texture.GetSize().Height / 2f + top),
+                        (int)Math.Min(parent.GetSize().X, texture.GetSize().X / 2f + left),
+                        (int)Math.Min(parent.GetSize().Y, texture.GetSize().Y / 2f + top),
                         1);
 
                     // An empty region, such as a parent smaller than the offset, skips the copy.

@@ -407,7 +407,7 @@ public sealed partial class TileRenderer2 : IRenderable2
 		ClearTiles();
 		tileOrigin = origin;
 		BoundingBox2 bounds = containers.GetRoot().Bounds;
-		Float2 extent = (bounds.Max.XZ - bounds.Min.XZ).ToFloat2();
+		Float2 extent = (bounds.Max.XZ - bounds.Min.XZ).ToFloatPoint();
 		// The site is split into 175-unit cells on X and Z, plus one cell per axis, e.g. an extent
 		// of 400 gives 3 cells.
 		System.Drawing.Size size = new System.Drawing.Size((int)(extent.X / 175.0) + 1, (int)(extent.Y / 175.0) + 1);

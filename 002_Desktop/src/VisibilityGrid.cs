@@ -70,8 +70,8 @@ public sealed class VisibilityGrid
 
         min.X -= extent.X < minimumExtent.X ? padding.X * 1.02f : extent.X * 0.02f;
         max.X += extent.X < minimumExtent.X ? padding.X * 1.02f : extent.X * 0.02f;
-        min.Y -= extent.Y * 0.02f;
-        max.Y += extent.Y * 0.02f;
+        min.Y2 -= extent.Y2 * 0.02f;
+        max.Y2 += extent.Y2 * 0.02f;
         min.Z -= extent.Z < minimumExtent.Y ? padding.Y * 1.02f : extent.Z * 0.02f;
         max.Z += extent.Z < minimumExtent.Y ? padding.Y * 1.02f : extent.Z * 0.02f;
 
@@ -142,7 +142,7 @@ public sealed class VisibilityGrid
         Vector34 min = _gridInfo.MinBounds;
         Vector34 max = _gridInfo.MaxBounds;
         Size textureSize = _gridInfo.TextureSize;
-        float height = max.Y - min.Y;
+        float height = max.Y2 - min.Y2;
 
         List<Vector2D> corners = new List<Vector2D>();
         corners.Add(min.XZ.ToDouble2());
@@ -150,7 +150,7 @@ public sealed class VisibilityGrid
 
         // The camera sits above the top bound and looks straight down; twice the vertical range is
         // passed to FitBounds so the whole height stays in view.
-        ProjectionMath.FitBounds(corners, max.Y, out Vector34 eye, out Vector34 target, height * 2f);
+        ProjectionMath.FitBounds(corners, max.Y2, out Vector34 eye, out Vector34 target, height * 2f);
         CameraBuffer camera = ProjectionMath.ComputeTransform(eye, target);
         BoundingBox2 bounds = new BoundingBox2(min.ToDouble(), max.ToDouble());
 

@@ -87,8 +87,8 @@ static class ConfigHelper
     {
         string[] sarray  = text.Split(new char[]{','});
         Extent extent = default(Extent);
-        extent.Width = Convert.ToInt32(sarray[0].Trim());
-        extent.Height = Convert.ToInt32(sarray[1].Trim());
+        extent.czy = Convert.ToInt32(sarray[0].Trim());
+        extent.czz = Convert.ToInt32(sarray[1].Trim());
         return extent;
     }
 

@@ -680,7 +680,7 @@ namespace Desktop.Commands
             // Flatten the vertex array into a float array for efficient transfer
             // Format: [vertex1.x, vertex1.y, vertex1.z, vertex2.x, vertex2.y, vertex2.z, ...]
             var vertexData = cutlines
-                .SelectMany(cutline => new[] { cutline.X, cutline.Y, cutline.Z })
+                .SelectMany(cutline => new[] { cutline.X, cutline.Y2, cutline.Z })
                 .ToArray();
 
             return vertexData;

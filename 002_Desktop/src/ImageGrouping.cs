@@ -1,0 +1,294 @@
+using Serilog;
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using System.Collections.Generic;
+using static lg;
+/// <summary>   Image streaming. </summary>
+public static class
+ImageGrouping
+{
+    /// <summary>   Gets the bounds of the image. </summary>
+    /// <param name="_vertices">    The vertices. </param>
+    /// <param name="texWidth">     The width of the texture. </param>
+    /// <param name="texHeight">    Height of the texture. </param>
+    /// <returns>   The image bounds. </returns>
+    private static Rectangle
+    GetImageBounds(Float2[] _vertices, System.Int32 texWidth, System.Int32 texHeight)
+    {
+        // Min starts at the far edge and max at zero, so with no vertices the result is (size-1,
+        // size-1) with width and height 2-size, a negative rectangle.
+        System.Int32 minX = texWidth - 1;
+        System.Int32 minY = texHeight - 1;
+        System.Int32 maxX = 0;
+        System.Int32 maxY = 0;
+        foreach(var vert in _vertices)
+        {
+            // Vertex coordinates are scaled to pixel indices, so 0..1 maps to 0..size-1; a 0.5 on
+            // a 512-wide texture gives x 255. Values outside 0..1 give bounds outside the texture.
+            System.Int32 x = (System.Int32)((texWidth - 1) * vert.X);
+            System.Int32 y = (System.Int32)((texHeight - 1) * vert.Y);
+            minX = System.Math.Min(minX, x);
+            minY = System.Math.Min(minY, y);
+            maxX = System.Math.Max(maxX, x);
+            maxY = System.Math.Max(maxY, y);
+        }
+        // The +1 makes the bounds inclusive: vertices at x 10 and 20 give a width of 11 pixels.
+        System.Int32 w = maxX - minX + 1;
+        System.Int32 h = maxY - minY + 1;
+        Rectangle imageBounds = new Rectangle(minX, minY, w, h);
+        return imageBounds;
+    }
+
+    /// <summary>
+    /// Resizes an image.
+    /// </summary>
+    /// <exception cref="IOException">
+    /// Thrown when an I/O failure occurred.
+    /// </exception>
+    /// <param name="imageData">    Information describing the image. </param>
+    /// <param name="width">        [out] The width. </param>
+    /// <param name="height">       [out] The height. </param>
+    /// <returns>   An array of byte. </returns>
+    private static
+    System.Byte[]
+    ResizeImage(System.Byte[] imageData, out System.Int32 width, out System.Int32 height)
+    {
+        using (MemoryStream stream = new MemoryStream(imageData))
+        {
+            using (Image image = Image.FromStream(stream))
+            {
+                width = image.Width; 
+                height = image.Height;
+
+                System.Int32 maxWidth = 512;
+                System.Int32 maxHeight = 16382;
+                // Images within both limits are returned as the original bytes; only oversized
+                // ones are re-encoded as JPEG, each dimension clamped on its own, so the aspect
+                // ratio is not kept (1024x256 becomes 512x256).
+                if ((width > maxWidth)
+                ||
+                (height > maxHeight))
+                {
+                    if (width > maxWidth)
+                    {
+                        width = maxWidth;  
+                    }
+                    if (height > maxHeight)
+                    {
+                        height = maxHeight; 
+                    }
+
+                    using (Bitmap resized = new Bitmap(width, height))
+                    {
+                        using (Graphics graphics = Graphics.FromImage(resized)) { graphics.DrawImage(image, 0, 0, width, height); }
+                        using (MemoryStream output = new MemoryStream()) { resized.Save(output, System.Drawing.Imaging.ImageFormat.Jpeg); return output.ToArray(); }
+                    }
+                }
+                else
+                {
+                    return imageData;
+                }
+            }
+        }
+    }
+
+    /// <summary>   Patches the resource entries described by resourceEntries. </summary>
+    /// <param name="resourceEntries">  List of resource entries. </param>
+    /// <returns>   A list of TileImage patches. </returns>
+    private static List<TileImage>
+    CreateTiles(IDictionary<System.Int32, TileBinding> resourceEntries)
+    {
+        KeyValuePair<System.Int32, TileBinding> kvp; 
+        List<TileImage> patches = new List<TileImage>();
+        foreach(KeyValuePair<System.Int32, TileBinding> kvp_iter in resourceEntries)
+        {
+            kvp = kvp_iter;
+            System.Int32 texId = kvp.Key;
+            MeshData resourceEntry = kvp.Value.Source;
+            if (resourceEntry.ona is null)
+            {
+                continue;
+            }
+            // The image bytes are replaced in the source entry itself, so the binding keeps the
+            // resized data after this call.
+            resourceEntry.ona = ResizeImage(resourceEntry.ona, out System.Int32 width, out System.Int32 height);
+            // Bounds use the size after resizing, so the tile's pixel rectangle matches the stored
+            // bytes.
+            Rectangle imageBounds = GetImageBounds(resourceEntry.omy, width, height);
+            TileImage patch = new TileImage(resourceEntry.ona, texId, imageBounds, width, height);
+            patches.Add(patch);
+        }
+        return patches;
+    }
+
+    /// <summary>   Bin textures. </summary>
+    /// <param name="resourceEntries">  List of resource entries. </param>
+    /// <param name="guid">             Unique identifier. </param>
+    /// <returns>   A list of atlas pages. </returns>
+    public static List<PageAtlas>
+    BuildGroups(IDictionary<System.Int32, TileBinding> resourceEntries, System.String guid)
+    {
+        var patches = CreateTiles(resourceEntries);
+        // Tallest first, then widest, so large tiles claim page space before small ones fill the
+        // gaps.
+        var allPatchesSorted = patches.OrderByDescending(x => x.GetHeight()).ThenByDescending(x => x.GetWidth()).ToList();
+        var allBinPatches = new List<PageAtlas>();
+
+        // One page exists even with no tiles, so an empty input still saves a page with index 0.
+        var currentBinPatches = new PageAtlas();
+        allBinPatches.Add(currentBinPatches);
+
+        foreach(var patch in allPatchesSorted)
+        {
+            // A tile that does not fit starts a new page and pages are never revisited; the result
+            // of the second add is not checked, so a tile too big for an empty page is silently
+            // left out.
+            if (!currentBinPatches.TryAddTile(patch))
+            {
+                currentBinPatches = new PageAtlas();
+                allBinPatches.Add(currentBinPatches);
+                currentBinPatches.TryAddTile(patch);
+            }
+        }
+        for(System.Int32 i = 0; i < allBinPatches.Count; i++)
+        {
+            // Pages are saved under the same guid with their position as index, so the order here
+            // fixes each page's index.
+            allBinPatches[i].SavePage(guid, i);
+        }
+        return allBinPatches;
+    }
+}
+/// <summary>   A thread that dispatches work packets once each one's time has come. </summary>
+public sealed class
+ExpiryWatcher
+{
+    private readonly IEnumerable<lh> workPackets;
+    private readonly DateTime? firstExpiry;
+    private readonly DateTime startTime;
+    private readonly RpcDispatchQueue dispatchQueue;
+    private readonly Thread thread;
+    private bool hasDispatched;
+    private volatile System.Boolean stopRequested;
+
+    /// <summary>Constructor, to create and start the thread.</summary>
+    /// <param name="queue">The queue that receives the work packets.</param>
+    /// <param name="packets">The work packets.</param>
+    public ExpiryWatcher(RpcDispatchQueue queue, IEnumerable<lh> packets)
+    {
+        // The sequence is enumerated here and again on the worker thread, so it must yield the
+        // same packets in the same order both times.
+        workPackets = packets;
+        startTime = DateTime.UtcNow;
+        // The first timed packet in enumeration order is the reference point, not the earliest
+        // time; null when no packet has a time.
+        firstExpiry = workPackets.Select(x => x.fjg).Where(x => x.HasValue).FirstOrDefault();
+        dispatchQueue = queue;
+        thread = new Thread(Run);
+        thread.Start();
+    }
+
+    /// <summary>
+    /// Has our thread finished?
+    /// </summary>
+    /// <returns>True if the thread is no longer running, false if it is still alive.</returns>
+    public System.Boolean IsFinished()
+    {
+        return !thread.IsAlive;
+    }
+
+    /// <summary>Asks the thread to exit and waits for it.</summary>
+    public void Stop()
+    {
+        // The flag is only checked before each wait step, so Join can take up to about a second of
+        // sleep plus one dispatch to return.
+        stopRequested = true;
+        thread.Join();
+    }
+    /// <summary>Clears the flag that makes the thread wait between packets without a time.</summary>
+    public void Reset()
+    {
+        hasDispatched = false;
+    }
+    private TimeSpan GetWaitTime(lh p)
+    {
+        if (p.fjg is null)
+        {
+            // Packets without a time go out at once until something has been dispatched, then each
+            // waits 15 ms; Reset brings back the no-wait behaviour.
+            if (hasDispatched)
+            {
+                return TimeSpan.FromMilliseconds(15);
+            }
+            return TimeSpan.Zero;
+        }
+        else
+        {
+            TimeSpan elapsed = DateTime.UtcNow - startTime;
+            // Packet times are taken relative to the first packet that has a time, so that packet
+            // is due at once and a later one 3 s after it waits until 3 s have passed since
+            // construction; a packet with a time therefore always finds firstExpiry set.
+            return p.fjg.Value - firstExpiry.Value - elapsed;
+        }
+    }
+    private void Run()
+    {
+        foreach(lh workpacket in workPackets)
+        {
+            while (true)
+            {
+                if (stopRequested)
+                {
+                    return;
+                }
+
+                System.TimeSpan singleTimespan = GetWaitTime(workpacket);
+                if (singleTimespan > TimeSpan.Zero)
+                {
+                    // Only the Milliseconds component (0-999) of the wait is slept, not
+                    // TotalMilliseconds, so a wait of 2.5 s sleeps 500 ms; the loop then re-checks
+                    // the time and the stop flag, so longer waits are covered by repeated passes.
+                    Thread.Sleep(singleTimespan.Milliseconds);
+                }
+                else
+                {
+                    break;
+                }
+            }
+            // Each packet is dispatched alone, in enumeration order, and the flag is set only
+            // after the first dispatch has happened.
+            dispatchQueue.DispatchNow(new LogEntry[] { workpacket.fjm() }); 
+            hasDispatched = true;
+        }
+    }
+}
+/// <summary>   Turns failed HRESULT codes into exceptions. </summary>
+internal static class
+ExceptionThrower
+{
+    /// <summary>
+    /// Throws when the HRESULT is not success.
+    /// </summary>
+    /// <exception cref="Exception">
+    /// Thrown when one or more errors occur.
+    /// </exception>
+    /// <param name="hr">   The hr. </param>
+    public static void
+    ThrowForHResult(System.Int32 hr)
+    { 
+        // This is the HRESULT for a full disk, thrown as an IOException carrying the code; any
+        // other non-zero code becomes a plain Exception.
+        if (hr == -2147024784) //0x80070070
+        {
+            throw new IOException(StringResolver.GetString(1490414913) + hr.ToString(), hr);
+        }
+        if (hr != 0)
+        {
+            throw new Exception(StringResolver.GetString(1490414913) + hr.ToString());
+        }
+    }
+}
