@@ -41,6 +41,16 @@ public static class ProjectionMath
         return result;
     }
 
+    /// <summary>
+    /// Rebuilds a perspective (depth 0..1) from the terms Commands.ChangeCamera reads off one:
+    /// aspect M22/M11, focal length M22, far = M43/(M33+1) and near = M43/M33. Those give back the
+    /// same M33 and M43 whichever way the depth runs.
+    /// </summary>
+    public static Matrix4x4 CreateProjection(double aspect, double focalLength, double far, double near)
+    {
+        return MatrixMath.CreatePerspective(aspect, focalLength, near, far);
+    }
+
     public static CameraBuffer ComputeTransform(Vector34 size, Vector34 position)
     {
         float halfWidth = size.X * 0.5f;
