@@ -176,7 +176,7 @@ public sealed class SceneOverlayRenderer
 			var (_, end) = item;
 			GetTextRenderer().ResetBuffers();
 			foreach (var (text, anchor, offset, fontSize, labelExtent, flag, flag2) in from x in labels
-																					  orderby camera.gol(x.Item2.ToFloatVector()).yjp
+																					  orderby camera.gol(x.Item2.ToFloatVector()).Z
 																					  select x)
 			{
 				Float2? projected = ProjectToScreen(anchor, labelExtent);
