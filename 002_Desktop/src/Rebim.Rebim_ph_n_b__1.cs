@@ -92,9 +92,6 @@ public interface MappingOptions {
 byte[] ReadBytes(System.Xml.Linq.XElement element, string name);
 System.IO.Stream OpenStream(System.Xml.Linq.XElement element, string name);
 }
-internal interface ContractResolver {
-ClassWriterBase BuildPlan(ReplacementRules rules, System.Collections.Generic.List<ClassModel> classes, System.Collections.Generic.List<PanelItem> items, int depth);
-}
 internal interface IRecordFormat {
 TimeSpan GetDuration();
 }

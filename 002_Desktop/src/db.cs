@@ -586,18 +586,6 @@ internal static class RenderFiles
     }
 }
 
-internal static class StringExtensions
-{
-    public static string Normalize(this string path)
-    {
-        return NumberPadder.PadNumericRuns(path);
-    }
-    public static string Canonicalize(this string path)
-    {
-        return NumberPadder.PadNumericRuns(path);
-    }
-}
-
 public sealed class CacheDirectory
 {
     readonly string m_path;

@@ -42,3 +42,15 @@ internal sealed class NumberPadder
         builder.Append(text, start, length);
     }
 }
+
+internal static class StringExtensions
+{
+    public static string Normalize(this string path)
+    {
+        return NumberPadder.PadNumericRuns(path);
+    }
+    public static string Canonicalize(this string path)
+    {
+        return NumberPadder.PadNumericRuns(path);
+    }
+}
