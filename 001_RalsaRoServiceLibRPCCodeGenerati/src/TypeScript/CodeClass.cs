@@ -1,23 +1,23 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+namespace RalsaRo.ServiceLib.RPC.CodeGeneration.TypeScript;
 
-sealed class TypeInfoAdapter : ReflectedType {
+sealed class CodeClass : CodeType {
     readonly string Label;
     readonly bool GenericConstruct;
-    public MemberDescriptor[] Members;
-    public List<TypeReference> Entries;
+    public CodeClassMember[] Members;
+    public List<CodeDependency> Dependencies;
 
-    public TypeInfoAdapter(Type _ClassType, MemberDescriptor[] _Members, List<TypeReference> _Entries) : base(_ClassType) {
+    public CodeClass(Type _ClassType, CodeClassMember[] _Members, List<CodeDependency> _Entries) : base(_ClassType) {
         // Only the first alias is kept, so the converter for this type must give at least one
         // alias or First throws.
-        Label = JsonConverterFactory.CreateConverter(_ClassType, ConversionContext.Deserialize).Aliases().First();
+        Label = TypeScriptUtilities.GetTypeScriptType(_ClassType, TsTypeContext.Other).GetImportStrings().First();
         Members = _Members;
-        Entries = _Entries;
-        GenericConstruct = JsonConverterFactory.IsGenericConstruct(_ClassType);
+        Dependencies = _Entries;
+        GenericConstruct = TypeScriptUtilities.IsGenericConstruct(_ClassType);
     }
 
-    public override string GetLabel() => Label;
-    public bool IsFlagged() => GenericConstruct;
-    public override TypeDescriptor GetDescriptor() => TypeDescriptor.Class;
+    public override string Name => Label;
+    public bool IsGeneric => GenericConstruct;
 }

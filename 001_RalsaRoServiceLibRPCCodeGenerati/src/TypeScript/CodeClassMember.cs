@@ -1,7 +1,9 @@
 using System;
-internal struct MemberDescriptor
+namespace RalsaRo.ServiceLib.RPC.CodeGeneration.TypeScript;
+
+public struct CodeClassMember
 {
-    public Type MemberType;
+    public Type Type;
     public string Name;
     private readonly bool isSimple;
     private readonly bool isSequence;
@@ -11,20 +13,20 @@ internal struct MemberDescriptor
     private readonly string format;
     private readonly bool isRequired;
     private readonly bool isFlagged;
-    public MemberDescriptor(string name, Type type, bool required)
+    public CodeClassMember(string name, Type type, bool required)
     {
-        MemberType = type;
+        Type = type;
         Name = name;
-        isSimple = JsonConverterFactory.IsGenericConstruct(MemberType);
-        isSequence = JsonConverterFactory.IsCollectionType(MemberType);
-        isNullableEnum = JsonConverterFactory.IsNullableType(MemberType) && Nullable.GetUnderlyingType(MemberType).IsEnum;
-        isNullableValue = JsonConverterFactory.IsNullableType(MemberType) && JsonConverterFactory.IsPlainValueType(Nullable.GetUnderlyingType(MemberType));
+        isSimple = TypeScriptUtilities.IsGenericConstruct(Type);
+        isSequence = TypeScriptUtilities.IsCollection(Type);
+        isNullableEnum = TypeScriptUtilities.IsNullableValueType(Type) && Nullable.GetUnderlyingType(Type).IsEnum;
+        isNullableValue = TypeScriptUtilities.IsNullableValueType(Type) && TypeScriptUtilities.IsStruct(Nullable.GetUnderlyingType(Type));
         hasFormat = false;
         format = null;
         isRequired = required;
-        isFlagged = JsonConverterFactory.IsFloatingPointType(MemberType);
+        isFlagged = TypeScriptUtilities.IsNumberWithHigherPrecisionThanJs(Type);
     }
-    public MemberDescriptor(string name, Type type, bool required, string format)
+    public CodeClassMember(string name, Type type, bool required, string format)
         : this(name, type, required)
     {
         hasFormat = true;
@@ -32,12 +34,12 @@ internal struct MemberDescriptor
         this.format = !string.IsNullOrWhiteSpace(format) ? format : null;
     }
     public bool IsSimple() { return isSimple; }
-    public bool IsSequence() { return isSequence; }
-    public bool IsNullableEnum() { return isNullableEnum; }
-    public bool IsNullableValue() { return isNullableValue; }
-    public bool IsSimpleNonSequence() { return (IsSimple() && (!IsSequence())); }
-    public bool HasFormat() { return hasFormat; }
-    public string GetFormat() { return format; }
-    public bool IsRequired() { return isRequired; }
-    public bool IsFlagged() { return isFlagged; }
+    public bool IsCollection => isSequence;
+    public bool IsNullableEnum => isNullableEnum;
+    public bool IsNullableStruct => isNullableValue;
+    public bool IsSimpleNonSequence() { return (IsSimple() && (!IsCollection)); }
+    public bool DeferredDeprecation => hasFormat;
+    public string DeprecationMessage => format;
+    public bool CanBeUndefined => isRequired;
+    public bool IsNumberWithHigherPrecisionThanJs => isFlagged;
 }

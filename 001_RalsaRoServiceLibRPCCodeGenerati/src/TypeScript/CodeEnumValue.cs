@@ -1,14 +1,16 @@
-internal struct LabeledValue
+namespace RalsaRo.ServiceLib.RPC.CodeGeneration.TypeScript;
+
+internal struct CodeEnumValue
 {
-    public int Value;
-    public string Label;
+    public int Flag;
+    public string Value;
 
     /// <summary>
-    /// Label comes first here, while the Value field is declared first.
+    /// The label (Value) comes first here, while the Flag field is declared first.
     /// </summary>
-    public LabeledValue(string label, int value)
+    public CodeEnumValue(string label, int value)
     {
-        Value = value;
-        Label = label;
+        Flag = value;
+        Value = label;
     }
 }

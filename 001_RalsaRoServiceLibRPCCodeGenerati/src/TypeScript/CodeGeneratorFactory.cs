@@ -1,3 +1,6 @@
-internal interface ContractResolver {
-ClassWriterBase BuildPlan(ReplacementRules rules, System.Collections.Generic.List<ClassModel> classes, System.Collections.Generic.List<PanelItem> items, int depth);
+using System.Collections.Generic;
+namespace RalsaRo.ServiceLib.RPC.CodeGeneration.TypeScript;
+
+public interface CodeGeneratorFactory {
+BaseCodeGenerator CreateCodeGenerator(TypeScriptSettings settings, List<FlexFunction> flexFunctions, List<FlexParameter> constructorArguments, int serviceVersion);
 }

@@ -1,23 +1,19 @@
 using System;
+namespace RalsaRo.ServiceLib.RPC.CodeGeneration.TypeScript;
 
 /// <summary>
-/// Pairs a runtime Type with an abstract descriptor and label, which subclasses supply.
+/// Pairs a runtime Type with a name, which subclasses supply.
 /// </summary>
-internal abstract class ReflectedType {
+internal abstract class CodeType {
     private readonly Type targetType;
 
-    public abstract TypeDescriptor __nbeab05b4a4e0b953162006e6();
-    public abstract string GetLabel();
+    public abstract string Name { get; }
 
-    protected ReflectedType(Type a) {
+    protected CodeType(Type a) {
         targetType = a;
     }
 
-    public Type GetTargetType() {
-        return targetType;
-    }
+    public Type Type => targetType;
 
-    public string GetTypeName() {
-        return GetTargetType().FullName;
-    }
+    public string FullName => Type.FullName;
 }

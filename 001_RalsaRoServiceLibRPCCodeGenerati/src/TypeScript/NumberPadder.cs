@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 
-using BimServer.Rendering.DCCommon;
+namespace RalsaRo.ServiceLib.RPC.CodeGeneration.TypeScript;
 
 internal sealed class NumberPadder
 {
@@ -49,7 +49,7 @@ internal static class StringExtensions
     {
         return NumberPadder.PadNumericRuns(path);
     }
-    public static string Canonicalize(this string path)
+    public static string Pad10(this string path)
     {
         return NumberPadder.PadNumericRuns(path);
     }

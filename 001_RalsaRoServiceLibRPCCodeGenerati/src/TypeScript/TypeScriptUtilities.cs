@@ -4,135 +4,145 @@ using System.Linq;
 using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
+using RalsaRo.RPC;
+namespace RalsaRo.ServiceLib.RPC.CodeGeneration.TypeScript;
 
 /// Builds converters for types and resolves names and namespace paths for them.
-internal static class JsonConverterFactory
+internal static class TypeScriptUtilities
 {
     private static readonly CamelCasePropertyNamesContractResolver CamelCaseResolver = new CamelCasePropertyNamesContractResolver();
 
     /// <summary>
-    /// A nullable descriptor is turned into an array of its value type, not into Nullable&lt;T&gt;,
+    /// A vector class is turned into an array of its source type, not into Nullable&lt;T&gt;,
     /// before conversion.
     /// </summary>
-    public static Asset CreateConverter(ValueDescriptor p, ConversionContext context)
+    public static ITypeScriptType GetTypeScriptType(FlexClass p, TsTypeContext context)
     {
         System.Type type;
-        if (p.IsNullable)
+        if (p.IsVector)
         {
-            type = p.GetValueType().MakeArrayType();
+            type = p.SourceType.MakeArrayType();
         }
         else
         {
-            type = p.GetValueType();
+            type = p.SourceType;
         }
-        return CreateConverter(type, context);
+        return GetTypeScriptType(type, context);
     }
+
+    // The string forms name the type where code is written (signatures, members, imports), so a
+    // top-level "| null" is left out: List<Foo> gives "Foo[]", string gives "string".
+    public static string GetTypeScriptType(FlexClass p) => NonNullable(GetTypeScriptType(p, TsTypeContext.Other));
+    public static string GetTypeScriptType(FlexParameter p) => NonNullable(GetTypeScriptType(p.Class, TsTypeContext.Parameter));
+    public static string GetTypeScriptType(System.Type type) => NonNullable(GetTypeScriptType(type, TsTypeContext.Other));
+    public static string GetTypeScriptBaseType(System.Type type) => GetTypeScriptType(IsCollection(type) ? GetCollectionBaseType(type) : type);
+    private static string NonNullable(ITypeScriptType type) => (type is TsUnionType union ? union.MakeNonNullable() : type).GetString();
 
     /// <summary>
     /// The checks run in order and the first match wins. Enum, primitive, string, binary and date
     /// types are matched before Nullable&lt;T&gt;, dictionaries and collections, and those before
     /// the general reference and value type fallbacks.
     /// </summary>
-    public static Asset CreateConverter(System.Type type, ConversionContext context)
+    public static ITypeScriptType GetTypeScriptType(System.Type type, TsTypeContext context)
     {
         if (type == null) throw new ArgumentNullException(nameof(type));
         if (type.IsEnum)
         {
-            return new EnumConverter(type);
+            return new TsEnumType(type);
         }
         if (type == typeof(bool))
         {
-            return new DefaultPluginDescriptor();
+            return new TsBooleanType();
         }
         if (type == typeof(char))
         {
-            return new EmptyDescriptor();
+            return new TsStringType();
         }
         if (IsNumericType(type))
         {
-            return new EmptyNameProvider();
+            return new TsNumberType();
         }
         if (type == typeof(void))
         {
-            return new ProviderDescriptor();
+            return new TsVoidType();
         }
         if (type == typeof(string))
         {
-            return new CompositeConverter(new Asset[] { new EmptyDescriptor(), new EndConverter() });
+            return new TsUnionType(new ITypeScriptType[] { new TsStringType(), new TsNullType() });
         }
         if (type == typeof(object) || type == typeof(System.Xml.Linq.XElement) || type.Name.ToLower() == "xelement")
         {
-            return new EmptyNameProvider2();
+            return new TsAnyType();
         }
         // Binary data gets the three-part converter only in a request or response context.
         // Anywhere else it is treated like object.
         if (type == typeof(byte[]) || type.Name.ToLower() == "byte[]" || type == typeof(System.IO.Stream))
         {
-            return context == ConversionContext.Request || context == ConversionContext.Response
-                ? new CompositeConverter(new Asset[] { new DefaultDescriptor(), new EmptyDescriptor(), new EndConverter() })
-                : (Asset)new EmptyNameProvider2();
+            return context == TsTypeContext.Parameter || context == TsTypeContext.ReturnType
+                ? new TsUnionType(new ITypeScriptType[] { new TsBlobType(), new TsStringType(), new TsNullType() })
+                : (ITypeScriptType)new TsAnyType();
         }
         if (type == typeof(System.DateTime) || type == typeof(System.DateTimeOffset))
         {
-            return new NoOpMetadataProvider();
+            return new TsDateType();
         }
         if (type == typeof(System.Guid))
         {
-            return new EmptyDescriptor();
+            return new TsStringType();
         }
-        if (type == typeof(DynamicType))
+        if (type == typeof(RPC_ID))
         {
-            return new ProtocolMarkerConverter();
+            return new TsRpcIdType();
         }
 
         // Nullable<T> recurses on T in the standard context and adds an end marker.
         System.Type baseType = Nullable.GetUnderlyingType(type);
         if (baseType != null)
         {
-            return new CompositeConverter(new Asset[] { CreateConverter(baseType, ConversionContext.Standard), new EndConverter() });
+            return new TsUnionType(new ITypeScriptType[] { GetTypeScriptType(baseType, TsTypeContext.Other), new TsNullType() });
         }
         // A dictionary's key and value both use the standard context. Only the key is unwrapped
-        // with AtLoad, and only when it is a reference type.
-        if (ProxyWriterBase.IsDictionaryType(type))
+        // with MakeNonNullable, and only when it is a reference type.
+        if (CodeGenerator.IsDictionary(type))
         {
             var genericParams = type.GetGenericArguments();
             var keyType = genericParams[0];
             var valueType = genericParams[1];
 
-            Asset keyConverter = CreateConverter(keyType, ConversionContext.Standard);
-            Asset valueConverter = CreateConverter(valueType, ConversionContext.Standard);
+            ITypeScriptType keyConverter = GetTypeScriptType(keyType, TsTypeContext.Other);
+            ITypeScriptType valueConverter = GetTypeScriptType(valueType, TsTypeContext.Other);
 
             if (!keyType.IsValueType)
             {
-                if (keyConverter is CompositeConverter cl)
-                    keyConverter = cl.AtLoad();
+                if (keyConverter is TsUnionType cl)
+                    keyConverter = cl.MakeNonNullable();
             }
 
-            return new CompositeConverter(new Asset[] { new CompositeSource(keyConverter, valueConverter), new EndConverter() });
+            return new TsUnionType(new ITypeScriptType[] { new TsRecordType(keyConverter, valueConverter), new TsNullType() });
         }
         // Collection items are converted in the standard context. Reference-type items have a
-        // composite converter unwrapped with AtLoad before being wrapped.
-        if (IsCollectionType(type))
+        // composite converter unwrapped with MakeNonNullable before being wrapped.
+        if (IsCollection(type))
         {
-            System.Type item = GetItemType(type);
-            Asset converter = CreateConverter(item, ConversionContext.Standard);
+            System.Type item = GetCollectionBaseType(type);
+            ITypeScriptType converter = GetTypeScriptType(item, TsTypeContext.Other);
 
             if (!item.IsValueType)
             {
-                if (converter is CompositeConverter cl)
-                    converter = cl.AtLoad();
+                if (converter is TsUnionType cl)
+                    converter = cl.MakeNonNullable();
             }
 
-            return new CompositeConverter(new Asset[] { new DescriptorWrapper(converter), new EndConverter() });
+            return new TsUnionType(new ITypeScriptType[] { new TsArrayType(converter), new TsNullType() });
         }
 
         if (!type.IsValueType && !type.IsPrimitive)
         {
-            return new CompositeConverter(new Asset[] { new ObjectTypeConverter(type), new EndConverter() });
+            return new TsUnionType(new ITypeScriptType[] { new TsNamedType(type), new TsNullType() });
         }
         if (type.IsValueType)
         {
-            return new ObjectTypeConverter(type);
+            return new TsNamedType(type);
         }
         // This is reached only by a type that is neither a value type nor a reference type, which
         // the checks above leave no room for in practice.
@@ -140,22 +150,22 @@ internal static class JsonConverterFactory
             "Cannot process the type: Class " + type.FullName + " could not be processed as XmlType.");
     }
 
-    public static bool IsNullableType(System.Type type)
+    public static bool IsNullableValueType(System.Type type)
     {
         return Nullable.GetUnderlyingType(type) != null;
     }
 
-    public static bool IsCollectionType(System.Type type)
+    public static bool IsCollection(System.Type type)
     {
-        return GetItemType(type) != null;
+        return GetCollectionBaseType(type) != null;
     }
 
     public static bool IsGenericConstruct(System.Type type)
     {
-        return GetGenericArgumentsOrNull(type) != null;
+        return GetGenericTypes(type) != null;
     }
 
-    public static bool IsPlainValueType(System.Type type)
+    public static bool IsStruct(System.Type type)
     {
         return !type.FullName.ToLower().Contains("plain") && type.IsValueType;
     }
@@ -165,7 +175,7 @@ internal static class JsonConverterFactory
     /// any generic type whose name starts with List, IList, ICollection or IEnumerable counts, and
     /// its first type argument is returned. Null means the type is not a collection.
     /// </summary>
-    public static System.Type GetItemType(System.Type type)
+    public static System.Type GetCollectionBaseType(System.Type type)
     {
         if (type.IsArray)
         {
@@ -206,7 +216,7 @@ internal static class JsonConverterFactory
         return interfaceType;
     }
 
-    public static System.Type[] GetGenericArgumentsOrNull(System.Type type)
+    public static System.Type[] GetGenericTypes(System.Type type)
     {
         if (type.IsGenericType)
         {
@@ -217,24 +227,27 @@ internal static class JsonConverterFactory
     }
 
     /// <summary>
-    /// The match ignores case, so "SUM" and "Sum" are both reserved.
+    /// The match ignores case, so "Date" and "date" are both basic.
     /// </summary>
-    public static bool IsReservedName(string methodName)
+    public static bool IsBasicTypeScriptType(string methodName)
     {
         string lowerCaseName = methodName.ToLower();
         switch (lowerCaseName)
         {
-            case "sum":
-            case "avg":
-            case "first":
-            case "last":
+            case "number":
+            case "string":
+            case "boolean":
+            case "any":
+            case "void":
+            case "date":
+            case "blob":
                 return true;
             default:
                 return false;
         }
     }
 
-    public static bool IsFloatingPointType(System.Type type)
+    public static bool IsNumberWithHigherPrecisionThanJs(System.Type type)
     {
         System.TypeCode typeCode = Type.GetTypeCode(type);
 
@@ -275,7 +288,7 @@ internal static class JsonConverterFactory
     /// example "HTTP_Code". Only its first letter is lowered, and only when decapitalize is set.
     /// Any other name goes through Json.NET's camel-case resolver.
     /// </summary>
-    public static string ResolvePropertyName(string name, bool decapitalize)
+    public static string ToCamelCase(string name, bool decapitalize)
     {
         int pos = name.IndexOf('_');
         // An underscore at position 0 does not count as a prefix.
@@ -300,14 +313,14 @@ internal static class JsonConverterFactory
     /// <summary>
     /// Converts the first letter of the given text to upper case.
     /// </summary>
-    public static string CapitalizeFirst(string type)
+    public static string ToPascalCase(string type)
     {
         if (!string.IsNullOrEmpty(type) && type.Length > 0)
             return type.Substring(0, 1).ToUpper() + type.Substring(1);
         return type;
     }
 
-    public static string GetRelativeNamespace(System.Type baseType, System.Type thisType, ReplacementRules rules)
+    public static string GetRelativeIncludePath(System.Type baseType, System.Type thisType, TypeScriptSettings rules)
     {
         if(baseType.Namespace == null)
             throw new NullReferenceException();
@@ -360,7 +373,7 @@ internal static class JsonConverterFactory
             NamespaceNode tempNode = d.GetRemainder();
             while(tempNode != null)
             {
-                sb.Append(ResolvePropertyName(tempNode.GetName(), false) + "/");
+                sb.Append(ToCamelCase(tempNode.GetName(), false) + "/");
                 tempNode = tempNode.GetNext();
             }
         }
@@ -376,12 +389,12 @@ internal static class JsonConverterFactory
                 {
                     sb.Append("../");
                 }
-                else if (dir[i].IsMatched() && rules.StartsWithAnyKey(dir[i].BuildPath(null)) != true)
+                else if (dir[i].IsMatched() && rules.StartsWithLibraryPath(dir[i].BuildPath(null)) != true)
                 {
                     NamespaceNode tempNode = dir[i].GetRemainder();
                     while(tempNode != null)
                     {
-                        sb.Append(ResolvePropertyName(tempNode.GetName(), false) + "/");
+                        sb.Append(ToCamelCase(tempNode.GetName(), false) + "/");
                         tempNode = tempNode.GetNext();
                     }
                     break;
@@ -391,7 +404,7 @@ internal static class JsonConverterFactory
                     sb.Append("../");
                     foreach (var node in rel)
                     {
-                        sb.Append(ResolvePropertyName(node.GetName(), false) + "/");
+                        sb.Append(ToCamelCase(node.GetName(), false) + "/");
                     }
                 }
             }
@@ -401,7 +414,7 @@ internal static class JsonConverterFactory
         return GetShortenedPath(sb.ToString());
     }
 
-    public static string GetNamespacePath(System.Type type)
+    public static string GetAbsoluteIncludePath(System.Type type)
     {
         if(type.Namespace == null)
             throw new NullReferenceException();
@@ -411,7 +424,7 @@ internal static class JsonConverterFactory
         var sb = new System.Text.StringBuilder();
         for (int i = 0; i < segments.Length; i++)
         {
-            sb.Append(ResolvePropertyName(segments[i].GetName(), false));
+            sb.Append(ToCamelCase(segments[i].GetName(), false));
             if (i < segments.Length - 1)
             {
                 sb.Append('/');
@@ -430,22 +443,22 @@ internal static class JsonConverterFactory
         return modifiedPath;
     }
 
-    public static string GetTypeName(System.Type type)
+    public static string GetTypeScriptDefaultValue(System.Type type)
     {
         if (type.IsValueType)
         {
             if (type.IsEnum)
                 return GetCsSharpEnumName(type);
             if (IsNumericType(type))
-                return "decimal";
+                return "0";
             if (type == typeof(bool))
-                return "bool";
-            if (type == typeof(DynamicType))
-                return "string";
+                return "false";
+            if (type == typeof(RPC_ID))
+                return "''";
         }
         if (type.Name.ToLowerInvariant() == "byte[]")
-            return "byte[]";
-        return "byte[]";
+            return "null";
+        return "null";
     }
 
     /// <summary>
@@ -454,9 +467,9 @@ internal static class JsonConverterFactory
     private static string GetCsSharpEnumName(System.Type enumType)
     {
         if (enumType.IsEnumDefined(0))
-            return "decimal";
-        string name = "decimal";
-        return name + CreateConverter(enumType, ConversionContext.Standard).Key() + ")";
+            return "0";
+        string name = "(0 as ";
+        return name + GetTypeScriptType(enumType, TsTypeContext.Other).GetString() + ")";
     }
 
     /// <summary>
@@ -546,7 +559,7 @@ internal static class JsonConverterFactory
             {
                 builder = new StringBuilder();
             }
-            builder.Append(ResolvePropertyName(GetName(), false));
+            builder.Append(ToCamelCase(GetName(), false));
             if (GetRemainder() != null)
             {
                 builder.Append('/');

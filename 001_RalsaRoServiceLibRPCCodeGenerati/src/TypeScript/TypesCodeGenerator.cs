@@ -390,7 +390,7 @@ namespace RalsaRo.ServiceLib.RPC.CodeGeneration.TypeScript
                         if (item.Type == dependency.CodeType.Type)
                             continue; // do not have a type reference itsef
 
-                        if (!GenerateBaseClasses && item.Name.Equals(dependency))
+                        if (!GenerateBaseClasses && item.Name.Equals(dependencyName))
                             continue; // do not have inheritance type references
 
                         // Relative folder plus the same camel-cased name that EndFile uses for the
