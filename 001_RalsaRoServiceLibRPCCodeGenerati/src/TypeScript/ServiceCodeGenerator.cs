@@ -56,7 +56,7 @@ namespace RalsaRo.ServiceLib.RPC.CodeGeneration.TypeScript
                 // alias would point back into itself.
                 var prefix = Settings.ServiceIsPartOfShared ? "../../" : "@shared/";
                 imports.AppendLine("import {RpcDesktopCaller} from '" + prefix + "rpc/models/rpcDesktopCaller';");
-                imports.AppendLine("import {RpcUtilities} from '" + prefix + "rpc/models/rpcPayload';");
+                imports.AppendLine("import {RpcLocalPayload} from '" + prefix + "rpc/models/rpcPayload';");
             }
             else if (Settings.ServiceIsPartOfShared)
             {
