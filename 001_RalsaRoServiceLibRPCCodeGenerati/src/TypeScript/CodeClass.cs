@@ -10,8 +10,8 @@ sealed class CodeClass : CodeType {
     public List<CodeDependency> Dependencies;
 
     public CodeClass(Type _ClassType, CodeClassMember[] _Members, List<CodeDependency> _Entries) : base(_ClassType) {
-        // Only the first alias is kept, so the converter for this type must give at least one
-        // alias or First throws.
+        // Only the first import name is kept, so the type's TypeScript type must give at least
+        // one or First throws.
         Label = TypeScriptUtilities.GetTypeScriptType(_ClassType, TsTypeContext.Other).GetImportStrings().First();
         Members = _Members;
         Dependencies = _Entries;

@@ -462,7 +462,7 @@ internal static class TypeScriptUtilities
     }
 
     /// <summary>
-    /// An enum that defines the value 0 stops early. Otherwise the converter key is appended.
+    /// An enum that defines the value 0 gets 0. Otherwise 0 is cast to the enum's TypeScript name.
     /// </summary>
     private static string GetCsSharpEnumName(System.Type enumType)
     {
