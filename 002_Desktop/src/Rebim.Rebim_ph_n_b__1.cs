@@ -88,10 +88,6 @@ internal interface Asset : System.IEquatable<Asset> {
 string GetKey();
 System.Collections.Generic.IReadOnlyList<string> GetTags();
 }
-public interface MappingOptions {
-byte[] ReadBytes(System.Xml.Linq.XElement element, string name);
-System.IO.Stream OpenStream(System.Xml.Linq.XElement element, string name);
-}
 internal interface IRecordFormat {
 TimeSpan GetDuration();
 }
