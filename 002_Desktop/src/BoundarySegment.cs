@@ -401,8 +401,3 @@ public sealed class BoundarySegment
         public uint EndFlag;
     }
 }
-
-internal static class StringTable
-{
-    public static string Text = StringResolver.GetString(1490173149);
-}

@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 using Vortice.Direct3D11;
 using Vortice.DXGI;
 using Vortice.Mathematics;
-using WinDX;
+using DXUtils = WinDX.DXUtils;
 
 public sealed partial class GpuPairSelector : IDisposable
 	{

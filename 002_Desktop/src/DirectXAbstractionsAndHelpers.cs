@@ -4,7 +4,6 @@ using System.Linq;
 using Vortice.Direct3D11;
 using Vortice.DXGI;
 using Vortice.Mathematics;
-using Vortice.Direct2D1;
 using DXGI = Vortice.DXGI;
 
 sealed class PolyBudget {

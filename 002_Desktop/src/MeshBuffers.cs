@@ -2,7 +2,6 @@ using System;
 using Vortice.Direct3D11;
 using Vortice.DXGI;
 using Vortice.Mathematics;
-using Vortice.Direct2D1;
 using DXGI = Vortice.DXGI;
 
 /// <summary>

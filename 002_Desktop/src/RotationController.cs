@@ -3,7 +3,6 @@ using System.Text;
 using Vortice.Direct3D11;
 using Vortice.DXGI;
 using Vortice.Mathematics;
-using Vortice.Direct2D1;
 using DXGI = Vortice.DXGI;
 
 sealed class RotationController : CameraBase {

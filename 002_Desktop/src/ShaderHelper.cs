@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 using Vortice.Direct3D;
 using Vortice.Direct3D11;
 using Vortice.Mathematics;
-using static WinDX.DXUtils;
+using WinDX.DXUtils;
 
 
 public sealed class ShaderHelper {
@@ -27,7 +27,7 @@ public sealed class ShaderHelper {
 		return device.CreateBuffer(size, Vortice.Direct3D11.BindFlags.ConstantBuffer, Vortice.Direct3D11.ResourceUsage.Default, Vortice.Direct3D11.CpuAccessFlags.None, Vortice.Direct3D11.ResourceOptionFlags.None, 0);
 	}
 
-	public static void UpdateConstantBuffer<[Element] T>(Vortice.Direct3D11.ID3D11DeviceContext context, Vortice.Direct3D11.ID3D11Buffer buffer, T value) where T : struct {
+	public static void UpdateConstantBuffer<T>(Vortice.Direct3D11.ID3D11DeviceContext context, Vortice.Direct3D11.ID3D11Buffer buffer, T value) where T : struct {
 		var region = default(Vortice.Mathematics.Box?);
 		// A null region updates the whole buffer, so T must match the buffer's layout and size.
 		context.UpdateSubresource(ref value, buffer, 0, 0, 0, region);
@@ -225,7 +225,7 @@ public sealed class ShaderHelper {
 
 			var depthencilstatedsc = new Vortice.Direct3D11.DepthStencilDescription
 			{
-				DepthFunc = DepthFunc,
+				DepthFunc = (Vortice.Direct3D11.ComparisonFunction)DepthFunc,
 				DepthWriteMask = DepthWrite ? Vortice.Direct3D11.DepthWriteMask.All : Vortice.Direct3D11.DepthWriteMask.Zero,
 				DepthEnable = DepthEnabled,
 				StencilEnable = StencilEnabled,

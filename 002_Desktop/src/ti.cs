@@ -7,7 +7,7 @@ using Vortice.Direct3D;
 using Vortice.Direct3D11;
 using Vortice.DXGI;
 using Vortice.Mathematics;
-using WinDX;
+using DXUtils = WinDX.DXUtils;
 
 public sealed class ShaderDebugPass : bhn, IDisposable {
     public enum DebugMode {
