@@ -1,15 +1,16 @@
 /// <summary>
-/// An HLSL include: the manifest resource xnp of assembly xno, which ShaderLibrary's IncludeResolver
-/// reads and keys by its last two dot-separated parts.
+/// An HLSL include: a manifest resource of this assembly, named as the build names a file at the
+/// project root ("Desktop." + file name). ShaderLibrary's IncludeResolver reads it and keys it by
+/// its last two dot-separated parts.
 /// </summary>
 public sealed class ShaderMacro2
 {
     public readonly System.Reflection.Assembly xno;
     public readonly string xnp;
 
-    public ShaderMacro2(string resourceName)
+    public ShaderMacro2(string fileName)
     {
         xno = typeof(ShaderMacro2).Assembly;
-        xnp = resourceName;
+        xnp = xno.GetName().Name + "." + fileName;
     }
 }

@@ -12,12 +12,7 @@ namespace Vortice.Direct3D11
 {
     public class ID3D11DeviceChild : StandInComObject
     {
-        internal ID3D11DeviceChild(ID3D11Device device)
-        {
-            Device = device;
-        }
-
-        public ID3D11Device Device { get; }
+        public ID3D11Device Device { get; internal set; }
     }
 
     /// <summary>Every subresource's bytes, back to back; a buffer is one row of ByteWidth one-byte elements.</summary>
@@ -34,8 +29,9 @@ namespace Vortice.Direct3D11
         private GCHandle pin;
         private int maps;
 
-        internal ID3D11Resource(ID3D11Device device, int elementSize, int width, int height, int depth, int mipLevels, int arraySize) : base(device)
+        internal ID3D11Resource(ID3D11Device device, int elementSize, int width, int height, int depth, int mipLevels, int arraySize)
         {
+            Device = device;
             ElementSize = Math.Max(1, elementSize);
             if (mipLevels == 0)
                 while (Math.Max(width, Math.Max(height, depth)) >> mipLevels > 0)
@@ -169,8 +165,9 @@ namespace Vortice.Direct3D11
 
     public class ID3D11View : ID3D11DeviceChild
     {
-        internal ID3D11View(ID3D11Resource resource) : base(resource.Device)
+        internal ID3D11View(ID3D11Resource resource)
         {
+            Device = resource.Device;
             Resource = resource;
         }
 
@@ -223,75 +220,24 @@ namespace Vortice.Direct3D11
         internal Format Format { get; }
     }
 
-    public class ID3D11BlendState : ID3D11DeviceChild
-    {
-        internal ID3D11BlendState(ID3D11Device device) : base(device) { }
-    }
-
-    public class ID3D11DepthStencilState : ID3D11DeviceChild
-    {
-        internal ID3D11DepthStencilState(ID3D11Device device) : base(device) { }
-    }
+    public class ID3D11BlendState : ID3D11DeviceChild { }
+    public class ID3D11DepthStencilState : ID3D11DeviceChild { }
 
     public class ID3D11RasterizerState : ID3D11DeviceChild
     {
-        internal ID3D11RasterizerState(ID3D11Device device, RasterizerDescription description) : base(device)
-        {
-            Description = description;
-        }
-
-        public RasterizerDescription Description { get; }
+        public RasterizerDescription Description { get; internal set; }
     }
 
-    public class ID3D11SamplerState : ID3D11DeviceChild
-    {
-        internal ID3D11SamplerState(ID3D11Device device) : base(device) { }
-    }
-
-    public class ID3D11InputLayout : ID3D11DeviceChild
-    {
-        internal ID3D11InputLayout(ID3D11Device device) : base(device) { }
-    }
-
-    public class ID3D11VertexShader : ID3D11DeviceChild
-    {
-        internal ID3D11VertexShader(ID3D11Device device) : base(device) { }
-    }
-
-    public class ID3D11PixelShader : ID3D11DeviceChild
-    {
-        internal ID3D11PixelShader(ID3D11Device device) : base(device) { }
-    }
-
-    public class ID3D11ComputeShader : ID3D11DeviceChild
-    {
-        internal ID3D11ComputeShader(ID3D11Device device) : base(device) { }
-    }
-
-    public class ID3D11GeometryShader : ID3D11DeviceChild
-    {
-        internal ID3D11GeometryShader(ID3D11Device device) : base(device) { }
-    }
-
-    public class ID3D11HullShader : ID3D11DeviceChild
-    {
-        internal ID3D11HullShader(ID3D11Device device) : base(device) { }
-    }
-
-    public class ID3D11DomainShader : ID3D11DeviceChild
-    {
-        internal ID3D11DomainShader(ID3D11Device device) : base(device) { }
-    }
-
-    public class ID3D11Asynchronous : ID3D11DeviceChild
-    {
-        internal ID3D11Asynchronous(ID3D11Device device) : base(device) { }
-    }
-
-    public class ID3D11Query : ID3D11Asynchronous
-    {
-        internal ID3D11Query(ID3D11Device device) : base(device) { }
-    }
+    public class ID3D11SamplerState : ID3D11DeviceChild { }
+    public class ID3D11InputLayout : ID3D11DeviceChild { }
+    public class ID3D11VertexShader : ID3D11DeviceChild { }
+    public class ID3D11PixelShader : ID3D11DeviceChild { }
+    public class ID3D11ComputeShader : ID3D11DeviceChild { }
+    public class ID3D11GeometryShader : ID3D11DeviceChild { }
+    public class ID3D11HullShader : ID3D11DeviceChild { }
+    public class ID3D11DomainShader : ID3D11DeviceChild { }
+    public class ID3D11Asynchronous : ID3D11DeviceChild { }
+    public class ID3D11Query : ID3D11Asynchronous { }
 
     /// <summary>Bytes of one pixel (or buffer element) of a format, built channel by channel from its name.</summary>
     internal static class Pixel

@@ -113,19 +113,19 @@ namespace Vortice.Direct3D11
         public ID3D11RenderTargetView CreateRenderTargetView(ID3D11Resource resource, RenderTargetViewDescription? description = null) => new ID3D11RenderTargetView(resource);
         public ID3D11DepthStencilView CreateDepthStencilView(ID3D11Resource resource, DepthStencilViewDescription? description = null) => new ID3D11DepthStencilView(resource, description);
 
-        public ID3D11BlendState CreateBlendState(BlendDescription description) => new ID3D11BlendState(this);
-        public ID3D11DepthStencilState CreateDepthStencilState(DepthStencilDescription description) => new ID3D11DepthStencilState(this);
-        public ID3D11RasterizerState CreateRasterizerState(RasterizerDescription description) => new ID3D11RasterizerState(this, description);
-        public ID3D11SamplerState CreateSamplerState(SamplerDescription description) => new ID3D11SamplerState(this);
-        public ID3D11InputLayout CreateInputLayout(InputElementDescription[] inputElements, Blob inputSignature) => new ID3D11InputLayout(this);
-        public ID3D11Query CreateQuery(QueryDescription description) => new ID3D11Query(this);
+        public ID3D11BlendState CreateBlendState(BlendDescription description) => new ID3D11BlendState { Device = this };
+        public ID3D11DepthStencilState CreateDepthStencilState(DepthStencilDescription description) => new ID3D11DepthStencilState { Device = this };
+        public ID3D11RasterizerState CreateRasterizerState(RasterizerDescription description) => new ID3D11RasterizerState { Device = this, Description = description };
+        public ID3D11SamplerState CreateSamplerState(SamplerDescription description) => new ID3D11SamplerState { Device = this };
+        public ID3D11InputLayout CreateInputLayout(InputElementDescription[] inputElements, Blob inputSignature) => new ID3D11InputLayout { Device = this };
+        public ID3D11Query CreateQuery(QueryDescription description) => new ID3D11Query { Device = this };
 
-        public ID3D11VertexShader CreateVertexShader(Blob shaderBytecode) => new ID3D11VertexShader(this);
-        public ID3D11PixelShader CreatePixelShader(Blob shaderBytecode) => new ID3D11PixelShader(this);
-        public ID3D11ComputeShader CreateComputeShader(Blob shaderBytecode) => new ID3D11ComputeShader(this);
-        public ID3D11GeometryShader CreateGeometryShader(Blob shaderBytecode) => new ID3D11GeometryShader(this);
-        public ID3D11HullShader CreateHullShader(Blob shaderBytecode) => new ID3D11HullShader(this);
-        public ID3D11DomainShader CreateDomainShader(Blob shaderBytecode) => new ID3D11DomainShader(this);
+        public ID3D11VertexShader CreateVertexShader(Blob shaderBytecode) => new ID3D11VertexShader { Device = this };
+        public ID3D11PixelShader CreatePixelShader(Blob shaderBytecode) => new ID3D11PixelShader { Device = this };
+        public ID3D11ComputeShader CreateComputeShader(Blob shaderBytecode) => new ID3D11ComputeShader { Device = this };
+        public ID3D11GeometryShader CreateGeometryShader(Blob shaderBytecode) => new ID3D11GeometryShader { Device = this };
+        public ID3D11HullShader CreateHullShader(Blob shaderBytecode) => new ID3D11HullShader { Device = this };
+        public ID3D11DomainShader CreateDomainShader(Blob shaderBytecode) => new ID3D11DomainShader { Device = this };
     }
 
     public class ID3D11Device2 : ID3D11Device
@@ -143,7 +143,10 @@ namespace Vortice.Direct3D11
         private ID3D11RasterizerState rasterizerState;
         private Viewport viewport;
 
-        internal ID3D11DeviceContext(ID3D11Device device) : base(device) { }
+        internal ID3D11DeviceContext(ID3D11Device device)
+        {
+            Device = device;
+        }
 
         // Resources: the real work of the stand-in.
 
