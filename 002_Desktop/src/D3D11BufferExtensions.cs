@@ -42,4 +42,13 @@ internal static class D3D11BufferExtensions
     public static ID3D11InputLayout CreateInputLayout(this ID3D11Device dev, InputElementDescription[] inputElements, ShaderInputSignature data) =>
         dev.CreateInputLayout(inputElements, data.GetBlob());
 
+    /// <summary>
+    /// One-level texture whose texels are the array's elements, so the description's format must
+    /// match T (R16_UInt for ushort).
+    /// </summary>
+    public static unsafe Vortice.Direct3D11.ID3D11Texture1D CreateTexture1D<T>(this ID3D11Device dev, T[] data, Texture1DDescription description) where T : unmanaged
+    {
+        fixed (T* texels = data)
+            return dev.CreateTexture1D(description, new[] { new SubresourceData((System.IntPtr)texels) });
+    }
 }

@@ -12,7 +12,10 @@ namespace Vortice.Direct3D11
 {
     public class ID3D11DeviceChild : StandInComObject
     {
-        public ID3D11Device Device { get; internal set; }
+        private ID3D11Device device;
+
+        /// <summary>A new reference to the device that made this object.</summary>
+        public ID3D11Device Device { get => device.QueryInterface<ID3D11Device>(); internal set => device = value; }
     }
 
     /// <summary>Every subresource's bytes, back to back; a buffer is one row of ByteWidth one-byte elements.</summary>

@@ -44,6 +44,7 @@ public class DeviceTests : IDisposable
         Assert.NotSame(library.GetVertexShader(Vertex.VSFirst), library.GetVertexShader(Vertex.VSSecond));
         Assert.NotNull(library.GetInputSignature(Vertex.VSSecond));
         Assert.NotNull(library.GetPixelShader(Pixel.PSThird));
+        Assert.False(library.HasDeviceChanged());
         // The program's own libraries read their placeholders and includes the same way.
         new FilterStage();
     }
