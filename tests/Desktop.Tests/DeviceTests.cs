@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using SharpGen.Runtime;
-using Vortice;
 using Vortice.Direct3D;
 using Vortice.Direct3D11;
 using Vortice.DXGI;
