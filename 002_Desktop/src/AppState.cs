@@ -30,6 +30,17 @@ internal static class AppState
         Application.Exit();
     }
 
+    // This run of the program; while ViewRenderer.DebugCapture is on, it logs the local files read for the views.
+    public static readonly CaptureLog Current = new CaptureLog();
+
+    internal sealed class CaptureLog
+    {
+        public void RecordPath(string path)
+        {
+            Serilog.Log.Information("Capture read {Path}", path);
+        }
+    }
+
     public static string GetDataFolder()
     {
         return Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
