@@ -1,5 +1,7 @@
 using System;
 using System.Drawing;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Desktop;
 using Microsoft.Web.WebView2.WinForms;
@@ -13,6 +15,7 @@ public sealed class WebViewForm : CustomFrameForm
     private readonly WebView2 webView;
 
     private readonly Control renderHost;
+
 
     public WebViewForm()
     {
@@ -33,10 +36,40 @@ public sealed class WebViewForm : CustomFrameForm
     protected override async void OnLoad(EventArgs e)
     {
         base.OnLoad(e);
+        if (Type.GetType("Mono.Runtime") != null)
+        {
+            ShowChromeUnderMono(false);
+            BeginInvoke((Action)(() => ShowChromeUnderMono(true)));
+        }
         await webView.EnsureCoreWebView2Async(null);
         if (!string.IsNullOrEmpty(Settings.Instance.WebUri))
         {
             webView.CoreWebView2.Navigate(Settings.Instance.WebUri);
+        }
+    }
+
+    /// <summary>
+    /// Mono moves a form whose owner is cleared into its hidden parent window (its list of owned forms
+    /// reparents like a list of controls), and CustomFrameForm.OnLoad clears the owners while it orders the
+    /// chrome windows. This puts each window of the owner chain back on the screen where it was, and keeps
+    /// the chrome windows above the form.
+    /// </summary>
+    private void ShowChromeUnderMono(bool raise)
+    {
+        Assembly forms = typeof(Form).Assembly;
+        Type x11 = forms.GetType("System.Windows.Forms.XplatUIX11");
+        Type hwnd = forms.GetType("System.Windows.Forms.Hwnd");
+        BindingFlags any = BindingFlags.Static | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        for (Form form = this; form != null && x11 != null; form = form.OwnedForms.Length > 0 ? form.OwnedForms[0] : null)
+        {
+            if (raise)
+            {
+                form.BringToFront();
+                continue;
+            }
+            object window = hwnd.GetMethod("ObjectFromHandle", any).Invoke(null, new object[] { form.Handle });
+            object[] at = new[] { "whole_window", "x", "y" }.Select(name => hwnd.GetField(name, any).GetValue(window)).ToArray();
+            x11.GetMethod("XReparentWindow", any).Invoke(null, new object[] { x11.GetField("DisplayHandle", any).GetValue(null), at[0], x11.GetField("RootWindow", any).GetValue(null), at[1], at[2] });
         }
     }
 
