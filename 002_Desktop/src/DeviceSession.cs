@@ -20,7 +20,7 @@ public sealed partial class DeviceSession
     private volatile bool _isReady;
     private volatile bool _renderedFirstFrame;
     private Result _lastRes;
-    public readonly CommandReporter Reporter = new CommandReporter();
+    public readonly lg Reporter = new lg();
     private readonly RpcDispatchQueue _commandQueue = new RpcDispatchQueue();
     private readonly CancellationTokenSource _panelModelsFetchingCancellationTokenSource = new CancellationTokenSource();
 
@@ -81,9 +81,9 @@ public sealed partial class DeviceSession
         {
             // Invoke is skipped once the form is disposed or before its handle exists, because it
             // would throw in those states.
-            if (!AppState.MainForm.IsDisposed && AppState.MainForm.IsHandleCreated)
+            if (!AppState.MainWindow.IsDisposed && AppState.MainWindow.IsHandleCreated)
             {
-                AppState.MainForm.Invoke(new Action(InitializeHostWindow));
+                AppState.MainWindow.Invoke(new Action(InitializeHostWindow));
             }
         }
         catch (Exception ex)
@@ -137,7 +137,7 @@ public sealed partial class DeviceSession
             {
                 // Throwing ends the loop early, so remaining entries stay queued and
                 // _stopRequested is not reset here.
-                throw new DeviceRemovedException();
+                throw new DeviceLostException();
             }
 
             _lastRes = r;
@@ -181,7 +181,7 @@ public sealed partial class DeviceSession
         }
     }
 
-    public void EnqueueRecords(IEnumerable<CommandReporter.CommandRecord> results)
+    public void EnqueueRecords(IEnumerable<lg.lh> results)
     {
         _commandQueue.StartSession(results);
     }

@@ -1,22 +1,22 @@
 using System;
 
-internal sealed class PairStore<TSink, TValue> where TSink : ResponseSink<TValue>
+internal sealed class CommandDispatcher<TSink, TValue> where TSink : ResponseSink<TValue>
 {
     private RemoteCallHandler<TSink, TValue> handler;
 
-    public PairStore(TSink sink) {
+    public CommandDispatcher(TSink sink) {
         handler = new RemoteCallHandler<TSink, TValue>(sink, sink);
     }
 
     /// <summary>
     /// Converts the handler's Tuple into a value tuple.
     /// </summary>
-    public (string, string) GetPair(TValue value) {
+    public (string, string) HandleCallback(TValue value) {
         Tuple<string, string> pair = handler.CreateResponse(value);
         return (pair.Item1, pair.Item2);
     }
 
-    public string GetValue(string message) {
+    public string GetCommandName(string message) {
         string payload = handler.ExtractPayload(message);
         return payload;
     }
@@ -30,7 +30,7 @@ internal sealed class PairStore<TSink, TValue> where TSink : ResponseSink<TValue
     /// HandleMessage is called with false here, and a null result is returned as null instead of a
     /// pair.
     /// </summary>
-    public (string, string)? TryGetPair(string message) {
+    public (string, string)? GetPendingCommand(string message) {
         Tuple<string, string> pair = handler.HandleMessage(message, false);
         if (pair != null)
         {

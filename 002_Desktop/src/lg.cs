@@ -1,0 +1,88 @@
+using System;
+using System.IO;
+using Desktop;
+using Newtonsoft.Json;
+
+/// <summary>
+/// The command recorder (DeviceSession.Reporter). While logging is on, every command the update thread
+/// runs is shown in the debug overlay's command history and appended to the command log file as a
+/// record; the settings window's Sync replays such a file (DeviceSession.EnqueueRecords).
+/// </summary>
+public sealed class lg
+{
+    /// <summary>Logging is on.</summary>
+    public static bool fiz;
+
+    /// <summary>What a record keeps.</summary>
+    public static LogSetting fiy;
+
+    private readonly object fileLock = new object();
+
+    public enum LogSetting
+    {
+        /// <summary>The message and when it ran: a replay keeps the time between commands.</summary>
+        Timed,
+        /// <summary>The message alone: a replay sends the commands 15 ms apart.</summary>
+        Untimed,
+        /// <summary>The message, when it ran and the reply.</summary>
+        Replies
+    }
+
+    /// <summary>The command log file.</summary>
+    public static string fjd()
+    {
+        return Settings.Instance.CommandLogFile;
+    }
+
+    public void AddCommand(DebugOverlay overlay, LogEntry entry, string reply)
+    {
+        if (!fiz)
+            return;
+        string[] parts = entry.Id.Split(new[] { '@' }, 3);
+        overlay.PushCommand(parts.Length == 3 ? parts[1] : entry.Id);
+        lh record = new lh { Message = entry.Id };
+        if (fiy != LogSetting.Untimed)
+            record.fjg = entry.TimeStamp;
+        if (fiy == LogSetting.Replies)
+            record.Reply = reply;
+        try
+        {
+            // One record per line, each followed by a comma: the file reads as a JSON array once it is
+            // put between brackets, as the settings window's Sync does.
+            lock (fileLock)
+                File.AppendAllText(fjd(), JsonConvert.SerializeObject(record) + "," + Environment.NewLine);
+        }
+        catch (Exception)
+        {
+        }
+    }
+
+    /// <summary>Starts the command log file anew.</summary>
+    public void fjf()
+    {
+        try
+        {
+            lock (fileLock)
+                File.Delete(fjd());
+        }
+        catch (Exception)
+        {
+        }
+    }
+
+    /// <summary>One command of the log.</summary>
+    public sealed class lh
+    {
+        /// <summary>When it ran (UTC); none in an untimed log.</summary>
+        public DateTime? fjg;
+
+        public string Message;
+
+        public string Reply;
+
+        public LogEntry fjm()
+        {
+            return new LogEntry(Message);
+        }
+    }
+}
