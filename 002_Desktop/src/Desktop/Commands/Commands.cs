@@ -357,7 +357,7 @@ namespace Desktop.Commands
         {
             // The queue key includes the handle, so traces for different handles are deferred
             // separately.
-            if (CommandQueued(JSInterop.LaserTrace2D, JSInterop.LaserTrace2D+nameof(handle), handle))
+            if (CommandQueued(JSInterop.LaserTrace2D, nameof(handle), handle))
                 return null;
 
             BreakOnEndFrame = true;
