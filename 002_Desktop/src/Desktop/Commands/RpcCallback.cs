@@ -1,5 +1,3 @@
-using Desktop.EXP;
-using Desktop.OS;
 using System;
 
 
