@@ -169,9 +169,6 @@ internal interface PoolBase {
 object GetValue();
 void SetValue(object value);
 }
-internal interface IStreamTranscoder {
-void Transcode(System.IO.Stream input, System.IO.Stream output, long inputLength, long outputLength, TranscodeOptions options);
-}
 /// <summary>
 /// Same lifetime rule as CountCallback: hold the delegate for as long as native code may call it.
 /// </summary>

@@ -1,0 +1,29 @@
+/// <summary>
+/// Progress sink a caller may hand to IStreamTranscoder.Transcode; the LZMA decoder takes it and
+/// reports nothing through it, and every caller passes null.
+/// </summary>
+internal interface TranscodeOptions
+{
+}
+
+/// <summary>
+/// A coder that takes its properties (for LZMA, the 5-byte header) before it runs.
+/// </summary>
+internal interface alw
+{
+    void __n92e7b8d63c02f97a6ceda1db(byte[] properties);
+}
+
+/// <summary>
+/// Properties outside the LZMA ranges (lc or lp above 8, pb above 4, fewer than 5 bytes).
+/// </summary>
+internal sealed class awm : System.ArgumentException
+{
+}
+
+/// <summary>
+/// Compressed data that can't be decoded (a match before the data's start or beyond the dictionary).
+/// </summary>
+internal sealed class ww : System.IO.IOException
+{
+}
