@@ -34,7 +34,7 @@ public void Clear()
 
   {
 // Hands the sentinel back to the allocator. The list relies on Initialize to be usable again.
-this.allocator.Free<Node>(ref this.sentinel);
+this.allocator.__nddccaab62ba226d51d9aa00f<Node>(ref this.sentinel);
   }
 
 public Node Add(TValue value)
@@ -75,7 +75,7 @@ public void Remove(Node node)
 // Unlinks the node before freeing it, because freeing clears both of its links.
 node.next.previous = node.previous;
 node.previous.next = node.next;
-this.allocator.Free<Node>(ref node);
+this.allocator.__nddccaab62ba226d51d9aa00f<Node>(ref node);
   }
 
 public sealed class Node : IPoolItem<Node>
@@ -113,7 +113,7 @@ public Node GetNext()
 return this.next;
   }
 
-public void ClearForReuse(NodeAllocator allocator)
+public void Accept(NodeAllocator allocator)
 
   {
 value = default(TValue);
@@ -121,7 +121,7 @@ previous = null;
 next = null;
   }
 
-public void ClearForRecycle(NodeAllocator allocator)
+public void Reject(NodeAllocator allocator)
 
   {
 value = default(TValue);

@@ -1,6 +1,6 @@
 internal struct GraphNode
     {
-        public Vector33 Source;
+        public Vector33 Position;
 
         /// <summary>
         /// Tag object.
@@ -10,14 +10,14 @@ internal struct GraphNode
         /// <inheritdoc />
         public GraphNode(Vector33 source, object tag = null)
         {
-            Source = source;
+            Position = source;
             Tag = tag;
         }
 
         /// <inheritdoc />
         public override string ToString()
         {
-            // Source is printed under the label File, and a null Tag prints as empty.
-            return string.Format("GeometryFileTag {{ File = {0}, Tag = {1} }}", Source, Tag);
+            // Position is printed under the label File, and a null Tag prints as empty.
+            return string.Format("GeometryFileTag {{ File = {0}, Tag = {1} }}", Position, Tag);
         }
     }

@@ -144,14 +144,6 @@ ShaderLibrary<WinDX.DXUtils.EmptyEnum, WinDX.DXUtils.EmptyEnum, ShaderStage2.CS>
 void Release();
 bool IsValid();
 }
-/// <summary>
-/// The self-referencing constraint plus new() lets a pool create a fresh T with the parameterless
-/// constructor.
-/// </summary>
-internal interface IPoolItem<T> where T : class, IPoolItem<T>, new() {
-void Accept(NodeAllocator allocator);
-void Reject(NodeAllocator allocator);
-}
 internal struct AngularPoint {
 public double Easting;
 public double Northing;
@@ -161,10 +153,6 @@ System.Collections.Generic.IList<Filter2> GetItems();
 }
 internal interface IParameterSet {
 DilutionOfPrecision GetCursor();
-}
-internal interface PoolBase {
-object GetValue();
-void SetValue(object value);
 }
 /// <summary>
 /// Same lifetime rule as CountCallback: hold the delegate for as long as native code may call it.

@@ -8,6 +8,22 @@ internal sealed class RedBlackTree : IPoolItem<RedBlackTree>
     internal MeshOps.HalfEdge NullNode;
 
     /// <summary>
+    /// Starts an empty mesh: the vertex and loop rings hold only their heads, the edge list only
+    /// the head pair.
+    /// </summary>
+    public void Accept(NodeAllocator allocator) {
+        LeafSentinel = allocator.__nce56902a32f9d09931a28a44<MeshOps.Face>();
+        LeafSentinel.nextFace = LeafSentinel.prevFace = LeafSentinel;
+        HeaderNode = allocator.__nce56902a32f9d09931a28a44<MeshOps.Loop>();
+        HeaderNode.next = HeaderNode.prev = HeaderNode;
+        MeshOps.EdgePair pair = MeshOps.EdgePair.tqc(allocator);
+        RootNode = pair.first;
+        NullNode = pair.last;
+        RootNode.next = RootNode;
+        NullNode.next = NullNode;
+    }
+
+    /// <summary>
     /// Frees every loop, face and edge back to the allocator and clears the fields so the instance
     /// can be pooled again. Each list is walked until next is null.
     /// </summary>

@@ -1,0 +1,65 @@
+internal static partial class MeshOps
+{
+    internal partial struct EdgePair
+    {
+        /// <summary>
+        /// Two new halves, each the other's twin, both knowing the pair.
+        /// </summary>
+        internal static EdgePair tqc(NodeAllocator allocator)
+        {
+            EdgePair pair;
+            pair.first = allocator.__nce56902a32f9d09931a28a44<HalfEdge>();
+            pair.last = allocator.__nce56902a32f9d09931a28a44<HalfEdge>();
+            pair.first.twin = pair.last;
+            pair.last.twin = pair.first;
+            pair.first.ring = pair;
+            pair.last.ring = pair;
+            return pair;
+        }
+    }
+
+    /// <summary>
+    /// A new vertex, put before next in the vertex ring, becomes the origin of every edge in
+    /// edge's rotation.
+    /// </summary>
+    public static void toc(NodeAllocator allocator, HalfEdge edge, Face next)
+    {
+        Face face = allocator.__nce56902a32f9d09931a28a44<Face>();
+        Face prior = next.prevFace;
+        face.prevFace = prior;
+        prior.nextFace = face;
+        face.nextFace = next;
+        next.prevFace = face;
+        face.edge = edge;
+        HalfEdge current = edge;
+        do
+        {
+            current.face = face;
+            current = current.rotation;
+        }
+        while (current != edge);
+    }
+
+    /// <summary>
+    /// A new loop, put before next in the loop ring and marked as next is, becomes the loop of
+    /// every edge around edge's loop.
+    /// </summary>
+    public static void tod(NodeAllocator allocator, HalfEdge edge, Loop next)
+    {
+        Loop loop = allocator.__nce56902a32f9d09931a28a44<Loop>();
+        Loop prior = next.prev;
+        loop.prev = prior;
+        prior.next = loop;
+        loop.next = next;
+        next.prev = loop;
+        loop.edge = edge;
+        loop.isMarked = next.isMarked;
+        HalfEdge current = edge;
+        do
+        {
+            current.loop = loop;
+            current = current.previous;
+        }
+        while (current != edge);
+    }
+}

@@ -1,0 +1,4 @@
+internal interface PoolBase {
+object GetValue();
+void SetValue(object value);
+}
