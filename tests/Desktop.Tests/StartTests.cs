@@ -4,6 +4,7 @@ using System.Threading;
 using Desktop;
 using Xunit;
 
+[Collection("Settings")]
 public class StartTests
 {
     [Fact]

@@ -1,0 +1,88 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Xml.Linq;
+using Desktop;
+using Newtonsoft.Json.Linq;
+using Windows.ApplicationModel;
+using Windows.UI.Notifications;
+using Xunit;
+
+// Tests that replace the process-wide Settings.Instance run one at a time.
+[Collection("Settings")]
+public class PlatformTests
+{
+    [Fact]
+    public async Task UpdateCheckOffersOnlyANewerVersionThanTheProgramsOwn()
+    {
+        string file = Path.Combine(Path.GetTempPath(), "update-" + Guid.NewGuid().ToString("N") + ".appinstaller");
+        Settings.Instance = new Settings { AppInstallerPath = new Uri(file).AbsoluteUri };
+        PackageId id = Package.Current.Id;
+        SynchronizationContext testContext = SynchronizationContext.Current;
+        AppUpdater.Start(new string[0], false);
+        // The updater's label installs the Windows Forms context, which has no message loop on this thread.
+        SynchronizationContext.SetSynchronizationContext(testContext);
+
+        File.WriteAllText(file, AppInstaller(id.Name, $"{id.Version.Major}.{id.Version.Minor}.{id.Version.Build}.{id.Version.Revision}"));
+        Assert.False((await AppUpdater.Instance.CheckForUpdateAsync()).Succeeded());
+
+        File.WriteAllText(file, AppInstaller(id.Name, "99.0.0.0"));
+        AppUpdater.UpdateStatus status = await AppUpdater.Instance.CheckForUpdateAsync();
+        Assert.True(status.Succeeded());
+        Assert.Equal("99.0.0.0", status.PackageVersion());
+    }
+
+    private static string AppInstaller(string name, string version)
+    {
+        return $"<AppInstaller Uri=\"http://127.0.0.1/a\" Version=\"{version}\"><Application Name=\"{name}\" Version=\"{version}\" Uri=\"http://127.0.0.1/p\" /></AppInstaller>";
+    }
+
+    [Fact]
+    public void FatalErrorReportReachesTheReportServerWithTheMachineInfo()
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        using (HttpListener listener = new HttpListener())
+        {
+            listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+            listener.Start();
+            Settings.Instance = new Settings { ReportUrl = $"http://127.0.0.1:{port}" };
+            Task<string> received = Task.Run(() =>
+            {
+                HttpListenerContext context = listener.GetContext();
+                string body = new StreamReader(context.Request.InputStream).ReadToEnd();
+                // The answer every request of this protocol expects: the success code and an empty text.
+                byte[] reply = System.Text.Encoding.UTF8.GetBytes(new XElement("r", new XAttribute(StringResolver.GetString(1490409763), StringResolver.GetString(1490409672)), new XAttribute(StringResolver.GetString(1490409782), "")).ToString());
+                context.Response.OutputStream.Write(reply, 0, reply.Length);
+                context.Response.Close();
+                return body;
+            });
+
+            Assert.True(DiagnosticsReporter.TrySendError("boom", new InvalidOperationException("inner"), true));
+
+            Assert.True(received.Wait(10000));
+            string json = XElement.Parse(received.Result).Descendants().Attributes().Select(a => a.Value).First(v => v.StartsWith("{"));
+            JObject report = JObject.Parse(json);
+            Assert.StartsWith("boom", (string)report["message"]);
+            Assert.Contains("inner", (string)report["errorInfo"]);
+            Assert.Equal(Environment.ProcessorCount, (int)report["machineData"]["Cores"]);
+        }
+    }
+
+    [Fact]
+    public void TaskbarBadgeIsSetAndAZeroCountClearsIt()
+    {
+        BadgeNotifier.SetBadge(BadgeNotifier.BadgeType.Number, 3);
+        Assert.Equal("<badge value=\"3\" />", BadgeUpdater.Value);
+        BadgeNotifier.SetBadge(BadgeNotifier.BadgeType.Alert, 0);
+        Assert.Equal("<badge value=\"alert\" />", BadgeUpdater.Value);
+        BadgeNotifier.SetBadge(BadgeNotifier.BadgeType.Number, 0);
+        Assert.Null(BadgeUpdater.Value);
+    }
+}
