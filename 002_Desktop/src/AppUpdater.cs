@@ -153,7 +153,7 @@ public abstract class AppUpdater
         {
             // The default path is kept unless an argument ends with the suffix. When several
             // arguments match, the last one wins.
-            appInstallerPath = Desktop.Settings.Instance.AppInstallerPath ?? StringResolver.GetString(1490397054);
+            appInstallerPath = string.IsNullOrEmpty(Desktop.Settings.Instance.AppInstallerPath) ? StringResolver.GetString(1490397054) : Desktop.Settings.Instance.AppInstallerPath;
             foreach (var file in args)
                 if (file.EndsWith(StringResolver.GetString(1490396967)))
                     appInstallerPath = file;
