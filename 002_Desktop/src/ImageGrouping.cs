@@ -109,17 +109,17 @@ ImageGrouping
             kvp = kvp_iter;
             System.Int32 texId = kvp.Key;
             MeshData resourceEntry = kvp.Value.Source;
-            if (resourceEntry.ona is null)
+            if (resourceEntry.imageData is null)
             {
                 continue;
             }
             // The image bytes are replaced in the source entry itself, so the binding keeps the
             // resized data after this call.
-            resourceEntry.ona = ResizeImage(resourceEntry.ona, out System.Int32 width, out System.Int32 height);
+            resourceEntry.imageData = ResizeImage(resourceEntry.imageData, out System.Int32 width, out System.Int32 height);
             // Bounds use the size after resizing, so the tile's pixel rectangle matches the stored
             // bytes.
-            Rectangle imageBounds = GetImageBounds(resourceEntry.omy, width, height);
-            TileImage patch = new TileImage(resourceEntry.ona, texId, imageBounds, width, height);
+            Rectangle imageBounds = GetImageBounds(resourceEntry.UvData, width, height);
+            TileImage patch = new TileImage(resourceEntry.imageData, texId, imageBounds, width, height);
             patches.Add(patch);
         }
         return patches;

@@ -52,18 +52,18 @@ public sealed class TileBundleWriter
                 TileBinding binding = bindings[image.Format];
                 // Indices are later written as 16-bit values. A single tile above 64000 vertices
                 // could never fit in one part, so it is rejected outright.
-                if (binding.Source.Vertices.Length > 64000)
+                if (binding.Source.PositionData.Length > 64000)
                 {
                     throw new Exception();
                 }
                 // Opens a new part before the running vertex count passes 64000. Every index in a
                 // part then stays below 65536 and fits in a ushort.
-                if (part.vertices.Count + binding.Source.Vertices.Length > 64000)
+                if (part.vertices.Count + binding.Source.PositionData.Length > 64000)
                 {
                     part = new TileMeshPart(atlas, this);
                     parts.Add(part);
                 }
-                part.AppendTile(binding, image, atlas.TilePositions[i], offset, orientation.LocalTransform);
+                part.AppendTile(binding, image, atlas.TilePositions[i], offset, orientation.Start);
             }
         }
     }
@@ -135,14 +135,14 @@ public sealed class TileBundleWriter
         {
             int baseIndex = vertices.Count;
             Matrix4x4 matrix = ComputeTransform(binding, offset, transform);
-            foreach (Vector34 vertex in binding.Source.Vertices)
+            foreach (Vector34 vertex in binding.Source.PositionData)
             {
                 // Swaps the source axes to (X, Z, -Y) before the part transform is applied.
                 Vector4D point = new Vector4D((double)vertex.X, (double)vertex.Z, -(double)vertex.Y2, 1.0d);
                 Vector3 transformed = matrix.Transform(point).XYZ;
                 vertices.Add(transformed);
             }
-            foreach (Float2 coord in binding.Source.TexCoords)
+            foreach (Float2 coord in binding.Source.UvData)
             {
                 // Texture coordinates are scaled into the image, moved out of its own bounds and
                 // into its position on the atlas page, giving pixel coordinates on the page.
@@ -229,7 +229,7 @@ public sealed class TileBundleWriter
             // coordinates.
             if (!localFrame)
             {
-                rotation = orientation.Rotation;
+                rotation = orientation.Kind;
             }
             else
             {
@@ -241,7 +241,7 @@ public sealed class TileBundleWriter
             var translation = bounds.Min;
             if (!localFrame)
             {
-                translation = orientation.GeoTransform.Transform(new Vector4D(translation, 1.0d)).XYZ;
+                translation = orientation.End.Transform(new Vector4D(translation, 1.0d)).XYZ;
             }
             if (!skipOffset)
             {

@@ -163,9 +163,9 @@ public sealed unsafe partial class DracoDecoder
             if (positions.Length > 65535)
                 throw new Exception(StringResolver.GetString(1490171431));
 
-            result.omx = positions;
-            result.omz = indices;
-            result.omy = texCoords;
+            result.PositionData = positions;
+            result.Indices = indices;
+            result.UvData = texCoords;
 
             return result;
         }
