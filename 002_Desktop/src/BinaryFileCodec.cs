@@ -4,7 +4,6 @@ using System.Drawing.Imaging;
 using System.IO.Compression;
 using System.Collections.Generic;
 
-using BimServer.Rendering.DCCommon;
 
 
 /// <summary>
@@ -29,12 +28,12 @@ internal static class BinaryFileCodec
 
     public static String BuildCacheFileName(CacheEntry entry)
     {
-        return entry.cgo().ohg() + entry.cgi() + StringResolver.GetString(1490412803) + entry.cgg() + StringResolver.GetString(1490414026);
+        return entry.ScaleTable().GetSourceName() + entry.Level() + StringResolver.GetString(1490412803) + entry.Key() + StringResolver.GetString(1490414026);
     }
 
     public static String GetFilePath(CacheEntry entry, String directory)
     {
-        return ((directory != null) ? Path.Combine(directory, PathHelper.mgx(BuildCacheFileName(entry))) : null);
+        return ((directory != null) ? Path.Combine(directory, PathHelper.ComputeUrlToken(BuildCacheFileName(entry))) : null);
     }
 
     public static Int32 ReadCompressedFile(String basePath, Int32 index, String suffix, ref Byte[] buffer, Boolean compressed)

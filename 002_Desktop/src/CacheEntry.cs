@@ -36,7 +36,7 @@ public sealed class CacheEntry
 
 	private Func<CacheEntry, ScopedReader, ScopedReader> _postProcessor;
 
-	public bool IsEnabled;
+	public bool IsPrepared;
 
 	public CacheEntry(string key, int level, PointCloudLayerSet scaleTable, Func<byte[], int, int, ScopedReader> loader, CacheEntry[] children = null, Func<CacheEntry, ScopedReader, ScopedReader> postProcessor = null)
 	{
@@ -162,7 +162,7 @@ public sealed class CacheEntry
 		ScopedReader reader = Content.Get();
 		if (reader != null && reader.source != null)
 		{
-			return reader.source.__n7c760b09e683a89b95b6f9d8() && !reader.source.__n57c74ac38ef4baf2d36384f1();
+			return reader.source.IsReady() && !reader.source.IsDisposed();
 		}
 		return false;
 	}
@@ -260,19 +260,5 @@ public sealed class CacheEntry
 	private bool IsBeyondPlane(Line3 plane)
 	{
 		return plane.Distance(-Sphere.XYZ) >= Sphere.W;
-	}
-}
-internal sealed class NodeEventArgs2 : EventArgs
-{
-	private readonly DilutionOfPrecision _request;
-
-	public NodeEventArgs2(DilutionOfPrecision request)
-	{
-		_request = request;
-	}
-
-	public DilutionOfPrecision GetRequest()
-	{
-		return _request;
 	}
 }

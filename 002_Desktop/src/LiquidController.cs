@@ -15,6 +15,16 @@ internal class TileDownloader : Context2
         _liquidDataBridge = a;
     }
 
+    public BimServer.Rendering.PointClouds.Contracts.PointCloudProcessingData GetProcessingData(string path)
+    {
+        return _liquidDataBridge.Resolve<BimServer.Rendering.PointClouds.Contracts.PointCloudProcessingData>(path);
+    }
+
+    public BimServer.Rendering.PointClouds.Contracts.PointCloudProcessingNode GetProcessingNode(string name)
+    {
+        return _liquidDataBridge.Resolve<BimServer.Rendering.PointClouds.Contracts.PointCloudProcessingNode>(name);
+    }
+
     /// <summary>
     /// Returns the number of valid bytes in bytes, which may be replaced by a larger array; 0 means
     /// nothing was loaded.
@@ -90,7 +100,7 @@ internal class TileDownloader : Context2
         return bytesLength;
     }
 
-    public void LoadImage(CacheEntry context, Action<byte[], int, int> invokeFill, string name, ref byte[] bytes, ref byte[] bitmapBytes)
+    public void ProcessPoints(CacheEntry context, Action<byte[], int, int> invokeFill, string name, ref byte[] bytes, ref byte[] bitmapBytes)
     {
         var bytesLength = LoadBytes(context, name, ref bytes);
 
@@ -102,7 +112,7 @@ internal class TileDownloader : Context2
 
         BinaryFileCodec.DecompressToBuffer(bytes, bytesLength, ref bitmapBytes);
 
-        var requiredBytes = BinaryFileCodec.DecodeDeltaStream(bitmapBytes, ref bytes, context.cgo().ogy().ColorMode);
+        var requiredBytes = BinaryFileCodec.DecodeDeltaStream(bitmapBytes, ref bytes, context.ScaleTable().GetProcessingData().ColorMode);
 
         // The last argument is requiredBytes / 8, e.g. 800 decoded bytes give 100.
         invokeFill(bytes, requiredBytes, requiredBytes / 8);

@@ -17,7 +17,7 @@ internal sealed class PointCloudAdapter : Context2
     /// never called. buffer is reused: it first holds the download and is then overwritten with the
     /// re-encoded stream.
     /// </summary>
-    public void DownloadAndDecode(CacheEntry entry, Action<byte[], int, int> onDecoded, string path, ref byte[] buffer, ref byte[] decompressed)
+    public void ProcessPoints(CacheEntry entry, Action<byte[], int, int> onDecoded, string path, ref byte[] buffer, ref byte[] decompressed)
     {
         int length = 0;
         string fileName = BinaryFileCodec.BuildCacheFileName(entry);
@@ -38,7 +38,7 @@ internal sealed class PointCloudAdapter : Context2
             BinaryFileCodec.DecompressToBuffer(buffer, length, ref decompressed);
             // The encoding follows the colour mode from the point cloud's settings, so the same
             // tile can give different output under different modes.
-            BinaryFileCodec.SizeInfo sizeInfo = BinaryFileCodec.EncodeDeltaStream(decompressed, ref buffer, entry.GetPointCloud().GetSettings().ColorMode);
+            BinaryFileCodec.SizeInfo sizeInfo = BinaryFileCodec.EncodeDeltaStream(decompressed, ref buffer, entry.ScaleTable().GetProcessingData().ColorMode);
             onDecoded(buffer, sizeInfo.GetFirstValue(), sizeInfo.GetSecondValue());
         }
     }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using BimServer.Rendering.Math;
 using BimServer.Rendering.PointClouds.Contracts;
 
 public sealed class PointCloudLoader : IDisposable
@@ -61,11 +60,11 @@ public sealed class PointCloudLoader : IDisposable
         this.chunkSize = chunkSize;
         this.ForEachNode(delegate (CacheEntry node)
         {
-            node.cfl.Notifier += delegate (ScopedReader current, ScopedReader previous)
+            node.Content.Notifier += delegate (ScopedReader current, ScopedReader previous)
             {
                 // Adds the size of the new reader and subtracts the old one, so Budget tracks the
                 // net change; a null reader counts as zero.
-                this.Budget.Update((double used) => used + this.EstimateMemoryMb(current, node.cgw(), node.cfz) - this.EstimateMemoryMb(previous, node.cgw(), node.cfz));
+                this.Budget.Update((double used) => used + this.EstimateMemoryMb(current, node.HasPostProcessor(), node.IsPrepared) - this.EstimateMemoryMb(previous, node.HasPostProcessor(), node.IsPrepared));
                 onNodeChanged(node);
             };
         });
@@ -123,7 +122,7 @@ public sealed class PointCloudLoader : IDisposable
         this.Budget.Update(delegate (double current)
         {
             double size = 0.0;
-            node.cfl.Read(delegate (ScopedReader reader)
+            node.Content.Read(delegate (ScopedReader reader)
             {
                 size = this.EstimateIndexMemoryMb(reader);
             });
@@ -236,7 +235,7 @@ public sealed class PointCloudLoader : IDisposable
         }
         this.ForEachNode(delegate (CacheEntry node)
         {
-            node.cgy();
+            node.ResetContent();
         });
         // Resetting to zero also fires the Budget notifier, which never evicts because 0 is not
         // above the limit.
@@ -250,7 +249,7 @@ public sealed class PointCloudLoader : IDisposable
         {
             // Walks every node of each layer tree through cgm(); with the final true the action
             // may run on several threads, so actions must tolerate concurrent calls.
-            ParallelTree.piu<CacheEntry>(layer.GetLayers(), (CacheEntry node) => node.cgm(), delegate (CacheEntry node)
+            ParallelTree.ForEachDescendant<CacheEntry>(layer.GetLayers(), (CacheEntry node) => node.Children(), delegate (CacheEntry node)
             {
                 action(node);
             }, true);
@@ -276,9 +275,9 @@ public sealed class PointCloudLoader : IDisposable
         List<CacheEntry> list = new List<CacheEntry>();
         this.ForEachNode(delegate (CacheEntry p)
         {
-            p.cha(lodLevel, offset, viewTransform);
-            p.cgd(p.cgz(filters));
-            p.cgb(frustum.ClassifyBox(p.cfw) != Frustum.Containment.AllOut);
+            p.UpdateGeometricError(lodLevel, offset, viewTransform);
+            p.SetLoaded(p.IntersectsPlanes(filters));
+            p.SetVisible(frustum.ClassifyBox(p.Bounds) != Frustum.Containment.Outside);
             // list.Add runs inside the parallel traversal without a lock.
             list.Add(p);
         });
@@ -286,11 +285,11 @@ public sealed class PointCloudLoader : IDisposable
         {
             // Nodes with cgi() below 2 are ranked by the square of cgq(), the rest by cgq()
             // itself; the sort is descending.
-            if (p.cgi() >= 2)
+            if (p.Level() >= 2)
             {
-                return p.cgq();
+                return p.GeometricError();
             }
-            return p.cgq() * p.cgq();
+            return p.GeometricError() * p.GeometricError();
         };
         list.Sort((CacheEntry x, CacheEntry y) => func(y).CompareTo(func(x)));
         task.Wait();
@@ -317,16 +316,16 @@ public sealed class PointCloudLoader : IDisposable
         List<CacheEntry> list = new List<CacheEntry>();
         this.ForEachNode(delegate (CacheEntry p)
         {
-            p.cha(lodLevel, offset, viewTransform);
+            p.UpdateGeometricError(lodLevel, offset, viewTransform);
             // Distance to the node's bounding sphere surface; W is taken as its radius, so it is
             // negative inside.
-            double distance = frustum.Position.Distance(p.cfx.XYZ) - p.cfx.W;
-            p.cgr(p.cgq() * func(distance));
-            p.cgd(p.cgz(filters));
-            p.cgb(frustum.ClassifyBox(p.cfw) != Frustum.Containment.AllOut);
+            double distance = frustum.GetPosition().Distance(p.Sphere.XYZ) - p.Sphere.W;
+            p.SetGeometricError(p.GeometricError() * func(distance));
+            p.SetLoaded(p.IntersectsPlanes(filters));
+            p.SetVisible(frustum.ClassifyBox(p.Bounds) != Frustum.Containment.Outside);
             list.Add(p);
         });
-        list.Sort((CacheEntry p, CacheEntry q) => q.cgq().CompareTo(p.cgq()));
+        list.Sort((CacheEntry p, CacheEntry q) => q.GeometricError().CompareTo(p.GeometricError()));
         task.Wait();
         this.Results = list;
         this.GetPresenter().BeginRun(this.Provider, this.Results, maxIterations, frustum, filters);
@@ -362,12 +361,12 @@ public sealed class PointCloudLoader : IDisposable
                     return;
                 }
                 // The node the presenter is currently working on is never evicted.
-                if (node.cgv() && !ReferenceEquals(node, this.GetCurrentNode()))
+                if (node.HasContent() && !ReferenceEquals(node, this.GetCurrentNode()))
                 {
-                    node.cgy();
-                    node.cfl.Read(delegate (ScopedReader reader)
+                    node.ResetContent();
+                    node.Content.Read(delegate (ScopedReader reader)
                     {
-                        remaining = remaining - this.EstimateMemoryMb(reader, node.cgw(), node.cfz);
+                        remaining = remaining - this.EstimateMemoryMb(reader, node.HasPostProcessor(), node.IsPrepared);
                     });
                     this.GetPresenter().PersistEntry(node);
                 }
@@ -394,13 +393,13 @@ public sealed class PointCloudLoader : IDisposable
             {
                 Action action = delegate ()
                 {
-                    if (file.GetOptions() != ItemOptions.PointCloud)
+                    if (file.GetOptions() != Desktop.RPC.CaptureElementTypeEnum.Pointcloud)
                     {
                         return;
                     }
-                    PointCloudLayerSet cloud = new PointCloudLayerSet(context.__n05f894c8225c4cd0f70681c7(file.GetTitle()), n, file);
-                    PointCloudProcessingNode processingNode = context.__n0b3b1d1ca922c6d6b2ab3cc9(file.GetTitle());
-                    cloud.SetLayers(CacheEntry.chc(processingNode, cloud, readFunc, merger).cgm());
+                    PointCloudLayerSet cloud = new PointCloudLayerSet(context.GetProcessingData(file.GetTitle()), n, file);
+                    PointCloudProcessingNode processingNode = context.GetProcessingNode(file.GetTitle());
+                    cloud.SetLayers(CacheEntry.FromProcessingNode(processingNode, cloud, readFunc, merger).Children());
                     lock (loadedData)
                     {
                         loadedData.Add(cloud);
@@ -443,13 +442,13 @@ public sealed class PointCloudLoader : IDisposable
             // Shifts each cloud by its offset relative to the shared origin, so all clouds share
             // one coordinate frame.
             c.Factory = c.Factory * Matrix4x4.Translation(c.GetProcessingData().GlobalOffset.ToDouble3() - value);
-            ParallelTree.piu<CacheEntry>(c.GetLayers(), (CacheEntry at) => at.cgm(), delegate (CacheEntry at)
+            ParallelTree.ForEachDescendant<CacheEntry>(c.GetLayers(), (CacheEntry at) => at.Children(), delegate (CacheEntry at)
             {
                 // Boxes are transformed by their two corners only, which is exact for the pure
                 // translation applied here.
-                at.cfw.Max = c.Factory.TransformPoint(at.cfw.Max);
-                at.cfw.Min = c.Factory.TransformPoint(at.cfw.Min);
-                at.cfx = new Vector4D(c.Factory.TransformPoint(at.cfx.XYZ), at.cfx.W);
+                at.Bounds.Max = c.Factory.TransformPoint(at.Bounds.Max);
+                at.Bounds.Min = c.Factory.TransformPoint(at.Bounds.Min);
+                at.Sphere = new Vector4D(c.Factory.TransformPoint(at.Sphere.XYZ), at.Sphere.W);
             }, true);
             l.Add(c.Factory.TransformPoint(c.GetProcessingData().Min.ToDouble3()));
             l.Add(c.Factory.TransformPoint(c.GetProcessingData().Max.ToDouble3()));
@@ -462,9 +461,9 @@ public sealed class PointCloudLoader : IDisposable
     public static PointCloudLoader CreateFromFile(string path, Func<byte[], int, int, ScopedReader> readFunc, Func<List<PointCloudLayerSet>, double> toleranceFunc, ClientSession session)
     {
         Context2 context = new FileSource(session);
-        PointCloudLayerSet cloud = new PointCloudLayerSet(context.__n05f894c8225c4cd0f70681c7(path), path);
-        PointCloudProcessingNode processingNode = context.__n0b3b1d1ca922c6d6b2ab3cc9(path);
-        cloud.SetLayers(CacheEntry.chc(processingNode, cloud, readFunc, null).cgm());
+        PointCloudLayerSet cloud = new PointCloudLayerSet(context.GetProcessingData(path), path);
+        PointCloudProcessingNode processingNode = context.GetProcessingNode(path);
+        cloud.SetLayers(CacheEntry.FromProcessingNode(processingNode, cloud, readFunc, null).Children());
         BoundingBox2 r = new BoundingBox2(cloud.GetProcessingData().Min.ToDouble3(), cloud.GetProcessingData().Max.ToDouble3());
         List<PointCloudLayerSet> list = new List<PointCloudLayerSet>
         {

@@ -1,6 +1,3 @@
-public interface ClientSession {
-T Resolve<T>(string name);
-}
 internal interface ArrayReply {
 Algorithm GetCurrentFrame();
 }

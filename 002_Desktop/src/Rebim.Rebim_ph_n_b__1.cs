@@ -91,11 +91,6 @@ System.Collections.Generic.IReadOnlyList<string> GetTags();
 internal interface IRecordFormat {
 TimeSpan GetDuration();
 }
-public interface Context2 {
-BimServer.Rendering.PointClouds.Contracts.PointCloudProcessingData GetProcessingData(string path);
-BimServer.Rendering.PointClouds.Contracts.PointCloudProcessingNode GetProcessingNode(string name);
-void ProcessPoints(CacheEntry entry, Action<byte[], int, int> writer, string path, ref byte[] positions, ref byte[] colors);
-}
 internal interface SerializableBase {
 void Interpolate(ResourceHandle2 source, ResourceHandle2 target, double[] sourceValues, double[] targetValues, int start, int count);
 }

@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.IO.Compression;
 using System.Text;
+using BimServer.Rendering.PointClouds.Contracts;
+using Newtonsoft.Json;
 using Xunit;
 
 // Point clouds and 3-D map tiles: the glTF reader, the tileset walk and the point-cloud tile reader,
@@ -66,5 +69,42 @@ public class TilesTests
 
         Exception error = Assert.Throws<Exception>(() => GltfMeshLoader.LoadMeshes(path, out _, out _));
         Assert.EndsWith("0", error.Message);
+    }
+    [Fact]
+    public void PointCloudTileIsReadIntoItsPoints()
+    {
+        string dir = TempDir() + "/";
+        File.WriteAllText(dir + "PointCloudProcessingData.json", JsonConvert.SerializeObject(new PointCloudProcessingData { ColorMode = 3, NumberOfLayers = 1, Step = 8 }));
+        File.WriteAllText(dir + "PointCloudProcessingNode.json", JsonConvert.SerializeObject(new PointCloudProcessingNode
+        {
+            Key = StringResolver.GetString(1490413857),
+            Children = new[] { new PointCloudProcessingNode { Key = "1_0_2", Children = new PointCloudProcessingNode[0] } }
+        }));
+        // The tile of level 0 under the codec's separator and extension: a header with the count, the
+        // x, y and z planes of 16-bit samples, then the red, green and blue planes of two points.
+        using (var file = new GZipStream(File.Create(dir + StringResolver.GetString(1490412803) + "0" + StringResolver.GetString(1490412803) + "1_0_2" + StringResolver.GetString(1490414026)), CompressionMode.Compress))
+        {
+            var writer = new BinaryWriter(file);
+            writer.Write(2);
+            foreach (ushort sample in new ushort[] { 10, 20, 30, 40, 50, 60 }) writer.Write(sample);
+            writer.Write(new byte[] { 255, 0, 0, 0, 0, 255 });
+        }
+        var source = new FileSource(new TileSource());
+        var cloud = new PointCloudLayerSet(source.GetProcessingData(dir), dir);
+        var points = new List<ushort[]>();
+        CacheEntry root = CacheEntry.FromProcessingNode(source.GetProcessingNode(dir), cloud, (data, length, count) =>
+        {
+            for (int i = 0; i < count; i++) points.Add(Enumerable.Range(0, 4).Select(k => BitConverter.ToUInt16(data, i * 8 + k * 2)).ToArray());
+            return new ScopedReader { position = count };
+        }, null);
+        CacheEntry tile = Assert.Single(root.Children());
+        byte[] decoded = new byte[0], read = new byte[0];
+
+        tile.RequestLoad(source, dir, ref decoded, ref read);
+
+        Assert.Equal(2, tile.PointCount());
+        Assert.Equal(new ushort[] { 10, 30, 50, 0xF800 }, points[0]);
+        Assert.Equal(new ushort[] { 20, 40, 60, 0x001F }, points[1]);
+        Assert.Equal((8.0, 0.0, 16.0), (tile.Bounds.Min.X, tile.Bounds.Min.Y, tile.Bounds.Min.Z));
     }
 }

@@ -1,0 +1,3 @@
+public interface ClientSession {
+T Resolve<T>(string name);
+}
