@@ -47,7 +47,7 @@ public sealed class TilesetLoader
             return;
 
         Vector2D position = entry.Position;
-        Vector3 center = RemoteClient.wqq(position);
+        Vector3 center = RemoteClient.ToGeographic(position);
 
         List<TileContent> tileContents = CollectContents(center, position);
         // Order-dependent hash over content URIs; if the handle reports this hash, the bundle is
@@ -194,7 +194,7 @@ public sealed class TilesetLoader
         {
             if (current.content.Is3dData)
             {
-                Vector3 corner = RemoteClient.wqr(new Vector3(current.boundingVolume.box[0], current.boundingVolume.box[1], current.boundingVolume.box[2]));
+                Vector3 corner = RemoteClient.ToGeocentric(new Vector3(current.boundingVolume.box[0], current.boundingVolume.box[1], current.boundingVolume.box[2]));
                 Vector2D z = corner.XY;
                 if (Geometry.Overlaps(z, g, lat))
                 {
@@ -229,11 +229,11 @@ public sealed class TilesetLoader
         // appended.
         if (urlSegment.Contains("/t/"))
         {
-            output = "https://tiles.example" + urlSegment + "?id=" + base_api_url;
+            output = Desktop.Settings.Instance.TileHost + urlSegment + "?id=" + base_api_url;
         }
         else
         {
-            output = "https://tiles.example" + urlSegment + "/t/" + Ts.basePath + "?id=" + base_api_url;
+            output = Desktop.Settings.Instance.TileHost + urlSegment + "/t/" + Ts.basePath + "?id=" + base_api_url;
         }
         return output;
     }
@@ -288,7 +288,7 @@ public sealed class TilesetLoader
     {
         // The root tileset goes through SendRequest, not NewHttpRequest, so it bypasses the
         // session checks that this very call refreshes.
-        string uri = "https://tiles.example/tileset_json_multiple?id=" + base_api_url;
+        string uri = Desktop.Settings.Instance.TileHost + "/tileset_json_multiple?id=" + base_api_url;
 
         HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, new Uri(uri));
         return Newtonsoft.Json.JsonConvert.DeserializeObject<Tileset>(Api.SendRequest(request).Content.ReadAsStringAsync().GetAwaiter().GetResult());

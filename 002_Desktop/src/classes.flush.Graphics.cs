@@ -268,7 +268,8 @@ public sealed class TextureLoader : IDisposable
                 BindFlags = BindFlags.ShaderResource,
                 Usage = ResourceUsage.Immutable,
                 CPUAccessFlags = CpuAccessFlags.None,
-                Format = dds.Format,
+                // The block and single-channel formats carry their DXGI numbers; uncompressed RGBA is R8G8B8A8.
+                Format = dds.Format == DdsFile.TextureFormat.RGBA32 ? Format.R8G8B8A8_UNorm : (Format)dds.Format,
                 MipLevels = 1,
                 MiscFlags = ResourceOptionFlags.None,
                 SampleDescription = new SampleDescription(1, 0)

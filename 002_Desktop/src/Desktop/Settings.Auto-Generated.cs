@@ -35,6 +35,7 @@ namespace Desktop
 		private bool lastExitClean;
 		private bool useLocalRenderCache;
 		private string localRenderCachePath;
+		private string tileHost;
 		private string outClashResultFolder;
 		private bool outClashResult;
 		private int minLocalRenderCacheVersion;
@@ -281,6 +282,21 @@ namespace Desktop
 			set
             {
 				this.localRenderCachePath = value;
+            }
+        }
+		/// <summary>
+		/// Address of the 3-D map tile service the tileset and its tiles are fetched from (a server
+		/// serving a folder of them), without a trailing slash.
+		/// </summary>
+		public string TileHost
+        {
+			get
+            {
+				return this.tileHost;
+            }
+			set
+            {
+				this.tileHost = value;
             }
         }
 		public string OutClashResultFolder
