@@ -17,4 +17,10 @@ internal static class AppState
     {
         return Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
     }
+
+    /// <summary>The folder point-cloud tiles are cached in, inside the data folder.</summary>
+    public static string GetCacheDirectory()
+    {
+        return System.IO.Path.Combine(GetDataFolder(), nameof(PointCloudLayerSet));
+    }
 }

@@ -233,9 +233,9 @@ public sealed partial class CloudRenderer : IRenderable2
 
     public bool UsesGpuTiles()
     {
-        if (!ViewerSettings.ForceGpuTiles)
+        if (!PointCloudSettings.ForceGpuTiles)
         {
-            return ViewerSettings.ScaleOverride > 0f;
+            return PointCloudSettings.MaxDistanceComparison > 0f;
         }
 
         return true;
@@ -363,10 +363,10 @@ public sealed partial class CloudRenderer : IRenderable2
                 return null;
             }
 
-            VertexInputPass vertices = null;
+            VertexBatch vertices = null;
             if (!UsesGpuTiles())
             {
-                vertices = new VertexInputPass();
+                vertices = new VertexBatch();
             }
             else
             {
@@ -375,7 +375,7 @@ public sealed partial class CloudRenderer : IRenderable2
                 ((GpuTileBuffer)vertices).SetSourceLength(size);
             }
 
-            vertices.SetVertexData(data, size, 8, StringResolver.GetString(1490390038), Format.R16G16B16A16_UInt);
+            vertices.AddVertexData(data, size, 8, StringResolver.GetString(1490390038), Format.R16G16B16A16_UInt, true);
             return new ScopedReader
             {
                 source = vertices,
@@ -411,10 +411,10 @@ public sealed partial class CloudRenderer : IRenderable2
             // kept with each prepared tile.
             buffer.SetSourceBytes(null);
             buffer.SetSourceLength(0);
-            SaveRecord cached = TileCacheStore.TryLoad(parseCallback.GetSecondaryValue(entry.GetLevel()), entry.GetLayerSet().GetContext().GetId(), entry.GetLevel(), entry.GetTileKey(), colorMap.GetRangeMin(), colorMap.GetRangeMax(), ViewerSettings.BaseScale);
+            SaveRecord cached = CacheFileHelper.TryLoadCache(parseCallback.GetSecondaryValue(entry.Level()), entry.ScaleTable().GetContext().GetId(), entry.Level(), entry.Key(), colorMap.GetRangeMin(), colorMap.GetRangeMax(), PointCloudSettings.MaxPointDistanceComparison);
             // The disk copy is used only if its point count matches this tile; otherwise the
             // indices are built again below.
-            if (cached != null && cached.GetPayload().Length == num2 && ViewerSettings.UseDiskCache)
+            if (cached != null && cached.GetPayload().Length == num2 && PointCloudSettings.UseDiskCache)
             {
                 buffer.SetPayload(cached.GetPayload());
                 entry.IsPrepared = true;
@@ -425,10 +425,10 @@ public sealed partial class CloudRenderer : IRenderable2
                 };
             }
 
-            Matrix4x4 scale = Matrix4x4.Scale(entry.GetLayerSet().GetLayerScales()[entry.GetLevel()], entry.GetLayerSet().GetLayerScales()[entry.GetLevel()], entry.GetLayerSet().GetLayerScales()[entry.GetLevel()]);
-            Vector34 offset = entry.GetOffset();
+            Matrix4x4 scale = Matrix4x4.Scale(entry.ScaleTable().GetLayerScales()[entry.Level()], entry.ScaleTable().GetLayerScales()[entry.Level()], entry.ScaleTable().GetLayerScales()[entry.Level()]);
+            Vector34 offset = entry.Offset();
             Matrix4x4 translation = Matrix4x4.Translation(offset.ToDouble());
-            buffer.Transform = scale * translation * entry.GetLayerSet().Factory;
+            buffer.Transform = scale * translation * entry.ScaleTable().Factory;
             CameraBuffer transform = new CameraBuffer(buffer.Transform);
             BoundingBox2[] blockBounds;
             int[] indices = IndexSorter.SortIndicesFromBytes(array, num, transform, out buffer.Bounds, out blockBounds);
@@ -436,7 +436,7 @@ public sealed partial class CloudRenderer : IRenderable2
             int num3 = (indices.Length + 64 - 1) / 64;
             buffer.SetIndices(indices);
             buffer.SetBlockBounds(blockBounds);
-            buffer.AllocateBlocks(indices.Length, num3, ViewerSettings.BaseScale);
+            buffer.AllocateBlocks(indices.Length, num3, PointCloudSettings.MaxPointDistanceComparison);
             return new ScopedReader
             {
                 source = buffer,
@@ -495,7 +495,7 @@ public sealed partial class CloudRenderer : IRenderable2
         {
             colorMap = map;
             gradientTexture?.Release();
-            gradientTexture = new GradientTexture(colorMap.GetGradient(), ViewerSettings.BaseScale);
+            gradientTexture = new GradientTexture(colorMap.GetGradient(), PointCloudSettings.MaxPointDistanceComparison);
         }
     }
 
@@ -559,7 +559,7 @@ public sealed partial class CloudRenderer : IRenderable2
 
                 // With GPU tiles, a redraw is queued while any visible tile within the point
                 // budget is loaded but not yet prepared.
-                if (loader.Results.Take(loader.GetPointBudget()).Any((CacheEntry entry) => !entry.IsLoading() && !entry.IsPrepared && entry.IsVisible()))
+                if (loader.Results.Take(loader.GetPointBudget()).Any((CacheEntry entry) => !entry.IsLoaded() && !entry.IsPrepared && entry.IsVisible()))
                 {
                     isQueued = false;
                 }
@@ -669,7 +669,7 @@ public sealed partial class CloudRenderer : IRenderable2
         constants.scale = (float)loader.Tolerance;
         constants.shadingFlag = (int)GetColorChannel();
         IEnumerable<CacheEntry> enumerable = from entry in loader.Results
-                                             where !entry.IsPending() || entry.IsPrepared
+                                             where !entry.HasPostProcessor() || entry.IsPrepared
                                              select entry;
         // Cap on points per dispatch; a smaller cap is used when the adapter name matches. A tile
         // above the cap is drawn in two dispatches, the second covering only the points past the
@@ -691,9 +691,9 @@ public sealed partial class CloudRenderer : IRenderable2
                 // A tile is drawn at most once per frame (its last frame is below frameId), only
                 // once loaded, and, with GPU tiles, only after prepareCallback has built its index
                 // blocks. Tiles fully outside the frustum are skipped.
-                if (current.GetLastFrame() < frameId && !current.IsLoading() && current.HasData() && (!UsesGpuTiles() || current.IsPrepared) && frustum.ClassifyBox(current.Bounds) != Frustum.Containment.Outside)
+                if (current.LastUsedFrame() < frameId && !current.IsLoaded() && current.HasUsableContent() && (!UsesGpuTiles() || current.IsPrepared) && frustum.ClassifyBox(current.Bounds) != Frustum.Containment.Outside)
                 {
-                    current.Data.Read(delegate (ScopedReader reader)
+                    current.Content.Read(delegate (ScopedReader reader)
                     {
                         if (reader == null || reader.source == null)
                         {
@@ -706,11 +706,11 @@ public sealed partial class CloudRenderer : IRenderable2
                             tileSrv = (reader.source as GpuTileBuffer).ShaderResource;
                         }
 
-                        current.GetLevel();
+                        current.Level();
                         constants.viewProjection = new CameraBuffer(RenderSettings.GetViewMatrix()) * viewMatrix;
-                        constants.colorMode = current.GetLayerSet().GetProcessingData().ColorMode;
-                        constants.colorModeParams = new CameraBuffer(current.GetLayerSet().Factory).TransformVector(new Vector4(current.GetOffset(), 1f)).XYZ;
-                        constants.tileScale = (float)current.GetLayerSet().GetLayerScales()[current.GetLevel()];
+                        constants.colorMode = current.ScaleTable().GetProcessingData().ColorMode;
+                        constants.colorModeParams = new CameraBuffer(current.ScaleTable().Factory).TransformVector(new Vector4(current.Offset(), 1f)).XYZ;
+                        constants.tileScale = (float)current.ScaleTable().GetLayerScales()[current.Level()];
                         if (useDynamicScale)
                         {
                             // Tracks the largest point count per unit of tile scale seen this
@@ -720,18 +720,18 @@ public sealed partial class CloudRenderer : IRenderable2
                         }
 
                         constants.scale = GetPointScale();
-                        current.SetLastFrame(frameId);
-                        (reader.source as VertexInputPass).BindResources(0, GraphicsDevice.Context11, delegate
+                        current.SetLastUsedFrame(frameId);
+                        (reader.source as VertexBatch).BindResources(0, GraphicsDevice.Context11, delegate
                         {
                             if (UsesGpuTiles())
                             {
                                 GraphicsDevice.Context11.CSSetShaderResource(5, tileSrv);
-                                constants.maxScaleValue = Math.Min((ViewerSettings.ScaleOverride == 0f) ? ViewerSettings.BaseScale : ViewerSettings.ScaleOverride, ViewerSettings.BaseScale);
-                                constants.minScale = ViewerSettings.BaseScale;
+                                constants.maxScaleValue = Math.Min((PointCloudSettings.MaxDistanceComparison == 0f) ? PointCloudSettings.MaxPointDistanceComparison : PointCloudSettings.MaxDistanceComparison, PointCloudSettings.MaxPointDistanceComparison);
+                                constants.minScale = PointCloudSettings.MaxPointDistanceComparison;
                                 constants.clampedScale = Math.Min(0.1f, constants.maxScaleValue);
                             }
 
-                            VertexInputPass vertices = reader.source as VertexInputPass;
+                            VertexBatch vertices = reader.source as VertexBatch;
                             // First dispatch: at most maxBytes points, with 128 threads per group,
                             // so 200000 points take (200000+127)/128 = 1563 groups.
                             constants.tileCount = Math.Min(maxBytes, vertices.GetVertexCount());

@@ -34,10 +34,10 @@ public sealed class PersistentCache : IDisposable
         preparedCaches = Enumerable.Range(0, keepPrepared ? cachedLevels : 0).Select(level => cacheFactory(Path.Combine(cacheDirectory, level.ToString(), nameof(keepPrepared)))).ToArray();
     }
 
-    /// <summary>The cache of prepared tiles of a level, or null.</summary>
-    public FileCache GetSecondaryValue(int level)
+    /// <summary>The folder of the prepared tiles of a level, or null.</summary>
+    public string GetSecondaryValue(int level)
     {
-        return level < preparedCaches.Length ? preparedCaches[level] : null;
+        return level < preparedCaches.Length ? (string)preparedCaches[level].Root : null;
     }
 
     public void BeginRun(Context2 provider, List<CacheEntry> entries, ulong frame, Frustum frustum, List<Line3> filters)
