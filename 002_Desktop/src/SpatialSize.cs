@@ -425,7 +425,6 @@ internal struct SpatialSize : IFormattable, IEquatable<SpatialSize>, IXmlSeriali
     }
   }
 
-
   /// <summary>
   /// Состояние сеанса.
   /// </summary>
