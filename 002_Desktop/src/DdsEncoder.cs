@@ -15,8 +15,9 @@ public sealed class DdsEncoder {
         // Quality bounds are inclusive, so 0 and 1 are accepted.
         if (quality < 0f || quality > 1f) { throw new Exception(StringResolver.GetString(1490387646)); }
         if (mipLevels < 1) { throw new Exception(StringResolver.GetString(1490387541)); }
-        // Exact, case-sensitive extension match. A differently cased extension is rejected.
-        if (Path.GetExtension(outputFile) != StringResolver.GetString(1490387465)) { throw new Exception(StringResolver.GetString(1490387486)); }
+        // Exact, case-sensitive match of the extension PageAtlas appends. A differently cased extension is
+        // rejected.
+        if (!outputFile.EndsWith(StringResolver.GetString(1490387465), StringComparison.Ordinal)) { throw new Exception(StringResolver.GetString(1490387486)); }
         // The format goes to the native library by enum member name.
         int result = GenerateDds(inputFile, outputFile, format.ToString(), quality, mipLevels);
         // Any nonzero native code throws, so a returned value is always 0.
