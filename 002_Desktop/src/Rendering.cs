@@ -1,15 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-public sealed class TimedRequest : RpcRequestClient
-{
-    public TimedRequest(string Text, TimeSpan duration) : base(Text, StringResolver.GetString(1490375168))
-    {
-        // Fractional milliseconds are truncated.
-        Timeout = (int)duration.TotalMilliseconds;
-    }
-}
-
 internal sealed class PolygonGeometry
 {
     // Returns the determinant of the 2x2 matrix with rows (PQRx, PQRy) and (PQSx, PQSy).

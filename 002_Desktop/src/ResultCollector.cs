@@ -6,7 +6,7 @@ using System.Threading;
 
 public sealed class ResultCollector
 {
-    public DistanceCalculatorSelector Pipeline;
+    public AsyncLoadResult Pipeline;
     public DownloadBatch Tracker;
     public DistanceAdvisor Session;
     readonly CancellationToken _token;
@@ -14,7 +14,7 @@ public sealed class ResultCollector
     public ResultCollector(List<Response3DContextModel> coll, List<string> filetype, string deviceType, ValueRule type, CancellationToken token)
     {
         Tracker = RenderCache.CreateBatch(coll, token, new RenderCache.CacheOptions());
-        Pipeline = DistanceCalculatorSelector.Create(type, filetype, token);
+        Pipeline = AsyncLoadResult.Start(type, filetype, token);
         Session = string.IsNullOrEmpty(deviceType) ? null : DistanceAdvisor.Create(deviceType);
         _token = token;
     }
@@ -47,17 +47,17 @@ public sealed class ResultCollector
             return true;
         }
 
-        if (!Pipeline.IsUsable())
+        if (!Pipeline.IsDone())
         {
             return true;
         }
 
-        int totalClashCount = Pipeline.CollCount();
+        int totalClashCount = Pipeline.SumSecondary();
         // Same rounding as for downloads: 0.5 of 5 clash items gives ceil(2.5) = 3 checks
         // required.
         int currentClashCheckCount = Math.Min(totalClashCount, (int)Math.Ceiling(clashTolerance * totalClashCount));
 
-        return Pipeline.CurrClashCount() < currentClashCheckCount;
+        return Pipeline.SumPrimary() < currentClashCheckCount;
     }
 
     /// <summary>
@@ -78,7 +78,7 @@ public sealed class ResultCollector
             return;
         }
 
-        Pipeline.WaitTaskIdle(500);
+        Pipeline.ApplyToFirstReady(500);
     }
 
     /// <summary>
@@ -110,13 +110,13 @@ public sealed class ResultCollector
 
                 // Clash counts and byte sizes are added only once the pipeline is usable; before
                 // that, text stays empty and needDetail stays true.
-                if (Pipeline.IsUsable())
+                if (Pipeline.IsDone())
                 {
-                    currCount += Pipeline.CurrClashCount();
-                    currTotalCount += Pipeline.CollCount();
+                    currCount += Pipeline.SumPrimary();
+                    currTotalCount += Pipeline.SumSecondary();
 
-                    currentData += Pipeline.CurrDataSize();
-                    maxData += Pipeline.MaxDataSize();
+                    currentData += Pipeline.SumSizeA();
+                    maxData += Pipeline.SumSizeB();
 
 
                     // 判断是否需要显示详细数据
@@ -155,10 +155,10 @@ public sealed class ResultCollector
         // progress display has been closed.
         Tracker.ThrowIfFailedOrCancelled();
 
-        Pipeline.EndClashCheck();
+        Pipeline.ThrowIfFailed();
 
         List<TileRecord> list = Tracker.TakeResults();
-        list.AddRange(Pipeline.GetResult());
+        list.AddRange(Pipeline.CollectGroupsA());
         // Sorts by Version, then Level when versions are equal; Nullable.Compare places a null
         // Version before any value.
         list.Sort((a, b) =>

@@ -33,7 +33,7 @@ public abstract partial class ServiceClient
     /// made afterwards.
     /// </summary>
     protected int Timeout = 60000;  // Web server timeout time in milliseconds
-    protected XElementSerializer Serializer = new ady();
+    protected XElementSerializer Serializer = new NullableValueSerializer();
 
     /// <summary>
     /// A null server or project leaves the current value unset, and a null service name later drops
@@ -399,7 +399,7 @@ public abstract partial class ServiceClient
 
         public RequestBuilder WithKey(string value)
         {
-            SetKey(lf.fix(value));
+            SetKey(Uri.EscapeDataString(value));
             return this;
         }
 
@@ -421,7 +421,7 @@ public abstract partial class ServiceClient
             return this;
         }
 
-        protected sealed class AttachmentStore : ady
+        protected sealed class AttachmentStore : NullableValueSerializer
         {
             public Dictionary<string, byte[]> attachments = new Dictionary<string, byte[]>();
 

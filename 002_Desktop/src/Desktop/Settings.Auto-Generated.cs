@@ -41,6 +41,7 @@ namespace Desktop
 		private bool showEdgeGridDebugLines;
 		private string commandLogFile;
 		private bool showEdgesSplatted;
+		private string reportUrl;
 
 		/// <summary>
 		/// Folder named after the running assembly's file name without its extension, inside the
@@ -348,6 +349,21 @@ namespace Desktop
 			set
 			{
 				this.showEdgesSplatted = value;
+			}
+		}
+
+		/// <summary>
+		/// Where error reports go (TimedRequest); unset, the built-in address is used.
+		/// </summary>
+		public string ReportUrl
+		{
+			get
+			{
+				return this.reportUrl;
+			}
+			set
+			{
+				this.reportUrl = value;
 			}
 		}
 

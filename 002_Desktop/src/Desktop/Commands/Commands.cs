@@ -60,7 +60,7 @@ namespace Desktop.Commands
         private ClipVolume _clipState = new ClipVolume();
 
         public DownloadBatch CurrentLoadingModels = DownloadBatch.CreateEmpty();
-        public BackgroundModelContextHandleLookup BackgroundModels = BackgroundModelContextHandleLookup.Empty();
+        public AsyncLoadResult BackgroundModels = AsyncLoadResult.Empty();
 
         private readonly RenderSession _compareRenderManager = new RenderSession();
         private readonly TileUpdater _meshletLoader = new TileUpdater();
@@ -238,7 +238,7 @@ namespace Desktop.Commands
                     // Background sprite grid IDs count down from 16777215 (the largest 24-bit
                     // value). For example, ID 16777210 maps to context index 5. A lookup that
                     // finds nothing leaves Context null.
-                    h.Context = BackgroundModels.GetContextHandleOrNull(16777215-h.ID);
+                    h.Context = BackgroundModels.GetNameAt(16777215-h.ID);
                 }
             }
 
@@ -1199,7 +1199,7 @@ namespace Desktop.Commands
 
                 // current loading models and offsets
                 CurrentLoadingModels = DownloadBatch.CreateEmpty();
-                BackgroundModels = BackgroundModelContextHandleLookup.Empty();
+                BackgroundModels = AsyncLoadResult.Empty();
                 _renderOffset = Vector3.Zero();
                 Map.Initialize(0);
 
