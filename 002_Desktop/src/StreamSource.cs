@@ -2,6 +2,10 @@ using System;
 
 internal sealed class StreamSource : StreamBase, IDisposable, IByteReader, IStreamHost
 {
+    public StreamSource(System.IO.Stream stream) : base(stream)
+    {
+    }
+
     public void Dispose()
     {
         if (this.qai != null) this.qai.Dispose();
