@@ -33,7 +33,7 @@ public sealed class DownloadBatch
 		tasks = CreateTasks(models, processingInfos, options);
 		processingCompletedTask = WaitAll(tasks);
 
-		RenderCache.CacheStore.TrackFiles(processingInfos.Values.Select(p => p.cacheFile.GetWorkingPath()), null, null);
+		RenderCache.CacheStore.AddAndPersist(processingInfos.Values.Select(p => p.cacheFile.GetWorkingPath()), null, null);
 	}
 
 	static int globalUnzipperCounter = 0;
@@ -231,11 +231,11 @@ public sealed class DownloadBatch
 		foreach (Response3DContextModel model in models)
 		{
 			string filename = model.Path;
-			string fileKey = PathHelper.ToSafeName(filename.Substring(0, filename.LastIndexOf(StringResolver.GetString(1490412803)) + 1) + StringResolver.GetString(1490389892) + model.CacheVersion.ToString());
+			string fileKey = PathHelper.ComputeUrlToken(filename.Substring(0, filename.LastIndexOf(StringResolver.GetString(1490412803)) + 1) + StringResolver.GetString(1490389892) + model.CacheVersion.ToString());
 
 			CacheItem info = new CacheItem
 			{
-				cacheFile = new CacheFile(RenderCache.CacheStore.RootDirectory, fileKey),
+				cacheFile = new CacheFile(RenderCache.CacheStore.Root, fileKey),
 
 				destinationDirectory = string.Format(StringResolver.GetString(1490389908), RenderCache.GetCachePath(), fileKey, SessionInfo.GetSessionId(), batchNumber)
 			};

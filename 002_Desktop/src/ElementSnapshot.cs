@@ -337,7 +337,7 @@ public partial struct ElementSnapshot
         var header = ReadCacheHeader(cachePath + StringResolver.GetString(1490392372));
         // The checksum is part of the local name, so a changed cache downloads to a new file and
         // an old file is reused.
-        var name = PathHelper.ToFileName(string.Concat(cachePath + StringResolver.GetString(1490392256), header.Checksum));
+        var name = PathHelper.ComputeUrlToken(string.Concat(cachePath + StringResolver.GetString(1490392256), header.Checksum));
         var localPath = RenderCache.GetCachePath() + StringResolver.GetString(1490412803) + name + StringResolver.GetString(1490392303);
 
         if (!File.Exists(localPath)) {
@@ -394,7 +394,7 @@ public partial struct ElementSnapshot
         }
 
         Task.WaitAll(tasks.ToArray());
-        RenderCache.CacheStore.Register(localPaths, null, null);
+        RenderCache.CacheStore.AddAndPersist(localPaths, null, null);
         return results;
     }
 

@@ -39,6 +39,19 @@ public sealed class EntryHeader
         return Attributes["layout"];
     }
 
+    /// <summary>
+    /// Where the entry's data starts in its decoded stream, and how many bytes it has.
+    /// </summary>
+    public long GetOffset()
+    {
+        return long.Parse(Attributes["offset"]);
+    }
+
+    public long GetLength()
+    {
+        return long.Parse(Attributes["length"]);
+    }
+
     public int GetLastInt()
     {
         return int.Parse(Attributes["pid"].Split(':').Last());

@@ -24,15 +24,17 @@ public sealed class PackageReader
 	public PackageReader(XmlDocument document)
 	{
 		XmlNode root = document.SelectSingleNode(StringResolver.GetString(1490412022));
-		XmlNode bounds = document.SelectSingleNode(StringResolver.GetString(1490411914));
+		// The hidden queries are paths from the document; under the stand-in strings each is a bare name,
+		// which is then looked for below the root.
+		XmlNode bounds = document.SelectSingleNode(StringResolver.GetString(1490411914)) ?? document.SelectSingleNode("//" + StringResolver.GetString(1490411914));
 		// The bounds node and both attributes are required. If any is missing, this throws.
 		header = new BoundingBox2(Vector3.Parse(bounds.Attributes[StringResolver.GetString(1490412566)].Value), Vector3.Parse(bounds.Attributes[StringResolver.GetString(1490412586)].Value));
-		XmlNode timing = document.SelectSingleNode(StringResolver.GetString(1490411925));
+		XmlNode timing = document.SelectSingleNode(StringResolver.GetString(1490411925)) ?? document.SelectSingleNode("//" + StringResolver.GetString(1490411925));
 		// TryParse leaves 0 when the node or attribute is absent, so missing counts read as zero.
 		int.TryParse(timing?.Attributes?[StringResolver.GetString(1490411958)]?.Value, out var baseCount);
 		int.TryParse(timing?.Attributes?[StringResolver.GetString(1490411851)]?.Value, out var loopCount);
 		revision = uint.Parse(root.Attributes[StringResolver.GetString(1490417275)].Value);
-		IEnumerable<XmlNode> nodes = document.SelectNodes(StringResolver.GetString(1490411871)).Cast<XmlNode>();
+		IEnumerable<XmlNode> nodes = (document.SelectSingleNode(StringResolver.GetString(1490411871)) != null ? document.SelectNodes(StringResolver.GetString(1490411871)) : document.SelectNodes("//" + StringResolver.GetString(1490411871))).Cast<XmlNode>();
 		// ToDictionary throws on a duplicate EncodingName, and likewise on duplicate child names
 		// below.
 		parameters = nodes.Select(node => new XmlEncodingInfo(node)).ToDictionary(info => info.EncodingName);

@@ -311,7 +311,7 @@ internal static class RenderFiles
             var entryName = r.Item2;
             // Only the secondary and tertiary files are checked against their recorded lengths.
             // The quaternary file is not size-checked.
-            var entryLength = m.GetRange(entryName).GetLength();
+            var entryLength = m.GetClip(entryName).GetLength();
             var actualLength = new FileInfo(filepath).Length;
             if (entryLength != actualLength)
                 throw new Exception(string.Format(StringResolver.GetString(1490411640), entryName, entryLength, actualLength, filepath));
@@ -336,7 +336,7 @@ internal static class RenderFiles
 
     public static MemoryStream EncodeEntry(string path, PackageReader m, string k, Action<string, Stream, string> action)
     {
-        var e = m.GetEncoding(k);
+        var e = m.GetParameter(k);
 
         MemoryStream stream = new MemoryStream();
         action(path, stream, e.EncodingName);
@@ -346,10 +346,11 @@ internal static class RenderFiles
         // data decoding
         switch (e.DeltaEncoding)
         {
-            case DeltaEncodingType.NONE:
+            case DeltaEncodingType.None:
                 break;
-            case DeltaEncodingType.DELTA_TO_SOME_CLOSER_BINCENTER:
-            case DeltaEncodingType.DELTA_TO_BINCENTER:
+            case DeltaEncodingType.Delta8:
+            case DeltaEncodingType.Delta16:
+            case DeltaEncodingType.Delta32:
                 DeltaEncoder.UndoDeltaInPlace(stream, e.DeltaEncoding);
                 break;
             default:
@@ -357,7 +358,7 @@ internal static class RenderFiles
         }
         switch (e.PrimaryEncoding)
         {
-            case DataEncoding.NONE:
+            case DataEncoding.None:
                 break;
             case DataEncoding.Int16x3:
                 DeltaEncoder.UnpackInterleaved(stream);
@@ -367,7 +368,7 @@ internal static class RenderFiles
         }
 
         // only the data portion, not the entry itself
-        var range = m.GetRange(k);
+        var range = m.GetClip(k);
         // Trims the stream to the recorded range so that reading it yields only this entry's data.
         stream.Position = range.GetOffset();
         stream.SetLength(range.GetOffset() + range.GetLength());
@@ -395,7 +396,7 @@ internal static class RenderFiles
         for (int i = 0; i < q; i++)
         {
             // read source
-            uint offP = cur.Offset;
+            uint offP = cur.DataOffset;
             uint cntP = ChunkCodec.GetHeaderSize(cur);
             uint typC = ChunkCodec.GetColorType(cur);
             uint cntC = ChunkCodec.GetColorSize(cur);
@@ -404,7 +405,7 @@ internal static class RenderFiles
             // For every chunk but the last, the data length comes from the next descriptor read
             // just above. The last chunk has no next descriptor, so its length is taken from the
             // bytes left in sourceU. The colour bytes (cntC) are subtracted in both cases.
-            uint cntR = (i < q - 1 ? ChunkCodec.GetEndOffset(x.Descriptors[0], cur, chunkSize) : (uint)((long)cur.Offset + sourceU.Length - sourceU.Position + cntC)) - offP - cntC;
+            uint cntR = (i < q - 1 ? ChunkCodec.GetEndOffset(x.Descriptors[0], cur, chunkSize) : (uint)((long)cur.DataOffset + sourceU.Length - sourceU.Position + cntC)) - offP - cntC;
             // The output position is the chunk offset minus its header size. This places the
             // header bytes just before offP in destData.
             uint offR = offP - cntP;
@@ -447,7 +448,7 @@ internal static class RenderFiles
 
         var m = PackageReader.Load(fn_semanticData);
         using (var fs = System.IO.File.OpenWrite(fn_positions))
-            action(path, fs, m.GetEncoding(StringResolver.GetString(1490411624)).EncodingName);
+            action(path, fs, m.GetParameter(StringResolver.GetString(1490411624)).EncodingName);
 
         using (var p = EncodeEntry(path, m, StringResolver.GetString(1490411604), action))
         using (var n = EncodeEntry(path, m, StringResolver.GetString(1490412855), action))
@@ -457,7 +458,7 @@ internal static class RenderFiles
         using (var f = EncodeEntry(path, m, StringResolver.GetString(1490412369), action))
         using (var fs = System.IO.File.OpenWrite(fn_full))
         {
-            MergeLods(fs, p, n, c, r, i, f, m.ChunkSize);
+            MergeLods(fs, p, n, c, r, i, f, m.limit);
             // The same stream p was consumed by MergeLods, so it is rewound before being copied to
             // the metadata file.
             p.Position = 0;

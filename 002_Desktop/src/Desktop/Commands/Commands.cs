@@ -1443,7 +1443,7 @@ namespace Desktop.Commands
             if (!string.IsNullOrEmpty(compareHandle) && !CollectionHelpers.HasElements(primaryContext))
                 throw new CommandArgumentException("You must call SetContext with a valid primary context prior to setting a compare context. Automatic population, while it seems user friendly in the past, is frequently the cause of errors in performance if automated/scripted where s early error can't be recovered and its ugly.");
 
-            ContextLoader.LoadResult result;
+            Model3DContextStatus result;
 
             try
             {
@@ -1461,9 +1461,9 @@ namespace Desktop.Commands
 
             // Returns the secondary ID offset only when the load changed something, otherwise
             // null.
-            if (result != ContextLoader.LoadResult.Unchanged)
+            if (result != Model3DContextStatus.Same)
             {
-                UpdateCompareState(result == ContextLoader.LoadResult.Increased, true);
+                UpdateCompareState(result == Model3DContextStatus.New, true);
 
                 _secondaryContext.GetState(out var idOffset, out var activeContext);
                 increaseInSize = idOffset;
