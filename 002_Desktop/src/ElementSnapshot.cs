@@ -332,7 +332,7 @@ public partial struct ElementSnapshot
         }
     }
 
-    static (string, CacheHeader) DownloadCache(string cachePath)
+    internal static (string, CacheHeader) DownloadCache(string cachePath)
     {
         var header = ReadCacheHeader(cachePath + StringResolver.GetString(1490392372));
         // The checksum is part of the local name, so a changed cache downloads to a new file and
@@ -569,7 +569,7 @@ public partial struct ElementSnapshot
         public ElementSnapshot Element;
     }
 
-    private sealed class CacheHeader
+    internal sealed class CacheHeader
     {
         public Vector3 Bounds;
         public string Url;

@@ -428,7 +428,7 @@ public sealed partial class TileRenderer2 : IRenderable2
 			}
 			if (hasBuilding)
 			{
-				int buildingTransformID = ClientFactory.CreateDefaultClient().GetBuilding(Desktop.Settings.Context.BuildingID.Value).BuildingTransformID;
+				int buildingTransformID = ClientFactory.CreateDefaultClient().GetBuildingById(Desktop.Settings.Context.BuildingID.Value).BuildingTransformID;
 				transform = ClientFactory.CreateDefaultClient().GetBuildingTransform(buildingTransformID).GISTransform;
 			}
 			else
