@@ -53,6 +53,10 @@ internal struct VariantValue
                     {
                         object objectForNativeVariant = Marshal.GetObjectForNativeVariant(gCHandle.AddrOfPinnedObject());
                         result = objectForNativeVariant;
+                        // On Linux the archive library's strings are of 4-byte characters (wchar_t),
+                        // which the marshaler reads as pairs of 2-byte ones.
+                        if (VariantType == 8 && Environment.OSVersion.Platform == PlatformID.Unix)
+                            result = System.Text.Encoding.UTF32.GetString(System.Text.Encoding.Unicode.GetBytes((string)result));
                     }
                     finally
                     {

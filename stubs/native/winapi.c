@@ -1,6 +1,6 @@
 /*
  * Stand-in for the Windows DLLs the program P/Invokes for its window frame and keyboard
- * (user32.dll, dwmapi.dll). There is no desktop window manager here: the calls answer as a plain
+ * (user32.dll, dwmapi.dll) and for loading the archive library (kernel32.dll). There is no desktop window manager here: the calls answer as a plain
  * desktop at 96 DPI would, without touching any window. Mapped by Desktop.exe.config (<dllmap>).
  */
 #include <stdint.h>
@@ -28,3 +28,9 @@ int GetKeyNameText(int lparam, uint16_t *buffer, int size)
 /* dwmapi: no composition; the frame margins are accepted and the default window procedure is used. */
 int DwmExtendFrameIntoClientArea(void *hwnd, void *margins) { return 0; }
 int DwmDefWindowProc(void *hwnd, int msg, void *wparam, void *lparam, void **result) { return 0; }
+
+/* kernel32: loading a native library (the archive library ArchiveLoader2 opens) through the dynamic loader. */
+#include <dlfcn.h>
+void *LoadLibrary(const char *path) { return dlopen(path, RTLD_NOW | RTLD_LOCAL); }
+void *GetProcAddress(void *module, const char *name) { return dlsym(module, name); }
+int FreeLibrary(void *module) { return dlclose(module) == 0; }
