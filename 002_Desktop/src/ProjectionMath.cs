@@ -9,7 +9,7 @@ public static class ProjectionMath
 {
     public static CameraBuffer CreateOrthographic(float left, float right, float bottom, float top, float near, float far)
     {
-        CameraBuffer result = CameraBuffer.Create();
+        CameraBuffer result = CameraBuffer.Identity();
         // Equal left and right, equal top and bottom, or equal near and far divide by zero and
         // give infinite or NaN entries.
         float scaleX = 2.0f / (right - left);
@@ -39,6 +39,16 @@ public static class ProjectionMath
         result.M43 = offsetZ;
         result.M44 = 1.0f;
         return result;
+    }
+
+    /// <summary>
+    /// Rebuilds a perspective (depth 0..1) from the terms Commands.ChangeCamera reads off one:
+    /// aspect M22/M11, focal length M22, far = M43/(M33+1) and near = M43/M33. Those give back the
+    /// same M33 and M43 whichever way the depth runs.
+    /// </summary>
+    public static Matrix4x4 CreateProjection(double aspect, double focalLength, double far, double near)
+    {
+        return MatrixMath.CreatePerspective(aspect, focalLength, near, far);
     }
 
     public static CameraBuffer ComputeTransform(Vector34 size, Vector34 position)

@@ -58,9 +58,6 @@ internal interface Asset : System.IEquatable<Asset> {
 string GetKey();
 System.Collections.Generic.IReadOnlyList<string> GetTags();
 }
-internal interface ContractResolver {
-ClassWriterBase BuildPlan(ReplacementRules rules, System.Collections.Generic.List<ClassModel> classes, System.Collections.Generic.List<PanelItem> items, int depth);
-}
 internal interface IRecordFormat {
 TimeSpan GetDuration();
 }

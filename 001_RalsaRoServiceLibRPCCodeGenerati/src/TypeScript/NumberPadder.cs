@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 
-using BimServer.Rendering.DCCommon;
+namespace RalsaRo.ServiceLib.RPC.CodeGeneration.TypeScript;
 
 internal sealed class NumberPadder
 {
@@ -40,5 +40,17 @@ internal sealed class NumberPadder
         // Char.IsNumber also accepts non-ASCII numerals, and those runs are padded too.
         if (isNumber && length < 10) builder.Append(new String('0', 10 - length));
         builder.Append(text, start, length);
+    }
+}
+
+internal static class StringExtensions
+{
+    public static string Normalize(this string path)
+    {
+        return NumberPadder.PadNumericRuns(path);
+    }
+    public static string Pad10(this string path)
+    {
+        return NumberPadder.PadNumericRuns(path);
     }
 }
