@@ -73,16 +73,24 @@ public partial class XElementSerializer
         if (u.IsPrimitive || u.IsEnum || u == typeof(DateTime) || Parsers.ContainsKey(u))
         {
             // Nullable members are written as an empty attribute when null.
-            if (u != t && GetStringValue(e, name, null, true) == string.Empty) return null;
-            if (u == typeof(int)) return GetInt32Value(e, name, null);
-            if (u == typeof(long)) return GetInt64Value(e, name, null);
-            if (u == typeof(uint)) return GetUInt32Value(e, name, null);
-            if (u == typeof(bool)) return GetBoolValue(e, name, null);
-            if (u == typeof(double)) return GetDoubleValue(e, name, null);
-            if (u == typeof(DateTime)) return u != t ? (object)GetNullableDateTime(e, name, null) : GetDateTime(e, name);
-            if (u.IsEnum) return DoXmlEvent(e, name, s => ParseEnum(u, s));
-            if (Parsers.TryGetValue(u, out Func<string, object> parse)) return DoXmlEvent(e, name, parse);
-            return DoXmlEvent(e, name, s => Convert.ChangeType(s, u, CultureInfo.InvariantCulture));
+            string text = GetStringValue(e, name, null, true);
+            if (u != t && text == string.Empty) return null;
+            // A serializer that writes null as a value (NullableValueSerializer: a null int? as the hidden
+            // text it reads back as 0, float? and double? as NaN) turns that value back into null here.
+            if (u == typeof(int) && u != t && text == StringResolver.GetString(1490415993)) return TransformValue(t, 0);
+            return TransformValue(t, ReadScalar());
+            object ReadScalar()
+            {
+                if (u == typeof(int)) return GetInt32Value(e, name, null);
+                if (u == typeof(long)) return GetInt64Value(e, name, null);
+                if (u == typeof(uint)) return GetUInt32Value(e, name, null);
+                if (u == typeof(bool)) return GetBoolValue(e, name, null);
+                if (u == typeof(double)) return GetDoubleValue(e, name, null);
+                if (u == typeof(DateTime)) return u != t ? (object)GetNullableDateTime(e, name, null) : GetDateTime(e, name);
+                if (u.IsEnum) return DoXmlEvent(e, name, s => ParseEnum(u, s));
+                if (Parsers.TryGetValue(u, out Func<string, object> parse)) return DoXmlEvent(e, name, parse);
+                return DoXmlEvent(e, name, s => Convert.ChangeType(s, u, CultureInfo.InvariantCulture));
+            }
         }
         // Lists and arrays of the simple number types are joined into one attribute by WriteMember.
         if (e.Attribute(name) != null && (t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))))

@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Desktop.RPC;
+
+/// <summary>
+/// Writes a data folder for the server stand-in (stubs/server): a site right, its token, and a context of one
+/// model whose package holds two chunks of geometry. Also wrote stubs/server/data.
+/// </summary>
+public static class ServerData
+{
+    static string S(int id) => StringResolver.GetString(id);
+
+    public const string Token = "token-1";
+
+    /// <summary>The package's entries by their names in its metadata, and the merged geometry they make.</summary>
+    public static readonly Dictionary<int, byte[]> Entries = new Dictionary<int, byte[]>
+    {
+        [1490411604] = Descriptor(3, 0).Concat(Descriptor(18, 2)).ToArray(),
+        [1490412855] = new byte[] { 1, 2, 3, 4, 5, 6 },
+        [1490412461] = new byte[] { 10, 11, 12, 13 },
+        [1490412473] = new byte[] { 20, 21, 22, 23 },
+        [1490412357] = new byte[0],
+        [1490412369] = Enumerable.Range(30, 8).Concat(Enumerable.Range(40, 8)).Select(b => (byte)b).ToArray(),
+        [1490411624] = new byte[] { 9, 8, 7, 6, 5, 4, 3, 2 },
+    };
+
+    public static readonly byte[] Merged = new byte[] { 1, 2, 3, 10, 11, 12, 13 }.Concat(Enumerable.Range(30, 8).Select(b => (byte)b))
+        .Concat(new byte[] { 4, 5, 6, 20, 21, 22, 23 }).Concat(Enumerable.Range(40, 8).Select(b => (byte)b)).ToArray();
+
+    // A chunk of one triangle and one vertex, its colours in the first (flags 0) or second (2) colour stream.
+    static byte[] Descriptor(uint dataOffset, byte flags) => BitConverter.GetBytes(dataOffset).Concat(new byte[] { 0, 0, 0, 0, 1, 0, 1, flags, 0, 0, 0, 1 }).ToArray();
+
+    public static void Write(string folder)
+    {
+        Directory.CreateDirectory(Path.Combine(folder, "contexts"));
+        Directory.CreateDirectory(Path.Combine(folder, "packages"));
+        File.WriteAllText(Path.Combine(folder, "token.txt"), Token);
+        File.WriteAllText(Path.Combine(folder, "name.txt"), "Demo site");
+        Save(Path.Combine(folder, "rights.xml"), new ViewSiteRights { ID = 7, SiteID = 42, ProjectName = "Demo" });
+        Save(Path.Combine(folder, "contexts", "demo.xml"), new Response3DContext
+        {
+            Handle = "demo", VersionHash = 5, BuildingModelID = 3, State3D = Response3DContextReadinessEnum.Available,
+            StateProperties = Response3DContextReadinessEnum.Available, CachePath = string.Empty, Name = "Demo",
+            Models = new List<Response3DContextModel> { new Response3DContextModel { UploadID = 1, BaseModelID = 1, FileName = "demo.ifc", CacheVersion = 58, MaxID = 2 } }
+        });
+        WritePackage(Path.Combine(folder, "packages", "1.7z"));
+    }
+
+    static void Save<T>(string file, T value)
+    {
+        XElement root = new XElement("file");
+        new NullableValueSerializer().WriteMember(typeof(T), "value", value, root, null);
+        root.Save(file);
+    }
+
+    /// <summary>
+    /// The package: its metadata (bounds, the entries by name with their number, offset and length, and the
+    /// archive name of each number) and the entries, packed by the 7-Zip program.
+    /// </summary>
+    public static void WritePackage(string archive)
+    {
+        string staging = Path.Combine(Path.GetTempPath(), "package-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(Path.Combine(staging, "outputs"));
+        XElement bounds = new XElement(S(1490411914), new XAttribute(S(1490412566), "0 0 0"), new XAttribute(S(1490412586), "1 1 1"));
+        XElement root = new XElement(S(1490412022), new XAttribute(S(1490417275), "1"), bounds);
+        int number = 0;
+        foreach (KeyValuePair<int, byte[]> entry in Entries)
+        {
+            string name = "outputs/" + (++number).ToString("x8");
+            bounds.Add(new XElement(S(entry.Key), new XAttribute("pid", number), new XAttribute("offset", 0), new XAttribute("length", entry.Value.Length)));
+            root.Add(new XElement(S(1490411871), new XAttribute(S(1490415823), name)));
+            File.WriteAllBytes(Path.Combine(staging, name), entry.Value);
+        }
+        root.Save(Path.Combine(staging, S(1490415848)));
+        File.Delete(archive);
+        Process zip = Process.Start(new ProcessStartInfo("7z", "a -t7z -bd \"" + Path.GetFullPath(archive) + "\" " + S(1490415848) + " outputs") { WorkingDirectory = staging, UseShellExecute = false, RedirectStandardOutput = true });
+        zip.StandardOutput.ReadToEnd();
+        zip.WaitForExit();
+        Directory.Delete(staging, true);
+    }
+}
