@@ -166,6 +166,7 @@ public class RpcTests
 
             Response3DContext context = client.GetResponse3DContext("demo", true, 58);
             Assert.Equal("demo", client.Get3DContextByIndex(3, 58, true).Handle);
+            Assert.Equal(new[] { "Wall", "Slab" }, client.ListElements("demo", 0, new List<int>(), false).Select(element => element.Name));
             Response3DContextModel model = context.Models.Single();
             long transferred = 0;
             string downloaded = Path.Combine(folder, "downloaded");

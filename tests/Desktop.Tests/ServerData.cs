@@ -8,7 +8,7 @@ using Desktop.RPC;
 
 /// <summary>
 /// Writes a data folder for the server stand-in (stubs/server): a site right, its token, and a context of one
-/// model whose package holds two chunks of geometry. Also wrote stubs/server/data.
+/// model of two elements whose package holds two chunks of geometry. stubs/server/data was written by it.
 /// </summary>
 public static class ServerData
 {
@@ -46,6 +46,12 @@ public static class ServerData
             Handle = "demo", VersionHash = 5, BuildingModelID = 3, State3D = Response3DContextReadinessEnum.Available,
             StateProperties = Response3DContextReadinessEnum.Available, CachePath = string.Empty, Name = "Demo",
             Models = new List<Response3DContextModel> { new Response3DContextModel { UploadID = 1, BaseModelID = 1, FileName = "demo.ifc", CacheVersion = 58, MaxID = 2 } }
+        });
+        Directory.CreateDirectory(Path.Combine(folder, "elements"));
+        Save(Path.Combine(folder, "elements", "demo.xml"), new List<ViewElement>
+        {
+            new ViewElement { ElementID = 1, Name = "Wall", UniqueID = "w1", FileName = "demo.ifc", FileUploaded = new DateTime(2024, 1, 1, 0, 0, 0, DateTimeKind.Utc) },
+            new ViewElement { ElementID = 2, Name = "Slab", UniqueID = "s1", FileName = "demo.ifc", FileUploaded = new DateTime(2024, 1, 1, 0, 0, 0, DateTimeKind.Utc) }
         });
         WritePackage(Path.Combine(folder, "packages", "1.7z"));
     }
