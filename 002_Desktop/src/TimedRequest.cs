@@ -1,12 +1,11 @@
 using System;
-using System.Collections.Generic;
 
 public sealed class TimedRequest : RpcRequestClient
 {
-    public TimedRequest(string Text) : this(Text, TimeSpan.FromMilliseconds(60000))
-    {
-    }
+    // Keeps the client's default timeout of 60 s.
+    public TimedRequest(string Text) : this(Text, TimeSpan.FromMilliseconds(60000)) { }
 
+    // The report server is the ReportUrl setting when one is given.
     public TimedRequest(string Text, TimeSpan duration) : base(Text, Desktop.Settings.Instance.ReportUrl ?? StringResolver.GetString(1490375168))
     {
         // Fractional milliseconds are truncated.

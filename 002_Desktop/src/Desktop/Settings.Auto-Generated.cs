@@ -41,6 +41,7 @@ namespace Desktop
 		private bool showEdgeGridDebugLines;
 		private string commandLogFile;
 		private bool showEdgesSplatted;
+		private string appInstallerPath;
 		private string reportUrl;
 
 		/// <summary>
@@ -353,7 +354,22 @@ namespace Desktop
 		}
 
 		/// <summary>
-		/// Where error reports go (TimedRequest); unset, the built-in address is used.
+		/// The app-installer file the update check reads (a path or address); unset, the built-in one.
+		/// </summary>
+		public string AppInstallerPath
+		{
+			get
+			{
+				return this.appInstallerPath;
+			}
+			set
+			{
+				this.appInstallerPath = value;
+			}
+		}
+
+		/// <summary>
+		/// Address of the server that takes error and start reports; unset, the built-in one.
 		/// </summary>
 		public string ReportUrl
 		{
