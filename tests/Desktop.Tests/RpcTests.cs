@@ -87,7 +87,7 @@ public class RpcTests
             Assert.Equal("2", XElement.Parse(Encoding.UTF8.GetString(probe.Requests[0].Body)).Attribute(S(1490417275)).Value);
             Assert.Equal(new[] { "token", "7", "h", "True", "58" }, new[] { 1490383551, 1490383540, 1490380529, 1490380445, 1490380457 }.Select(n => call.Attribute(S(n)).Value));
 
-            ViewCaptureElement created = client.CreateCaptureElement(4, "t", CaptureElementTypeEnum.Pointcloud, new DateTime(1970, 1, 2, 0, 0, 0, DateTimeKind.Utc), new AppAABB { XMax = 2 }, "d");
+            ViewCaptureElement created = client.CreateCaptureElement(4, "t", CaptureElementTypeEnum.Pointcloud, new DateTime(1970, 1, 2, 0, 0, 0, DateTimeKind.Utc), new Desktop.RPC.AppAABB { XMax = 2 }, "d");
             Assert.Equal((CaptureElementTypeEnum.Image360, capture.RecordingTime), (created.FileType, created.RecordingTime));
             call = probe.Call(1);
             Assert.Equal("1" + S(1490411475) + "Pointcloud", call.Attribute(S(1490386237)).Value);
