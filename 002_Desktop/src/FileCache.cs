@@ -420,14 +420,14 @@ public sealed class FileCache
     /// <returns></returns>
     private static KeyValuePair<string, Tuple<DateTime, List<int>>> function(string message)
     {
-        // A line holds three space-separated fields: the key, the timestamp from
-        // DateTime.ToBinary, and the process ids joined by commas. A key that contains a space
-        // shifts the fields.
-        string[] split = message.Split(' ');
+        // A line holds three fields, separated as writeData separates them: the key, the timestamp
+        // from DateTime.ToBinary, and the process ids. A key that contains the separator shifts
+        // the fields.
+        string[] split = message.Split(new[] { StringResolver.GetString(1490414976) }, StringSplitOptions.None);
 
         var ints = new List<int>();
 
-        var listOfIntStrings = split[2].Split(',');
+        var listOfIntStrings = split[2].Split(new[] { StringResolver.GetString(1490414984) }, StringSplitOptions.None);
         foreach (var intString in listOfIntStrings)
         {
             var temp = intString.Replace(StringResolver.GetString(1490414992), string.Empty).Replace(StringResolver.GetString(1490418028), string.Empty);

@@ -156,11 +156,9 @@ public class RpcTests
     {
         string folder = Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid().ToString("N"));
         ServerData.Write(folder);
-        string url = "http://127.0.0.1:" + FreePort();
-        Process server = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.exe") + "\" " + url.Split(':')[2] + " \"" + folder + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+        Process server = ServerData.Start(folder, out string url);
         try
         {
-            server.StandardOutput.ReadLine();
             ValueRule client = ClientFactory.CreateClient(ServerData.Token, 7, url);
             Assert.Equal(42, client.GetCurrentSiteRights().SiteID);
 

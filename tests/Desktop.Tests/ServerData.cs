@@ -56,6 +56,21 @@ public static class ServerData
         WritePackage(Path.Combine(folder, "packages", "1.7z"));
     }
 
+    /// <summary>
+    /// Starts the server stand-in (built beside the tests) on a free port of 127.0.0.1 over the folder.
+    /// </summary>
+    public static Process Start(string folder, out string url)
+    {
+        var socket = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        socket.Start();
+        int port = ((System.Net.IPEndPoint)socket.LocalEndpoint).Port;
+        socket.Stop();
+        url = "http://127.0.0.1:" + port;
+        Process server = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Server.exe") + "\" " + port + " \"" + folder + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+        server.StandardOutput.ReadLine();
+        return server;
+    }
+
     static void Save<T>(string file, T value)
     {
         XElement root = new XElement("file");
