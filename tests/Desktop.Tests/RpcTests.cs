@@ -40,15 +40,22 @@ public class RpcTests
             listener.Start();
             new Thread(() =>
             {
-                foreach (XElement reply in replies)
+                // Ends when the replies are used up, or quietly when a failed test closes the listener first.
+                try
                 {
-                    HttpListenerContext context = listener.GetContext();
-                    MemoryStream body = new MemoryStream();
-                    context.Request.InputStream.CopyTo(body);
-                    Requests.Add((context.Request.Url.AbsolutePath, context.Request.ContentType, body.ToArray()));
-                    byte[] bytes = Encoding.UTF8.GetBytes(reply.ToString());
-                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                    context.Response.Close();
+                    foreach (XElement reply in replies)
+                    {
+                        HttpListenerContext context = listener.GetContext();
+                        MemoryStream body = new MemoryStream();
+                        context.Request.InputStream.CopyTo(body);
+                        Requests.Add((context.Request.Url.AbsolutePath, context.Request.ContentType, body.ToArray()));
+                        byte[] bytes = Encoding.UTF8.GetBytes(reply.ToString());
+                        context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                        context.Response.Close();
+                    }
+                }
+                catch (Exception)
+                {
                 }
             }) { IsBackground = true }.Start();
         }
