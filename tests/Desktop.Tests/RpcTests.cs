@@ -159,6 +159,21 @@ public class RpcTests
     }
 
     [Fact]
+    public void TheCacheIndexKeepsTheFilesItListsForTheNextCopy()
+    {
+        string root = Path.Combine(Path.GetTempPath(), "cache-" + Guid.NewGuid().ToString("N"));
+        var cache = new FileCache(root);
+        string kept = Path.Combine(root, "model.a"), stray = Path.Combine(root, "stray.a");
+        File.WriteAllText(kept, "x");
+        cache.AddAndPersist(new[] { kept }, null, null);
+        File.WriteAllText(stray, "x");
+
+        new FileCache(root);
+
+        Assert.Equal((true, false), (File.Exists(kept), File.Exists(stray)));
+    }
+
+    [Fact]
     public void TheServerStandInServesAContextAndItsPackage()
     {
         string folder = Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid().ToString("N"));
