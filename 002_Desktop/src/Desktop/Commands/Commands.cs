@@ -60,7 +60,7 @@ namespace Desktop.Commands
         private ClipVolume _clipState = new ClipVolume();
 
         public DownloadBatch CurrentLoadingModels = DownloadBatch.CreateEmpty();
-        public BackgroundModelContextHandleLookup BackgroundModels = BackgroundModelContextHandleLookup.Empty();
+        public AsyncLoadResult BackgroundModels = AsyncLoadResult.Empty();
 
         private readonly RenderSession _compareRenderManager = new RenderSession();
         private readonly TileUpdater _meshletLoader = new TileUpdater();
@@ -238,7 +238,7 @@ namespace Desktop.Commands
                     // Background sprite grid IDs count down from 16777215 (the largest 24-bit
                     // value). For example, ID 16777210 maps to context index 5. A lookup that
                     // finds nothing leaves Context null.
-                    h.Context = BackgroundModels.GetContextHandleOrNull(16777215-h.ID);
+                    h.Context = BackgroundModels.GetNameAt(16777215-h.ID);
                 }
             }
 
@@ -1199,7 +1199,7 @@ namespace Desktop.Commands
 
                 // current loading models and offsets
                 CurrentLoadingModels = DownloadBatch.CreateEmpty();
-                BackgroundModels = BackgroundModelContextHandleLookup.Empty();
+                BackgroundModels = AsyncLoadResult.Empty();
                 _renderOffset = Vector3.Zero();
                 Map.Initialize(0);
 
@@ -1443,7 +1443,7 @@ namespace Desktop.Commands
             if (!string.IsNullOrEmpty(compareHandle) && !CollectionHelpers.HasElements(primaryContext))
                 throw new CommandArgumentException("You must call SetContext with a valid primary context prior to setting a compare context. Automatic population, while it seems user friendly in the past, is frequently the cause of errors in performance if automated/scripted where s early error can't be recovered and its ugly.");
 
-            ContextLoader.LoadResult result;
+            Model3DContextStatus result;
 
             try
             {
@@ -1461,9 +1461,9 @@ namespace Desktop.Commands
 
             // Returns the secondary ID offset only when the load changed something, otherwise
             // null.
-            if (result != ContextLoader.LoadResult.Unchanged)
+            if (result != Model3DContextStatus.Same)
             {
-                UpdateCompareState(result == ContextLoader.LoadResult.Increased, true);
+                UpdateCompareState(result == Model3DContextStatus.New, true);
 
                 _secondaryContext.GetState(out var idOffset, out var activeContext);
                 increaseInSize = idOffset;
