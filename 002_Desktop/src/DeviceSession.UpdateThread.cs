@@ -6,13 +6,6 @@ using Desktop.Commands;
 public sealed partial class DeviceSession
 {
     /// <summary>
-    /// The device's Direct3D device was removed or reset: the frame loop creates it again.
-    /// </summary>
-    public sealed class DeviceLostException : Exception
-    {
-    }
-
-    /// <summary>
     /// Creates the device and the page's Commands, then runs what the page sent, forwards the keyboard
     /// to the page and draws a frame whenever one was asked for, until the window closes.
     /// </summary>

@@ -74,11 +74,6 @@ internal interface ServiceBase {
 string[] GetNames();
 ReflectiveModel GetModel(string name);
 }
-public sealed class ErrorInfo2 {
-public string Message;
-public Desktop.Commands.ErrorType Error;
-public bool IsFatal;
-}
 internal interface IRefreshable {
 void Refresh();
 }

@@ -46,6 +46,7 @@ public sealed class WebViewForm : CustomFrameForm
         {
             webView.CoreWebView2.Navigate(Settings.Instance.WebUri);
         }
+        AppUpdater.Start(Environment.GetCommandLineArgs(), true);
     }
 
     /// <summary>
