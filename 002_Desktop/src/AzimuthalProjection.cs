@@ -19,7 +19,7 @@ internal sealed class AzimuthalProjection : ProjectionBase
     /// Points are interleaved pairs: longitude at 2i and latitude at 2i+1, with x and y written to
     /// the same slots. Only points block through block+num-1 are touched.
     /// </summary>
-    protected override void ApplyForward(double[] lp, double[] xy, int block, int num)
+    protected override void __n201dec5cc520f7ae5f2d306f(double[] lp, double[] xy, int block, int num)
     {
         for (int i = block; i < block + num; i++)
         {
@@ -81,7 +81,7 @@ internal sealed class AzimuthalProjection : ProjectionBase
         }
     }
 
-    protected override void ApplyInverse(double[] xy, double[] lp, int block, int num)
+    protected override void __n609acedf15e80798adca4bca(double[] xy, double[] lp, int block, int num)
     {
         for (int i = block; i < block + num; i++)
         {
@@ -149,7 +149,7 @@ internal sealed class AzimuthalProjection : ProjectionBase
         }
     }
 
-    protected override void SetupProjection(ResourceHandle2 handle)
+    protected override void Initialize(ResourceHandle2 handle)
     {
         // The aspect follows the latitude of origin, with ±90° and 0 matched within 1e-10. sinph0
         // and cosph0 are set only for oblique, the only aspect that reads them.

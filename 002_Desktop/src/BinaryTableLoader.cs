@@ -15,17 +15,17 @@ internal sealed class BinaryTableLoader : GridDataBase
 
     public BinaryTableLoader(string name) : base(name)
     {
-        wtg(LoadMode.BinaryGrid);
+        SetHeader(LoadMode.BinaryGrid);
     }
     public BinaryTableLoader(string name, bool first, bool second) : base(name, first, second)
     {
-        wtg(LoadMode.BinaryGrid);
+        SetHeader(LoadMode.BinaryGrid);
     }
-    public override void ReadHeader()
+    public override void Initialize()
     {
-        string resourceName = (wth() ? wtb() : (wtk()));
-        wsm(Path.GetFileNameWithoutExtension(resourceName));
-        using (Stream stream = wtn())
+        string resourceName = (IsResource() ? GetResourceName() : (GetFilePath()));
+        SetDisplayName(Path.GetFileNameWithoutExtension(resourceName));
+        using (Stream stream = OpenStream())
         {
             if (stream == null)
             {
@@ -36,27 +36,27 @@ internal sealed class BinaryTableLoader : GridDataBase
                 // The fields start after a fixed 64-byte preamble; the two counts and one skipped
                 // integer follow.
                 reader.BaseStream.Seek(64L, SeekOrigin.Begin);
-                wsu(reader.ReadInt32());
-                wss(reader.ReadInt32());
+                SetDimension(reader.ReadInt32());
+                SetRecordCount(reader.ReadInt32());
                 reader.ReadInt32();
                 AngularPoint origin = new AngularPoint();
                 // Origin and spacing are stored interleaved as degrees, so each pair is split
                 // across both points and converted to radians on read.
-                origin.yal = reader.ReadSingle() * (PI / 180.0);
+                origin.Easting = reader.ReadSingle() * (PI / 180.0);
                 AngularPoint spacing = new AngularPoint();
-                spacing.yal = reader.ReadSingle() * (PI / 180.0);
-                origin.yam = reader.ReadSingle() * (PI / 180.0);
-                wso(origin);
-                spacing.yam = reader.ReadSingle() * (PI / 180.0);
-                wsq(spacing);
+                spacing.Easting = reader.ReadSingle() * (PI / 180.0);
+                origin.Northing = reader.ReadSingle() * (PI / 180.0);
+                SetRootNode(origin);
+                spacing.Northing = reader.ReadSingle() * (PI / 180.0);
+                SetCurrentNode(spacing);
                 // Marks header-only state; it is set to true once frames are loaded.
-                wta(false);
+                SetLoaded(false);
             }
         }
     }
-    public override void ReadFrames()
+    public override void LoadGrid()
     {
-        using (Stream mainStream = wtn())
+        using (Stream mainStream = OpenStream())
         using (Stream companionStream = OpenCompanionStream())
         {
             if (companionStream == null || mainStream == null)
@@ -66,11 +66,11 @@ internal sealed class BinaryTableLoader : GridDataBase
             using (BinaryReader companionReader = new BinaryReader(companionStream))
             using (BinaryReader mainReader = new BinaryReader(mainStream))
             {
-                int sections = wsr();
-                int points = wst();
+                int sections = GetRecordCount();
+                int points = GetDimension();
                 // Skips the header record, one float per point plus one, before the first section
                 // in both files.
-                int offset = (wst() + 1) * sizeof(float);
+                int offset = (GetDimension() + 1) * sizeof(float);
                 companionReader.BaseStream.Seek(offset, SeekOrigin.Begin);
                 mainReader.BaseStream.Seek(offset, SeekOrigin.Begin);
                 var samples = new AngularPoint[sections][];
@@ -82,18 +82,18 @@ internal sealed class BinaryTableLoader : GridDataBase
                     mainReader.ReadSingle();
                     // The companion file supplies yam and the main file yal, both in arc-seconds;
                     // e.g. 3600 arc-seconds gives about 0.01745 radians.
-                    samples[section][0].yam = companionReader.ReadSingle() * ArcSecondsToRadians;
-                    samples[section][0].yal = mainReader.ReadSingle() * ArcSecondsToRadians;
-                    for (int point = 1; point < wst(); point++)
+                    samples[section][0].Northing = companionReader.ReadSingle() * ArcSecondsToRadians;
+                    samples[section][0].Easting = mainReader.ReadSingle() * ArcSecondsToRadians;
+                    for (int point = 1; point < GetDimension(); point++)
                     {
                         // The arrays are freshly allocated, so += starts from zero and acts as a
                         // plain assignment.
-                        samples[section][point].yam += companionReader.ReadSingle() * ArcSecondsToRadians;
-                        samples[section][point].yal += mainReader.ReadSingle() * ArcSecondsToRadians;
+                        samples[section][point].Northing += companionReader.ReadSingle() * ArcSecondsToRadians;
+                        samples[section][point].Easting += mainReader.ReadSingle() * ArcSecondsToRadians;
                     }
                 }
-                wsy(samples);
-                wta(true);
+                SetDataBlocks(samples);
+                SetLoaded(true);
             }
         }
     }
@@ -105,10 +105,10 @@ internal sealed class BinaryTableLoader : GridDataBase
     private Stream OpenCompanionStream()
     {
         Assembly assembly = Assembly.GetExecutingAssembly();
-        if (!wth())
+        if (!IsResource())
         {
-            return File.Open(wtk().ToLower().Replace(StringResolver.GetString(1490290057), StringResolver.GetString(1490290078)), FileMode.Open, FileAccess.Read);
+            return File.Open(GetFilePath().ToLower().Replace(StringResolver.GetString(1490290057), StringResolver.GetString(1490290078)), FileMode.Open, FileAccess.Read);
         }
-        return assembly.GetManifestResourceStream(wtb().ToLower().Replace(StringResolver.GetString(1490290057), StringResolver.GetString(1490290078)));
+        return assembly.GetManifestResourceStream(GetResourceName().ToLower().Replace(StringResolver.GetString(1490290057), StringResolver.GetString(1490290078)));
     }
 }

@@ -13,7 +13,7 @@ internal sealed class CompromisePresetProjection : ShapeBase
 	/// Fixed preset coefficients; the base method that derives them from a standard latitude is
 	/// never called here.
 	/// </summary>
-	protected override void ApplyDefaults(ResourceHandle2 e)
+	protected override void Initialize(ResourceHandle2 e)
 	{
 		SetParamA(0.90977);
 		SetParamB(1.65014);

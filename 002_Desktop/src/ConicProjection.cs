@@ -34,7 +34,7 @@ internal sealed class ConicProjection : DualStepSolver
 			double @do = a[((bb << 1) | 1)];
 			double id = Math.Sin(@do);
 			double num = Math.Cos(@do);
-			double num2 = ellipticRadius + meridianArc - MathUtil.MeridionalLength(@do, id, num, meridianCoefficients);
+			double num2 = ellipticRadius + meridianArc - MathUtil.EvaluateTrigSeries(@do, id, num, meridianCoefficients);
 			@do = num * a[bb << 1] / (num2 * Math.Sqrt(1.0 - GetEccentricitySquared() * id * id));
 			e[bb << 1] = num2 * Math.Sin(@do);
 			e[(bb << 1) | 1] = ellipticRadius - num2 * Math.Cos(@do);
@@ -73,7 +73,7 @@ internal sealed class ConicProjection : DualStepSolver
 		for (int bb = p; bb < p + @as; bb++)
 		{
 			a[(bb << 1) | 1] = sphericalRadius - a[(bb << 1) | 1];
-			double num2 = MathUtil.Hypot(a[bb << 1], a[(bb << 1) | 1]);
+			double num2 = MathUtil.Hypotenuse(a[bb << 1], a[(bb << 1) | 1]);
 			e[(bb << 1) | 1] = sphericalRadius + standardParallel - num2;
 			// A latitude beyond ±π/2 has no valid point and yields NaN. Exactly at a pole,
 			// longitude is undefined and is set to 0.
@@ -100,9 +100,9 @@ internal sealed class ConicProjection : DualStepSolver
 		for (int bb = p; bb < p + @as; bb++)
 		{
 			a[(bb << 1) | 1] = ellipticRadius - a[(bb << 1) | 1];
-			double num = MathUtil.Hypot(a[bb << 1], a[(bb << 1) | 1]);
+			double num = MathUtil.Hypotenuse(a[bb << 1], a[(bb << 1) | 1]);
 			// The latitude is recovered from the meridian arc length M(φ1) + N1·cot φ1 − rho.
-			e[(bb << 1) | 1] = MathUtil.InverseMeridionalLength(ellipticRadius + meridianArc - num, GetEccentricitySquared(), meridianCoefficients);
+			e[(bb << 1) | 1] = MathUtil.EvaluateClenshawSeries(ellipticRadius + meridianArc - num, GetEccentricitySquared(), meridianCoefficients);
 			double num2;
 			if ((num2 = Math.Abs(e[(bb << 1) | 1])) < 1.5707963267948966)
 			{
@@ -123,7 +123,7 @@ internal sealed class ConicProjection : DualStepSolver
 	/// <summary>
 	/// A standard parallel at zero is rejected with error −23, because cot φ1 would be infinite.
 	/// </summary>
-	protected override void SetParameters(ResourceHandle2 a)
+	protected override void Initialize(ResourceHandle2 a)
 	{
 		double num = default(double);
 		standardParallel = a.GetStandardParallel1();
@@ -133,11 +133,11 @@ internal sealed class ConicProjection : DualStepSolver
 		}
 		if (GetEccentricitySquared() > 0.0)
 		{
-			meridianCoefficients = MathUtil.ComputeMeridianCoefficients(GetEccentricitySquared());
+			meridianCoefficients = MathUtil.BuildCoefficients(GetEccentricitySquared());
 			// ellipticRadius briefly holds sin φ1, then becomes cos φ1 / (sqrt(1 − e²sin²φ1)·sin
 			// φ1).
 			ellipticRadius = (num = Math.Sin(standardParallel));
-			meridianArc = MathUtil.MeridionalLength(standardParallel, num, Math.Cos(standardParallel), meridianCoefficients);
+			meridianArc = MathUtil.EvaluateTrigSeries(standardParallel, num, Math.Cos(standardParallel), meridianCoefficients);
 			ellipticRadius = Math.Cos(standardParallel) / (Math.Sqrt(1.0 - GetEccentricitySquared() * ellipticRadius * ellipticRadius) * ellipticRadius);
 		}
 		else if (Math.Abs(standardParallel) + 1E-10 >= 1.5707963267948966)

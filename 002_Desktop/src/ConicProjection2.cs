@@ -55,7 +55,7 @@ internal sealed class ConicProjection2 : ProjectionBase
             double rh;
             // At zero radius the point is the projection origin and the formulas would divide by
             // zero, so latitude phi0 and longitude 0 are used.
-            if ((rh = MathUtil.zbj(input[i0], input[i1])) > 0)
+            if ((rh = MathUtil.Hypotenuse(input[i0], input[i1])) > 0)
             {
                 double z = 2 * Math.Atan2(rh, twoR);
                 double sz = Math.Sin(z);

@@ -1,4 +1,3 @@
-using BimServer.Rendering.Math;
 using System;
 
 internal class CylindricalProjection : ProjectionBase
@@ -57,7 +56,7 @@ internal class CylindricalProjection : ProjectionBase
             int num3 = i * 2 + 1;
             // Inverse of the forward pass; also divides x[odd] in place.
             x[num3] /= this.northingScale;
-            c[num] = this.useTangent ? Math.Atan(x[num3]) : MathUtil.zbf(x[num3]);
+            c[num] = this.useTangent ? Math.Atan(x[num3]) : MathUtil.SafeArcSin(x[num3]);
             double num6 = Math.Cos(c[num]);
             // The cosine taken before the latitude is unscaled is the one the forward pass used.
             c[num] /= this.latitudeFactor;

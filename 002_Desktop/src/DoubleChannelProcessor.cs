@@ -10,7 +10,7 @@ internal sealed class DoubleChannelProcessor : NarrowStageFilter
 	/// Both hpa and hoy must have a value. If either is null, ProjectionException(99) is thrown and
 	/// neither qou nor qos runs.
 	/// </summary>
-	protected override void ProcessValues(ResourceHandle2 handle)
+	protected override void Initialize(ResourceHandle2 handle)
 	{
 		double? value = handle.hpa();
 		
@@ -23,10 +23,10 @@ internal sealed class DoubleChannelProcessor : NarrowStageFilter
 				// Each value is read a second time here rather than reused from the check, so both
 				// reads must return the same value.
 				value = handle.hpa();
-				qou(value.Value);
+				SetShapeM(value.Value);
 				
 				value = handle.hoy();
-				qos(value.Value);
+				SetShapeN(value.Value);
 				
 				return;
 			}

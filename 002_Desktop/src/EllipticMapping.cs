@@ -10,7 +10,7 @@ internal sealed class EllipticMapping : ProjectionBase
     /// Data is stored as interleaved pairs, with longitude or x at 2i and latitude or y at 2i+1.
     /// Example: lat 1.0 gives y = 0.94745, and the x scale is sqrt(1 - 0.30396) ≈ 0.8343.
     /// </summary>
-    protected override void Forward(double[] input, double[] output, int start, int count)
+    protected override void __n201dec5cc520f7ae5f2d306f(double[] input, double[] output, int start, int count)
     {
         int i = start;
         while (i < start + count)
@@ -20,12 +20,12 @@ internal sealed class EllipticMapping : ProjectionBase
             int xIndex = i * 2;
             int yIndex = i * 2 + 1;
             output[yIndex] = 0.94745 * input[latIndex];
-            output[xIndex] = 0.94745 * input[lonIndex] * MathUtil.Sqrt(1.0 - 0.3039635509270133 * input[latIndex] * input[latIndex]);
+            output[xIndex] = 0.94745 * input[lonIndex] * MathUtil.SafeSqrt(1.0 - 0.3039635509270133 * input[latIndex] * input[latIndex]);
             i++;
         }
     }
 
-    protected override void Inverse(double[] input, double[] output, int start, int count)
+    protected override void __n609acedf15e80798adca4bca(double[] input, double[] output, int start, int count)
     {
         int i = start;
         while (i < start + count)
@@ -36,7 +36,7 @@ internal sealed class EllipticMapping : ProjectionBase
             int yIndex = i * 2 + 1;
             // Latitude has to be recovered first, because the x scale depends on it.
             output[latIndex] = input[yIndex] / 0.94745;
-            output[lonIndex] = input[xIndex] / (0.94745 * MathUtil.Sqrt(1.0 - 0.3039635509270133 * output[latIndex] * output[latIndex]));
+            output[lonIndex] = input[xIndex] / (0.94745 * MathUtil.SafeSqrt(1.0 - 0.3039635509270133 * output[latIndex] * output[latIndex]));
             i++;
         }
     }

@@ -40,7 +40,7 @@ internal sealed class EllipticalMercatorProjection : ProjectionBase
             double ts;
             // sinChi0 is assigned inside the argument, and ts keeps the conformal latitude of the
             // origin for offsetK below.
-            cosChi0 = System.Math.Cos(ts = MathUtil.zbf(sinChi0 = t / exponent));
+            cosChi0 = System.Math.Cos(ts = MathUtil.SafeArcSin(sinChi0 = t / exponent));
             t *= tvb();
             // offsetK makes the conformal latitude at the projection origin match the origin
             // latitude.
@@ -76,9 +76,9 @@ internal sealed class EllipticalMercatorProjection : ProjectionBase
                   double sinz = System.Math.Cos(ts);
                   // The sphere is rotated so that the origin latitude becomes the equator of an
                   // oblique Mercator.
-                  double z = MathUtil.zbf(cosChi0 * System.Math.Sin(ts) - sinChi0 * sinz * System.Math.Cos(@long));
+                  double z = MathUtil.SafeArcSin(cosChi0 * System.Math.Sin(ts) - sinChi0 * sinz * System.Math.Cos(@long));
 
-                  double x = MathUtil.zbf(sinz * System.Math.Sin(@long) / System.Math.Cos(z));
+                  double x = MathUtil.SafeArcSin(sinz * System.Math.Sin(@long) / System.Math.Cos(z));
 
                   xyz[iX] = scale * x;
                   xyz[iY] = scale * System.Math.Log(System.Math.Tan(Math.PI / 4.0 + 0.5 * z));
@@ -110,8 +110,8 @@ internal sealed class EllipticalMercatorProjection : ProjectionBase
                   double x = 2.0 * (System.Math.Atan(System.Math.Exp(xyz[iY] / scale)) - Math.PI / 4.0);
                   double y = xyz[iX] / scale;
                   double sinz = System.Math.Cos(x);
-                  double z = MathUtil.zbf(cosChi0 * System.Math.Sin(x) + sinChi0 * sinz * System.Math.Cos(y));
-                  double @long = MathUtil.zbf(sinz * System.Math.Sin(y) / System.Math.Cos(z));
+                  double z = MathUtil.SafeArcSin(cosChi0 * System.Math.Sin(x) + sinChi0 * sinz * System.Math.Cos(y));
+                  double @long = MathUtil.SafeArcSin(sinz * System.Math.Sin(y) / System.Math.Cos(z));
                   double lastz = (offsetK - System.Math.Log(System.Math.Tan(Math.PI / 4.0 + 0.5 * z))) / exponent;
                   {
                         int j;

@@ -31,7 +31,7 @@ internal sealed class GeodesicSolver2 : ProjectionBase
         __n978826d366502e3cb71d3fd1(StringResolver.GetString(1490171655));
     }
 
-    protected override void ComputeParameters(ResourceHandle2 handle)
+    protected override void Initialize(ResourceHandle2 handle)
     {
         double azimuth;
         double lat1 = handle.hpm();

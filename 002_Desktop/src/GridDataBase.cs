@@ -22,6 +22,8 @@ internal class GridDataBase {
     public GridDataBase() {
         children = new List<GridDataBase>();
     }
+    public GridDataBase(string source, bool fromResource = false, bool packed = false) : this(source, 0L, fromResource, packed) {
+    }
     public GridDataBase(string source, long offset, bool fromResource, bool packed = false) {
         children = new List<GridDataBase>();
         if (fromResource) {
@@ -38,6 +40,8 @@ internal class GridDataBase {
     public virtual void Initialize() {
     }
     public virtual void Close() {
+    }
+    public virtual void LoadGrid() {
     }
     /// <summary>
     /// Picks a reader by the lower-cased file extension, including its leading dot. An unknown
@@ -180,6 +184,6 @@ internal class GridDataBase {
         if (!isPacked) {
             return assembly.GetManifestResourceStream(resourceName);
         }
-        return ResourceLoader.OpenResource(resourceName);
+        return ResourceLoader.OpenStream(resourceName);
     }
 }

@@ -11,7 +11,7 @@ internal sealed class HexagonalProjectionTransform : ProjectionBase
         SetCode(StringResolver.GetString(1490176861));
         SetName(StringResolver.GetString(1490176850));
     }
-    protected override void Deproject(double[] lamChn, double[] phiChn, int start, int count)
+    protected override void __n201dec5cc520f7ae5f2d306f(double[] lamChn, double[] phiChn, int start, int count)
     {
         for (int i = start; i < start + count; i++)
         {
@@ -23,10 +23,10 @@ internal sealed class HexagonalProjectionTransform : ProjectionBase
             // The second coordinate is copied first because the first is scaled from it;
             // 0.8660254037844 is sqrt(3)/2, and the root is real only while 0.3039635509270133*y*y
             // stays at or below 1.
-            phiChn[num4] = 0.8660254037844 * lamChn[num3] * MathUtil.Sqrt(1.0 - 0.3039635509270133 * lamChn[num2] * lamChn[num2]);
+            phiChn[num4] = 0.8660254037844 * lamChn[num3] * MathUtil.SafeSqrt(1.0 - 0.3039635509270133 * lamChn[num2] * lamChn[num2]);
         }
     }
-    protected override void Project(double[] phiChn, double[] lamChn, int start, int count)
+    protected override void __n609acedf15e80798adca4bca(double[] phiChn, double[] lamChn, int start, int count)
     {
         for (int i = start; i < start + count; i++)
         {
@@ -38,7 +38,7 @@ internal sealed class HexagonalProjectionTransform : ProjectionBase
             // Inverse of Deproject: divides by the same factor, read from the just-written second
             // output, so that write must come first; the divisor is zero when
             // 0.3039635509270133*y*y equals 1.
-            lamChn[num2] = phiChn[num3] / (0.8660254037844 * MathUtil.Sqrt(1.0 - 0.3039635509270133 * lamChn[num] * lamChn[num]));
+            lamChn[num2] = phiChn[num3] / (0.8660254037844 * MathUtil.SafeSqrt(1.0 - 0.3039635509270133 * lamChn[num] * lamChn[num]));
         }
     }
 }

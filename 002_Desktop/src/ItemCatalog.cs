@@ -21,7 +21,7 @@ internal sealed class ItemCatalog
             execPath = Path.Combine(Path.GetDirectoryName(filePath), StringResolver.GetString(1490336397));
         }
 
-        using (Stream stream = File.Exists(execPath) ? File.OpenRead(execPath) : ResourceLoader.izg(StringResolver.GetString(1490336412)))
+        using (Stream stream = File.Exists(execPath) ? File.OpenRead(execPath) : ResourceLoader.OpenStream(StringResolver.GetString(1490336412)))
         {
             XmlSerializer xmlSerializer = new XmlSerializer(typeof(DatumList));
             DatumList datumList = (DatumList)xmlSerializer.Deserialize(stream);

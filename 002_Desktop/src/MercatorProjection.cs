@@ -35,7 +35,7 @@ internal sealed class MercatorProjection : DualStepSolver
             int pos_of_y_val = i * 2 + 1;
 
             // Within 1e-10 rad of a pole, y grows without bound, so both outputs are set to NaN.
-            if (Math.Abs(((Math.Abs(lonLat[pos_of_lat]) - (Math.PI / 2))) <= 1e-10))
+            if (Math.Abs((Math.Abs(lonLat[pos_of_lat]) - (Math.PI / 2))) <= 1e-10)
             {
                 xy[pos_of_x_val] = double.NaN;
                 xy[pos_of_y_val] = double.NaN;
@@ -63,7 +63,7 @@ internal sealed class MercatorProjection : DualStepSolver
             int pos_of_x_val = i * 2;
             int pos_of_y_val = i * 2 + 1;
 
-            if (Math.Abs(((Math.Abs(lonLat[pos_of_lat]) - (Math.PI / 2))) <= 1e-10))
+            if (Math.Abs((Math.Abs(lonLat[pos_of_lat]) - (Math.PI / 2))) <= 1e-10)
             {
                 xy[pos_of_x_val] = double.NaN;
                 xy[pos_of_y_val] = double.NaN;
@@ -156,7 +156,7 @@ internal sealed class MercatorProjection : DualStepSolver
         return Math.Asin(numerator / denominator);
     }
 
-    protected override void ApplyParameters(ResourceHandle2 parameters)
+    protected override void Initialize(ResourceHandle2 parameters)
     {
         if (parameters.GetMode() == ProjectionMode.Unsupported)
         {

@@ -13,6 +13,10 @@ internal sealed class MeridianLocation : RandomizableObject, ILocatable
 
 
 
+    public MeridianLocation() : this(Meridian.Greenwich)
+    {
+    }
+
     public MeridianLocation(double longi, string name)
     {
         this.longitude = longi;
@@ -161,6 +165,8 @@ internal sealed class MeridianLocation : RandomizableObject, ILocatable
     {
         return this.longitude;
     }
+
+    public double yxg() => GetLongitude();
 
     public void SetLongitude(double v)
     {

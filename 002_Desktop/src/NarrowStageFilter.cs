@@ -109,7 +109,7 @@ internal class NarrowStageFilter : DualStepSolver
     /// en is always rebuilt. m, n, cx and cy are set here only on the sphere; otherwise they keep
     /// their prior values until set and ComputeScale runs.
     /// </summary>
-    protected override void SetupProjection(ResourceHandle2 handle)
+    protected override void Initialize(ResourceHandle2 handle)
     {
         en = MathUtil.BuildCoefficients(EccentricitySquared());
         if (!IsEllipsoid())

@@ -27,7 +27,7 @@ internal class ObliqueMercatorProjection2 : ProjectionBase
         SetOperationParams(StringResolver.GetString(1490171105));
     }
 
-    protected override void Forward(double[] input, double[] output, int offset, int count) {
+    protected override void __n201dec5cc520f7ae5f2d306f(double[] input, double[] output, int offset, int count) {
         for (int i = offset; i < offset + count; ++i) {
             int lat = i * 2 + 1;
             int lon = i * 2;
@@ -40,7 +40,7 @@ internal class ObliqueMercatorProjection2 : ProjectionBase
                 u = uScale * input[lat] / exponentB;
             } else {
                 double q = constantE / (ellipsoidal
-                    ? Math.Pow(MathUtil.Tsfn(input[lat], Math.Sin(input[lat]), Eccentricity()), exponentB)
+                    ? Math.Pow(MathUtil.ComputeIsometricTerm(input[lat], Math.Sin(input[lat]), Eccentricity()), exponentB)
                     : SphericalTsfn(input[lat]));
                 double s = 0.5 * (q - 1 / q);
                 v = 2 * (s * sinGamma0 - sinLam * cosGamma0) / (q + 1 / q);
@@ -78,7 +78,7 @@ internal class ObliqueMercatorProjection2 : ProjectionBase
         }
     }
 
-    protected override void Inverse(double[] input, double[] output, int offset, int count) {
+    protected override void __n609acedf15e80798adca4bca(double[] input, double[] output, int offset, int count) {
         for (int i = offset; i < offset + count; ++i) {
             int lat = i * 2 + 1;
             int lon = i * 2;
@@ -105,7 +105,7 @@ internal class ObliqueMercatorProjection2 : ProjectionBase
             } else {
                 output[lat] = constantE / Math.Sqrt((1 + up) / (1 - up));
                 if (ellipsoidal) {
-                    output[lat] = MathUtil.Phi2(Math.Pow(output[lat], 1 / exponentB), Eccentricity());
+                    output[lat] = MathUtil.InverseIsometricLatitude(Math.Pow(output[lat], 1 / exponentB), Eccentricity());
                     // Phi2 signals a failure to converge with MaxValue, so the point becomes NaN.
                     if (output[lat] == double.MaxValue) {
                         output[lon] = double.NaN;
@@ -188,7 +188,7 @@ internal class ObliqueMercatorProjection2 : ProjectionBase
             }
             constantE = f = f + d;
             if (ellipsoidal) {
-                constantE *= Math.Pow(MathUtil.Tsfn(LatitudeOfOrigin(), sinPhi0, Eccentricity()), exponentB);
+                constantE *= Math.Pow(MathUtil.ComputeIsometricTerm(LatitudeOfOrigin(), sinPhi0, Eccentricity()), exponentB);
             } else {
                 constantE *= SphericalTsfn(LatitudeOfOrigin());
             }
@@ -205,8 +205,8 @@ internal class ObliqueMercatorProjection2 : ProjectionBase
         } else {
             double h, l;
             if (ellipsoidal) {
-                h = Math.Pow(MathUtil.Tsfn(lat1, Math.Sin(lat1), Eccentricity()), exponentB);
-                l = Math.Pow(MathUtil.Tsfn(lat2, Math.Sin(lat2), Eccentricity()), exponentB);
+                h = Math.Pow(MathUtil.ComputeIsometricTerm(lat1, Math.Sin(lat1), Eccentricity()), exponentB);
+                l = Math.Pow(MathUtil.ComputeIsometricTerm(lat2, Math.Sin(lat2), Eccentricity()), exponentB);
             } else {
                 h = SphericalTsfn(lat1);
                 l = SphericalTsfn(lat2);
@@ -223,9 +223,9 @@ internal class ObliqueMercatorProjection2 : ProjectionBase
             } else if (difference > Math.PI) {
                 lon2 += 2 * Math.PI;
             }
-            SetCentralMeridian(MathUtil.AdjustLongitude(0.5 * (lon1 + lon2) - Math.Atan(j * Math.Tan(0.5 * exponentB * (lon1 - lon2)) / p) / exponentB));
+            SetCentralMeridian(MathUtil.WrapAngle(0.5 * (lon1 + lon2) - Math.Atan(j * Math.Tan(0.5 * exponentB * (lon1 - lon2)) / p) / exponentB));
             parameters.SetCentralMeridian(CentralMeridian());
-            gamma0 = Math.Atan(2 * Math.Sin(exponentB * MathUtil.AdjustLongitude(lon1 - CentralMeridian())) / (f - 1 / f));
+            gamma0 = Math.Atan(2 * Math.Sin(exponentB * MathUtil.WrapAngle(lon1 - CentralMeridian())) / (f - 1 / f));
             alpha = Math.Asin(d * Math.Sin(gamma0));
         }
 

@@ -8,7 +8,7 @@ internal sealed class PolarStereographicShape : DrawableShape
         tvy(StringResolver.GetString(1490171591));
     }
 
-    protected override void OnBuildShape(ResourceHandle2 handle)
+    protected override void Initialize(ResourceHandle2 handle)
     {
         // handle.hnd() selects −π/2, otherwise +π/2.
         tvi(handle.hnd() ? -Math.PI / 2.0 : Math.PI / 2.0);
@@ -22,6 +22,6 @@ internal sealed class PolarStereographicShape : DrawableShape
         tvm(2000000.0);
         tvo(2000000.0);
         tvk(0.0);
-        base.OnBuildShape(handle);
+        base.Initialize(handle);
     }
 }

@@ -51,7 +51,7 @@ internal sealed class ProjectionAdapter : ProjectionBase
             int y = i * 2 + 1;
             source[x] /= tvp();
             source[y] /= tvp();
-            double rho = MathUtil.zbj(source[x], source[y]);
+            double rho = MathUtil.Hypotenuse(source[x], source[y]);
             // A zero distance is the projection centre, which maps back to the origin latitude and
             // zero longitude.
             if (rho > 0d)

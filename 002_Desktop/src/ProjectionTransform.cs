@@ -4,7 +4,7 @@ internal sealed class ProjectionTransform : DualStepSolver {
 		this.__n978826d366502e3cb71d3fd1(StringResolver.GetString(1490176532));
 	}
 
-	protected override void __n241c4e479b6263acbe22052b(double[] source, double[] target, int start, int count) {
+	protected override void ApplyForwardCore(double[] source, double[] target, int start, int count) {
 		for (int i = start; i < start + count; i++) {
 			int latIndex = i * 2 + 1;
 			int outX = i * 2;
@@ -17,7 +17,7 @@ internal sealed class ProjectionTransform : DualStepSolver {
 			} else {
 				target[outX] = base.tvp() * source[lonIndex];
 				// Ellipsoidal path: y = -k·ln(zbr(...)), with the scale taken from tvp().
-				target[outY] = -base.tvp() * System.Math.Log(MathUtil.zbr(source[latIndex], System.Math.Sin(source[latIndex]), base.tvb()));
+				target[outY] = -base.tvp() * System.Math.Log(MathUtil.ComputeIsometricTerm(source[latIndex], System.Math.Sin(source[latIndex]), base.tvb()));
 			}
 		}
 	}
@@ -47,7 +47,7 @@ internal sealed class ProjectionTransform : DualStepSolver {
 			int yIndex = i * 2 + 1;
 			// zbt returning double.MaxValue signals that it failed to converge, so both outputs
 			// become NaN.
-			if ((target[outLat] = MathUtil.zbt(System.Math.Exp(-source[yIndex] / base.tvp()), base.tvb())) == 1.7976931348623157E+308) {
+			if ((target[outLat] = MathUtil.InverseIsometricLatitude(System.Math.Exp(-source[yIndex] / base.tvp()), base.tvb())) == 1.7976931348623157E+308) {
 				target[outLon] = double.NaN;
 				target[outLat] = double.NaN;
 			} else {
@@ -68,7 +68,7 @@ internal sealed class ProjectionTransform : DualStepSolver {
 		}
 	}
 
-	protected override void ApplyParameters(ResourceHandle2 parameters) {
+	protected override void Initialize(ResourceHandle2 parameters) {
 		double latitude = 0.0;
 		bool hasLatitude = false;
 		if (parameters.hnu() != null) {
@@ -82,7 +82,7 @@ internal sealed class ProjectionTransform : DualStepSolver {
 		if (base.tvd()) {
 			if (hasLatitude) {
 				// When the latitude is missing, the scale factor from tvq is left unchanged.
-				base.tvq(MathUtil.zbs(System.Math.Sin(latitude), System.Math.Cos(latitude), base.tvf()));
+				base.tvq(MathUtil.ComputeRadiusOfCurvature(System.Math.Sin(latitude), System.Math.Cos(latitude), base.tvf()));
 				return;
 			}
 		} else if (hasLatitude) {

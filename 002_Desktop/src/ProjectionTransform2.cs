@@ -25,7 +25,7 @@ internal sealed class ProjectionTransform2 : ProjectionBase
         isometricCoefficients = new double[10] { 0.6399175073, -0.1358797613, 0.063294409, -0.02526853, 0.0117879, -0.0055161, 0.0026906, -0.001333, 0.00067, -0.00034 };
     }
 
-    protected override void Configure(ResourceHandle2 handle)
+    protected override void Initialize(ResourceHandle2 handle)
     {
         double radius = 6378388.0;
         double scale = 1.0;

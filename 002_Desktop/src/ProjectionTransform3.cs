@@ -28,7 +28,7 @@ internal sealed class ProjectionTransform3 : DualStepSolver {
     }
 
     /// <inheritdoc />
-    protected override void ConfigureFromParameters(ResourceHandle2 a)
+    protected override void Initialize(ResourceHandle2 a)
     {
         tvi(a.hpq());
         // A tvh() within 1e-10 of a pole or of the equator snaps to the polar or equatorial
@@ -173,7 +173,7 @@ internal sealed class ProjectionTransform3 : DualStepSolver {
     }
 
     /// <inheritdoc />
-    protected override void __n241c4e479b6263acbe22052b(double[] lp, double[] xy, int p, int n)
+    protected override void ApplyForwardCore(double[] lp, double[] xy, int p, int n)
     {
         /* Ellipsoidal */
         if (isGuam)

@@ -277,7 +277,7 @@ internal sealed class ProjectionTransform4 : DualStepSolver {
   /// Prepares the aspect and the constants of the projection.
   /// </summary>
   /// <param name="a">The resource.</param>
-  protected override void Setup(ResourceHandle2 a) {
+  protected override void Initialize(ResourceHandle2 a) {
     // The aspect follows from the origin latitude: within Epsilon of ±pi/2 it is polar, within
     // Epsilon of 0 equatorial, otherwise oblique.
     double t = Math.Abs(OriginLatitude());

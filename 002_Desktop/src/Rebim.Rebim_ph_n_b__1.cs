@@ -103,9 +103,6 @@ BimServer.Rendering.PointClouds.Contracts.PointCloudProcessingData GetProcessing
 BimServer.Rendering.PointClouds.Contracts.PointCloudProcessingNode GetProcessingNode(string name);
 void ProcessPoints(CacheEntry entry, Action<byte[], int, int> writer, string path, ref byte[] positions, ref byte[] colors);
 }
-internal interface SerializableBase {
-void Interpolate(ResourceHandle2 source, ResourceHandle2 target, double[] sourceValues, double[] targetValues, int start, int count);
-}
 internal interface IParameterBinder {
 void ApplyParameters(ParameterValue[] parameters, object[] values);
 }
@@ -154,10 +151,6 @@ bool IsValid();
 internal interface IPoolItem<T> where T : class, IPoolItem<T>, new() {
 void Accept(NodeAllocator allocator);
 void Reject(NodeAllocator allocator);
-}
-internal struct AngularPoint {
-public double Easting;
-public double Northing;
 }
 internal interface IStatisticsSource {
 System.Collections.Generic.IList<Filter2> GetItems();

@@ -3,9 +3,6 @@ using SharpGen.Runtime;
 using System;
 using System.Management;
 using System.Security.Cryptography;
-using Vortice.Direct3D11;
-using Vortice.DXGI;
-using Vortice.Mathematics;
 
 internal sealed class ResourceRecord : RandomizableObject, ILocatable
 {
@@ -25,6 +22,13 @@ internal sealed class ResourceRecord : RandomizableObject, ILocatable
     {
         return this.header;
     }
+
+    public SectionHeader rqr() => GetHeader();
+    public SectionHeader GetDatum() => GetHeader();
+    public MeridianLocation rqt() => GetBody();
+    public SectionFooter rqx() => GetFooter();
+    public SectionFooter GetAngularUnit() => GetFooter();
+    public void rqw(string value) => SetName(value);
 
     public void SetHeader(SectionHeader value)
     {
@@ -70,7 +74,7 @@ internal sealed class ResourceRecord : RandomizableObject, ILocatable
         return StringResolver.GetString(1490295561)
             + this.name
             + StringResolver.GetString(1490337783)
-            + this.GetHeader().Serialize()
+            + this.GetHeader().BuildSignature()
             + StringResolver.GetString(1490414984)
             + this.GetBody().Serialize()
             + StringResolver.GetString(1490414984)
@@ -105,7 +109,7 @@ internal sealed class ResourceRecord : RandomizableObject, ILocatable
 
         // Each section parses the whole text itself, so the sections must find their own markers
         // independently.
-        this.header.Deserialize(readContent);
+        this.header.LoadFromSpec(readContent);
         this.body.Deserialize(readContent);
         this.footer.Deserialize(readContent);
     }
@@ -113,6 +117,6 @@ internal sealed class ResourceRecord : RandomizableObject, ILocatable
     public string GetSummary()
     {
         return this.GetBody().BuildLabel()
-                + this.GetHeader().vkx();
+                + this.GetHeader().Describe();
     }
 }

@@ -99,7 +99,7 @@ internal class ShapeBase : ProjectionBase
 		}
 	}
 
-	protected override void ApplyDefaults(ResourceHandle2 e)
+	protected override void Initialize(ResourceHandle2 e)
 	{
 		InitializeParams(HalfPi);
 	}

@@ -10,7 +10,7 @@ internal sealed class SphericalProjection : DualStepSolver {
 	/// Coordinates are interleaved pairs: index 2·ll holds x or longitude, and 2·ll+1 holds y or
 	/// latitude. offset and count are in points, not array elements.
 	/// </summary>
-	protected override void __n241c4e479b6263acbe22052b(double[] src, double[] dst, int offset, int count) {
+	protected override void ApplyForwardCore(double[] src, double[] dst, int offset, int count) {
 		for (int ll = offset; ll < (offset + count); ++ll) {
 			int i = 2 * ll + 1;
 			int j = 2 * ll;
@@ -60,7 +60,7 @@ internal sealed class SphericalProjection : DualStepSolver {
 				dst[ii] = dst[i] = double.NaN;
 		}
 	}
-	protected override void ApplyParameters(ResourceHandle2 pcs) {
+	protected override void Initialize(ResourceHandle2 pcs) {
 		double phi;
 		// Uses hnu() when it has a value, otherwise hoq(). If both are empty, .Value throws.
 		if (pcs.hnu().HasValue)

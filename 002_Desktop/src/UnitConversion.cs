@@ -30,6 +30,8 @@ internal sealed class UnitConversion : RandomizableObject, ILocatable
         return Scale;
     }
 
+    public double iui() => GetFactor();
+
     public void SetFactor(double a)
     {
         Scale = a;

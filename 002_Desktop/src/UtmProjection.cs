@@ -2,7 +2,7 @@ internal sealed class UtmProjection : ComponentBase {
 	public UtmProjection() {
 		tvy(StringResolver.GetString(1490171613));
 	}
-	protected override void ApplyConfig(ResourceHandle2 pcs) {
+	protected override void Initialize(ResourceHandle2 pcs) {
 		// Sets a false northing of 10000000 m when hnd() is true (the southern-hemisphere UTM
 		// convention), otherwise 0. False easting is 500000 m.
 		tvo(pcs.hnd()==true ? 10000000 : 0);
@@ -33,6 +33,6 @@ internal sealed class UtmProjection : ComponentBase {
 		pcs.hpp(tvj());
 		tvq(0.9996);
 		tvi(0.000000);
-		base.ApplyConfig(pcs);
+		base.Initialize(pcs);
 	}
 }

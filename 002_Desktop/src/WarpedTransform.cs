@@ -8,12 +8,6 @@ using System.Security.Cryptography.X509Certificates;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using SharpGen.Runtime;
-using Vortice.Direct3D;
-using Vortice.Direct3D11;
-using Vortice.Direct3D12;
-using Vortice.DXGI;
-using Vortice.Mathematics;
-using Vortice.D3DCompiler;
 using Color = System.Drawing.Color;
 using Pen = System.Drawing.Pen;
 using Point = System.Drawing.Point;
@@ -32,7 +26,7 @@ internal sealed class WarpedTransform : ProjectionBase {
     /// Runs once per parameter change; the angle from hpm() must be in radians, as Math.Cos
     /// expects.
     /// </summary>
-    protected override void ComputeWarpCoefficient(ResourceHandle2 parameter) {
+    protected override void Initialize(ResourceHandle2 parameter) {
         this.referenceCosine = System.Math.Cos(parameter.hpm());
     }
     /// <summary>

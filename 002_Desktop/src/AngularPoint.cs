@@ -1,0 +1,4 @@
+internal struct AngularPoint {
+public double Easting;
+public double Northing;
+}
