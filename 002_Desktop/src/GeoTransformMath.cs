@@ -80,7 +80,7 @@ internal static class GeoTransformMath
     {
         double sourceUnit = source.hoa().iui();
         // For an earth-centred source, x,y are scaled by the source unit. They are then converted
-        // with z into geodetic values on the source datum's reference before ToGeographic runs.
+        // with z into geodetic values on the source datum's reference, in place of ToGeographic.
         if (source.hmz())
         {
             if (z == null)
@@ -98,7 +98,10 @@ internal static class GeoTransformMath
             GeodeticConverter fromEcef = new GeodeticConverter(source.hmx().rqr().GetReference());
             fromEcef.EcefToGeodeticArray(xy, z, startIndex, endIndex);
         }
-        ToGeographic(source, xy, z, sourceZFactor, startIndex, endIndex);
+        else
+        {
+            ToGeographic(source, xy, z, sourceZFactor, startIndex, endIndex);
+        }
         // Points already marked +infinity keep that mark. The offset is added here and the
         // target's is subtracted after the datum step, so the datum step works on longitudes
         // measured from one common meridian.
@@ -308,7 +311,7 @@ internal static class GeoTransformMath
             || targetDatum.GetKind() == ParamKind2.ThreeParameter
             || targetDatum.GetKind() == ParamKind2.SevenParameter)
         {
-            GeodeticConverter toEcef = new GeodeticConverter(sourceDatum.GetReference());
+            GeodeticConverter toEcef = new GeodeticConverter(sourceDatum.GetKind() == ParamKind2.GridShift ? wgs84 : sourceDatum.GetReference());
             toEcef.GeodeticToEcefArray(xy, z, startIndex, endIndex);
             // While in earth-centred form, the source parameters are applied and the target
             // parameters removed.
@@ -320,7 +323,7 @@ internal static class GeoTransformMath
             {
                 RemoveDatumParameters(target, xy, z, startIndex, endIndex);
             }
-            GeodeticConverter fromEcef = new GeodeticConverter(targetDatum.GetReference());
+            GeodeticConverter fromEcef = new GeodeticConverter(targetDatum.GetKind() == ParamKind2.GridShift ? wgs84 : targetDatum.GetReference());
             fromEcef.EcefToGeodeticArray(xy, z, startIndex, endIndex);
         }
         if (targetDatum.GetKind() == ParamKind2.GridShift)

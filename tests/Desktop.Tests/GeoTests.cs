@@ -1,0 +1,87 @@
+using System;
+using Xunit;
+
+/// <summary>
+/// Coordinate-system conversions through ResourceHandle2.Create and GeoTransformMath.Transform,
+/// called the way RemoteClient calls them for the map tiles. Projections are named by the names
+/// their classes register.
+/// </summary>
+public class GeoTests
+{
+    private static readonly string Wgs84 = Proj(new ScalingTransform()) + " +datum=WGS84";
+
+    private static string Proj(ProjectionBase projection) => "+proj=" + (projection.GetProj4Name() ?? projection.GetName());
+
+    private static double Dms(double degrees, double minutes, double seconds) => Math.Sign(degrees) * (Math.Abs(degrees) + minutes / 60 + seconds / 3600);
+
+    private static double[] Transform(string from, string to, double x, double y, double height)
+    {
+        double[] xy = { x, y };
+        double[] z = { height };
+        GeoTransformMath.Transform(xy, z, ResourceHandle2.Create(from, null, -1), ResourceHandle2.Create(to, null, -1), 0, z.Length);
+        return new[] { xy[0], xy[1], z[0] };
+    }
+
+    private static void AssertPoint(double[] expected, double[] actual, double tolerance)
+    {
+        for (int i = 0; i < expected.Length; i++)
+        {
+            Assert.Equal(expected[i], actual[i], tolerance);
+        }
+    }
+
+    [Fact]
+    public void ProjectsToUtmAndBack()
+    {
+        // GDA94 Technical Manual (ICSM), worked example "Flinders Peak": 37°57'03.7203"S
+        // 144°25'29.5244"E gives MGA zone 55 E 273741.297 N 5796489.777 (GRS80; WGS84 differs
+        // there by under a millimetre).
+        string utm = Proj(new UtmProjection()) + " +zone=55 +south +datum=WGS84 +units=m";
+        double[] point = { Dms(144, 25, 29.5244), Dms(-37, 57, 3.7203), 0 };
+        double[] projected = Transform(Wgs84, utm, point[0], point[1], 0);
+        AssertPoint(new[] { 273741.297, 5796489.777 }, projected, 0.001);
+        AssertPoint(point, Transform(utm, Wgs84, projected[0], projected[1], 0), 1e-9);
+    }
+
+    [Fact]
+    public void ProjectsToWebMercatorAndBack()
+    {
+        // EPSG Guidance Note 7-2, Popular Visualisation Pseudo Mercator example: 24°22'54.433"N
+        // 100°20'00.000"W gives E -11169055.58 N 2800000.00.
+        string webMercator = Proj(new MercatorProjection()) + " +a=6378137 +b=6378137 +lat_ts=0 +lon_0=0 +x_0=0 +y_0=0 +k=1 +units=m +nadgrids=@null";
+        double[] point = { Dms(-100, 20, 0), Dms(24, 22, 54.433), 0 };
+        double[] projected = Transform(Wgs84, webMercator, point[0], point[1], 0);
+        AssertPoint(new[] { -11169055.58, 2800000.00 }, projected, 0.01);
+        AssertPoint(point, Transform(webMercator, Wgs84, projected[0], projected[1], 0), 1e-9);
+    }
+
+    [Fact]
+    public void ConvertsGeodeticToEcefAndBack()
+    {
+        // EPSG Guidance Note 7-2, geographic/geocentric conversions example (WGS 84):
+        // 53°48'33.820"N 2°07'46.380"E h 73.000 gives X 3771793.968 Y 140253.342 Z 5124304.349.
+        string ecef = "+proj=geocent +datum=WGS84 +units=m";
+        double[] point = { Dms(2, 7, 46.38), Dms(53, 48, 33.82), 73 };
+        double[] cartesian = Transform(Wgs84, ecef, point[0], point[1], point[2]);
+        AssertPoint(new[] { 3771793.968, 140253.342, 5124304.349 }, cartesian, 0.001);
+        AssertPoint(point, Transform(ecef, Wgs84, cartesian[0], cartesian[1], cartesian[2]), 1e-9);
+    }
+
+    [Fact]
+    public void ChangesDatumWithSevenParameters()
+    {
+        // EPSG Guidance Note 7-2, position vector transformation example, WGS 72 to WGS 84
+        // (tZ +4.5 m, rZ +0.554", dS +0.219 ppm): the WGS 72 point 55°N 4°E h 0 (X 3657660.66
+        // Y 255768.55 Z 5201382.11) becomes X 3657660.78 Y 255778.43 Z 5201387.75.
+        string wgs72 = Proj(new ScalingTransform()) + " +ellps=WGS72 +towgs84=0,0,4.5,0,0,0.554,0.219";
+        AssertPoint(new[] { 3657660.78, 255778.43, 5201387.75 }, Transform(wgs72, "+proj=geocent +datum=WGS84", 4, 55, 0), 0.01);
+    }
+
+    [Fact]
+    public void UnknownProjectionNameFails()
+    {
+        // The projections throw by the proj4 error numbers (35 bad UTM zone, 45 no z for an
+        // earth-centred system); 5 is its unknown projection id.
+        Assert.Equal(5, Assert.Throws<ProjectionException>(() => ResourceHandle2.Create("+proj=nosuch +datum=WGS84", null, -1)).ErrorCode());
+    }
+}
