@@ -355,8 +355,8 @@ internal sealed class GeoTransform
         // interpolated there.
         Waypoint box = reversed ? route.Reversed[route.StartIndex * column + row] : route.Waypoints[route.StartIndex * column + row];
         var result = new GridCell();
-        result.Value = new Vector2D(box.eef, box.eeg);
-        result.Position = new Vector2D(box.eed, box.eee);
+        result.Value = new Vector2D(box.Z, box.W);
+        result.Position = new Vector2D(box.X, box.Y);
         return result;
     }
 

@@ -47,7 +47,7 @@ public sealed class TilesetLoader
             return;
 
         Vector2D position = entry.Position;
-        Vector3 center = RemoteClient.wqq(position);
+        Vector3 center = RemoteClient.ToGeographic(position);
 
         List<TileContent> tileContents = CollectContents(center, position);
         // Order-dependent hash over content URIs; if the handle reports this hash, the bundle is
@@ -194,7 +194,7 @@ public sealed class TilesetLoader
         {
             if (current.content.Is3dData)
             {
-                Vector3 corner = RemoteClient.wqr(new Vector3(current.boundingVolume.box[0], current.boundingVolume.box[1], current.boundingVolume.box[2]));
+                Vector3 corner = RemoteClient.ToGeocentric(new Vector3(current.boundingVolume.box[0], current.boundingVolume.box[1], current.boundingVolume.box[2]));
                 Vector2D z = corner.XY;
                 if (Geometry.Overlaps(z, g, lat))
                 {

@@ -187,7 +187,7 @@ internal struct Vector32 : IFormattable, IEquatable<Vector32>, IXmlSerializable
             elevation = Math.Abs(z) - b;
         }
 
-        return new GeoPoint2(Altitude.FromMeters(elevation), Longitude.FromRadians(latitude), Latitude.FromRadians(longitude));
+        return new GeoPoint2(Altitude.FromMeters(elevation), Longitude.FromRadians(longitude), Latitude.FromRadians(latitude));
     }
 
     /// <summary>

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks a geographic value type.
+/// </summary>
+internal interface IGeoValue<T>
+{
+}
