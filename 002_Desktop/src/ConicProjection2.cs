@@ -16,6 +16,7 @@ internal sealed class ConicProjection2 : ProjectionBase
     {
         tvy(StringResolver.GetString(1490177574));
         __n978826d366502e3cb71d3fd1(StringResolver.GetString(1490171011));
+        SetAliases(new[] { StringResolver.GetString(1490177593) });
     }
 
     protected override void __n201dec5cc520f7ae5f2d306f(double[] input, double[] output, int offset, int count)

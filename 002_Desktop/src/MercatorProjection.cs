@@ -16,6 +16,7 @@ internal sealed class MercatorProjection : DualStepSolver
     {
         SetName(StringResolver.GetString(1490176543));
         SetProj4Name(StringResolver.GetString(1490171339));
+        SetAliases(new[] { StringResolver.GetString(1490176532) });
     }
 
     /// <summary>

@@ -25,6 +25,7 @@ internal class ObliqueMercatorProjection2 : ProjectionBase
     public ObliqueMercatorProjection2() {
         SetFreeParams(StringResolver.GetString(1490176968));
         SetOperationParams(StringResolver.GetString(1490171105));
+        SetAliases(new[] { StringResolver.GetString(1490176911) });
     }
 
     protected override void __n201dec5cc520f7ae5f2d306f(double[] input, double[] output, int offset, int count) {

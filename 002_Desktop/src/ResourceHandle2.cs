@@ -42,7 +42,7 @@ internal sealed class ResourceHandle2
     }
 
     public static ResourceHandle2 FromDefinition(string definition, string authority, int code) => Create(definition, authority, code);
-    public static ResourceHandle2 hpv(string definition, string authority, int code) => Create(definition, authority, code);
+    public static ResourceHandle2 hpv(string definition, string authority = null, int code = -1) => Create(definition, authority, code);
     public static ResourceHandle2 CreateExtendedProperty(string definition, string authority, int code) => Create(definition, authority, code);
     public static ResourceHandle2 Parse(string definition, string authority, int code) => Create(definition, authority, code);
 
