@@ -150,7 +150,7 @@ internal sealed class AuthalicSphereProjection : ProjectionBase
 					t[yIndex] = -t[yIndex];
 				}
 
-				q = r2 + PiSquared * (x2 - y2 + HalfPiSquared);
+				q = r2 + TwoPiSquared * (x2 - y2 + HalfPiSquared);
 				// q is clamped at zero before the square root to absorb rounding.
 				t[xIndex] = Math.Abs(o[xIndex]) <= Tolerance ? 0d : 0.5 * (r - PiSquared + (q <= 0d ? 0d : Math.Sqrt(q))) / o[xIndex];
 			}

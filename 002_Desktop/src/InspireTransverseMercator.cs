@@ -77,11 +77,11 @@ internal sealed class InspireTransverseMercator : ProjectionBase
             // longitude of 0.2 rad gives theta = 0.1 rad.
             guA = lpFrom[p - 1] * m_ConeExponent; // (theta)
 
-            // x = a * r * sin(theta)
-            // y = a * (r0 - r * cos(theta))
-            lpTo[tuPoint] = GetSemiMajorAxis() * (m_Radius * Math.Sin(guA));
+            // x = r * sin(theta)
+            // y = r0 - r * cos(theta), in units of the semi-major axis like every projection step
+            lpTo[tuPoint] = m_Radius * Math.Sin(guA);
             // At theta 0 and r = r0, y is 0, so the origin latitude maps onto the x axis.
-            lpTo[tvPoint] = GetSemiMajorAxis() * (m_OriginRadius - m_Radius * Math.Cos(guA));
+            lpTo[tvPoint] = m_OriginRadius - m_Radius * Math.Cos(guA);
         }
     }
 
@@ -105,10 +105,10 @@ internal sealed class InspireTransverseMercator : ProjectionBase
             // latitude.
             int yPoint = z * 2;
             int xPoint = z * 2 + 1;
-            x1 = src[yPoint] / GetSemiMajorAxis();
-            // Undoes y = a * (r0 - r cos theta), giving the apex-relative y in units of the
-            // semi-major axis.
-            yV = m_OriginRadius - src[xPoint] / GetSemiMajorAxis();
+            x1 = src[yPoint];
+            // Undoes y = r0 - r cos theta, giving the apex-relative y in units of the semi-major
+            // axis.
+            yV = m_OriginRadius - src[xPoint];
 
             m_Radius = Math.Sqrt(x1 * x1 + yV * yV);
             // A zero radius is the apex of the cone and maps directly to a pole with longitude 0.

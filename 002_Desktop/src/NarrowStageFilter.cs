@@ -27,8 +27,8 @@ internal class NarrowStageFilter : DualStepSolver
             int x = i * 2;
             int y = i * 2 + 1;
             double s, c;
-            xy[x] = MathUtil.EvaluateTrigSeries(lp[lat], s = Math.Sin(lp[lat]), c = Math.Cos(lp[lat]), en);
-            xy[y] = lp[lam] * c / Math.Sqrt(1.0 - EccentricitySquared() * s * s);
+            xy[y] = MathUtil.EvaluateTrigSeries(lp[lat], s = Math.Sin(lp[lat]), c = Math.Cos(lp[lat]), en);
+            xy[x] = lp[lam] * c / Math.Sqrt(1.0 - EccentricitySquared() * s * s);
             i++;
         }
     }

@@ -24,7 +24,7 @@ internal sealed class ShiftedProjection : ProjectionBase {
 		}
 	}
 
-	protected override void __n609acedf15e80798adca4bca(double[] target, double[] source, int start, int count) {
+	protected override void __n609acedf15e80798adca4bca(double[] source, double[] target, int start, int count) {
 		System.Array.Copy(source, start * 2, target, start * 2, count * 2);
 		for (int i = start; i < start + count; i++) {
 			int yIndex = i * 2 + 1;
