@@ -1,5 +1,6 @@
 using System;
 using System.Security.Policy;
+using ProjectionKind = ParamKind2;
 
 /// <summary>
 /// Holds one set of datum transformation parameters. Kind records which constructor filled it, and
