@@ -229,11 +229,11 @@ public sealed class TilesetLoader
         // appended.
         if (urlSegment.Contains("/t/"))
         {
-            output = "https://tiles.example" + urlSegment + "?id=" + base_api_url;
+            output = Desktop.Settings.Instance.TileHost + urlSegment + "?id=" + base_api_url;
         }
         else
         {
-            output = "https://tiles.example" + urlSegment + "/t/" + Ts.basePath + "?id=" + base_api_url;
+            output = Desktop.Settings.Instance.TileHost + urlSegment + "/t/" + Ts.basePath + "?id=" + base_api_url;
         }
         return output;
     }
@@ -288,7 +288,7 @@ public sealed class TilesetLoader
     {
         // The root tileset goes through SendRequest, not NewHttpRequest, so it bypasses the
         // session checks that this very call refreshes.
-        string uri = "https://tiles.example/tileset_json_multiple?id=" + base_api_url;
+        string uri = Desktop.Settings.Instance.TileHost + "/tileset_json_multiple?id=" + base_api_url;
 
         HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, new Uri(uri));
         return Newtonsoft.Json.JsonConvert.DeserializeObject<Tileset>(Api.SendRequest(request).Content.ReadAsStringAsync().GetAwaiter().GetResult());

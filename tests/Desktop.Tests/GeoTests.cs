@@ -84,4 +84,54 @@ public class GeoTests
         // earth-centred system); 5 is its unknown projection id.
         Assert.Equal(5, Assert.Throws<ProjectionException>(() => ResourceHandle2.Create("+proj=nosuch +datum=WGS84", null, -1)).ErrorCode());
     }
+
+    private static string Georeference(string crs, double startLat, double startLon, double endX, double endY)
+    {
+        Func<int, double, string> attribute = (id, value) => " " + StringResolver.GetString(id) + "=\"" + value.ToString("R", System.Globalization.CultureInfo.InvariantCulture) + "\"";
+        return "<r><" + StringResolver.GetString(1490408010) + " " + StringResolver.GetString(1490408025) + "=\"2\""
+            + attribute(1490408040, startLat) + attribute(1490408062, startLon) + attribute(1490408051, endX) + attribute(1490407942, endY)
+            + (crs == null ? "" : " " + StringResolver.GetString(1490410968) + "=\"" + crs + "\"") + " /></r>";
+    }
+
+    [Fact]
+    public void TilesConvertGeodeticToEcefAndBack()
+    {
+        // The same EPSG Guidance Note 7-2 example, through RemoteClient as the tile loader calls it
+        // (latitude, longitude, height in; earth-centred metres out, and back).
+        Vector3 ecef = RemoteClient.ToGeographic(new Vector3(Dms(53, 48, 33.82), Dms(2, 7, 46.38), 73));
+        AssertPoint(new[] { 3771793.968, 140253.342, 5124304.349 }, new[] { ecef.X, ecef.Y, ecef.Z }, 0.001);
+        Vector3 back = RemoteClient.ToGeocentric(ecef);
+        AssertPoint(new[] { Dms(53, 48, 33.82), Dms(2, 7, 46.38), 73 }, new[] { back.X, back.Y, back.Z }, 1e-6);
+    }
+
+    [Fact]
+    public void ModelPointsFollowTheGeoreferenceCrs()
+    {
+        // A georeference naming UTM zone 55 south (unit scale, no rotation) puts the Flinders Peak
+        // example at model X = easting, Z = -northing; converters are built as RemoteClient builds
+        // them, one per direction.
+        string utm = Proj(new UtmProjection()) + " +zone=55 +south +datum=WGS84 +units=m";
+        Func<string, string, Func<double[], string, string, double[]>> through = (from, to) => (coordinates, a, b) =>
+            Transform(from, to, coordinates[0], coordinates[1], 0);
+        string xml = Georeference(utm, 0, 0, 0, 0);
+        CoordinateConverter forward = new CoordinateConverter(xml, through(Wgs84, utm), null);
+        CoordinateConverter inverse = new CoordinateConverter(xml, through(utm, Wgs84), null);
+        double lat = Dms(-37, 57, 3.7203), lon = Dms(144, 25, 29.5244);
+        Vector3 model = forward.ProjectXY(lat, lon);
+        AssertPoint(new[] { 273741.297, 0, -5796489.777 }, new[] { model.X, model.Y, model.Z }, 0.001);
+        Vector2D back = inverse.Unproject(model);
+        AssertPoint(new[] { lat, lon }, new[] { back.X, back.Y }, 1e-9);
+    }
+
+    [Fact]
+    public void ModelPointsWithoutCrsCentreOnTheGeoreference()
+    {
+        // Without a CRS the start point (latitude, longitude) lands on the end point (model X, Z),
+        // and Unproject undoes ProjectXY.
+        CoordinateConverter converter = new CoordinateConverter(Georeference(null, 47.5, 8.5, 100, 200), null, null);
+        Vector3 origin = converter.ProjectXY(47.5, 8.5);
+        AssertPoint(new[] { 100.0, 0, 200 }, new[] { origin.X, origin.Y, origin.Z }, 1e-6);
+        Vector2D back = converter.Unproject(converter.ProjectXY(47.501, 8.502));
+        AssertPoint(new[] { 47.501, 8.502 }, new[] { back.X, back.Y }, 1e-9);
+    }
 }
