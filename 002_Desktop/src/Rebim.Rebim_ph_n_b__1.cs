@@ -61,9 +61,6 @@ System.Collections.Generic.IReadOnlyList<string> GetTags();
 internal interface IRecordFormat {
 TimeSpan GetDuration();
 }
-internal interface SerializableBase {
-void Interpolate(ResourceHandle2 source, ResourceHandle2 target, double[] sourceValues, double[] targetValues, int start, int count);
-}
 internal interface IParameterBinder {
 void ApplyParameters(ParameterValue[] parameters, object[] values);
 }
@@ -99,10 +96,6 @@ void Reset();
 ShaderLibrary<WinDX.DXUtils.EmptyEnum, WinDX.DXUtils.EmptyEnum, ShaderStage2.CS> Transform(ShaderLibrary<WinDX.DXUtils.EmptyEnum, WinDX.DXUtils.EmptyEnum, ShaderStage2.CS> library);
 void Release();
 bool IsValid();
-}
-internal struct AngularPoint {
-public double Easting;
-public double Northing;
 }
 internal interface IStatisticsSource {
 System.Collections.Generic.IList<Filter2> GetItems();
