@@ -7,6 +7,10 @@ using System.Collections.Generic;
 [Layout(0)]
 internal sealed class WxList : List<LongPoint>
 {
+    public WxList() { }
+
+    public WxList(int capacity) : base(capacity) { }
+
     public override string ToString()
     {
         return string.Join(StringResolver.GetString(1490417470), this);
