@@ -56,6 +56,7 @@ internal struct Altitude : IFormattable, IEquatable<Altitude>
     public bool IsDefined() => !double.IsNaN(value);
     public bool IsInvalid() => double.IsNaN(value);
     public bool IsEmpty() => value == 0;
+    public bool oze() => IsEmpty();
 
     private static double MetersPer(DistanceUnit distanceUnit)
     {

@@ -9,6 +9,7 @@ internal sealed class ErrorCategory
     public static readonly ErrorCategory Wgs84 = new ErrorCategory(new GeoPoint(Ellipsoids.WGS_1984));
 
     public static readonly ErrorCategory Default = Wgs84;
+    public static readonly ErrorCategory ggt = Default;
 
     public ErrorCategory(GeoPoint spheroid)
     {

@@ -35,7 +35,29 @@ internal class EventPayload : FormattableBase, IEquatable<EventPayload>
 		hasCorrectChecksum = true;
 	}
 
+	/// <summary>
+	/// For the sentences that build their text from values and then set it.
+	/// </summary>
+	protected EventPayload()
+	{
+	}
+
 	public static readonly CultureInfo Culture = CultureInfo.InvariantCulture;
+
+	// The sentence classes call these members by their short names.
+	protected static CultureInfo drr => Culture;
+	protected void drw() => AppendChecksum();
+	protected Altitude2 dry(int index) => ParseTextCode(index);
+	protected DilutionOfPrecision drz(int index) => ParseQuantity(index);
+	protected Altitude dsa(int index, DotSpatial.Positioning.DistanceUnit unit) => ParseDistance(index, unit);
+	protected Phase dsb(int index, bool isPlusOne) => ParseQualityLevel(index, isPlusOne);
+	protected Kind dsc(int index) => ParseStatusCode(index);
+	protected Algorithm dsd(int index) => ParseIndicatorType(index);
+	protected Coordinate2D dsf(int latitudeIndex, int northSouthIndex, int longitudeIndex, int eastWestIndex) => ParsePositionFix(latitudeIndex, northSouthIndex, longitudeIndex, eastWestIndex);
+	protected Clock dsg(int index, DotSpatial.Positioning.SpeedUnit unit) => ParseSpeed(index, unit);
+	protected TimeSpan dsi(int index) => ParseTimeOfDay(index);
+	protected string[] dsj() => GetFields();
+	protected void dss(string content) => SetSentence(content);
 
 	public void AppendChecksum()
 	{
@@ -275,7 +297,7 @@ internal class EventPayload : FormattableBase, IEquatable<EventPayload>
 
 		LongitudeSide longitudeSide = GetFields()[eastWestIndex].Equals(StringResolver.GetString(1490368724), StringComparison.Ordinal) ? LongitudeSide.East : LongitudeSide.West;
 
-		return new Coordinate2D(new Longitude(latitudeDegrees, latitudeMinutes, latitudeSide), new Latitude(longitudeDegrees, longitudeMinutes, longitudeSide));
+		return new Coordinate2D(new Latitude(latitudeDegrees, latitudeMinutes, latitudeSide), new Longitude(longitudeDegrees, longitudeMinutes, longitudeSide));
 	}
 
 	protected Clock ParseSpeed(int index, DotSpatial.Positioning.SpeedUnit unit)

@@ -9,10 +9,19 @@ internal struct Latitude : IFormattable, IEquatable<Latitude>
     private readonly double degrees;
 
     public static readonly Latitude Zero = new Latitude(0);
+    public static readonly Latitude ksm = Zero;
 
     public Latitude(double degrees)
     {
         this.degrees = degrees;
+    }
+
+    /// <summary>
+    /// Whole degrees and minutes as a sentence carries them; the south side is negative.
+    /// </summary>
+    public Latitude(int degrees, double minutes, LatitudeSide side)
+    {
+        this.degrees = (degrees + minutes / 60) * (side == LatitudeSide.South ? -1 : 1);
     }
 
     public Latitude(string text, CultureInfo culture)
@@ -25,14 +34,17 @@ internal struct Latitude : IFormattable, IEquatable<Latitude>
     public double GetValue() => degrees;
 
     public double GetDegrees() => degrees;
+    public double ksn() => degrees;
 
     public double ToRadians() => degrees * Math.PI / 180;
 
     public Latitude Add(double value) => new Latitude(degrees + value);
+    public Latitude ktq(double value) => Add(value);
 
     public Latitude Subtract(double value) => new Latitude(degrees - value);
 
     public Latitude Multiply(double value) => new Latitude(degrees * value);
+    public Latitude ktt(double value) => Multiply(value);
 
     public Latitude Divide(double value) => new Latitude(degrees / value);
 

@@ -70,6 +70,8 @@ internal sealed class Leg : EventPayload, IAltitudeProvider, GroupReply, IDistan
         speed = value;
     }
 
+    Latitude IDistanceProvider.Create() => GetDistance();
+
     public Latitude GetDistance()
     {
         return distance;

@@ -15,6 +15,14 @@ internal struct Longitude : IFormattable, IEquatable<Longitude>
         this.degrees = degrees;
     }
 
+    /// <summary>
+    /// Whole degrees and minutes as a sentence carries them; the west side is negative.
+    /// </summary>
+    public Longitude(int degrees, double minutes, LongitudeSide side)
+    {
+        this.degrees = (degrees + minutes / 60) * (side == LongitudeSide.West ? -1 : 1);
+    }
+
     public Longitude(string text, CultureInfo culture)
     {
         degrees = Angle.ParseDegrees(text, culture);
@@ -25,14 +33,17 @@ internal struct Longitude : IFormattable, IEquatable<Longitude>
     public double GetValue() => degrees;
 
     public double GetDegrees() => degrees;
+    public double jce() => degrees;
 
     public double ToRadians() => degrees * Math.PI / 180;
 
     public Longitude Add(double value) => new Longitude(degrees + value);
+    public Longitude jdg(double value) => Add(value);
 
     public Longitude Subtract(double value) => new Longitude(degrees - value);
 
     public Longitude Multiply(double value) => new Longitude(degrees * value);
+    public Longitude jdj(double value) => Multiply(value);
 
     public Longitude Divide(double value) => new Longitude(degrees / value);
 

@@ -12,15 +12,15 @@ internal struct OrbitFilter
         Altitude _nearPlane,
         DilutionOfPrecision _left, DilutionOfPrecision _up,
         ErrorCategory errorCategory,
-        Vector32 _translation,
-        Vector32 _rotation,
-        Vector32 _scale,
-        Matrix3 _positionPerturbation,
-        Matrix3 _translationPerturbation,
-        Matrix3 _scalePerturbation,
-        Matrix3 _scaleCompensationPerturbation,
-        Matrix3 _rotationPerturbation,
-        Matrix3 _pointsPerturbation
+        Vector32 _translation = default,
+        Vector32 _rotation = default,
+        Vector32 _scale = default,
+        Matrix3 _positionPerturbation = null,
+        Matrix3 _translationPerturbation = null,
+        Matrix3 _scalePerturbation = null,
+        Matrix3 _scaleCompensationPerturbation = null,
+        Matrix3 _rotationPerturbation = null,
+        Matrix3 _pointsPerturbation = null
         )
     {
         // A zero near plane falls back to the default unit, so the base radius is never left at

@@ -9,16 +9,6 @@ public int Height;
 internal interface IDistanceProvider {
 Latitude Create();
 }
-internal sealed class ClassModel {
-public string Title;
-public System.Collections.Generic.List<PanelItem> Items;
-public bool IsVisible;
-public bool IsEnabled;
-public ValueDescriptor Owner;
-public string Description;
-public bool IsSelected;
-public bool IsLocked;
-}
 /// <summary>
 /// Member order below is the vtable layout after IUnknown. Adding, removing or reordering members
 /// shifts every later slot.
@@ -60,9 +50,6 @@ System.Collections.Generic.IReadOnlyList<string> GetTags();
 }
 internal interface IRecordFormat {
 TimeSpan GetDuration();
-}
-internal interface IParameterBinder {
-void ApplyParameters(ParameterValue[] parameters, object[] values);
 }
 internal interface IMergeable {
 bool TryMerge(IMergeable other, out System.Collections.Generic.List<string> conflicts);

@@ -74,7 +74,7 @@ internal sealed partial class RollingAverage : CoderFactory
     /// </summary>
     public override bool IsEnabled()
     {
-        // Once full, Track keeps it full, because every add is followed by trimming back to
+        // Once full, Transform keeps it full, because every add is followed by trimming back to
         // capacity.
         return _positions.Count == _capacity;
     }
@@ -96,7 +96,7 @@ internal sealed partial class RollingAverage : CoderFactory
     }
     public void SetItems(IList<Coordinate2D> coordinates)
     {
-        // One slot more than the count, because Track appends before it trims.
+        // One slot more than the count, because Transform appends before it trims.
         List<GeoPoint2> positions = new List<GeoPoint2>(coordinates.Count + 1);
         for (int index = 0; index < coordinates.Count; index++)
         {
@@ -110,7 +110,7 @@ internal sealed partial class RollingAverage : CoderFactory
     /// </summary>
     public void SetItems(IList<GeoPoint2> positions)
     {
-        // The extra slot makes room for the append in Track that comes before the trim.
+        // The extra slot makes room for the append in Transform that comes before the trim.
         _positions = new List<GeoPoint2>(_capacity + 1);
         _timestamps = new List<DateTime>(_capacity + 1);
         _positions.AddRange(positions);
@@ -123,7 +123,7 @@ internal sealed partial class RollingAverage : CoderFactory
     /// Clears any existing values that may be in the queue and set them to the specified value.
     /// </summary>
     /// <param name="value">Value to set the queue to.</param>
-    public override void Append(Coordinate2D value)
+    public override void Apply(Coordinate2D value)
     {
         Apply(new GeoPoint2(value));
     }
@@ -132,7 +132,7 @@ internal sealed partial class RollingAverage : CoderFactory
     /// Clears any existing values that may be in the queue and set them to the specified value.
     /// </summary>
     /// <param name="value">Value to set the queue to.</param>
-    public override void ReplaceWith(GeoPoint2 value)
+    public override void Apply(GeoPoint2 value)
     {
         _positions = new List<GeoPoint2>(_capacity + 1);
         _timestamps = new List<DateTime>(_capacity + 1);
@@ -145,7 +145,7 @@ internal sealed partial class RollingAverage : CoderFactory
     /// </summary>
     /// <param name="coordinate">Coordinate to smooth.</param>
     /// <returns>A smoothed coordinate.</returns>
-    public override Coordinate2D Track(Coordinate2D coordinate)
+    public override Coordinate2D Transform(Coordinate2D coordinate)
     {
         GeoPoint2 smoothed = Transform(new GeoPoint2(coordinate));
         return new Coordinate2D(smoothed.GetLongitude(), smoothed.GetLatitude());
@@ -156,7 +156,7 @@ internal sealed partial class RollingAverage : CoderFactory
     /// </summary>
     /// <param name="horizontal">Coordinate to smooth.</param>
     /// <returns>A smoothed coordinate.</returns>
-    public override Coordinate2D Track(Coordinate2D horizontal, Altitude altitude, DilutionOfPrecision horizontalDop, DilutionOfPrecision verticalDop, Altitude2 altitude2, Clock clock)
+    public override Coordinate2D Transform(Coordinate2D horizontal, Altitude altitude, DilutionOfPrecision horizontalDop, DilutionOfPrecision verticalDop, Altitude2 altitude2, Clock clock)
     {
         GeoPoint2 smoothed = Transform(new GeoPoint2(horizontal), altitude, horizontalDop, verticalDop, altitude2, clock);
         return new Coordinate2D(smoothed.GetLongitude(), smoothed.GetLatitude());
@@ -167,7 +167,7 @@ internal sealed partial class RollingAverage : CoderFactory
     /// </summary>
     /// <param name="coordinate">Gps coordinate to smooth.</param>
     /// <returns>Returns a smoothed Gps coordinate.</returns>
-    public override GeoPoint2 Track(GeoPoint2 coordinate)
+    public override GeoPoint2 Transform(GeoPoint2 coordinate)
     {
         return Transform(coordinate);
     }
@@ -177,7 +177,7 @@ internal sealed partial class RollingAverage : CoderFactory
     /// </summary>
     /// <param name="coordinate">GPS position to smooth.</param>
     /// <returns>A smoothed GPS position.</returns>
-    public override GeoPoint2 Track(GeoPoint2 coordinate, Altitude altitude, DilutionOfPrecision horizontalDop, DilutionOfPrecision verticalDop, Altitude2 altitude2, Clock clock)
+    public override GeoPoint2 Transform(GeoPoint2 coordinate, Altitude altitude, DilutionOfPrecision horizontalDop, DilutionOfPrecision verticalDop, Altitude2 altitude2, Clock clock)
     {
         // Append first, then drop the oldest entries until the count is back to capacity. For
         // example, with capacity 3, a fourth add removes one.

@@ -88,6 +88,12 @@ internal sealed class SurveyRecord : EventPayload, IReadingSource, IQualitySourc
         return readings;
     }
 
+    IList<Filter2> IStatisticsSource.GetItems() => GetReadings();
+
+    DilutionOfPrecision IRecordPosition.Quality() => GetBias();
+
+    DilutionOfPrecision IParameterSet.GetCursor() => GetVariance();
+
     public Phase GetQuality()
     {
         return quality;

@@ -74,6 +74,7 @@ internal struct Vector32 : IFormattable, IEquatable<Vector32>, IXmlSerializable
     /// This field is read-only.
     /// </summary>
     public static readonly Vector32 Zero = new Vector32(Altitude.Empty, Altitude.Empty, Altitude.Empty);
+    public static readonly Vector32 cdf = Zero;
 
     /// <summary>
     /// Gets the X position of the point in meters.
@@ -106,6 +107,12 @@ internal struct Vector32 : IFormattable, IEquatable<Vector32>, IXmlSerializable
     /// Gets a value that indicates whether the distances are all empty.
     /// </summary>
     /// <returns><b>True</b> if all distances are empty; otherwise, <b>false</b>.</returns>
+    public Altitude cdi() => X();
+    public Altitude cdj() => Y();
+    public Altitude cdk() => Z();
+    public bool cdm() => HasValue();
+    public GeoPoint2 cdn(ErrorCategory ellipsoid) => ToGeodetic(ellipsoid);
+
     public bool HasValue()
     {
         if (_x.IsEmpty() && _y.IsEmpty() && _z.IsEmpty())

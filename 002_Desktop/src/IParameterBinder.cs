@@ -1,0 +1,3 @@
+internal interface IParameterBinder {
+void ApplyParameters(ParameterValue[] parameters, object[] values);
+}
