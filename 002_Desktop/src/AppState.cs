@@ -15,6 +15,9 @@ internal static class AppState
     // Turns off the custom frame handling and host resizes; nothing sets it in this build.
     public static bool veq;
 
+    // Private browsing: the visit history records nothing; nothing sets it in this build.
+    public static bool IsPrivate;
+
     // Start flags carried in each diagnostics report; nothing sets them in this build.
     public static bool StartupOption1, StartupOption2, StartupOption3;
 

@@ -11,6 +11,7 @@ internal struct Coordinate2D : IFormattable, IEquatable<Coordinate2D>
 
     public static readonly Coordinate2D Zero = new Coordinate2D(Latitude.Zero, Longitude.Zero);
     public static readonly Coordinate2D Empty = Zero;
+    public static readonly Coordinate2D hiv = Zero;
     public static readonly Coordinate2D Undefined = new Coordinate2D(new Latitude(double.NaN), new Longitude(double.NaN));
 
     public Coordinate2D(Latitude latitude, Longitude longitude)

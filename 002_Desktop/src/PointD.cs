@@ -578,7 +578,7 @@ internal partial struct PointD : IFormattable, IEquatable<PointD>, IXmlSerializa
     /// <returns>A <see cref="PointD"/> created from parsing <i>text</i>.</returns>
     public static PointD Parse(string text)
     {
-        return new PointD(text);
+        return new PointD(text, CultureInfo.CurrentCulture);
     }
 
     /// <summary>
