@@ -4,7 +4,7 @@ using Desktop.Commands;
 
 public sealed partial class ClipVolume
 {
-    public SectionCut Cutter;
+    public ClipPlane Cutter;
     public ReverseCutBox? ReverseCut;
     public List<ShapeInstance> Planes = new List<ShapeInstance>();
 
@@ -43,7 +43,7 @@ public sealed partial class ClipVolume
     public List<Line3> ToPlanes() {
         var planes = new List<Line3>(PlaneCount());
         if (Cutter != null) {
-            planes.Add(Cutter.Plane);
+            planes.Add(Cutter.NormalPlane);
         }
         planes.AddRange(Planes.Select(plane => plane.GetShape()));
         return planes;
@@ -52,7 +52,7 @@ public sealed partial class ClipVolume
     public List<ShapeInstance> ToWrappedPlanes() {
         var planes = new List<ShapeInstance>(PlaneCount());
         if (Cutter != null) {
-            planes.Add(ShapeInstance.Create(Cutter.Plane));
+            planes.Add(ShapeInstance.Create(Cutter.NormalPlane));
         }
         planes.AddRange(Planes);
         return planes;

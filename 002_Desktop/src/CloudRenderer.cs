@@ -537,7 +537,7 @@ public sealed partial class CloudRenderer : IRenderable2
         }
     }
 
-    public void OnRender(bool checkOnly, ID3D11Texture2D target, ID3D11RenderTargetView targetView, RenderTargetSet renderTargets, ViewRenderer.RenderableState state)
+    public void RenderFrame(bool checkOnly, ID3D11Texture2D target, ID3D11RenderTargetView targetView, RenderTargetSet renderTargets, ViewRenderer.RenderableState state)
     {
         if (loader == null)
         {
@@ -634,7 +634,7 @@ public sealed partial class CloudRenderer : IRenderable2
 
         ConstantData constants = default(ConstantData);
         RenderSettings.UpdateMatrices();
-        GraphicsDevice.Context11.OMSetRenderTargets(targetView, renderTargets.GetDepthStencilView());
+        GraphicsDevice.Context11.OMSetRenderTargets(targetView, renderTargets.GetDepthView());
         GraphicsDevice.Context11.OMSetDepthStencilState(depthStateGreaterEqual, 0);
         GraphicsDevice.Context11.RSSetState(rasterizerState);
         // Aspect ratio from the projection's scale terms, M22 over M11.
@@ -856,7 +856,7 @@ public sealed partial class CloudRenderer : IRenderable2
         }
     }
 
-    public void RenderFallback(ID3D11Texture2D target, ID3D11RenderTargetView targetView)
+    public void RenderUnsupported(ID3D11Texture2D target, ID3D11RenderTargetView targetView)
     {
         if (loader == null)
         {
@@ -889,7 +889,7 @@ public sealed partial class CloudRenderer : IRenderable2
         DrawFullScreen();
     }
 
-    public bool IsReady()
+    public bool IsSupported()
     {
         if (loader == null)
         {
@@ -899,17 +899,17 @@ public sealed partial class CloudRenderer : IRenderable2
         return hasSingleMatch;
     }
 
-    public bool IsRedrawNeeded(ViewRenderer.RenderableState state)
+    public bool HasPendingPasses(ViewRenderer.RenderableState state)
     {
         return state.isQueued;
     }
 
-    public bool HasData()
+    public bool IsActive()
     {
         return loader != null;
     }
 
-    public void SetTileSize(int width, int height, int sampleCount)
+    public void SetFrameSize(int width, int height, int sampleCount)
     {
         viewportHeight = height;
         viewportWidth = width;
@@ -926,12 +926,12 @@ public sealed partial class CloudRenderer : IRenderable2
         }
     }
 
-    public void SetCamera(ClipVolume volume)
+    public void ApplySettings(ClipVolume volume)
     {
         clipVolume = volume;
     }
 
-    public void SetLogger(DebugOverlay overlay)
+    public void SetDebugOverlay(DebugOverlay overlay)
     {
         debugOverlay = overlay;
     }
@@ -943,7 +943,7 @@ public sealed partial class CloudRenderer : IRenderable2
             return new List<HitInfo>();
         }
 
-        List<ClipRay> clipRays = clipVolume.ApplyClip(rays, true);
+        List<ClipSegment> clipRays = clipVolume.ApplyClip(rays, true);
         // The pick radius is at least the loader tolerance, and larger if the dynamic point scale
         // is bigger.
         return picker.Pick(loader, viewportWidth, clipRays, pickAll, Math.Max(loader.Tolerance, (double)GetPointScale())).Select(delegate (PointPicker.PickResult hit)

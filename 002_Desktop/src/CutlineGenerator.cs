@@ -195,7 +195,7 @@ public sealed class CutlineGenerator : IDisposable
 		// Total over all buckets, not just those of this pass.
 		constants.TotalSegments = Enumerable.Sum(buckets.Counts);
 		// With no cutter the width is 0.
-		constants.LineWidth = clip.Cutter?.Width ?? 0f;
+		constants.LineWidth = clip.Cutter?.BiasAlongRayInWorldUnits ?? 0f;
 		constants.Quality = quality;
 		constants.SegmentCapacity = binding.SegmentCount;
 		GraphicsDevice.Context11.CSSetConstantBuffer(0, this.constantBuffer);

@@ -62,7 +62,7 @@ sealed class RenderScheduler
     /// <summary>How many polygons may be processed each frame? More is generally better, and we have configured the setting to grow or shrink automatically.</summary>
     public int GetPolyBudget() => budget.GetBudget();
     public bool IsProgressive() => quality.IsActive();
-    public int GetPolyCount() => statistics.PolyCount();
+    public int GetPolyCount() => statistics.GetTargetFrameRate();
     public override string ToString()
     {
         string str = "{0:#,000}K tris, {1:#,000} ms call, one second? {2}";
@@ -80,14 +80,14 @@ sealed class RenderScheduler
             int polysPerFrame = polysTotal / samples.Count;
             // Finishing sooner is allowed only if every sampled call hit the cache and averaged
             // below the current count.
-            bool wouldBeOkToCompleteSooner = samples.All(sample=>sample.isCached) && polysPerFrame < statistics.PolyCount();
+            bool wouldBeOkToCompleteSooner = samples.All(sample=>sample.isCached) && polysPerFrame < statistics.GetTargetFrameRate();
             samples.Clear();
-            var polyCount = statistics.PolyCount();
-            bool finished = statistics.Finished(budget.GetBudget(), quality.IsActive(), wouldBeOkToCompleteSooner);
+            var polyCount = statistics.GetTargetFrameRate();
+            bool finished = statistics.UpdateQuality(budget.GetBudget(), quality.IsActive(), wouldBeOkToCompleteSooner);
             quality.Adjust(extent, budget.GetBudget(), wouldBeOkToCompleteSooner);
             budget.Adjust(polysPerFrame, polyCount, refreshInterval);
             // Shrinks by 30% once caught up, otherwise grows by 30%.
-            if (finished) budget.Scale(statistics.caughtUp? 0.7f : 1.3f);
+            if (finished) budget.Scale(statistics.useLowTarget? 0.7f : 1.3f);
         }
     }
     public void AddSample(int polysThisCall, bool isCached)

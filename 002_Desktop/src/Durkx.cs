@@ -165,7 +165,7 @@ public sealed class GpuBufferSet : IDisposable, BatchBase
         return semantic == StringResolver.GetString(1490390038);
     }
 
-    public void DrawIndexedWithLayout(ShaderInputSignature signature, ID3D11DeviceContext context)
+    public void Draw(ShaderInputSignature signature, ID3D11DeviceContext context)
     {
         InputElementDescription[] inputElements = new InputElementDescription[1]
         {

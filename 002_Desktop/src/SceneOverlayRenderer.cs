@@ -29,7 +29,7 @@ public sealed class SceneOverlayRenderer
 
 	private readonly Lazy<TextRenderer> textRenderer;
 
-	private ew layers;
+	private SlotRegistry2 layers;
 
 	private readonly OverlayLayer overlayLayer;
 
@@ -40,39 +40,39 @@ public sealed class SceneOverlayRenderer
 
 	public bool IsLayerVisible(string name)
 	{
-		return layers.dqw(name);
+		return layers.HasEntry(name);
 	}
 
 	public bool IsLayerHidden(string name)
 	{
-		return layers.dqx(name);
+		return layers.IsEntryEmpty(name);
 	}
 
-	public ew SyncLayers(ew source, out bool changed)
+	public SlotRegistry2 SyncLayers(SlotRegistry2 source, out bool changed)
 	{
 		if (layers == null)
 		{
-			layers = new ew();
+			layers = new SlotRegistry2();
 		}
 		changed = false;
-		foreach (string key in source.drf())
+		foreach (string key in source.GetEntryNames())
 		{
 			if (key == OverlayBatch.DefaultStyleName)
 			{
-				if (source.dre(key) == layers.dre(key))
+				if (source.GetEntryLongValue(key) == layers.GetEntryLongValue(key))
 				{
 					continue;
 				}
-				layers.drg(key, source);
+				layers.CopyEntryFrom(key, source);
 				changed = true;
 			}
 			else
 			{
-				layers.drg(key, source);
+				layers.CopyEntryFrom(key, source);
 				changed = true;
 			}
 		}
-		return new ew();
+		return new SlotRegistry2();
 	}
 
 	private void DrawBatch(Extent extent, ID3D11RenderTargetView renderTarget, ID3D11Texture2D sceneDepth, SceneRenderer renderer, Matrix4x4 viewProjection, OverlayBatch batch)
@@ -134,7 +134,7 @@ public sealed class SceneOverlayRenderer
 			DrawTexturedQuad(texture, value, color.ToVector4F(), depthMode);
 		}
 		sceneRenderer.RenderOverlays(GraphicsDevice.Context11, overlayEffect.SecondaryTexture, camera, false, batch.SpriteEntries);
-		overlayEffect.Camera = RenderSettings.xmw() * RenderSettings.xmy();
+		overlayEffect.Camera = RenderSettings.GetView() * RenderSettings.GetProjection();
 		overlayEffect.HasUv = true;
 		for (int i = 0; i < batch.Batches.Length; i++)
 		{
@@ -146,7 +146,7 @@ public sealed class SceneOverlayRenderer
 			overlayEffect.Intensity = extent.czy;
 			overlayEffect.Exposure = extent.czz;
 			overlayEffect.LineWidth = batch.Batches[i].GetLineThickness();
-			ShaderHelper.vov(batch.Batches[i], overlayEffect, BufferKind.View);
+			ShaderHelper.Render(batch.Batches[i], overlayEffect, BufferKind.View);
 		}
 		// Shapes are drawn in ascending order of the camera-space value, so blending layers them
 		// by distance.
@@ -195,12 +195,12 @@ public sealed class SceneOverlayRenderer
 	public void DrawOverlay(Extent extent, ID3D11RenderTargetView renderTarget, ID3D11Texture2D sceneDepth)
 	{
 		sceneRenderer = sceneRenderer ?? new SceneRenderer();
-		Matrix4x4 viewProjection = RenderSettings.xmw() * RenderSettings.xmy();
+		Matrix4x4 viewProjection = RenderSettings.GetView() * RenderSettings.GetProjection();
 		CameraBuffer camera = new CameraBuffer(viewProjection);
 		// Releases the depth view left over from the previous frame before any batch creates a new
 		// one.
 		ResourceHelper.qba(ref overlayEffect.SecondaryTexture);
-		foreach (OverlayBatch batch in layers.dqt())
+		foreach (OverlayBatch batch in layers.GetOrderedEntries())
 		{
 			DrawBatch(extent, renderTarget, sceneDepth, sceneRenderer, viewProjection, batch);
 		}
@@ -232,7 +232,7 @@ public sealed class SceneOverlayRenderer
 			{
 				desc.Texture2D.MipLevels = 1;
 			}
-			overlayEffect.Camera = RenderSettings.xmw() * RenderSettings.xmy();
+			overlayEffect.Camera = RenderSettings.GetView() * RenderSettings.GetProjection();
 			overlayEffect.SecondaryTexture = GraphicsDevice.Device11.CreateShaderResourceView(sceneDepth, desc);
 			sceneRenderer.RenderOverlays(GraphicsDevice.Context11, overlayEffect.SecondaryTexture, camera, true, overlayLayer.BuildTuples());
 			if (!offscreenPass.gzk())
@@ -248,12 +248,12 @@ public sealed class SceneOverlayRenderer
 			GraphicsDevice.Context11.OMSetRenderTargets(renderTarget, null);
 		}
 		// The layer returned by dqu is drawn last, so it lands on top of every other batch.
-		DrawBatch(extent, renderTarget, sceneDepth, sceneRenderer, viewProjection, layers.dqu());
+		DrawBatch(extent, renderTarget, sceneDepth, sceneRenderer, viewProjection, layers.GetDefaultEntry());
 	}
 
 	private Float2? ProjectToScreen(Vector3 point, Extent extent)
 	{
-		Vector4D value = (RenderSettings.xmw() * RenderSettings.xmy()).Transform(new Vector4D(point, 1.0));
+		Vector4D value = (RenderSettings.GetView() * RenderSettings.GetProjection()).Transform(new Vector4D(point, 1.0));
 		// A point with clip z below -w is behind the near plane and gets no label; points off the
 		// sides are still projected.
 		if (value.Z < 0.0 - value.W)
@@ -313,12 +313,12 @@ public sealed class SceneOverlayRenderer
 		spriteEffect.Texture = texture;
 		spriteEffect.Tint = color;
 		spriteEffect.Camera = transform;
-		ShaderHelper.vov(quadBatch, spriteEffect, BufferKind.Text);
+		ShaderHelper.Render(quadBatch, spriteEffect, BufferKind.Text);
 	}
 
 	private void DrawBillboard(Vector34 position, float size, TextureLoader texture, Extent extent, float rotation, Vector4 color, OverlayDepthMode depthMode)
 	{
-		Vector3 center = (RenderSettings.xmw() * RenderSettings.xmy()).TransformPoint(position.ToDouble());
+		Vector3 center = (RenderSettings.GetView() * RenderSettings.GetProjection()).TransformPoint(position.ToDouble());
 		Matrix4x4 rotationMatrix = Matrix4x4.RotationZ(rotation);
 		// Size is in pixels: dividing by the extent turns it into a fraction of the clip-space
 		// width and height. For example, 32 px on a 640-wide extent gives a scale of 0.05.
@@ -356,7 +356,7 @@ public sealed class SceneOverlayRenderer
 
 	public void ResetLayers()
 	{
-		layers.dri();
+		layers.Reset();
 	}
 }
 public sealed class TexturedQuad : VertexSource

@@ -187,7 +187,7 @@ public sealed class SceneRenderer
             cb.PositionOnly = vsType == VertexShaderKind.VSPosOnly;
             // With no depth texture the default pixel shader is used whatever the depth mode asks
             // for.
-            if (depthMode == Desktop.Commands.OverlayDepthMode.None || depthTexture == null)
+            if (depthMode == Desktop.Commands.OverlayDepthMode.Ignore || depthTexture == null)
             {
                 context.PSSetShaderResource(0, depthTexture);
                 context.PSSetShader(axisShader.oxn(PixelShaderKind.Default2));

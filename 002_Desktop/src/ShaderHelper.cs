@@ -98,6 +98,19 @@ public sealed class ShaderHelper {
 			return GraphicsDevice.Device11.CreateBlendState(BlendStateDesc);
 		}
 	}
+	/// <summary>
+	/// The depth tests an effect draws with, named for the overlays' depth modes: Ignore draws over
+	/// everything, Greater leaves the test off, Less keeps the nearest overlay (the depth buffer is
+	/// reversed, cleared to 0).
+	/// </summary>
+	public enum DepthComparison
+	{
+		LessEqual = (int)Vortice.Direct3D11.ComparisonFunction.LessEqual,
+		TransparentAlphaBlend = (int)Vortice.Direct3D11.ComparisonFunction.Always,
+		NormalAlphaBlend = (int)Vortice.Direct3D11.ComparisonFunction.Greater,
+		OverwriteChannels = (int)Vortice.Direct3D11.ComparisonFunction.GreaterEqual
+	}
+
 	public sealed class ShadingEffect
 	{
 		public ShaderHelper.MaterialColors Material = null;
@@ -107,7 +120,7 @@ public sealed class ShaderHelper {
 		public bool StencilEnabled = false;
 		public Vortice.Direct3D11.CullMode Cull = Vortice.Direct3D11.CullMode.Back;
 		public Vortice.Direct3D11.FillMode Fill = Vortice.Direct3D11.FillMode.Solid;//물질의 채움과 뚫림을 하는 정도.
-		public Vortice.Direct3D11.Comparison DepthFunc = Vortice.Direct3D11.Comparison.LessEqual;
+		public ShaderHelper.DepthComparison DepthFunc = ShaderHelper.DepthComparison.LessEqual;
 		public Matrix4x4 Camera;
 		/// <summary>
 		/// Used as the draw color only when Material is null.

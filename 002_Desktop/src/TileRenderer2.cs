@@ -161,22 +161,22 @@ public sealed partial class TileRenderer2 : IRenderable2
 
 	private static FileCache fileCache = new FileCache(Path.Combine(AppState.GetDataFolder(), StringResolver.GetString(1490390836)));
 
-	bool IRenderable2.IsTransparent()
+	bool IRenderable2.IsSupported()
 	{
 		return false;
 	}
 
-	public bool ShouldSkipTile(ViewRenderer.RenderableState state)
+	public bool HasPendingPasses(ViewRenderer.RenderableState state)
 	{
 		return state.isQueued;
 	}
 
-	bool IRenderable2.NeedsDepthCopy()
+	bool IRenderable2.IsActive()
 	{
 		return false;
 	}
 
-	public void SetScene(ClipVolume clip)
+	public void ApplySettings(ClipVolume clip)
 	{
 		clipVolume = clip;
 	}
@@ -200,7 +200,7 @@ public sealed partial class TileRenderer2 : IRenderable2
 		return new List<TileLoader.TileEntry>();
 	}
 
-	void IRenderable2.Render(bool skipDraw, ID3D11Texture2D target, ID3D11RenderTargetView targetView, RenderTargetSet targets, ViewRenderer.RenderableState state)
+	void IRenderable2.RenderFrame(bool skipDraw, ID3D11Texture2D target, ID3D11RenderTargetView targetView, RenderTargetSet targets, ViewRenderer.RenderableState state)
 	{
 		// With no loader a fresh object is locked, so nothing is serialized in that case.
 		lock (tileLoader?.SyncRoot ?? new object())
@@ -265,12 +265,12 @@ public sealed partial class TileRenderer2 : IRenderable2
 			constants.Light = clip.Item1;
 			ClipMode mode = clip.Item2;
 			List<Line3> planes = clipVolume.ToPlanes();
-			GraphicsDevice.Context11.OMSetRenderTargets(targetView, targets.GetDepthStencilView());
+			GraphicsDevice.Context11.OMSetRenderTargets(targetView, targets.GetDepthView());
 			GraphicsDevice.Context11.RSSetViewport(0f, 0f, (float)target.Description.Width, (float)target.Description.Height, 0f, 1f);
 			// The clip-cull vertex shader is used only for a box clip with more than one plane in
 			// Default mode.
-			GraphicsDevice.Context11.VSSetShader(ShaderSet.GetVertexShader((!box || mode != ClipMode.Default) ? VertexStage.Default2 : VertexStage.VSClipCull4));
-			GraphicsDevice.Context11.PSSetShader(ShaderSet.GetPixelShader((mode == ClipMode.ReverseBoxCut) ? PixelStage.PS_ReverseBoxCut : (box ? PixelStage.PS_Clip6 : PixelStage.Default2)));
+			GraphicsDevice.Context11.VSSetShader(ShaderSet.GetVertexShader((!box || mode != ClipMode.Normal) ? VertexStage.Default2 : VertexStage.VSClipCull4));
+			GraphicsDevice.Context11.PSSetShader(ShaderSet.GetPixelShader((mode == ClipMode.ReverseBox) ? PixelStage.PS_ReverseBoxCut : (box ? PixelStage.PS_Clip6 : PixelStage.Default2)));
 			GraphicsDevice.Context11.VSSetConstantBuffer(0, ConstantBuffer);
 			GraphicsDevice.Context11.PSSetSampler(0, SamplerState);
 			GraphicsDevice.Context11.PSSetConstantBuffer(0, ConstantBuffer);
@@ -364,7 +364,7 @@ public sealed partial class TileRenderer2 : IRenderable2
 		}
 	}
 
-	void IRenderable2.Resize(int width, int height, int sampleCount)
+	void IRenderable2.SetFrameSize(int width, int height, int sampleCount)
 	{
 	}
 

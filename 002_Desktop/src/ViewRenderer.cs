@@ -395,7 +395,7 @@ public sealed class ViewRenderer
 
 	private void ClearSceneTarget()
 	{
-		renderTargets.qed();
+		renderTargets.ClearDepth();
 		GraphicsDevice.Context11.ClearRenderTargetView(sceneTargetView, ClearColor);
 	}
 
@@ -474,7 +474,7 @@ public sealed class ViewRenderer
 			}
 		}
 		ComposeFrame(renderables, sceneTexture, backBuffer, backBufferView);
-		postProcessor?.DrawOverlay(GetRenderSize(), backBufferView, renderTargets.qdu());
+		postProcessor?.DrawOverlay(GetRenderSize(), backBufferView, renderTargets.GetTexture());
 		if (DebugCapture)
 		{
 			debugOverlay.Draw(GetRenderSize());
@@ -555,10 +555,10 @@ public sealed class ViewRenderer
 		ID3D11Texture2D captureTexture = GraphicsDevice.Device11.CreateTexture2D(captureDescription);
 		ID3D11RenderTargetView captureView = GraphicsDevice.Device11.CreateRenderTargetView(captureTexture);
 		int count = captureDescription.SampleDescription.Count;
-		RenderTargetSet captureTargets = new RenderTargetSet(width, height, renderTargets.qec());
+		RenderTargetSet captureTargets = new RenderTargetSet(width, height, renderTargets.GetSampleDescription());
 		stateTracker.xob(captureDescription);
 		stateTracker.xoc();
-		captureTargets.qed();
+		captureTargets.ClearDepth();
 		GraphicsDevice.Context11.ClearRenderTargetView(captureView, ClearColor);
 		// Swaps the fields that BindTargets and ClearSceneTarget read, so callbacks made through
 		// the entries draw into the capture targets; they are restored after the copy to staging.
@@ -596,7 +596,7 @@ public sealed class ViewRenderer
 		GraphicsDevice.Context11.RSSetViewport(0f, 0f, width, height);
 		ComposeFrame(list, captureTexture, outputTexture, outputView);
 		Extent captureSize = new Extent(width, height);
-		postProcessor?.DrawOverlay(captureSize, outputView, renderTargets.qdu());
+		postProcessor?.DrawOverlay(captureSize, outputView, renderTargets.GetTexture());
 		DeviceContextExtensions.CopyResourceFrom(GraphicsDevice.Context11, outputTexture, stagingTexture);
 		sceneTargetView = savedView;
 		renderTargets = savedTargets;
@@ -728,7 +728,7 @@ public sealed class ViewRenderer
 
 		public override void BindTargets()
 		{
-			owner.stateTracker.xoe(owner.renderTargets.qdw(), owner.sceneTargetView);
+			owner.stateTracker.xoe(owner.renderTargets.GetDepthView(), owner.sceneTargetView);
 		}
 
 		public override bool AllInitialized()

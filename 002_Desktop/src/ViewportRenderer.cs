@@ -240,7 +240,7 @@ public sealed class ViewportRenderer : IRenderable2
         return false;
     }
 
-    public bool HasGeometry()
+    public bool IsActive()
     {
         return this.containers != null && this.containers.ilm() > 0;
     }
@@ -258,7 +258,7 @@ public sealed class ViewportRenderer : IRenderable2
     public void RenderFrame(bool foregroundOnlyCycle, D3D11.ID3D11Texture2D clientTexure, D3D11.ID3D11RenderTargetView dstView, RenderTargetSet renderTargets, ViewRenderer.RenderableState state)
     {
         // An empty scene is marked as finished so that the view stops requesting frames for it.
-        if (!this.HasGeometry())
+        if (!this.IsActive())
         {
             state.isQueued = true;
             state.isInitialized = true;
@@ -301,7 +301,7 @@ public sealed class ViewportRenderer : IRenderable2
 
             D3D11.ID3D11DeviceContext ctx = GraphicsDevice.Context11;
 
-            ctx.OMSetRenderTargets(dstView, renderTargets.qdw());
+            ctx.OMSetRenderTargets(dstView, renderTargets.GetDepthView());
         }
 
         if (foregroundOnlyCycle && (first || second))
@@ -323,7 +323,7 @@ public sealed class ViewportRenderer : IRenderable2
             state.__n637f97d3eefe33e33acf9fa9();
         }
 
-        this.RenderPass(frame, renderTargets.qea(), ref state.sortKey);
+        this.RenderPass(frame, renderTargets.GetExtent(), ref state.sortKey);
 
         if (!foregroundOnlyCycle && this.transparencyPass.IsOpaqueVisible())
         {
@@ -593,7 +593,7 @@ public sealed class ViewportRenderer : IRenderable2
         this.UpdateMemoryUsage();
     }
 
-    public void SetOutputTarget(DebugOverlay overlay)
+    public void SetDebugOverlay(DebugOverlay overlay)
     {
         this.debugOverlay = overlay;
     }
@@ -602,34 +602,34 @@ public sealed class ViewportRenderer : IRenderable2
     /// Returns the ray clipped by the cutter line alone (unchanged when there is no cutter) and the
     /// ray clipped by all clip planes.
     /// </summary>
-    private System.ValueTuple<ayc?, ayc?> SplitRay(ayc pair)
+    private System.ValueTuple<ClipSegment?, ClipSegment?> SplitRay(ClipSegment pair)
     {
-        ayc? cutterClipped;
+        ClipSegment? cutterClipped;
         if (this.ResolveSettings().Cutter == null)
         {
             cutterClipped = pair;
         }
         else
         {
-            cutterClipped = pair.uoa(new System.Collections.Generic.List<Line3>()
+            cutterClipped = pair.Clip(new System.Collections.Generic.List<Line3>()
             {
-                this.ResolveSettings().Cutter.ivr,
+                this.ResolveSettings().Cutter.NormalPlane,
             });
         }
-        ayc? planeClipped = pair.uoa(this.ResolveSettings().ToPlanes().ToList());
-        return new System.ValueTuple<ayc?, ayc?>(cutterClipped, planeClipped);
+        ClipSegment? planeClipped = pair.Clip(this.ResolveSettings().ToPlanes().ToList());
+        return new System.ValueTuple<ClipSegment?, ClipSegment?>(cutterClipped, planeClipped);
     }
 
-    public System.Collections.Generic.List<Desktop.Commands.HitInfo> PickPrimitives(System.Collections.Generic.List<System.ValueTuple<Vector3, Vector3>> segments, bool firstOption = false, bool secondOption = false, bool thirdOption = false)
+    public System.Collections.Generic.List<Desktop.Commands.HitInfo> HitTest(System.Collections.Generic.List<System.ValueTuple<Vector3, Vector3>> segments, bool firstOption = false, bool secondOption = false, bool thirdOption = false)
     {
-        if (!this.HasGeometry())
+        if (!this.IsActive())
         {
             return new();
         }
 
         // Each segment's position in the list becomes its ray id, so hits can be matched back to
         // the input.
-        var pairs = segments.Select((segment, i) => ayc.unx(i, segment.Item1.ToFloatVector(), segment.Item2.ToFloatVector())).ToList().Select(this.SplitRay).ToList();
+        var pairs = segments.Select((segment, i) => ClipSegment.Create(i, segment.Item1.ToFloatVector(), segment.Item2.ToFloatVector())).ToList().Select(this.SplitRay).ToList();
 
         if (this.containers != null)
         {
@@ -642,11 +642,11 @@ public sealed class ViewportRenderer : IRenderable2
 
     public Desktop.Commands.Snap3DResult Snap3D(Vector34 start, Vector34 end, bool option)
     {
-        if (!this.HasGeometry())
+        if (!this.IsActive())
         {
             return null;
         }
-        var pair = ayc.unx(0, start, end);
+        var pair = ClipSegment.Create(0, start, end);
         var (cutterClipped, planeClipped) = this.SplitRay(pair);
 
         if (this.containers != null)

@@ -32,7 +32,7 @@ namespace Desktop.Commands
         /// <summary>
         /// Overlay commands recorded for the next frame
         /// </summary>
-        private CommandList PendingOverlay = new CommandList();
+        private SlotRegistry2 PendingOverlay = new SlotRegistry2();
 
         /// <summary>
         /// This function gets called whenever the engine wants to trigger a refresh
@@ -726,7 +726,7 @@ namespace Desktop.Commands
             {
                 // Keep track of how many consecutive frames we've had a non-empty
                 // command list
-                if (PendingOverlay.Count() > 0)
+                if (PendingOverlay.GetCustomCount() > 0)
                 {
                     _numConsecutiveCommandListFrames++;
                 }
@@ -788,7 +788,7 @@ namespace Desktop.Commands
         {
             var renderSize = ProgressiveHandler.GetRenderSize();
 
-            PendingOverlay.AddTextCommand(bufferHandle, Overlays, text, worldPosition, screenOffset, size, renderSize, fgColor.ToFloatVector(), bgColor.ToFloatVector(), true, false);
+            PendingOverlay.ConfigureEntry(bufferHandle, Overlays, text, worldPosition, screenOffset, size, renderSize, fgColor.ToFloatVector(), bgColor.ToFloatVector(), true, false);
         }
 
 
@@ -809,7 +809,7 @@ namespace Desktop.Commands
 
             // For outlined text the given color is passed in the background slot, with white as
             // the text color.
-            PendingOverlay.AddTextCommand(bufferHandle, Overlays, text, worldPosition, screenOffset, size, renderSize, new Vector34(1f, 1f, 1f), color.ToFloatVector(), false, true);
+            PendingOverlay.ConfigureEntry(bufferHandle, Overlays, text, worldPosition, screenOffset, size, renderSize, new Vector34(1f, 1f, 1f), color.ToFloatVector(), false, true);
         }
 
 
@@ -847,9 +847,9 @@ namespace Desktop.Commands
 
             foreach (var item in icons)
             {
-                // AddIconCommand returning true means success; only failures fall through to the
+                // TryConfigureEntry returning true means success; only failures fall through to the
                 // error report.
-                if (PendingOverlay.AddIconCommand(bufferHandle, Overlays,
+                if (PendingOverlay.TryConfigureEntry(bufferHandle, Overlays,
                         Overlays.LoadTexture(item.IconSourcePath),
                         item.ModelTransform,
                         item.Color,
@@ -879,7 +879,7 @@ namespace Desktop.Commands
             // A default color means white, so the icon keeps its own colors.
             Vector4 pointColor = color == default(Vector4D) ? new Vector4(1f, 1f, 1f, 1f) : color.ToVector4F();
 
-            PendingOverlay.AddBillboardIcon(
+            PendingOverlay.ConfigureEntryScale(
                     bufferHandle,
                     Overlays,
                     Overlays.LoadTexture(iconSourcePath),
@@ -899,7 +899,7 @@ namespace Desktop.Commands
         [JsCallback]
         public void AddSphere(Vector3 position, float radius, Vector4D color, OverlayDepthMode depthMode, string bufferHandle = null)
         {
-            if (PendingOverlay.AddMeshCommand(bufferHandle, Overlays, PrimitiveMeshes.SphereMesh,
+            if (PendingOverlay.TryApplyEntry(bufferHandle, Overlays, PrimitiveMeshes.Sphere,
                     CameraBuffer.CreateScale(new Vector34(radius, radius, radius)) *
                     CameraBuffer.CreateTranslation(position.ToFloatVector()),
                     color.ToVector4F(),
@@ -946,7 +946,7 @@ namespace Desktop.Commands
 
             // Matrices apply left to right: lift by 0.5 along z, scale, rotate, then move. The
             // cone therefore grows from position along direction instead of being centred on it.
-            if (PendingOverlay.AddMeshCommand(bufferHandle, Overlays, PrimitiveMeshes.ConeMesh, 
+            if (PendingOverlay.TryApplyEntry(bufferHandle, Overlays, PrimitiveMeshes.Cone, 
                 CameraBuffer.CreateTranslation(new Vector34(0f, 0f, 0.5f)) * 
                     CameraBuffer.CreateScale(new Vector34(radius, radius, length)) * 
                     rotation * 
@@ -980,7 +980,7 @@ namespace Desktop.Commands
             // length spans from and to.
             var center = start + v3d * 0.5;
 
-            if (PendingOverlay.AddMeshCommand(bufferHandle, Overlays, PrimitiveMeshes.CylindricalMesh, 
+            if (PendingOverlay.TryApplyEntry(bufferHandle, Overlays, PrimitiveMeshes.Disc, 
                 CameraBuffer.CreateScale(new Vector34(radius, radius, length)) * 
                     rotation *
                     CameraBuffer.CreateTranslation(center.ToFloatVector()), color.ToVector4F(), depthMode, out var result))
@@ -1003,7 +1003,7 @@ namespace Desktop.Commands
             // Only the X and Z of zeroAxis set the turn, about one fixed axis; upAxis is not used.
             var rot = (float)Math.Atan2(zeroAxis.X, zeroAxis.Z) - 1.5708f; // 90 degree arc
 
-            if (PendingOverlay.AddMeshCommand(bufferHandle, Overlays, PrimitiveMeshes.ElbowMesh, 
+            if (PendingOverlay.TryApplyEntry(bufferHandle, Overlays, PrimitiveMeshes.SmallTorus, 
                 CameraBuffer.CreateRotation(rot) * 
                     CameraBuffer.CreateScale(new Vector34(radius, radius, radius)) *
                     CameraBuffer.CreateTranslation(position.ToFloatVector()),
@@ -1036,7 +1036,7 @@ namespace Desktop.Commands
                 rotation = CameraBuffer.CreateFromAxisAngle((float)Math.Acos(v.Dot(direction)), cross.ToFloatVector());
             }
 
-            if (PendingOverlay.AddMeshCommand(bufferHandle, Overlays, PrimitiveMeshes.RingMesh, 
+            if (PendingOverlay.TryApplyEntry(bufferHandle, Overlays, PrimitiveMeshes.LargeTorus, 
                 CameraBuffer.CreateScale(new Vector34(radius, radius*0.1f, radius)) * 
                     rotation * 
                     CameraBuffer.CreateTranslation(position.ToFloatVector()), color.ToVector4F(), depthMode, out var result)) 
@@ -1062,7 +1062,7 @@ namespace Desktop.Commands
 
             foreach (var line in lines)
             {
-                if (PendingOverlay.AddPolylineCommand(bufferHandle, Overlays, line.From.ToFloatVector(), line.To.ToFloatVector(), line.Color.ToVector4F(), depthMode, thickness, dashSequence, out var result))
+                if (PendingOverlay.TryApplyEntryRange(bufferHandle, Overlays, line.From.ToFloatVector(), line.To.ToFloatVector(), line.Color.ToVector4F(), depthMode, thickness, dashSequence, out var result))
                     continue;
                 // Report the error
                 ProgressiveHandler.Diagnostics.ReportError(result);
@@ -1078,7 +1078,7 @@ namespace Desktop.Commands
         [JsCallback]
         public void AddMesh3D(List<Vector3> vertices, List<int> indices, Vector4D color, OverlayDepthMode depthMode, string bufferHandle = null)
         {
-            if (!PendingOverlay.AddMeshCommand(bufferHandle, Overlays,  vertices.Select(_=>_.ToFloatVector()).ToArray(), 
+            if (!PendingOverlay.TryApplyIndexedEntry(bufferHandle, Overlays,  vertices.Select(_=>_.ToFloatVector()).ToArray(), 
                 indices.ToArray(), 
                 CameraBuffer.Identity(),
                 color.ToVector4F(), depthMode, out var result)) 
@@ -1094,7 +1094,7 @@ namespace Desktop.Commands
         public void ClearCommandList(string bufferHandle = null)
         {
             // Only the named buffer is cleared; a null handle refers to the default buffer.
-            PendingOverlay.Clear(bufferHandle);
+            PendingOverlay.ResetEntry(bufferHandle);
         }
 
         /// <summary>
