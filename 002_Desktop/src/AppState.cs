@@ -13,6 +13,9 @@ internal static class AppState
     // Turns off the custom frame handling and host resizes; nothing sets it in this build.
     public static bool veq;
 
+    // Index of the display adapter the Direct3D device is created on (0: the first).
+    public static int vel;
+
     public static string GetDataFolder()
     {
         return Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);

@@ -9,7 +9,7 @@ using Vortice.Direct3D11;
 
 using WinDX.DXUtils;
 
-public sealed class CompareRenderPass : bhn, IDisposable
+public sealed class CompareRenderPass : IRenderPass, IDisposable
 {
     /// <summary>
     /// Size 16 matches the four 4-byte fields; constant buffers need a multiple of 16 bytes, so
@@ -39,7 +39,7 @@ public sealed class CompareRenderPass : bhn, IDisposable
         clipVolume = volume;
     }
 
-    public bool IsActive()
+    public bool IsInitialized()
     {
         return true;
     }
@@ -98,9 +98,9 @@ public sealed class CompareRenderPass : bhn, IDisposable
     }
 
     /// <summary>
-    /// Clears the same slots BindResources sets: texture 4 and constant buffer 1.
+    /// Clears the same slots Detach sets: texture 4 and constant buffer 1.
     /// </summary>
-    public void UnbindResources()
+    public void Release()
     {
         GraphicsDevice.Context11.PSSetShaderResource(4, null);
         GraphicsDevice.Context11.VSSetConstantBuffer(1, null);
@@ -112,17 +112,17 @@ public sealed class CompareRenderPass : bhn, IDisposable
         return library.WithResource(StringResolver.GetString(1490378311), StringResolver.GetString(1490378254));
     }
 
-    public bool IsInactive()
+    public bool IsValid()
     {
         return false;
     }
 
-    public void Render(baj context)
+    public void Attach(ShaderBundle context)
     {
         // Nothing is drawn until Configure has supplied settings.
         if (settings == null)
             return;
-        EnsureResources(context.vkh);
+        EnsureResources(context.FjShaders);
         // Viewport size is read every frame so the offscreen target follows resizes; the cast to
         // int truncates, e.g. 1280.5 gives 1280.
         constants.ViewportWidth = GraphicsDevice.Context11.RSGetViewport().Width;
@@ -130,10 +130,10 @@ public sealed class CompareRenderPass : bhn, IDisposable
         resourceCache.hhn(clipVolume, firstBuffers, secondBuffers, GetTarget((int)constants.ViewportWidth, (int)constants.ViewportHeight), settings);
     }
 
-    public void BindResources(baj context)
+    public void Detach(ShaderBundle context)
     {
-        context.vkh = shaders;
-        // Constants are uploaded here, not in Render, so the counts and viewport size reach slot 1
+        context.FjShaders = shaders;
+        // Constants are uploaded here, not in Attach, so the counts and viewport size reach slot 1
         // when the extended shader is bound.
         GraphicsDevice.Context11.UpdateSubresource(ref constants, constantBuffer);
         GraphicsDevice.Context11.VSSetConstantBuffer(1, constantBuffer);
@@ -141,12 +141,12 @@ public sealed class CompareRenderPass : bhn, IDisposable
         GraphicsDevice.Context11.PSSetShaderResource(4, target?.GetShaderView());
     }
 
-    public ShaderLibrary<EmptyEnum, EmptyEnum, abi.CS> Passthrough(ShaderLibrary<EmptyEnum, EmptyEnum, abi.CS> library)
+    public ShaderLibrary<EmptyEnum, EmptyEnum, abi.CS> Transform(ShaderLibrary<EmptyEnum, EmptyEnum, abi.CS> library)
     {
         return library;
     }
 
-    public void NoOp()
+    public void Reset()
     {
     }
 }

@@ -1,11 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-internal struct SourceSpan {
-public int X;
-public int Y;
-public int Width;
-public int Height;
-}
 internal interface IDistanceProvider {
 Latitude Create();
 }
@@ -47,13 +41,6 @@ int SetOffset(long offset);
 /// </summary>
 [UnmanagedFunctionPointer(CallingConvention.StdCall)]
 internal delegate int CountCallback(out uint count);
-public sealed class ShaderBundle {
-public Containers Device;
-public ShaderLibrary<IndirectDrawResources.VertexShaderKind, IndirectDrawResources.PixelShaderKind, IndirectDrawResources.ComputeShaderKind> GsShaders;
-public ShaderLibrary<RenderStates.VertexShaderKind, RenderStates.PixelShaderKind, WinDX.DXUtils.EmptyEnum> FjShaders;
-public ShaderLibrary<CutlineGenerator.VertexShader, CutlineGenerator.PixelShader, CutlineGenerator.ComputeShader> AilShaders;
-public ShaderLibrary<Renderer.VertexShader, Renderer.PixelShader, Renderer.ComputeShader> BleShaders;
-}
 /// <summary>
 /// The same vtable rule applies: slot order follows declaration order, so keep every member where
 /// it is.
@@ -130,15 +117,6 @@ public short[] Flags;
 public float[] Weights;
 public Vector3 Origin;
 public float Scale;
-}
-public interface IRenderPass {
-bool IsInitialized();
-void Attach(ShaderBundle bundle);
-void Detach(ShaderBundle bundle);
-void Reset();
-ShaderLibrary<WinDX.DXUtils.EmptyEnum, WinDX.DXUtils.EmptyEnum, ShaderStage2.CS> Transform(ShaderLibrary<WinDX.DXUtils.EmptyEnum, WinDX.DXUtils.EmptyEnum, ShaderStage2.CS> library);
-void Release();
-bool IsValid();
 }
 /// <summary>
 /// The self-referencing constraint plus new() lets a pool create a fresh T with the parameterless

@@ -87,12 +87,3 @@ public sealed class RenderTargetSet : IDisposable
         GraphicsDevice.Context11.ClearDepthStencilView(GetDepthView(), DepthStencilClearFlags.Depth | DepthStencilClearFlags.Stencil, 0.0f, 0);
     }
 }
-
-internal sealed class DefaultConfig : ComponentBase
-{
-    public DefaultConfig()
-    {
-        SetBlendState(StringResolver.GetString(1490176245));
-        SetRasterizerState(StringResolver.GetString(1490176130));
-    }
-};

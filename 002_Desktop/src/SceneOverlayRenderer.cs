@@ -138,10 +138,10 @@ public sealed class SceneOverlayRenderer
 		overlayEffect.HasUv = true;
 		for (int i = 0; i < batch.Batches.Length; i++)
 		{
-			// Batch index modulo 3 picks the depth comparison: 0 uses TransparentAlphaBlend, 1
-			// uses NormalAlphaBlend and 2 uses OverwriteChannels, which is also the only one with
+			// Batch index modulo 3 picks the depth comparison: 0 uses Always, 1
+			// uses LessEqual and 2 uses GreaterEqual, which is also the only one with
 			// depth enabled.
-			overlayEffect.DepthFunc = ((i % 3 == 0) ? ShaderHelper.DepthComparison.TransparentAlphaBlend : ((i % 3 == 1) ? ShaderHelper.DepthComparison.NormalAlphaBlend : ShaderHelper.DepthComparison.OverwriteChannels));
+			overlayEffect.DepthFunc = ((i % 3 == 0) ? ShaderHelper.DepthComparison.Always : ((i % 3 == 1) ? ShaderHelper.DepthComparison.LessEqual : ShaderHelper.DepthComparison.GreaterEqual));
 			overlayEffect.DepthEnabled = 2 == i % 3;
 			overlayEffect.Intensity = extent.czy;
 			overlayEffect.Exposure = extent.czz;
@@ -237,7 +237,7 @@ public sealed class SceneOverlayRenderer
 			sceneRenderer.RenderOverlays(GraphicsDevice.Context11, overlayEffect.SecondaryTexture, camera, true, overlayLayer.BuildTuples());
 			if (!offscreenPass.gzk())
 			{
-				overlayEffect.DepthFunc = ShaderHelper.DepthComparison.OverwriteChannels;
+				overlayEffect.DepthFunc = ShaderHelper.DepthComparison.GreaterEqual;
 				overlayEffect.DepthEnabled = true;
 				overlayEffect.Intensity = extent.czy;
 				overlayEffect.Exposure = extent.czz;
@@ -306,7 +306,7 @@ public sealed class SceneOverlayRenderer
 
 	private void DrawTexturedQuad(TextureLoader texture, Matrix4x4 transform, Vector4 color, OverlayDepthMode depthMode)
 	{
-		spriteEffect.DepthFunc = ((depthMode == OverlayDepthMode.Ignore) ? ShaderHelper.DepthComparison.TransparentAlphaBlend : ((depthMode == OverlayDepthMode.Greater) ? ShaderHelper.DepthComparison.NormalAlphaBlend : ShaderHelper.DepthComparison.OverwriteChannels));
+		spriteEffect.DepthFunc = ((depthMode == OverlayDepthMode.Ignore) ? ShaderHelper.DepthComparison.Always : ((depthMode == OverlayDepthMode.Greater) ? ShaderHelper.DepthComparison.LessEqual : ShaderHelper.DepthComparison.GreaterEqual));
 		// Depth testing is on only for Less; Ignore and Greater depend on the comparison mode
 		// alone.
 		spriteEffect.DepthEnabled = OverlayDepthMode.Less == depthMode;

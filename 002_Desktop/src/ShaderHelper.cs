@@ -99,16 +99,14 @@ public sealed class ShaderHelper {
 		}
 	}
 	/// <summary>
-	/// The depth tests an effect draws with, named for the overlays' depth modes: Ignore draws over
-	/// everything, Greater leaves the test off, Less keeps the nearest overlay (the depth buffer is
-	/// reversed, cleared to 0).
+	/// The depth tests an effect draws with, as Direct3D comparison functions. The depth buffer is
+	/// reversed (cleared to 0, nearer is greater).
 	/// </summary>
 	public enum DepthComparison
 	{
 		LessEqual = (int)Vortice.Direct3D11.ComparisonFunction.LessEqual,
-		TransparentAlphaBlend = (int)Vortice.Direct3D11.ComparisonFunction.Always,
-		NormalAlphaBlend = (int)Vortice.Direct3D11.ComparisonFunction.Greater,
-		OverwriteChannels = (int)Vortice.Direct3D11.ComparisonFunction.GreaterEqual
+		GreaterEqual = (int)Vortice.Direct3D11.ComparisonFunction.GreaterEqual,
+		Always = (int)Vortice.Direct3D11.ComparisonFunction.Always
 	}
 
 	public sealed class ShadingEffect
@@ -332,12 +330,12 @@ public sealed class ShaderHelper {
 			var ps = Texture == null ? PixelShaderKind.Basic : PixelShaderKind.Textured;
 			// The depth texture in slot 1 is used only with LessEqual or GreaterEqual; ShadowSign
 			// is +1 for GreaterEqual and -1 for LessEqual, and otherwise stays 0.
-			if (SecondaryTexture != null && (DepthFunc == Vortice.Direct3D11.Comparison.GreaterEqual || DepthFunc == Vortice.Direct3D11.Comparison.LessEqual))
+			if (SecondaryTexture != null && (DepthFunc == ShaderHelper.DepthComparison.GreaterEqual || DepthFunc == ShaderHelper.DepthComparison.LessEqual))
 			{
 				device.ImmediateContext.PSSetShaderResource(1, SecondaryTexture);
 				bool flag2 = SecondaryTexture.Description.ViewDimension == Vortice.Direct3D.ShaderResourceViewDimension.Texture2DMultisampled;
 				ps = Texture != null ? (flag2 ? PixelShaderKind.TexturedDepthMultisample : PixelShaderKind.TexturedDepth) : (flag2 ? PixelShaderKind.DepthMultisample : PixelShaderKind.Depth);
-				data.ShadowSign = ((DepthFunc == Vortice.Direct3D11.Comparison.GreaterEqual) ? 1 : -1);
+				data.ShadowSign = ((DepthFunc == ShaderHelper.DepthComparison.GreaterEqual) ? 1 : -1);
 			}
 			// Blending adds one unit to the width sent to the shaders.
 			data.EdgeWidth = LineWidth + (Blend != null && Blend.BlendEnabled ? 1 : 0);
@@ -356,7 +354,7 @@ public sealed class ShaderHelper {
                 device.ImmediateContext.GSSetConstantBuffer(0, constantBuffer);
                 device.ImmediateContext.GSSetShader(shaders.GeometryShaders[shaders.GeometryShaders.Count - 1]);
                 ps = PixelShaderKind.Geometry;
-                if (SecondaryTexture != null && (DepthFunc == Vortice.Direct3D11.Comparison.GreaterEqual || DepthFunc == Vortice.Direct3D11.Comparison.LessEqual))
+                if (SecondaryTexture != null && (DepthFunc == ShaderHelper.DepthComparison.GreaterEqual || DepthFunc == ShaderHelper.DepthComparison.LessEqual))
                 {
                     device.ImmediateContext.PSSetShaderResource(1, SecondaryTexture);
                     ps = ((SecondaryTexture.Description.ViewDimension == ShaderResourceViewDimension.Texture2DMultisampled) ? PixelShaderKind.DepthMultisampleGeometry : PixelShaderKind.DepthGeometry);

@@ -26,7 +26,7 @@ public sealed class TextRenderer : IDisposable
         textMeasurer = ConfigHelper.mim(fontName);
         // Builds one texture per atlas page, but drawing and texture coordinates only ever use the
         // first page.
-        textures = textMeasurer.GetSegments().Select(page => new TextureLoader(ConfigHelper.OpenResourceStream(page.vkm()), true, 1, false)).ToArray();
+        textures = textMeasurer.GetSegments().Select(page => new TextureLoader(ConfigHelper.OpenResourceStream(page.GetPath()), true, 1, false)).ToArray();
 
     }
 
@@ -283,12 +283,12 @@ public sealed class TextRenderer : IDisposable
                 int kerning = previous.HasValue ? textMeasurer.GetKerning(previous.Value, c) : 0;
                 cursor.X += kerning * scale / aspectRatio;
                 // Zero-width glyphs such as spaces make no quad but still advance the cursor.
-                if (glyph.GetSpan().svk > 0)
+                if (glyph.GetSpan().Width > 0)
                 {
                     Float2 topLeft = origin + cursor + new Float2(glyph.GetScope().czy / aspectRatio, (float)(-glyph.GetScope().czz)) * scale;
-                    Float2 texTopLeft = new Float2((float)glyph.GetSpan().svi / (float)atlasSize.czy, (float)glyph.GetSpan().svj / (float)atlasSize.czz);
-                    Float2 bottomRight = topLeft + new Float2(glyph.GetSpan().svk * scale / aspectRatio, -glyph.GetSpan().svl * scale);
-                    Float2 texBottomRight = texTopLeft + new Float2((float)glyph.GetSpan().svk / (float)atlasSize.czy, (float)glyph.GetSpan().svl / (float)atlasSize.czz);
+                    Float2 texTopLeft = new Float2((float)glyph.GetSpan().X / (float)atlasSize.czy, (float)glyph.GetSpan().Y / (float)atlasSize.czz);
+                    Float2 bottomRight = topLeft + new Float2(glyph.GetSpan().Width * scale / aspectRatio, -glyph.GetSpan().Height * scale);
+                    Float2 texBottomRight = texTopLeft + new Float2((float)glyph.GetSpan().Width / (float)atlasSize.czy, (float)glyph.GetSpan().Height / (float)atlasSize.czz);
                     if (outline)
                     {
                         Float2 texDelta = texBottomRight - texTopLeft;

@@ -34,7 +34,7 @@ public sealed class ViewRenderer
 	private Extent renderSize = new Extent(16, 16);
 	private Extent renderOffset = new Extent(0, 0);
 	private List<RenderableEntry> renderables = new List<RenderableEntry>();
-	internal readonly DebugOverlay debugOverlay = new DebugOverlay();
+	internal readonly DebugOverlay Overlay = new DebugOverlay();
 	private DateTime lastFrameTime = DateTime.Now;
 	private RenderScheduler scheduler = new RenderScheduler();
 	private List<RenderableEntry> selectedRenderables = new List<RenderableEntry>();
@@ -94,6 +94,7 @@ public sealed class ViewRenderer
 			renderable = renderable,
 			owner = this
 		});
+		renderable.SetDebugOverlay(Overlay);
 	}
 
 	public T FindRenderable<T>() where T : class, IRenderable2
@@ -288,13 +289,13 @@ public sealed class ViewRenderer
 	public void RefreshDevice()
 	{
 		CreateDevice(null);
-		if (!AppState.vem.IsDisposed)
+		if (!AppState.MainWindow.IsDisposed)
 		{
-			if (AppState.vem.IsHandleCreated)
+			if (AppState.MainWindow.IsHandleCreated)
 			{
 				// InitializeWindow touches controls, so it runs on the UI thread, and only while
 				// the form has a handle and is not disposed.
-				AppState.vem.Invoke((Action)delegate
+				AppState.MainWindow.Invoke((Action)delegate
 				{
 					InitializeWindow();
 				});
@@ -304,7 +305,7 @@ public sealed class ViewRenderer
 
 	public void ReleaseResources()
 	{
-		debugOverlay?.ReleaseCanvas();
+		Overlay?.ReleaseCanvas();
 		ResourceHelper.qba(ref backBufferView);
 		ResourceHelper.qba(ref backBuffer);
 		ResourceHelper.qba(ref swapChain);
@@ -436,15 +437,71 @@ public sealed class ViewRenderer
 			{
 				text = StringResolver.GetString(1490372724);
 			}
-			debugOverlay.FrameStats.Add(string.Format(StringResolver.GetString(1490372618), text, peakFrameTime));
+			Overlay.FrameStats.Add(string.Format(StringResolver.GetString(1490372618), text, peakFrameTime));
 		}
 		else
 		{
 			// A frame that was not rendered restarts the partial-frame count.
 			framesSinceComplete = 0;
-			debugOverlay.PendingLines.Add(DateTime.Now.Millisecond.ToString());
+			Overlay.PendingLines.Add(DateTime.Now.Millisecond.ToString());
 		}
 		lastFrameTime = now;
+	}
+
+	/// <summary>
+	/// Draws the next part of the picture into the scene texture and presents it. restart clears the
+	/// scene and starts every renderable over; otherwise they go on where they stopped, apart from
+	/// the ones selected since the last frame, which start over on top of the picture. Every
+	/// renderable draws within the frame's polygon budget, then all are called again for their
+	/// foreground part. Returns true while a renderable has passes left.
+	/// </summary>
+	public bool DrawFrame(bool restart)
+	{
+		if (sceneTargetView == null)
+		{
+			return false;
+		}
+		frameIndex++;
+		Overlay.UpdateFrameStats();
+		List<RenderableEntry> selected;
+		lock (selectedRenderables)
+		{
+			selected = selectedRenderables.ToList();
+			selectedRenderables.Clear();
+		}
+		if (restart && renderables.Count > 0)
+		{
+			lastCaptureTime = DateTime.Now;
+			Overlay.ClearPendingLines();
+			renderables[0].ResetFrameState();
+		}
+		foreach (RenderableEntry entry in selected)
+		{
+			entry.frameCount = entry.index = 0;
+			entry.isInitialized = entry.isQueued = false;
+		}
+		bool finishedBefore = renderables.All((RenderableEntry entry) => entry.renderable.HasPendingPasses(entry));
+		for (int i = 0; i < 2; i++)
+		{
+			foreach (RenderableEntry entry in renderables)
+			{
+				if (i == 0)
+				{
+					entry.sortKey = scheduler.GetPolyBudget();
+				}
+				entry.BindTargets();
+				entry.renderable.RenderFrame(i == 1, sceneTexture, sceneTargetView, renderTargets, entry);
+			}
+			if (i == 0)
+			{
+				mipDownsampler.Build(renderTargets);
+			}
+		}
+		UpdateFrameStats(!finishedBefore);
+		scheduler.UpdateFrame(GetRenderSize());
+		renderCallback?.Invoke();
+		RenderFrame();
+		return !renderables.All((RenderableEntry entry) => entry.renderable.HasPendingPasses(entry));
 	}
 
 	public void RenderFrame()
@@ -477,7 +534,7 @@ public sealed class ViewRenderer
 		postProcessor?.DrawOverlay(GetRenderSize(), backBufferView, renderTargets.GetTexture());
 		if (DebugCapture)
 		{
-			debugOverlay.Draw(GetRenderSize());
+			Overlay.Draw(GetRenderSize());
 		}
 		// Unbinds the render targets before Present so the back buffer is not still bound as a
 		// render target.

@@ -133,12 +133,12 @@ public sealed class ViewportRenderer : IRenderable2
         this.resourceCounter = counter;
     }
 
-    public void PushPickItem(bhn item)
+    public void PushPickItem(IRenderPass item)
     {
         this.pickStack.yas(item);
     }
 
-    public bhn PopPickItem()
+    public IRenderPass PopPickItem()
     {
         return this.pickStack.yat();
     }
@@ -287,16 +287,16 @@ public sealed class ViewportRenderer : IRenderable2
             var csCollector = this.pickStack.yar();
             if (csCollector != null)
             {
-                baj cb = new()
+                ShaderBundle cb = new()
                 {
-                    vkf = this.containers,
-                    vkh = this.renderStates.GetShaderSet(this.containers.imc()),
-                    vkg = this.indirectDraw.Shaders,
-                    vki = this.cutlineGenerator.Shaders,
-                    vkj = this.renderer.yyw,
+                    Device = this.containers,
+                    FjShaders = this.renderStates.GetShaderSet(this.containers.imc()),
+                    GsShaders = this.indirectDraw.Shaders,
+                    AilShaders = this.cutlineGenerator.Shaders,
+                    BleShaders = this.renderer.yyw,
                 };
 
-                csCollector.__na86bd415ef53b98d92cc6ee1(cb);
+                csCollector.Attach(cb);
             }
 
             D3D11.ID3D11DeviceContext ctx = GraphicsDevice.Context11;
@@ -320,7 +320,7 @@ public sealed class ViewportRenderer : IRenderable2
 
         if (foregroundOnlyCycle)
         {
-            state.__n637f97d3eefe33e33acf9fa9();
+            state.BindTargets();
         }
 
         this.RenderPass(frame, renderTargets.GetExtent(), ref state.sortKey);
@@ -361,13 +361,13 @@ public sealed class ViewportRenderer : IRenderable2
     /// </summary>
     public void RenderPass(TransparencyPass.FrameState renderMode, MipChain mipChain, ref int queryIndex)
     {
-        baj cb = new()
+        ShaderBundle cb = new()
         {
-            vkf = this.containers,
-            vkh = this.renderStates.GetShaderSet(this.containers.imc()),
-            vkg = this.indirectDraw.Shaders,
-            vki = this.cutlineGenerator.Shaders,
-            vkj = this.renderer.yyw,
+            Device = this.containers,
+            FjShaders = this.renderStates.GetShaderSet(this.containers.imc()),
+            GsShaders = this.indirectDraw.Shaders,
+            AilShaders = this.cutlineGenerator.Shaders,
+            BleShaders = this.renderer.yyw,
         };
 
         this.containers?.iml(this.UpdateMemoryUsage);
@@ -385,7 +385,7 @@ public sealed class ViewportRenderer : IRenderable2
         ctx.VSSetShaderResources(0, new D3D11.ID3D11ShaderResourceView[] { this.containers.ill(), this.containers.ilo(), this.containers.ilr(), this.containers.ils(), this.overlayBuffer.ShaderView });
 
         this.renderStates.ApplyDrawStates(renderMode.IsRemoved());
-        this.pickStack.yar()?.__nbad354bdde13ca8151cd42bb(cb);
+        this.pickStack.yar()?.Detach(cb);
 
         // Culling and indirect argument generation run only for frames that are not removed.
         // Removed frames redraw the existing buckets with the overlay pass.
@@ -425,7 +425,7 @@ public sealed class ViewportRenderer : IRenderable2
 
         if (renderMode.IsNotRemoved())
         {
-            this.transparencyPass.OpaqueTracker.lbg(cb.vkj, this.renderer, 0, this.ResolveSettings());
+            this.transparencyPass.OpaqueTracker.lbg(cb.BleShaders, this.renderer, 0, this.ResolveSettings());
         }
         else
         {
@@ -450,26 +450,26 @@ public sealed class ViewportRenderer : IRenderable2
 
             // Tracker indices are last-item indices. With ilt() items as the opaque range, the
             // opaque index is ilt()-1 and the transparent index is ilm()-1.
-            this.transparencyPass.OpaqueTracker.lbh(cb.vkj, this.renderer, this.containers.ilt() - 1, this.ResolveSettings());
-            this.transparencyPass.TransparentTracker.lbh(cb.vkj, this.renderer, this.containers.ilm() - 1, this.ResolveSettings());
+            this.transparencyPass.OpaqueTracker.lbh(cb.BleShaders, this.renderer, this.containers.ilt() - 1, this.ResolveSettings());
+            this.transparencyPass.TransparentTracker.lbh(cb.BleShaders, this.renderer, this.containers.ilm() - 1, this.ResolveSettings());
         }
 
         ctx.VSUnsetShaderResources(0, 5);
         ctx.CSUnsetShaderResources(0, 5);
 
-        this.pickStack.yar()?.__ndd146b1cc899a1fa75068fda();
+        this.pickStack.yar()?.Release();
     }
 
     /// <summary>
     /// Draws the six bucket ranges for one pass kind, issuing one indexed indirect draw per count
     /// mode. Ranges whose Last is 0 are skipped, as are modes without an args buffer.
     /// </summary>
-    private void DrawBuckets(TaskCuller.PassKind kind, bool clipped, bool secondary, baj cb)
+    private void DrawBuckets(TaskCuller.PassKind kind, bool clipped, bool secondary, ShaderBundle cb)
     {
         var separate = kind == TaskCuller.PassKind.Overlay | secondary;
 
         this.drawStage.pzk(this.culler.Buckets);
-        this.renderStates.BindShadersAndConstants(separate, secondary, this.ResolveSettings(), clipped, cb.vkh, this.resourceCounter.fer(), this.containers.ily(), this.containers.ilc().ipd);
+        this.renderStates.BindShadersAndConstants(separate, secondary, this.ResolveSettings(), clipped, cb.FjShaders, this.resourceCounter.fer(), this.containers.ily(), this.containers.ilc().ipd);
 
         // Six is the number of bucket ranges per pass kind that GetRange serves.
         for (var j = 0; j < 6; j++)
@@ -507,14 +507,14 @@ public sealed class ViewportRenderer : IRenderable2
         this.culler.Cull(settings, new Vortice.Mathematics.Int2(0, this.containers.ilt()), this.ResolveSettings(), mipChain, this.transparencyPass.StatusBuffer, this.transparencyPass.OpaqueQueryLayer.eng, Desktop.Settings.Instance.Splatting && this.pickStack.yaq(), this.renderer.yyy, this.transparencyPass.OpaqueTracker.lao, this.buffers, this.stats, this.drawStage.pze);
     }
 
-    private void DrawOpaque(bool removed, baj cb)
+    private void DrawOpaque(bool removed, ShaderBundle cb)
     {
         var passKind = removed ? TaskCuller.PassKind.Overlay : TaskCuller.PassKind.Opaque;
         this.DrawBuckets(passKind, false, false, cb);
 
         if (!removed)
         {
-            this.indirectDraw.DrawIndirect(this.culler.Buckets, this.ResolveSettings(), false, this.containers.ily(), cb.vkg);
+            this.indirectDraw.DrawIndirect(this.culler.Buckets, this.ResolveSettings(), false, this.containers.ily(), cb.GsShaders);
             this.renderStates.ApplyRasterState();
         }
 
@@ -538,9 +538,9 @@ public sealed class ViewportRenderer : IRenderable2
 
             // Cutlines are rendered for the masked, opaque and overlay buckets in this order, all
             // into the same half-float target.
-            this.cutlineGenerator.RenderCutlines(this.culler.Buckets, TaskCuller.PassKind.Masked, this.ResolveSettings(), this.cutlineBinding, cb.vki);
-            this.cutlineGenerator.RenderCutlines(this.culler.Buckets, TaskCuller.PassKind.Opaque, this.ResolveSettings(), this.cutlineBinding, cb.vki);
-            this.cutlineGenerator.RenderCutlines(this.culler.Buckets, TaskCuller.PassKind.Overlay, this.ResolveSettings(), this.cutlineBinding, cb.vki);
+            this.cutlineGenerator.RenderCutlines(this.culler.Buckets, TaskCuller.PassKind.Masked, this.ResolveSettings(), this.cutlineBinding, cb.AilShaders);
+            this.cutlineGenerator.RenderCutlines(this.culler.Buckets, TaskCuller.PassKind.Opaque, this.ResolveSettings(), this.cutlineBinding, cb.AilShaders);
+            this.cutlineGenerator.RenderCutlines(this.culler.Buckets, TaskCuller.PassKind.Overlay, this.ResolveSettings(), this.cutlineBinding, cb.AilShaders);
         }
     }
 
@@ -570,7 +570,7 @@ public sealed class ViewportRenderer : IRenderable2
     /// Transparent drawing reuses the opaque and overlay buckets in secondary mode. Unclipped
     /// buckets come first, then clipped ones when planes exist.
     /// </summary>
-    private void DrawTransparent(baj cb)
+    private void DrawTransparent(ShaderBundle cb)
     {
         this.DrawBuckets(TaskCuller.PassKind.Opaque, false, true, cb);
         this.DrawBuckets(TaskCuller.PassKind.Overlay, false, true, cb);
@@ -581,7 +581,7 @@ public sealed class ViewportRenderer : IRenderable2
             this.DrawBuckets(TaskCuller.PassKind.Overlay, true, true, cb);
         }
 
-        this.indirectDraw.DrawIndirect(this.culler.Buckets, this.ResolveSettings(), true, 0, cb.vkg);
+        this.indirectDraw.DrawIndirect(this.culler.Buckets, this.ResolveSettings(), true, 0, cb.GsShaders);
     }
 
     public void SetFrameSize(int width, int height, int samples)

@@ -6,6 +6,20 @@ using System.IO;
 static class ConfigHelper
 {
     /// <summary>
+    /// The measurer of a font (null: the program's own). The glyph tables of the fonts are
+    /// resources not in the tree, so a font has no glyphs and one blank atlas page: text gets its
+    /// frames and no characters.
+    /// </summary>
+    public static TextMeasurer mim(string fontName)
+    {
+        TextMeasurer measurer = new TextMeasurer();
+        measurer.SetGlyphs(new Dictionary<char, Token>());
+        measurer.SetKerningPairs(new Dictionary<KerningKey, int>());
+        measurer.SetSegments(new[] { new GlyphSource(0, typeof(ConfigHelper).Assembly.GetName().Name + "." + StringResolver.GetString(1490418033)) });
+        return measurer;
+    }
+
+    /// <summary>
     /// A name starting with the resolved prefix is read from this assembly, with its first 12
     /// characters replaced by the resolved base name; any other name is loaded from the assembly
     /// named by the text before its first dot.

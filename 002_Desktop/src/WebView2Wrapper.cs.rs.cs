@@ -6,26 +6,6 @@ using System.Runtime.InteropServices;
 
 #endregion
 
-[StructLayout(LayoutKind.Sequential, Pack = 16, Size = 224)]
-public struct PathBuilder
-{
-    public Router Router;
-    public BoundingSlots Scheduler;
-
-    public static PathBuilder BuildRoute(List<ShapeInstance> shapes, Matrix4x4 transform)
-    {
-        var c = default(PathBuilder);
-        var shapeList = shapes;
-
-        var lines = shapeList.Select((s) => s.GetShape()).ToList();
-
-        c.Router.SetRoute(lines, transform);
-        c.Scheduler.FillSlots(shapes);
-
-        return c;
-    }
-}
-
 internal sealed class PathFactory
 {
     private static object CompleteNullReference(Vector33 paramPosition, object[] paramGroupElements, float[] paramTimespanSeconds)

@@ -9,7 +9,7 @@ using Vortice.DXGI;
 using Vortice.Mathematics;
 using DXUtils = WinDX.DXUtils;
 
-public sealed class ShaderDebugPass : bhn, IDisposable {
+public sealed class ShaderDebugPass : IRenderPass, IDisposable {
     public enum DebugMode {
         ElementID,
         InstanceID,
@@ -63,7 +63,7 @@ public sealed class ShaderDebugPass : bhn, IDisposable {
         currentKey = key;
 
         // Resetting the constants keeps only the key. The other fields are filled on each
-        // BindState before upload.
+        // Detach before upload.
         constants = new DebugConstants() { Key = currentKey };
         constantBuffer?.Dispose();
         constantBuffer = GraphicsDevice.Device11.CreateBuffer(
@@ -77,14 +77,14 @@ public sealed class ShaderDebugPass : bhn, IDisposable {
         return library.WithResource("DebugViewMeshShading.hlsl", "VSDebugViewMeshShading");
     }
     /// <summary>
-    /// Resources are keyed on the state's device and key, so call this before BindState.
+    /// Resources are keyed on the state's device and key, so call this before Detach.
     /// </summary>
-    public void ApplyState(baj state) { EnsureResources(state.vkh, state.vkg, state.vkf.ilc().ipd); }
-    public void BindState(baj state) {
+    public void Attach(ShaderBundle state) { EnsureResources(state.FjShaders, state.GsShaders, state.Device.ilc().ipd); }
+    public void Detach(ShaderBundle state) {
         // The state's shader libraries are replaced with the debug-wrapped ones built in
         // EnsureResources.
-        state.vkh = debugShaders;
-        state.vkg = indirectShaders;
+        state.FjShaders = debugShaders;
+        state.GsShaders = indirectShaders;
         constants.DebugValue = ComputeDebugValue(ActiveDebugMode);
         // These static settings are read on every bind, so changing them takes effect on the next
         // frame without rebuilding resources.
@@ -96,11 +96,11 @@ public sealed class ShaderDebugPass : bhn, IDisposable {
         GraphicsDevice.Context11.VSSetConstantBuffer(1, constantBuffer);
         GraphicsDevice.Context11.PSSetConstantBuffer(1, constantBuffer);
     }
-    public void OnAttach() { }
-    public ShaderLibrary<DXUtils.EmptyEnum, DXUtils.EmptyEnum, abi.CS> PassThroughShaders(ShaderLibrary<DXUtils.EmptyEnum, DXUtils.EmptyEnum, abi.CS> library) { return library; }
-    public void OnDetach() { }
-    public bool NeedsUpdate() { return false; }
-    public bool IsSupported() { return true; }
+    public void Reset() { }
+    public ShaderLibrary<DXUtils.EmptyEnum, DXUtils.EmptyEnum, abi.CS> Transform(ShaderLibrary<DXUtils.EmptyEnum, DXUtils.EmptyEnum, abi.CS> library) { return library; }
+    public void Release() { }
+    public bool IsValid() { return false; }
+    public bool IsInitialized() { return true; }
     public void Dispose() { constantBuffer?.Dispose(); }
 }
 public sealed partial class MeshletBuilder {

@@ -28,7 +28,7 @@ namespace Vortice.Direct3D11
     [Flags]
     public enum ColorWriteEnable { Red = 1, Green = 2, Blue = 4, Alpha = 8, All = 15 }
 
-    public enum ComparisonFunction { LessEqual, Greater, GreaterEqual, Always }
+    public enum ComparisonFunction { LessEqual, GreaterEqual, Always }
 
     public enum CullMode { None, Back }
     public enum FillMode { Wireframe, Solid }

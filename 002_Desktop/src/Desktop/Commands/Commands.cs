@@ -181,7 +181,7 @@ namespace Desktop.Commands
             // matrix convention must recheck this formula.
             var near = projection.M43 / (projection.M33 + 1);
 
-            LogAnalyzer.Record(ratio, GetNearPlaneDistance(), ProgressiveHandler.Diagnostics);
+            LogAnalyzer.Record(ratio, GetNearPlaneDistance(), ProgressiveHandler.Overlay);
 
             // Rebuilds the projection from aspect (M22/M11), vertical scale, near and ratio, so
             // the stored projection never carries the raw GL matrix.
@@ -857,7 +857,7 @@ namespace Desktop.Commands
                         out var result))
                     continue;
                 // Report the error
-                ProgressiveHandler.Diagnostics.ReportError(result);
+                ProgressiveHandler.Overlay.AddPersistentMessage(result);
             }
         }
 
@@ -907,7 +907,7 @@ namespace Desktop.Commands
                     out var result))
                 return;
             // Report the error
-            ProgressiveHandler.Diagnostics.ReportError(result);
+            ProgressiveHandler.Overlay.AddPersistentMessage(result);
         }
 
         /// <summary>
@@ -954,7 +954,7 @@ namespace Desktop.Commands
                 return;
 
             // Report the error
-            ProgressiveHandler.Diagnostics.ReportError(result);
+            ProgressiveHandler.Overlay.AddPersistentMessage(result);
         }
 
         /// <summary>
@@ -986,7 +986,7 @@ namespace Desktop.Commands
                     CameraBuffer.CreateTranslation(center.ToFloatVector()), color.ToVector4F(), depthMode, out var result))
                 return;
                 // Report the error
-                ProgressiveHandler.Diagnostics.ReportError(result);
+                ProgressiveHandler.Overlay.AddPersistentMessage(result);
         }
 
 
@@ -1010,7 +1010,7 @@ namespace Desktop.Commands
                     color.ToVector4F(), depthMode, out var result))
                 return;
             // Report the error
-            ProgressiveHandler.Diagnostics.ReportError(result);
+            ProgressiveHandler.Overlay.AddPersistentMessage(result);
         }
 
         /// <summary>
@@ -1042,7 +1042,7 @@ namespace Desktop.Commands
                     CameraBuffer.CreateTranslation(position.ToFloatVector()), color.ToVector4F(), depthMode, out var result)) 
                 return;
             // Report the error
-            ProgressiveHandler.Diagnostics.ReportError(result);
+            ProgressiveHandler.Overlay.AddPersistentMessage(result);
         }
 
 
@@ -1065,7 +1065,7 @@ namespace Desktop.Commands
                 if (PendingOverlay.TryApplyEntryRange(bufferHandle, Overlays, line.From.ToFloatVector(), line.To.ToFloatVector(), line.Color.ToVector4F(), depthMode, thickness, dashSequence, out var result))
                     continue;
                 // Report the error
-                ProgressiveHandler.Diagnostics.ReportError(result);
+                ProgressiveHandler.Overlay.AddPersistentMessage(result);
             }
         }
 
@@ -1083,7 +1083,7 @@ namespace Desktop.Commands
                 CameraBuffer.Identity(),
                 color.ToVector4F(), depthMode, out var result)) 
                 // Report the error
-                ProgressiveHandler.Diagnostics.ReportError(result);
+                ProgressiveHandler.Overlay.AddPersistentMessage(result);
         }
 
         /// <summary>
@@ -2125,7 +2125,7 @@ namespace Desktop.Commands
 
             if (!string.IsNullOrWhiteSpace(descriptor) && _secondaryContext.IsLoaded())
             {
-                ProgressiveHandler.Diagnostics.ReportError("Ignore filter is not supported in comparison mode due to insufficient GPU memory for an additional per-pixel mask. Ignore filter not set.");
+                ProgressiveHandler.Overlay.AddPersistentMessage("Ignore filter is not supported in comparison mode due to insufficient GPU memory for an additional per-pixel mask. Ignore filter not set.");
             }
 
             Map.LoadColorMask(descriptor);

@@ -1,0 +1,9 @@
+public interface IRenderPass {
+bool IsInitialized();
+void Attach(ShaderBundle bundle);
+void Detach(ShaderBundle bundle);
+void Reset();
+ShaderLibrary<WinDX.DXUtils.EmptyEnum, WinDX.DXUtils.EmptyEnum, abi.CS> Transform(ShaderLibrary<WinDX.DXUtils.EmptyEnum, WinDX.DXUtils.EmptyEnum, abi.CS> library);
+void Release();
+bool IsValid();
+}
