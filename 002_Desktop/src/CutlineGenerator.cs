@@ -42,7 +42,7 @@ public sealed class CutlineGenerator : IDisposable
 		public CutlineBinding(ID3D11Buffer buffer, Format format, ShaderInputSignature signature)
 		{
 			int elementSize = FormatHelper.GetBitsPerPixel(format) / 8;
-			int elementCount = (int)((long)BufferHelper.GetSizeInBytes(buffer) / elementSize);
+			int elementCount = (int)((long)BufferExtensions.GetByteWidth(buffer) / elementSize);
 			// Each segment is two elements, so an odd trailing element is not counted. A 4096-byte
 			// buffer of a 64-bit format holds 512 elements, which is 256 segments.
 			SegmentCount = elementCount / 2;

@@ -26,6 +26,16 @@ public sealed class FilterStage
 
     }
 
+    /// <summary>Filters the scene's instances through the overlay's slots (hidden items drop out).</summary>
+    public void ywt(Containers scene, ID3D11ShaderResourceView overlay)
+    {
+        ID3D11DeviceContext context = GraphicsDevice.Context11;
+        context.CSSetShader(this.shaders.GetComputeShader(FilterKind.CS_FilterInstances));
+        context.CSSetShaderResources(0, new ID3D11ShaderResourceView[] { scene.ill(), scene.ilo(), scene.ilr(), scene.ils(), overlay });
+        context.Dispatch((scene.ilm() + 63) / 64, 1, 1);
+        context.CSUnsetShaderResources(0, 5);
+    }
+
 
 
 

@@ -109,7 +109,7 @@ public sealed class IndirectDrawResources : IDisposable
         // skipped entirely.
         for (int o = 0; o < 2; o++) {
             for (int i = 0; i < 2 * 3; i++) {
-                TaskCuller.ScanRange range = buckets.GetRange(TaskCuller.PassKind.Lines, i).Select(o > 0);
+                TaskCuller.ScanRange range = buckets.GetRange(TaskCuller.PassKind.Lines, i).GetScanRange(o > 0);
                 // Skips empty ranges, so no draw is issued for them.
                 if (range.Last == 0) {
                     continue;

@@ -85,7 +85,7 @@ public sealed partial class TaskCuller : IDisposable
 	#endregion
 
 	#region Culling
-	public void Cull(CullSettings settings, Int2 range, ClipVolume clipVolume, MipChain mipChain, TransparencyPass.OcclusionBuffer occlusion, SampleHistogram histogram, bool computePixelScale, Renderer.PickingTarget picking, StreamingBufferPair.GpuCounterBuffer counters, SceneTextures.DepthSource depth, DoubleBufferedStats stats, InstanceStore.InstanceData instances)
+	public void Cull(CullSettings settings, Int2 range, ClipVolume clipVolume, MipChain mipChain, TransparencyPass.OcclusionBuffer occlusion, SampleHistogram histogram, bool computePixelScale, Renderer.PickingTarget picking, StreamingBufferPair.GpuCounterBuffer counters, avj.avo depth, DoubleBufferedStats stats, aoi.aoj instances)
 	{
 		ID3D11DeviceContext context = GraphicsDevice.Context11;
 		// Bucket counts and indirect arguments are cleared before any dispatch, because the
@@ -147,8 +147,8 @@ public sealed partial class TaskCuller : IDisposable
 		context.UpdateSubresource(ref constants, cb, 0, 0, 0, null);
 		context.CSSetConstantBuffer(0, cb);
 		context.CSSetSampler(0, mipChain.GetSampler());
-		context.CSSetShaderResources(5, new ID3D11ShaderResourceView[] { mipChain.GetResourceView(), depth.Srv });
-		context.CSSetUnorderedAccessViews(0, new ID3D11UnorderedAccessView[] { instances.GetUav(), dispatchIndirect.ArgsUav, null, histogram.histogramView });
+		context.CSSetShaderResources(5, new ID3D11ShaderResourceView[] { mipChain.GetResourceView(), depth.sue });
+		context.CSSetUnorderedAccessViews(0, new ID3D11UnorderedAccessView[] { instances.pzw(), dispatchIndirect.ArgsUav, null, histogram.histogramView });
 		context.CSSetShader(csShader.GetShader(UsePreTaskShader ? ShaderKind.CS_PreTaskShader : ShaderKind.CS_NoopPreTaskShader));
 		// Tiles are 64 items wide and the count covers both partial end tiles. For example, range
 		// (0, 200) gives 200/64 - 0 + 1 = 4 tiles, and each thread group covers 64 tiles, so (4 +
@@ -169,7 +169,7 @@ public sealed partial class TaskCuller : IDisposable
 		// Rebinding slots 0-5 replaces the pre-task views, including the argument UAV, which must
 		// not stay bound while DispatchIndirect reads that buffer.
 		context.CSSetUnorderedAccessViews(0, new ID3D11UnorderedAccessView[] { Buckets.ItemUav, Buckets.CountUav, occlusion.UnorderedView, histogram.histogramView, picking.Uav, counters.CounterView });
-		context.CSSetShaderResource(6, instances.GetSrv());
+		context.CSSetShaderResource(6, instances.pzv());
 		context.DispatchIndirect(dispatchIndirect.ArgsBuffer, 0);
 
 		context.CSUnsetSampler(0);
@@ -293,7 +293,7 @@ public sealed partial class TaskCuller : IDisposable
 		public BucketView CreateView(int itemSize)
 		{
 			// Element count comes from the buffer's byte width, not from the requested capacity.
-			uint elementCount = BufferInfo.GetByteWidth(ItemBuffer) / 4u;
+			uint elementCount = BufferExtensions.GetByteWidth(ItemBuffer) / 4u;
 			return new BucketView((int)elementCount, itemSize, ItemSrv, ItemUav);
 		}
 

@@ -38,6 +38,26 @@ public sealed class SampleHistogram : IDisposable
         histogramView.Dispose();
     }
 
+    /// <summary>
+    /// Takes the counts ClearBuffers last copied out of the GPU histogram into Bins, PrimaryCount
+    /// and SecondaryCount.
+    /// </summary>
+    public void Reset()
+    {
+        using (Vortice.DataStream stream = DeviceContextExtensions.MapBufferForRead(GraphicsDevice.Context11, stagingBuffer))
+        {
+            stream.ReadRange(Bins, 0, Bins.Length);
+        }
+        GraphicsDevice.Context11.Unmap(stagingBuffer);
+        PrimaryCount = 0;
+        SecondaryCount = 0;
+        for (int bin = 0; bin < 32; bin++)
+        {
+            PrimaryCount += Bins[bin];
+            SecondaryCount += Bins[bin + 32];
+        }
+    }
+
     public void ClearBuffers()
     {
         DeviceContextExtensions.CopyResourceFrom(GraphicsDevice.Context11, histogramBuffer, stagingBuffer);

@@ -26,15 +26,15 @@ public sealed partial class StreamingBufferPair : IDisposable
 
     public void ApplyState(TransparencyPass.FrameState frame, bool enable)
     {
-        // A Full request resets both windows and picks up the enable flag. SecondaryOnly resets
+        // A Reset request resets both windows and picks up the enable flag. ResetSecondary resets
         // only Right. Any other kind leaves the windows as they are.
-        if (frame.Kind == TransparencyPass.RequestKind.Full)
+        if (frame.Kind == TransparencyPass.RequestKind.Reset)
         {
             Left.Reset();
             Right.Reset();
             enabled = enable;
         }
-        else if (frame.Kind == TransparencyPass.RequestKind.SecondaryOnly)
+        else if (frame.Kind == TransparencyPass.RequestKind.ResetSecondary)
         {
             Right.Reset();
         }

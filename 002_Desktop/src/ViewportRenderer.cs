@@ -400,12 +400,12 @@ public sealed class ViewportRenderer : IRenderable2
                 this.CullOpaque(renderMode, mipChain);
             }
 
-            if (this.transparencyPass.OpaqueTracker.lbc())
+            if (this.transparencyPass.OpaqueTracker.HasAnySpan())
             {
                 this.renderer.yzi(this.transparencyPass.OpaqueTracker);
             }
 
-            if (!this.transparencyPass.OpaqueQueryLayer.enm())
+            if (!this.transparencyPass.OpaqueQueryLayer.IsBlocked())
             {
                 this.drawStage.pzj(this.culler.Buckets.CountUav, this.culler.CountMode, this.stats, false);
                 this.indirectDraw.DispatchDrawCommands(this.culler.Buckets.CountUav);
@@ -418,14 +418,14 @@ public sealed class ViewportRenderer : IRenderable2
             }
         }
 
-        if (!this.transparencyPass.OpaqueQueryLayer.enm())
+        if (!this.transparencyPass.OpaqueQueryLayer.IsBlocked())
         {
             this.DrawOpaque(renderMode.IsRemoved(), cb);
         }
 
         if (renderMode.IsNotRemoved())
         {
-            this.transparencyPass.OpaqueTracker.lbg(cb.BleShaders, this.renderer, 0, this.ResolveSettings());
+            this.transparencyPass.OpaqueTracker.RenderLeft(cb.BleShaders, this.renderer, 0, this.ResolveSettings());
         }
         else
         {
@@ -436,12 +436,12 @@ public sealed class ViewportRenderer : IRenderable2
                 this.CullTransparent(renderMode, mipChain);
             }
 
-            if (this.transparencyPass.TransparentTracker.lbc())
+            if (this.transparencyPass.TransparentTracker.HasAnySpan())
             {
                 this.renderer.yzi(this.transparencyPass.TransparentTracker);
             }
 
-            if (this.transparencyPass.TransparentQueryLayer.ewn())
+            if (!this.transparencyPass.TransparentQueryLayer.IsBlocked())
             {
                 this.drawStage.pzj(this.culler.Buckets.CountUav, this.culler.CountMode, this.stats, true);
                 this.indirectDraw.DispatchDrawCommands(this.culler.Buckets.CountUav);
@@ -450,8 +450,8 @@ public sealed class ViewportRenderer : IRenderable2
 
             // Tracker indices are last-item indices. With ilt() items as the opaque range, the
             // opaque index is ilt()-1 and the transparent index is ilm()-1.
-            this.transparencyPass.OpaqueTracker.lbh(cb.BleShaders, this.renderer, this.containers.ilt() - 1, this.ResolveSettings());
-            this.transparencyPass.TransparentTracker.lbh(cb.BleShaders, this.renderer, this.containers.ilm() - 1, this.ResolveSettings());
+            this.transparencyPass.OpaqueTracker.RenderRight(cb.BleShaders, this.renderer, this.containers.ilt() - 1, this.ResolveSettings());
+            this.transparencyPass.TransparentTracker.RenderRight(cb.BleShaders, this.renderer, this.containers.ilm() - 1, this.ResolveSettings());
         }
 
         ctx.VSUnsetShaderResources(0, 5);
@@ -474,7 +474,7 @@ public sealed class ViewportRenderer : IRenderable2
         // Six is the number of bucket ranges per pass kind that GetRange serves.
         for (var j = 0; j < 6; j++)
         {
-            var range = this.culler.Buckets.GetRange(kind, j).cbn(clipped);
+            var range = this.culler.Buckets.GetRange(kind, j).GetScanRange(clipped);
             if (range.Last == 0)
             {
                 continue;
@@ -499,12 +499,12 @@ public sealed class ViewportRenderer : IRenderable2
         settings.ResetCounters = frame.IsInitial();
         settings.IsSecondary = frame.ShouldCheckFirstPass();
         settings.UseAlternate = false;
-        settings.MinDistance = this.transparencyPass.OpaqueQueryLayer.enk();
-        settings.MaxDistance = this.transparencyPass.OpaqueQueryLayer.enl();
+        settings.MinDistance = this.transparencyPass.OpaqueQueryLayer.GetPrimaryAngle();
+        settings.MaxDistance = this.transparencyPass.OpaqueQueryLayer.GetSecondaryAngle();
         settings.ItemLimit = (int)this.transparencyPass.GetVisibilityState();
 
         // Opaque items occupy the range [0, ilt()); transparent items follow in [ilt(), ilm()).
-        this.culler.Cull(settings, new Vortice.Mathematics.Int2(0, this.containers.ilt()), this.ResolveSettings(), mipChain, this.transparencyPass.StatusBuffer, this.transparencyPass.OpaqueQueryLayer.eng, Desktop.Settings.Instance.Splatting && this.pickStack.yaq(), this.renderer.yyy, this.transparencyPass.OpaqueTracker.lao, this.buffers, this.stats, this.drawStage.pze);
+        this.culler.Cull(settings, new Vortice.Mathematics.Int2(0, this.containers.ilt()), this.ResolveSettings(), mipChain, this.transparencyPass.StatusBuffer, this.transparencyPass.OpaqueQueryLayer.frameTimer, Desktop.Settings.Instance.Splatting && this.pickStack.yaq(), this.renderer.yyy, this.transparencyPass.OpaqueTracker.Upload, this.buffers, this.stats, this.drawStage.pze);
     }
 
     private void DrawOpaque(bool removed, ShaderBundle cb)
@@ -547,22 +547,22 @@ public sealed class ViewportRenderer : IRenderable2
     private void CullTransparent(TransparencyPass.FrameState frame, MipChain mipChain)
     {
         TaskCuller.CullSettings settings = default;
-        settings.ResetCounters = this.transparencyPass.TransparentQueryLayer.ewf();
+        settings.ResetCounters = this.transparencyPass.TransparentQueryLayer.IsPrimaryOnly();
         settings.IsSecondary = frame.ShouldCheckFirstPass();
         settings.UseAlternate = true;
-        settings.MinDistance = this.transparencyPass.TransparentQueryLayer.ewh();
-        settings.MaxDistance = this.transparencyPass.TransparentQueryLayer.ewh();
+        settings.MinDistance = this.transparencyPass.TransparentQueryLayer.GetSecondaryAngle();
+        settings.MaxDistance = this.transparencyPass.TransparentQueryLayer.GetSecondaryAngle();
         settings.ItemLimit = (int)this.transparencyPass.GetVisibilityState();
 
         this.culler.Cull(settings,
             new Vortice.Mathematics.Int2(this.containers.ilt(),
                 this.containers.ilm()),
             this.ResolveSettings(), mipChain, this.transparencyPass.StatusBuffer,
-            this.transparencyPass.TransparentQueryLayer.evz,
+            this.transparencyPass.TransparentQueryLayer.frameTimer,
             Desktop.Settings.Instance.Splatting
                 && this.pickStack.yaq(),
             this.renderer.yyy,
-            this.transparencyPass.TransparentTracker.lao, this.buffers,
+            this.transparencyPass.TransparentTracker.Upload, this.buffers,
             this.stats, this.drawStage.pze);
     }
 
@@ -701,7 +701,7 @@ public sealed class ViewportRenderer : IRenderable2
         long[] rs =
         [
             SizeOf(this.containers?.ilk()),
-            (uint)(this.containers != null ? (int)axs.umc(this.containers.iln()) : 0),
+            (uint)(this.containers != null ? (int)BufferExtensions.GetByteWidth(this.containers.iln()) : 0),
             SizeOf(this.containers?.ilp()),
             SizeOf(this.containers?.ilq()),
             SizeOf(this.culler?.Buckets?.ItemBuffer),
@@ -715,6 +715,6 @@ public sealed class ViewportRenderer : IRenderable2
 
     private static long SizeOf(D3D11.ID3D11Buffer buffer)
     {
-        return buffer == null ? 0 : axs.umc(buffer);
+        return buffer == null ? 0 : BufferExtensions.GetByteWidth(buffer);
     }
 }

@@ -174,6 +174,9 @@ namespace Vortice.Direct3D11
             resource.Write(subresource, bytes, rowPitch, depthPitch, region);
         }
 
+        public void UpdateSubresource<T>(T value, ID3D11Resource resource, int subresource = 0, int rowPitch = 0, int depthPitch = 0, Box? region = null) where T : struct
+            => UpdateSubresource(ref value, resource, subresource, rowPitch, depthPitch, region);
+
         public void UpdateSubresource<T>(T[] data, ID3D11Resource resource, int subresource = 0, int rowPitch = 0, int depthPitch = 0, Box? region = null) where T : struct
             => resource.Write(subresource, MemoryMarshal.AsBytes(data.AsSpan()), rowPitch, depthPitch, region);
 

@@ -1,0 +1,34 @@
+using System;
+
+public sealed partial class TaskCuller
+{
+	/// <summary>
+	/// The bucket groups of a frame, six buckets each (BucketBuffers.GetRange): what the draw
+	/// passes take, in the order they lie in the buckets.
+	/// </summary>
+	public enum PassKind
+	{
+		Opaque,
+		Masked,
+		Transparent,
+		Overlay,
+		Lines
+	}
+
+	/// <summary>
+	/// Sizes the buckets for a scene: every bucket can take all items. The see-through items
+	/// follow the opaque ones.
+	/// </summary>
+	public void bzv(Containers scene)
+	{
+		ReleaseBuckets();
+		int[] counts = new int[Enum.GetValues(typeof(PassKind)).Length * 6];
+		for (int i = 0; i < counts.Length; i++)
+		{
+			counts[i] = scene.ilm();
+		}
+		Buckets = new BucketBuffers(counts, scene.ilm());
+		numFragments = scene.ilt();
+		numTransparentObjects = scene.ilv();
+	}
+}

@@ -1,0 +1,60 @@
+using System;
+using Vortice.Direct3D11;
+using Vortice.DXGI;
+using WinDX.DXUtils;
+
+/// <summary>
+/// Builds the per-item state of a scene: one uint per item combining its overlay slot (hidden,
+/// coloured) and its clip class (wa), read by the culler, picking and snapping.
+/// </summary>
+public sealed class avj
+{
+	/// <summary>The item states: suc items, in sud, seen through sue (and written through Uav).</summary>
+	public sealed class avo : IDisposable
+	{
+		public readonly int suc;
+
+		public readonly ID3D11Buffer sud;
+
+		public readonly ID3D11ShaderResourceView sue;
+
+		public readonly ID3D11UnorderedAccessView Uav;
+
+		public avo(int count)
+		{
+			suc = count;
+			int elements = Math.Max(1, count);
+			sud = GraphicsDevice.Device11.CreateBuffer(elements * 4, BindFlags.ShaderResource | BindFlags.UnorderedAccess);
+			sue = GraphicsDevice.Device11.CreateShaderResourceView(sud, new ShaderResourceViewDescription(sud, Format.R32_UInt, 0, elements, BufferExtendedShaderResourceViewFlags.None));
+			Uav = GraphicsDevice.Device11.CreateUnorderedAccessView(sud, new UnorderedAccessViewDescription(sud, Format.R32_UInt, 0, elements, BufferUnorderedAccessViewFlags.None));
+		}
+
+		public void Dispose()
+		{
+			Uav.Dispose();
+			sue.Dispose();
+			sud.Dispose();
+		}
+	}
+
+	private enum Kernel
+	{
+		CSItemState
+	}
+
+	private readonly ShaderLibrary<EmptyEnum, EmptyEnum, Kernel> shaders = new ShaderLibrary<EmptyEnum, EmptyEnum, Kernel>(GraphicsDevice.Device11, "ViewportRenderer.hlsl", "Shaders", StringResolver.GetString(1490419578));
+
+	public avo stl(Containers scene, ID3D11ShaderResourceView overlay)
+	{
+		avo states = new avo(scene.ilm());
+		ID3D11DeviceContext context = GraphicsDevice.Context11;
+		context.ClearUnorderedAccessView(states.Uav, new Vortice.Mathematics.Int4(0));
+		context.CSSetShader(shaders.GetComputeShader(Kernel.CSItemState));
+		context.CSSetShaderResources(0, new ID3D11ShaderResourceView[] { scene.ill(), scene.ilo(), scene.ilr(), scene.ils(), overlay });
+		context.CSSetUnorderedAccessView(0, states.Uav);
+		context.Dispatch((scene.ilm() + 63) / 64, 1, 1);
+		context.CSUnsetUnorderedAccessView(0);
+		context.CSUnsetShaderResources(0, 5);
+		return states;
+	}
+}
