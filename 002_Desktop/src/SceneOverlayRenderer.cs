@@ -33,6 +33,28 @@ public sealed class SceneOverlayRenderer
 
 	private readonly OverlayLayer overlayLayer;
 
+	public SceneOverlayRenderer()
+	{
+		textureCache = new Dictionary<string, TextureLoader>();
+		failedTextures = new Dictionary<string, DateTime>();
+		textRenderer = new Lazy<TextRenderer>(() => new TextRenderer(null));
+		overlayLayer = new OverlayLayer();
+		layers = new SlotRegistry2();
+		offscreenPass = new qg();
+		spriteEffect = new ShaderHelper.ShadingEffect { Blend = new ShaderHelper.BlendSettings(), Cull = CullMode.None, DepthWrite = false };
+		overlayEffect = new ShaderHelper.ShadingEffect { Blend = new ShaderHelper.BlendSettings(), Cull = CullMode.None, DepthWrite = false };
+		// A unit quad from -1 to 1, so a scale of size / extent covers size pixels of clip space.
+		quadBatch = new PrimitiveBatch(4);
+		quadBatch.AddVertex(-1f, -1f, 0f);
+		quadBatch.AddTexCoord(0f, 1f);
+		quadBatch.AddVertex(-1f, 1f, 0f);
+		quadBatch.AddTexCoord(0f, 0f);
+		quadBatch.AddVertex(1f, -1f, 0f);
+		quadBatch.AddTexCoord(1f, 1f);
+		quadBatch.AddVertex(1f, 1f, 0f);
+		quadBatch.AddTexCoord(1f, 0f);
+	}
+
 	private TextRenderer GetTextRenderer()
 	{
 		return textRenderer.Value;
@@ -357,36 +379,5 @@ public sealed class SceneOverlayRenderer
 	public void ResetLayers()
 	{
 		layers.Reset();
-	}
-}
-public sealed class TexturedQuad : VertexSource
-{
-	protected int SegmentCount;
-
-	public TexturedQuad(BinaryAccessor positions, BinaryAccessor indices, BinaryAccessor texCoords, Stream textureStream, PrimitiveTopology topology, BoundingBox3 bounds, int segmentCount = 5)
-		: base(topology, bounds)
-	{
-		SegmentCount = segmentCount;
-		ConstantData = new TextureLoader(textureStream, true, SegmentCount, true);
-		TextureView = ConstantData.GetShaderResourceView();
-		AddElementFromStream(positions, StringResolver.GetString(1490390038), 0, Format.R32G32B32_Float, InputClassification.PerVertexData, 0);
-		SetIndexStream(indices);
-		AddElementFromStream(texCoords, StringResolver.GetString(1490372037), 0, Format.R32G32_Float, InputClassification.PerVertexData, 0);
-	}
-
-	public override void BindTo(ShaderInputSignature signature, ID3D11DeviceContext context)
-	{
-		// Mips are generated once, on the first bind, and IsCached stops them being built again.
-		if (ConstantData != null && ConstantData.GenerateMips && !ConstantData.IsCached)
-		{
-			GraphicsDevice.Context11.GenerateMips(TextureView);
-			ConstantData.IsCached = true;
-		}
-		ApplyInputLayout(signature, context);
-		DeviceContextExtensions.SetVertexBuffers(context, 0, VertexBuffers);
-		context.IASetIndexBuffer(IndexBuffer, IndexFormat, 0);
-		context.IASetPrimitiveTopology(Topology);
-		context.PSSetShaderResource(0, TextureView);
-		context.DrawIndexed(IndexCount, 0, 0);
 	}
 }

@@ -268,7 +268,7 @@ public sealed class TextureLoader : IDisposable
                 BindFlags = BindFlags.ShaderResource,
                 Usage = ResourceUsage.Immutable,
                 CPUAccessFlags = CpuAccessFlags.None,
-                Format = dds.Format,
+                Format = (Format)dds.Format,
                 MipLevels = 1,
                 MiscFlags = ResourceOptionFlags.None,
                 SampleDescription = new SampleDescription(1, 0)

@@ -53,7 +53,7 @@ namespace Vortice.Direct3D11
     public enum DeviceCreationFlags { None = 0 }
 
     public enum Feature { Options }
-    public enum InputClassification { PerVertexData }
+    public enum InputClassification { PerVertexData, PerInstanceData }
     public enum MapMode { Read }
 
     [Flags]
@@ -191,12 +191,21 @@ namespace Vortice.Direct3D11
     public struct InputElementDescription
     {
         public string SemanticName;
-        public int SemanticIndex, Slot;
+        public int SemanticIndex, Slot, AlignedByteOffset, InstanceDataStepRate;
         public Format Format;
+        public InputClassification Classification;
 
         public InputElementDescription(string semanticName, int semanticIndex, Format format, int slot)
         {
             SemanticName = semanticName; SemanticIndex = semanticIndex; Format = format; Slot = slot;
+            AlignedByteOffset = InstanceDataStepRate = 0;
+            Classification = InputClassification.PerVertexData;
+        }
+
+        public InputElementDescription(string semanticName, int semanticIndex, Format format, int alignedByteOffset, int slot, InputClassification classification, int instanceDataStepRate)
+            : this(semanticName, semanticIndex, format, slot)
+        {
+            AlignedByteOffset = alignedByteOffset; Classification = classification; InstanceDataStepRate = instanceDataStepRate;
         }
     }
 
