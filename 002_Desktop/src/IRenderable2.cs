@@ -12,10 +12,11 @@ public interface IRenderable2
 	void SetFrameSize(int width, int height, int sampleCount);
 
 	/// <summary>
-	/// checkOnly false draws the next part of the frame into target; true only updates the state's
-	/// flags (ViewRenderer calls every renderable with false, then with true).
+	/// ViewRenderer calls every renderable twice a frame: first (foreground false) to draw its next
+	/// part into target, then (true) for the foreground, where the viewport draws its see-through
+	/// items and the others only update the state's flags.
 	/// </summary>
-	void RenderFrame(bool checkOnly, ID3D11Texture2D target, ID3D11RenderTargetView targetView, RenderTargetSet renderTargets, ViewRenderer.RenderableState state);
+	void RenderFrame(bool foreground, ID3D11Texture2D target, ID3D11RenderTargetView targetView, RenderTargetSet renderTargets, ViewRenderer.RenderableState state);
 
 	/// <summary>True when this renderable composes the whole picture itself (RenderUnsupported).</summary>
 	bool IsSupported();

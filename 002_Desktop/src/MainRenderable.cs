@@ -40,10 +40,10 @@ public sealed class MainRenderable : IRenderable2
 	{
 	}
 
-	/// <summary>The grid is drawn in the first pass of a frame; the second only marks it finished.</summary>
-	public void RenderFrame(bool checkOnly, ID3D11Texture2D target, ID3D11RenderTargetView targetView, RenderTargetSet renderTargets, ViewRenderer.RenderableState state)
+	/// <summary>The grid is drawn in the first call of a frame; the foreground call only marks it finished.</summary>
+	public void RenderFrame(bool foreground, ID3D11Texture2D target, ID3D11RenderTargetView targetView, RenderTargetSet renderTargets, ViewRenderer.RenderableState state)
 	{
-		if (checkOnly || state.isInitialized || !nom)
+		if (foreground || state.isInitialized || !nom)
 		{
 			state.isInitialized = true;
 			state.isQueued = true;
