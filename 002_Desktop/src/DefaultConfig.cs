@@ -2,7 +2,7 @@ internal sealed class DefaultConfig : ComponentBase
 {
     public DefaultConfig()
     {
-        SetBlendState(StringResolver.GetString(1490176245));
-        SetRasterizerState(StringResolver.GetString(1490176130));
+        SetName(StringResolver.GetString(1490176245));
+        SetProj4Name(StringResolver.GetString(1490176130));
     }
 };

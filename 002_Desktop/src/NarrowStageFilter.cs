@@ -27,8 +27,8 @@ internal class NarrowStageFilter : DualStepSolver
             int x = i * 2;
             int y = i * 2 + 1;
             double s, c;
-            xy[x] = MathUtil.EvaluateTrigSeries(lp[lat], s = Math.Sin(lp[lat]), c = Math.Cos(lp[lat]), en);
-            xy[y] = lp[lam] * c / Math.Sqrt(1.0 - EccentricitySquared() * s * s);
+            xy[y] = MathUtil.EvaluateTrigSeries(lp[lat], s = Math.Sin(lp[lat]), c = Math.Cos(lp[lat]), en);
+            xy[x] = lp[lam] * c / Math.Sqrt(1.0 - EccentricitySquared() * s * s);
             i++;
         }
     }
@@ -109,7 +109,7 @@ internal class NarrowStageFilter : DualStepSolver
     /// en is always rebuilt. m, n, cx and cy are set here only on the sphere; otherwise they keep
     /// their prior values until set and ComputeScale runs.
     /// </summary>
-    protected override void SetupProjection(ResourceHandle2 handle)
+    protected override void Initialize(ResourceHandle2 handle)
     {
         en = MathUtil.BuildCoefficients(EccentricitySquared());
         if (!IsEllipsoid())

@@ -41,50 +41,12 @@ int SetOffset(long offset);
 /// </summary>
 [UnmanagedFunctionPointer(CallingConvention.StdCall)]
 internal delegate int CountCallback(out uint count);
-/// <summary>
-/// The same vtable rule applies: slot order follows declaration order, so keep every member where
-/// it is.
-/// </summary>
-[ComImport]
-[Guid("23170F69-40C1-278A-0000-000600600000")]
-[InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
-internal interface ComArchive {
-/// <summary>
-/// Returns the raw HRESULT instead of throwing, so the caller must test it.
-/// </summary>
-[PreserveSig]
-int Register(IStreamHost stream, [In] ref ulong maxCheckStartPosition, [MarshalAs(UnmanagedType.Interface)] IDataSink callback);
-void Flush();
-uint GetVersion();
-void SetProperty(uint index, ItemProperty propertyId, ref VariantValue value);
-/// <summary>
-/// Raw HRESULT again, like Register, while the other members throw on failure.
-/// </summary>
-[PreserveSig]
-int ReadValues(uint[] indices, uint count, int mode, [MarshalAs(UnmanagedType.Interface)] StreamWriterBase callback);
-void GetArchiveProperty(uint propertyId, ref VariantValue value);
-uint GetRevision();
-/// <summary>
-/// The marshaller converts the returned BSTR to a string and frees it.
-/// </summary>
-void GetInfo(uint index, [MarshalAs(UnmanagedType.BStr)] out string name, out ItemProperty propertyId, out ushort varType);
-uint GetPropertyCount();
-void UpdateInfo(uint index, [MarshalAs(UnmanagedType.BStr)] string name, ref uint propertyId, ref ushort varType);
-}
 internal interface Asset : System.IEquatable<Asset> {
 string GetKey();
 System.Collections.Generic.IReadOnlyList<string> GetTags();
 }
 internal interface IRecordFormat {
 TimeSpan GetDuration();
-}
-public interface Context2 {
-BimServer.Rendering.PointClouds.Contracts.PointCloudProcessingData GetProcessingData(string path);
-BimServer.Rendering.PointClouds.Contracts.PointCloudProcessingNode GetProcessingNode(string name);
-void ProcessPoints(CacheEntry entry, Action<byte[], int, int> writer, string path, ref byte[] positions, ref byte[] colors);
-}
-internal interface SerializableBase {
-void Interpolate(ResourceHandle2 source, ResourceHandle2 target, double[] sourceValues, double[] targetValues, int start, int count);
 }
 internal interface IParameterBinder {
 void ApplyParameters(ParameterValue[] parameters, object[] values);
@@ -95,11 +57,6 @@ bool TryMerge(IMergeable other, out System.Collections.Generic.List<string> conf
 internal interface ServiceBase {
 string[] GetNames();
 ReflectiveModel GetModel(string name);
-}
-public sealed class ErrorInfo2 {
-public string Message;
-public Desktop.Commands.ErrorType Error;
-public bool IsFatal;
 }
 internal interface IRefreshable {
 void Refresh();
@@ -118,18 +75,9 @@ public float[] Weights;
 public Vector3 Origin;
 public float Scale;
 }
-internal struct AngularPoint {
-public double Easting;
-public double Northing;
-}
 internal interface IStatisticsSource {
 System.Collections.Generic.IList<Filter2> GetItems();
 }
 internal interface IParameterSet {
 DilutionOfPrecision GetCursor();
 }
-/// <summary>
-/// Same lifetime rule as CountCallback: hold the delegate for as long as native code may call it.
-/// </summary>
-[UnmanagedFunctionPointer(CallingConvention.StdCall)]
-internal delegate int QueryCallback([In] ref Guid classId, [In] ref Guid interfaceId, [MarshalAs(UnmanagedType.Interface)] out object instance);
