@@ -664,8 +664,8 @@ public sealed partial class CloudRenderer : IRenderable2
         CameraBuffer viewMatrix = new CameraBuffer(RenderSettings.GetProjectionMatrix());
         var mesh = clipVolume.ComputeMesh(true, null);
         constants.cameraCenter = mesh.Item1;
-        ClipState clipState = mesh.Item2;
-        constants.visibilityFlag = ((clipState != ClipState.None) ? 1 : 0);
+        ClipMode clipState = mesh.Item2;
+        constants.visibilityFlag = ((clipState != ClipMode.Normal) ? 1 : 0);
         constants.scale = (float)loader.Tolerance;
         constants.shadingFlag = (int)GetColorChannel();
         IEnumerable<CacheEntry> enumerable = from entry in loader.Results
