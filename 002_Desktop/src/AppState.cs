@@ -18,6 +18,8 @@ internal static class AppState
     // Private browsing: the visit history records nothing; nothing sets it in this build.
     public static bool IsPrivate;
 
+    // Index of the display adapter the Direct3D device is created on (0: the first).
+    public static int vel;
     // Start flags carried in each diagnostics report; nothing sets them in this build.
     public static bool StartupOption1, StartupOption2, StartupOption3;
 

@@ -29,9 +29,31 @@ public sealed class SceneOverlayRenderer
 
 	private readonly Lazy<TextRenderer> textRenderer;
 
-	private ew layers;
+	private SlotRegistry2 layers;
 
 	private readonly OverlayLayer overlayLayer;
+
+	public SceneOverlayRenderer()
+	{
+		textureCache = new Dictionary<string, TextureLoader>();
+		failedTextures = new Dictionary<string, DateTime>();
+		textRenderer = new Lazy<TextRenderer>(() => new TextRenderer(null));
+		overlayLayer = new OverlayLayer();
+		layers = new SlotRegistry2();
+		offscreenPass = new qg();
+		spriteEffect = new ShaderHelper.ShadingEffect { Blend = new ShaderHelper.BlendSettings(), Cull = CullMode.None, DepthWrite = false };
+		overlayEffect = new ShaderHelper.ShadingEffect { Blend = new ShaderHelper.BlendSettings(), Cull = CullMode.None, DepthWrite = false };
+		// A unit quad from -1 to 1, so a scale of size / extent covers size pixels of clip space.
+		quadBatch = new PrimitiveBatch(4);
+		quadBatch.AddVertex(-1f, -1f, 0f);
+		quadBatch.AddTexCoord(0f, 1f);
+		quadBatch.AddVertex(-1f, 1f, 0f);
+		quadBatch.AddTexCoord(0f, 0f);
+		quadBatch.AddVertex(1f, -1f, 0f);
+		quadBatch.AddTexCoord(1f, 1f);
+		quadBatch.AddVertex(1f, 1f, 0f);
+		quadBatch.AddTexCoord(1f, 0f);
+	}
 
 	private TextRenderer GetTextRenderer()
 	{
@@ -40,39 +62,39 @@ public sealed class SceneOverlayRenderer
 
 	public bool IsLayerVisible(string name)
 	{
-		return layers.dqw(name);
+		return layers.HasEntry(name);
 	}
 
 	public bool IsLayerHidden(string name)
 	{
-		return layers.dqx(name);
+		return layers.IsEntryEmpty(name);
 	}
 
-	public ew SyncLayers(ew source, out bool changed)
+	public SlotRegistry2 SyncLayers(SlotRegistry2 source, out bool changed)
 	{
 		if (layers == null)
 		{
-			layers = new ew();
+			layers = new SlotRegistry2();
 		}
 		changed = false;
-		foreach (string key in source.drf())
+		foreach (string key in source.GetEntryNames())
 		{
 			if (key == OverlayBatch.DefaultStyleName)
 			{
-				if (source.dre(key) == layers.dre(key))
+				if (source.GetEntryLongValue(key) == layers.GetEntryLongValue(key))
 				{
 					continue;
 				}
-				layers.drg(key, source);
+				layers.CopyEntryFrom(key, source);
 				changed = true;
 			}
 			else
 			{
-				layers.drg(key, source);
+				layers.CopyEntryFrom(key, source);
 				changed = true;
 			}
 		}
-		return new ew();
+		return new SlotRegistry2();
 	}
 
 	private void DrawBatch(Extent extent, ID3D11RenderTargetView renderTarget, ID3D11Texture2D sceneDepth, SceneRenderer renderer, Matrix4x4 viewProjection, OverlayBatch batch)
@@ -134,19 +156,19 @@ public sealed class SceneOverlayRenderer
 			DrawTexturedQuad(texture, value, color.ToVector4F(), depthMode);
 		}
 		sceneRenderer.RenderOverlays(GraphicsDevice.Context11, overlayEffect.SecondaryTexture, camera, false, batch.SpriteEntries);
-		overlayEffect.Camera = RenderSettings.xmw() * RenderSettings.xmy();
+		overlayEffect.Camera = RenderSettings.GetView() * RenderSettings.GetProjection();
 		overlayEffect.HasUv = true;
 		for (int i = 0; i < batch.Batches.Length; i++)
 		{
-			// Batch index modulo 3 picks the depth comparison: 0 uses TransparentAlphaBlend, 1
-			// uses NormalAlphaBlend and 2 uses OverwriteChannels, which is also the only one with
+			// Batch index modulo 3 picks the depth comparison: 0 uses Always, 1
+			// uses LessEqual and 2 uses GreaterEqual, which is also the only one with
 			// depth enabled.
-			overlayEffect.DepthFunc = ((i % 3 == 0) ? ShaderHelper.DepthComparison.TransparentAlphaBlend : ((i % 3 == 1) ? ShaderHelper.DepthComparison.NormalAlphaBlend : ShaderHelper.DepthComparison.OverwriteChannels));
+			overlayEffect.DepthFunc = ((i % 3 == 0) ? ShaderHelper.DepthComparison.Always : ((i % 3 == 1) ? ShaderHelper.DepthComparison.LessEqual : ShaderHelper.DepthComparison.GreaterEqual));
 			overlayEffect.DepthEnabled = 2 == i % 3;
 			overlayEffect.Intensity = extent.czy;
 			overlayEffect.Exposure = extent.czz;
 			overlayEffect.LineWidth = batch.Batches[i].GetLineThickness();
-			ShaderHelper.vov(batch.Batches[i], overlayEffect, BufferKind.View);
+			ShaderHelper.Render(batch.Batches[i], overlayEffect, BufferKind.View);
 		}
 		// Shapes are drawn in ascending order of the camera-space value, so blending layers them
 		// by distance.
@@ -195,12 +217,12 @@ public sealed class SceneOverlayRenderer
 	public void DrawOverlay(Extent extent, ID3D11RenderTargetView renderTarget, ID3D11Texture2D sceneDepth)
 	{
 		sceneRenderer = sceneRenderer ?? new SceneRenderer();
-		Matrix4x4 viewProjection = RenderSettings.xmw() * RenderSettings.xmy();
+		Matrix4x4 viewProjection = RenderSettings.GetView() * RenderSettings.GetProjection();
 		CameraBuffer camera = new CameraBuffer(viewProjection);
 		// Releases the depth view left over from the previous frame before any batch creates a new
 		// one.
 		ResourceHelper.qba(ref overlayEffect.SecondaryTexture);
-		foreach (OverlayBatch batch in layers.dqt())
+		foreach (OverlayBatch batch in layers.GetOrderedEntries())
 		{
 			DrawBatch(extent, renderTarget, sceneDepth, sceneRenderer, viewProjection, batch);
 		}
@@ -232,12 +254,12 @@ public sealed class SceneOverlayRenderer
 			{
 				desc.Texture2D.MipLevels = 1;
 			}
-			overlayEffect.Camera = RenderSettings.xmw() * RenderSettings.xmy();
+			overlayEffect.Camera = RenderSettings.GetView() * RenderSettings.GetProjection();
 			overlayEffect.SecondaryTexture = GraphicsDevice.Device11.CreateShaderResourceView(sceneDepth, desc);
 			sceneRenderer.RenderOverlays(GraphicsDevice.Context11, overlayEffect.SecondaryTexture, camera, true, overlayLayer.BuildTuples());
 			if (!offscreenPass.gzk())
 			{
-				overlayEffect.DepthFunc = ShaderHelper.DepthComparison.OverwriteChannels;
+				overlayEffect.DepthFunc = ShaderHelper.DepthComparison.GreaterEqual;
 				overlayEffect.DepthEnabled = true;
 				overlayEffect.Intensity = extent.czy;
 				overlayEffect.Exposure = extent.czz;
@@ -248,12 +270,12 @@ public sealed class SceneOverlayRenderer
 			GraphicsDevice.Context11.OMSetRenderTargets(renderTarget, null);
 		}
 		// The layer returned by dqu is drawn last, so it lands on top of every other batch.
-		DrawBatch(extent, renderTarget, sceneDepth, sceneRenderer, viewProjection, layers.dqu());
+		DrawBatch(extent, renderTarget, sceneDepth, sceneRenderer, viewProjection, layers.GetDefaultEntry());
 	}
 
 	private Float2? ProjectToScreen(Vector3 point, Extent extent)
 	{
-		Vector4D value = (RenderSettings.xmw() * RenderSettings.xmy()).Transform(new Vector4D(point, 1.0));
+		Vector4D value = (RenderSettings.GetView() * RenderSettings.GetProjection()).Transform(new Vector4D(point, 1.0));
 		// A point with clip z below -w is behind the near plane and gets no label; points off the
 		// sides are still projected.
 		if (value.Z < 0.0 - value.W)
@@ -306,19 +328,19 @@ public sealed class SceneOverlayRenderer
 
 	private void DrawTexturedQuad(TextureLoader texture, Matrix4x4 transform, Vector4 color, OverlayDepthMode depthMode)
 	{
-		spriteEffect.DepthFunc = ((depthMode == OverlayDepthMode.Ignore) ? ShaderHelper.DepthComparison.TransparentAlphaBlend : ((depthMode == OverlayDepthMode.Greater) ? ShaderHelper.DepthComparison.NormalAlphaBlend : ShaderHelper.DepthComparison.OverwriteChannels));
+		spriteEffect.DepthFunc = ((depthMode == OverlayDepthMode.Ignore) ? ShaderHelper.DepthComparison.Always : ((depthMode == OverlayDepthMode.Greater) ? ShaderHelper.DepthComparison.LessEqual : ShaderHelper.DepthComparison.GreaterEqual));
 		// Depth testing is on only for Less; Ignore and Greater depend on the comparison mode
 		// alone.
 		spriteEffect.DepthEnabled = OverlayDepthMode.Less == depthMode;
 		spriteEffect.Texture = texture;
 		spriteEffect.Tint = color;
 		spriteEffect.Camera = transform;
-		ShaderHelper.vov(quadBatch, spriteEffect, BufferKind.Text);
+		ShaderHelper.Render(quadBatch, spriteEffect, BufferKind.Text);
 	}
 
 	private void DrawBillboard(Vector34 position, float size, TextureLoader texture, Extent extent, float rotation, Vector4 color, OverlayDepthMode depthMode)
 	{
-		Vector3 center = (RenderSettings.xmw() * RenderSettings.xmy()).TransformPoint(position.ToDouble());
+		Vector3 center = (RenderSettings.GetView() * RenderSettings.GetProjection()).TransformPoint(position.ToDouble());
 		Matrix4x4 rotationMatrix = Matrix4x4.RotationZ(rotation);
 		// Size is in pixels: dividing by the extent turns it into a fraction of the clip-space
 		// width and height. For example, 32 px on a 640-wide extent gives a scale of 0.05.
@@ -356,37 +378,6 @@ public sealed class SceneOverlayRenderer
 
 	public void ResetLayers()
 	{
-		layers.dri();
-	}
-}
-public sealed class TexturedQuad : VertexSource
-{
-	protected int SegmentCount;
-
-	public TexturedQuad(BinaryAccessor positions, BinaryAccessor indices, BinaryAccessor texCoords, Stream textureStream, PrimitiveTopology topology, BoundingBox3 bounds, int segmentCount = 5)
-		: base(topology, bounds)
-	{
-		SegmentCount = segmentCount;
-		ConstantData = new TextureLoader(textureStream, true, SegmentCount, true);
-		TextureView = ConstantData.GetShaderResourceView();
-		AddElementFromStream(positions, StringResolver.GetString(1490390038), 0, Format.R32G32B32_Float, InputClassification.PerVertexData, 0);
-		SetIndexStream(indices);
-		AddElementFromStream(texCoords, StringResolver.GetString(1490372037), 0, Format.R32G32_Float, InputClassification.PerVertexData, 0);
-	}
-
-	public override void BindTo(ShaderInputSignature signature, ID3D11DeviceContext context)
-	{
-		// Mips are generated once, on the first bind, and IsCached stops them being built again.
-		if (ConstantData != null && ConstantData.GenerateMips && !ConstantData.IsCached)
-		{
-			GraphicsDevice.Context11.GenerateMips(TextureView);
-			ConstantData.IsCached = true;
-		}
-		ApplyInputLayout(signature, context);
-		DeviceContextExtensions.SetVertexBuffers(context, 0, VertexBuffers);
-		context.IASetIndexBuffer(IndexBuffer, IndexFormat, 0);
-		context.IASetPrimitiveTopology(Topology);
-		context.PSSetShaderResource(0, TextureView);
-		context.DrawIndexed(IndexCount, 0, 0);
+		layers.Reset();
 	}
 }

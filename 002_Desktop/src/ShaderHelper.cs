@@ -98,6 +98,17 @@ public sealed class ShaderHelper {
 			return GraphicsDevice.Device11.CreateBlendState(BlendStateDesc);
 		}
 	}
+	/// <summary>
+	/// The depth tests an effect draws with, as Direct3D comparison functions. The depth buffer is
+	/// reversed (cleared to 0, nearer is greater).
+	/// </summary>
+	public enum DepthComparison
+	{
+		LessEqual = (int)Vortice.Direct3D11.ComparisonFunction.LessEqual,
+		GreaterEqual = (int)Vortice.Direct3D11.ComparisonFunction.GreaterEqual,
+		Always = (int)Vortice.Direct3D11.ComparisonFunction.Always
+	}
+
 	public sealed class ShadingEffect
 	{
 		public ShaderHelper.MaterialColors Material = null;
@@ -107,7 +118,7 @@ public sealed class ShaderHelper {
 		public bool StencilEnabled = false;
 		public Vortice.Direct3D11.CullMode Cull = Vortice.Direct3D11.CullMode.Back;
 		public Vortice.Direct3D11.FillMode Fill = Vortice.Direct3D11.FillMode.Solid;//물질의 채움과 뚫림을 하는 정도.
-		public Vortice.Direct3D11.Comparison DepthFunc = Vortice.Direct3D11.Comparison.LessEqual;
+		public ShaderHelper.DepthComparison DepthFunc = ShaderHelper.DepthComparison.LessEqual;
 		public Matrix4x4 Camera;
 		/// <summary>
 		/// Used as the draw color only when Material is null.
@@ -319,12 +330,12 @@ public sealed class ShaderHelper {
 			var ps = Texture == null ? PixelShaderKind.Basic : PixelShaderKind.Textured;
 			// The depth texture in slot 1 is used only with LessEqual or GreaterEqual; ShadowSign
 			// is +1 for GreaterEqual and -1 for LessEqual, and otherwise stays 0.
-			if (SecondaryTexture != null && (DepthFunc == Vortice.Direct3D11.Comparison.GreaterEqual || DepthFunc == Vortice.Direct3D11.Comparison.LessEqual))
+			if (SecondaryTexture != null && (DepthFunc == ShaderHelper.DepthComparison.GreaterEqual || DepthFunc == ShaderHelper.DepthComparison.LessEqual))
 			{
 				device.ImmediateContext.PSSetShaderResource(1, SecondaryTexture);
 				bool flag2 = SecondaryTexture.Description.ViewDimension == Vortice.Direct3D.ShaderResourceViewDimension.Texture2DMultisampled;
 				ps = Texture != null ? (flag2 ? PixelShaderKind.TexturedDepthMultisample : PixelShaderKind.TexturedDepth) : (flag2 ? PixelShaderKind.DepthMultisample : PixelShaderKind.Depth);
-				data.ShadowSign = ((DepthFunc == Vortice.Direct3D11.Comparison.GreaterEqual) ? 1 : -1);
+				data.ShadowSign = ((DepthFunc == ShaderHelper.DepthComparison.GreaterEqual) ? 1 : -1);
 			}
 			// Blending adds one unit to the width sent to the shaders.
 			data.EdgeWidth = LineWidth + (Blend != null && Blend.BlendEnabled ? 1 : 0);
@@ -343,7 +354,7 @@ public sealed class ShaderHelper {
                 device.ImmediateContext.GSSetConstantBuffer(0, constantBuffer);
                 device.ImmediateContext.GSSetShader(shaders.GeometryShaders[shaders.GeometryShaders.Count - 1]);
                 ps = PixelShaderKind.Geometry;
-                if (SecondaryTexture != null && (DepthFunc == Vortice.Direct3D11.Comparison.GreaterEqual || DepthFunc == Vortice.Direct3D11.Comparison.LessEqual))
+                if (SecondaryTexture != null && (DepthFunc == ShaderHelper.DepthComparison.GreaterEqual || DepthFunc == ShaderHelper.DepthComparison.LessEqual))
                 {
                     device.ImmediateContext.PSSetShaderResource(1, SecondaryTexture);
                     ps = ((SecondaryTexture.Description.ViewDimension == ShaderResourceViewDimension.Texture2DMultisampled) ? PixelShaderKind.DepthMultisampleGeometry : PixelShaderKind.DepthGeometry);

@@ -133,12 +133,12 @@ public sealed class ViewportRenderer : IRenderable2
         this.resourceCounter = counter;
     }
 
-    public void PushPickItem(bhn item)
+    public void PushPickItem(IRenderPass item)
     {
         this.pickStack.yas(item);
     }
 
-    public bhn PopPickItem()
+    public IRenderPass PopPickItem()
     {
         return this.pickStack.yat();
     }
@@ -240,7 +240,7 @@ public sealed class ViewportRenderer : IRenderable2
         return false;
     }
 
-    public bool HasGeometry()
+    public bool IsActive()
     {
         return this.containers != null && this.containers.ilm() > 0;
     }
@@ -258,7 +258,7 @@ public sealed class ViewportRenderer : IRenderable2
     public void RenderFrame(bool foregroundOnlyCycle, D3D11.ID3D11Texture2D clientTexure, D3D11.ID3D11RenderTargetView dstView, RenderTargetSet renderTargets, ViewRenderer.RenderableState state)
     {
         // An empty scene is marked as finished so that the view stops requesting frames for it.
-        if (!this.HasGeometry())
+        if (!this.IsActive())
         {
             state.isQueued = true;
             state.isInitialized = true;
@@ -287,21 +287,21 @@ public sealed class ViewportRenderer : IRenderable2
             var csCollector = this.pickStack.yar();
             if (csCollector != null)
             {
-                baj cb = new()
+                ShaderBundle cb = new()
                 {
-                    vkf = this.containers,
-                    vkh = this.renderStates.GetShaderSet(this.containers.imc()),
-                    vkg = this.indirectDraw.Shaders,
-                    vki = this.cutlineGenerator.Shaders,
-                    vkj = this.renderer.yyw,
+                    Device = this.containers,
+                    FjShaders = this.renderStates.GetShaderSet(this.containers.imc()),
+                    GsShaders = this.indirectDraw.Shaders,
+                    AilShaders = this.cutlineGenerator.Shaders,
+                    BleShaders = this.renderer.yyw,
                 };
 
-                csCollector.__na86bd415ef53b98d92cc6ee1(cb);
+                csCollector.Attach(cb);
             }
 
             D3D11.ID3D11DeviceContext ctx = GraphicsDevice.Context11;
 
-            ctx.OMSetRenderTargets(dstView, renderTargets.qdw());
+            ctx.OMSetRenderTargets(dstView, renderTargets.GetDepthView());
         }
 
         if (foregroundOnlyCycle && (first || second))
@@ -320,10 +320,10 @@ public sealed class ViewportRenderer : IRenderable2
 
         if (foregroundOnlyCycle)
         {
-            state.__n637f97d3eefe33e33acf9fa9();
+            state.BindTargets();
         }
 
-        this.RenderPass(frame, renderTargets.qea(), ref state.sortKey);
+        this.RenderPass(frame, renderTargets.GetExtent(), ref state.sortKey);
 
         if (!foregroundOnlyCycle && this.transparencyPass.IsOpaqueVisible())
         {
@@ -361,13 +361,13 @@ public sealed class ViewportRenderer : IRenderable2
     /// </summary>
     public void RenderPass(TransparencyPass.FrameState renderMode, MipChain mipChain, ref int queryIndex)
     {
-        baj cb = new()
+        ShaderBundle cb = new()
         {
-            vkf = this.containers,
-            vkh = this.renderStates.GetShaderSet(this.containers.imc()),
-            vkg = this.indirectDraw.Shaders,
-            vki = this.cutlineGenerator.Shaders,
-            vkj = this.renderer.yyw,
+            Device = this.containers,
+            FjShaders = this.renderStates.GetShaderSet(this.containers.imc()),
+            GsShaders = this.indirectDraw.Shaders,
+            AilShaders = this.cutlineGenerator.Shaders,
+            BleShaders = this.renderer.yyw,
         };
 
         this.containers?.iml(this.UpdateMemoryUsage);
@@ -385,7 +385,7 @@ public sealed class ViewportRenderer : IRenderable2
         ctx.VSSetShaderResources(0, new D3D11.ID3D11ShaderResourceView[] { this.containers.ill(), this.containers.ilo(), this.containers.ilr(), this.containers.ils(), this.overlayBuffer.ShaderView });
 
         this.renderStates.ApplyDrawStates(renderMode.IsRemoved());
-        this.pickStack.yar()?.__nbad354bdde13ca8151cd42bb(cb);
+        this.pickStack.yar()?.Detach(cb);
 
         // Culling and indirect argument generation run only for frames that are not removed.
         // Removed frames redraw the existing buckets with the overlay pass.
@@ -400,12 +400,12 @@ public sealed class ViewportRenderer : IRenderable2
                 this.CullOpaque(renderMode, mipChain);
             }
 
-            if (this.transparencyPass.OpaqueTracker.lbc())
+            if (this.transparencyPass.OpaqueTracker.HasAnySpan())
             {
                 this.renderer.yzi(this.transparencyPass.OpaqueTracker);
             }
 
-            if (!this.transparencyPass.OpaqueQueryLayer.enm())
+            if (!this.transparencyPass.OpaqueQueryLayer.IsBlocked())
             {
                 this.drawStage.pzj(this.culler.Buckets.CountUav, this.culler.CountMode, this.stats, false);
                 this.indirectDraw.DispatchDrawCommands(this.culler.Buckets.CountUav);
@@ -418,14 +418,14 @@ public sealed class ViewportRenderer : IRenderable2
             }
         }
 
-        if (!this.transparencyPass.OpaqueQueryLayer.enm())
+        if (!this.transparencyPass.OpaqueQueryLayer.IsBlocked())
         {
             this.DrawOpaque(renderMode.IsRemoved(), cb);
         }
 
         if (renderMode.IsNotRemoved())
         {
-            this.transparencyPass.OpaqueTracker.lbg(cb.vkj, this.renderer, 0, this.ResolveSettings());
+            this.transparencyPass.OpaqueTracker.RenderLeft(cb.BleShaders, this.renderer, 0, this.ResolveSettings());
         }
         else
         {
@@ -436,12 +436,12 @@ public sealed class ViewportRenderer : IRenderable2
                 this.CullTransparent(renderMode, mipChain);
             }
 
-            if (this.transparencyPass.TransparentTracker.lbc())
+            if (this.transparencyPass.TransparentTracker.HasAnySpan())
             {
                 this.renderer.yzi(this.transparencyPass.TransparentTracker);
             }
 
-            if (this.transparencyPass.TransparentQueryLayer.ewn())
+            if (!this.transparencyPass.TransparentQueryLayer.IsBlocked())
             {
                 this.drawStage.pzj(this.culler.Buckets.CountUav, this.culler.CountMode, this.stats, true);
                 this.indirectDraw.DispatchDrawCommands(this.culler.Buckets.CountUav);
@@ -450,31 +450,31 @@ public sealed class ViewportRenderer : IRenderable2
 
             // Tracker indices are last-item indices. With ilt() items as the opaque range, the
             // opaque index is ilt()-1 and the transparent index is ilm()-1.
-            this.transparencyPass.OpaqueTracker.lbh(cb.vkj, this.renderer, this.containers.ilt() - 1, this.ResolveSettings());
-            this.transparencyPass.TransparentTracker.lbh(cb.vkj, this.renderer, this.containers.ilm() - 1, this.ResolveSettings());
+            this.transparencyPass.OpaqueTracker.RenderRight(cb.BleShaders, this.renderer, this.containers.ilt() - 1, this.ResolveSettings());
+            this.transparencyPass.TransparentTracker.RenderRight(cb.BleShaders, this.renderer, this.containers.ilm() - 1, this.ResolveSettings());
         }
 
         ctx.VSUnsetShaderResources(0, 5);
         ctx.CSUnsetShaderResources(0, 5);
 
-        this.pickStack.yar()?.__ndd146b1cc899a1fa75068fda();
+        this.pickStack.yar()?.Release();
     }
 
     /// <summary>
     /// Draws the six bucket ranges for one pass kind, issuing one indexed indirect draw per count
     /// mode. Ranges whose Last is 0 are skipped, as are modes without an args buffer.
     /// </summary>
-    private void DrawBuckets(TaskCuller.PassKind kind, bool clipped, bool secondary, baj cb)
+    private void DrawBuckets(TaskCuller.PassKind kind, bool clipped, bool secondary, ShaderBundle cb)
     {
         var separate = kind == TaskCuller.PassKind.Overlay | secondary;
 
         this.drawStage.pzk(this.culler.Buckets);
-        this.renderStates.BindShadersAndConstants(separate, secondary, this.ResolveSettings(), clipped, cb.vkh, this.resourceCounter.fer(), this.containers.ily(), this.containers.ilc().ipd);
+        this.renderStates.BindShadersAndConstants(separate, secondary, this.ResolveSettings(), clipped, cb.FjShaders, this.resourceCounter.fer(), this.containers.ily(), this.containers.ilc().ipd);
 
         // Six is the number of bucket ranges per pass kind that GetRange serves.
         for (var j = 0; j < 6; j++)
         {
-            var range = this.culler.Buckets.GetRange(kind, j).cbn(clipped);
+            var range = this.culler.Buckets.GetRange(kind, j).GetScanRange(clipped);
             if (range.Last == 0)
             {
                 continue;
@@ -499,22 +499,22 @@ public sealed class ViewportRenderer : IRenderable2
         settings.ResetCounters = frame.IsInitial();
         settings.IsSecondary = frame.ShouldCheckFirstPass();
         settings.UseAlternate = false;
-        settings.MinDistance = this.transparencyPass.OpaqueQueryLayer.enk();
-        settings.MaxDistance = this.transparencyPass.OpaqueQueryLayer.enl();
+        settings.MinDistance = this.transparencyPass.OpaqueQueryLayer.GetPrimaryAngle();
+        settings.MaxDistance = this.transparencyPass.OpaqueQueryLayer.GetSecondaryAngle();
         settings.ItemLimit = (int)this.transparencyPass.GetVisibilityState();
 
         // Opaque items occupy the range [0, ilt()); transparent items follow in [ilt(), ilm()).
-        this.culler.Cull(settings, new Vortice.Mathematics.Int2(0, this.containers.ilt()), this.ResolveSettings(), mipChain, this.transparencyPass.StatusBuffer, this.transparencyPass.OpaqueQueryLayer.eng, Desktop.Settings.Instance.Splatting && this.pickStack.yaq(), this.renderer.yyy, this.transparencyPass.OpaqueTracker.lao, this.buffers, this.stats, this.drawStage.pze);
+        this.culler.Cull(settings, new Vortice.Mathematics.Int2(0, this.containers.ilt()), this.ResolveSettings(), mipChain, this.transparencyPass.StatusBuffer, this.transparencyPass.OpaqueQueryLayer.frameTimer, Desktop.Settings.Instance.Splatting && this.pickStack.yaq(), this.renderer.yyy, this.transparencyPass.OpaqueTracker.Upload, this.buffers, this.stats, this.drawStage.pze);
     }
 
-    private void DrawOpaque(bool removed, baj cb)
+    private void DrawOpaque(bool removed, ShaderBundle cb)
     {
         var passKind = removed ? TaskCuller.PassKind.Overlay : TaskCuller.PassKind.Opaque;
         this.DrawBuckets(passKind, false, false, cb);
 
         if (!removed)
         {
-            this.indirectDraw.DrawIndirect(this.culler.Buckets, this.ResolveSettings(), false, this.containers.ily(), cb.vkg);
+            this.indirectDraw.DrawIndirect(this.culler.Buckets, this.ResolveSettings(), false, this.containers.ily(), cb.GsShaders);
             this.renderStates.ApplyRasterState();
         }
 
@@ -538,31 +538,31 @@ public sealed class ViewportRenderer : IRenderable2
 
             // Cutlines are rendered for the masked, opaque and overlay buckets in this order, all
             // into the same half-float target.
-            this.cutlineGenerator.RenderCutlines(this.culler.Buckets, TaskCuller.PassKind.Masked, this.ResolveSettings(), this.cutlineBinding, cb.vki);
-            this.cutlineGenerator.RenderCutlines(this.culler.Buckets, TaskCuller.PassKind.Opaque, this.ResolveSettings(), this.cutlineBinding, cb.vki);
-            this.cutlineGenerator.RenderCutlines(this.culler.Buckets, TaskCuller.PassKind.Overlay, this.ResolveSettings(), this.cutlineBinding, cb.vki);
+            this.cutlineGenerator.RenderCutlines(this.culler.Buckets, TaskCuller.PassKind.Masked, this.ResolveSettings(), this.cutlineBinding, cb.AilShaders);
+            this.cutlineGenerator.RenderCutlines(this.culler.Buckets, TaskCuller.PassKind.Opaque, this.ResolveSettings(), this.cutlineBinding, cb.AilShaders);
+            this.cutlineGenerator.RenderCutlines(this.culler.Buckets, TaskCuller.PassKind.Overlay, this.ResolveSettings(), this.cutlineBinding, cb.AilShaders);
         }
     }
 
     private void CullTransparent(TransparencyPass.FrameState frame, MipChain mipChain)
     {
         TaskCuller.CullSettings settings = default;
-        settings.ResetCounters = this.transparencyPass.TransparentQueryLayer.ewf();
+        settings.ResetCounters = this.transparencyPass.TransparentQueryLayer.IsPrimaryOnly();
         settings.IsSecondary = frame.ShouldCheckFirstPass();
         settings.UseAlternate = true;
-        settings.MinDistance = this.transparencyPass.TransparentQueryLayer.ewh();
-        settings.MaxDistance = this.transparencyPass.TransparentQueryLayer.ewh();
+        settings.MinDistance = this.transparencyPass.TransparentQueryLayer.GetSecondaryAngle();
+        settings.MaxDistance = this.transparencyPass.TransparentQueryLayer.GetSecondaryAngle();
         settings.ItemLimit = (int)this.transparencyPass.GetVisibilityState();
 
         this.culler.Cull(settings,
             new Vortice.Mathematics.Int2(this.containers.ilt(),
                 this.containers.ilm()),
             this.ResolveSettings(), mipChain, this.transparencyPass.StatusBuffer,
-            this.transparencyPass.TransparentQueryLayer.evz,
+            this.transparencyPass.TransparentQueryLayer.frameTimer,
             Desktop.Settings.Instance.Splatting
                 && this.pickStack.yaq(),
             this.renderer.yyy,
-            this.transparencyPass.TransparentTracker.lao, this.buffers,
+            this.transparencyPass.TransparentTracker.Upload, this.buffers,
             this.stats, this.drawStage.pze);
     }
 
@@ -570,7 +570,7 @@ public sealed class ViewportRenderer : IRenderable2
     /// Transparent drawing reuses the opaque and overlay buckets in secondary mode. Unclipped
     /// buckets come first, then clipped ones when planes exist.
     /// </summary>
-    private void DrawTransparent(baj cb)
+    private void DrawTransparent(ShaderBundle cb)
     {
         this.DrawBuckets(TaskCuller.PassKind.Opaque, false, true, cb);
         this.DrawBuckets(TaskCuller.PassKind.Overlay, false, true, cb);
@@ -581,7 +581,7 @@ public sealed class ViewportRenderer : IRenderable2
             this.DrawBuckets(TaskCuller.PassKind.Overlay, true, true, cb);
         }
 
-        this.indirectDraw.DrawIndirect(this.culler.Buckets, this.ResolveSettings(), true, 0, cb.vkg);
+        this.indirectDraw.DrawIndirect(this.culler.Buckets, this.ResolveSettings(), true, 0, cb.GsShaders);
     }
 
     public void SetFrameSize(int width, int height, int samples)
@@ -593,7 +593,7 @@ public sealed class ViewportRenderer : IRenderable2
         this.UpdateMemoryUsage();
     }
 
-    public void SetOutputTarget(DebugOverlay overlay)
+    public void SetDebugOverlay(DebugOverlay overlay)
     {
         this.debugOverlay = overlay;
     }
@@ -602,34 +602,34 @@ public sealed class ViewportRenderer : IRenderable2
     /// Returns the ray clipped by the cutter line alone (unchanged when there is no cutter) and the
     /// ray clipped by all clip planes.
     /// </summary>
-    private System.ValueTuple<ayc?, ayc?> SplitRay(ayc pair)
+    private System.ValueTuple<ClipSegment?, ClipSegment?> SplitRay(ClipSegment pair)
     {
-        ayc? cutterClipped;
+        ClipSegment? cutterClipped;
         if (this.ResolveSettings().Cutter == null)
         {
             cutterClipped = pair;
         }
         else
         {
-            cutterClipped = pair.uoa(new System.Collections.Generic.List<Line3>()
+            cutterClipped = pair.Clip(new System.Collections.Generic.List<Line3>()
             {
-                this.ResolveSettings().Cutter.ivr,
+                this.ResolveSettings().Cutter.NormalPlane,
             });
         }
-        ayc? planeClipped = pair.uoa(this.ResolveSettings().ToPlanes().ToList());
-        return new System.ValueTuple<ayc?, ayc?>(cutterClipped, planeClipped);
+        ClipSegment? planeClipped = pair.Clip(this.ResolveSettings().ToPlanes().ToList());
+        return new System.ValueTuple<ClipSegment?, ClipSegment?>(cutterClipped, planeClipped);
     }
 
-    public System.Collections.Generic.List<Desktop.Commands.HitInfo> PickPrimitives(System.Collections.Generic.List<System.ValueTuple<Vector3, Vector3>> segments, bool firstOption = false, bool secondOption = false, bool thirdOption = false)
+    public System.Collections.Generic.List<Desktop.Commands.HitInfo> HitTest(System.Collections.Generic.List<System.ValueTuple<Vector3, Vector3>> segments, bool firstOption = false, bool secondOption = false, bool thirdOption = false)
     {
-        if (!this.HasGeometry())
+        if (!this.IsActive())
         {
             return new();
         }
 
         // Each segment's position in the list becomes its ray id, so hits can be matched back to
         // the input.
-        var pairs = segments.Select((segment, i) => ayc.unx(i, segment.Item1.ToFloatVector(), segment.Item2.ToFloatVector())).ToList().Select(this.SplitRay).ToList();
+        var pairs = segments.Select((segment, i) => ClipSegment.Create(i, segment.Item1.ToFloatVector(), segment.Item2.ToFloatVector())).ToList().Select(this.SplitRay).ToList();
 
         if (this.containers != null)
         {
@@ -642,11 +642,11 @@ public sealed class ViewportRenderer : IRenderable2
 
     public Desktop.Commands.Snap3DResult Snap3D(Vector34 start, Vector34 end, bool option)
     {
-        if (!this.HasGeometry())
+        if (!this.IsActive())
         {
             return null;
         }
-        var pair = ayc.unx(0, start, end);
+        var pair = ClipSegment.Create(0, start, end);
         var (cutterClipped, planeClipped) = this.SplitRay(pair);
 
         if (this.containers != null)
@@ -701,7 +701,7 @@ public sealed class ViewportRenderer : IRenderable2
         long[] rs =
         [
             SizeOf(this.containers?.ilk()),
-            (uint)(this.containers != null ? (int)axs.umc(this.containers.iln()) : 0),
+            (uint)(this.containers != null ? (int)BufferExtensions.GetByteWidth(this.containers.iln()) : 0),
             SizeOf(this.containers?.ilp()),
             SizeOf(this.containers?.ilq()),
             SizeOf(this.culler?.Buckets?.ItemBuffer),
@@ -715,6 +715,6 @@ public sealed class ViewportRenderer : IRenderable2
 
     private static long SizeOf(D3D11.ID3D11Buffer buffer)
     {
-        return buffer == null ? 0 : axs.umc(buffer);
+        return buffer == null ? 0 : BufferExtensions.GetByteWidth(buffer);
     }
 }
