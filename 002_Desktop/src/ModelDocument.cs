@@ -157,7 +157,7 @@ public sealed class ModelDocument : IDisposable
 	public void ReleaseBuffers()
 	{
 		foreach (var Item in Meshes)
-			Item.ReleaseBuffers();
+			Item.Unload();
 
 		foreach (var Set in Animations)
 			Set.RefreshAll();
@@ -170,14 +170,14 @@ public sealed class ModelDocument : IDisposable
 	{
 		foreach (var Item in Meshes)
 		{
-			foreach (var E in Item.Elements)
-				E.Transform(Matrix);
+			foreach (var E in Item.Sections)
+				E.UpdateBounds(Matrix);
 
-			foreach (var M in Item.Markers)
-				M.Transform(Matrix);
+			foreach (var M in Item.Overlays)
+				M.UpdateBounds(Matrix);
 
-			foreach (var D in Item.Decals)
-				D.Transform(Matrix);
+			foreach (var D in Item.Effects)
+				D.UpdateBounds(Matrix);
 		}
 	}
 	/// <summary>
@@ -189,7 +189,7 @@ public sealed class ModelDocument : IDisposable
 		CurrentTransform = BoundingBox3.Intersection(BaseTransform, Bounds);
 
 		foreach (var Item in Meshes)
-			Item.ApplyBounds(CurrentTransform);
+			Item.Render(CurrentTransform);
 	}
 	/// <summary>
 	/// Undoes delta coding of each member.

@@ -56,7 +56,7 @@ public sealed class ModelSet : IDisposable
         ThirdLoader?.Release();
         foreach (SubModel item in SubModels)
         {
-            item.Refresh();
+            item.ReleaseResources();
         }
     }
 }
