@@ -19,6 +19,12 @@ public sealed class ResponseKey
 {
     public Response3DContext Context;
     public int Slot;
+
+    /// <summary>An element of the primary context.</summary>
+    public static ResponseKey Create(int index)
+    {
+        return new ResponseKey { Context = Desktop.Settings.Context, Slot = index };
+    }
 }
 
 /// <summary>

@@ -12,7 +12,7 @@ public sealed class ProviderSet : IDisposable
     {
     }
 
-    public ProviderSet(VolumeData primaryData, IEnumerable<ValueTuple<int, VolumeData>> groupData, Vector3 size)
+    public ProviderSet(DistanceAdvisor primaryData, IEnumerable<ValueTuple<int, DistanceAdvisor>> groupData, Vector3 size)
     {
         // Missing data or a missing texture leaves primary null, and GetPrimary then returns null.
         if (primaryData != null && primaryData.Texture != null)
@@ -23,7 +23,7 @@ public sealed class ProviderSet : IDisposable
             primary.SyncAndCreateView();
         }
 
-        foreach (ValueTuple<int, VolumeData> x in groupData)
+        foreach (ValueTuple<int, DistanceAdvisor> x in groupData)
         {
             if (x.Item2 != null && x.Item2.Texture != null)
             {

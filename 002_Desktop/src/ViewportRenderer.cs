@@ -45,7 +45,7 @@ public sealed class ViewportRenderer : IRenderable2
 
     private DebugOverlay debugOverlay;
 
-    private kj resourceCounter;
+    private ProviderSet resourceCounter;
 
     /// <summary>
     /// Set when the clip volume or overlay buffer changes; the resolver runs lazily, and only once
@@ -127,7 +127,7 @@ public sealed class ViewportRenderer : IRenderable2
         this.UpdateMemoryUsage();
     }
 
-    public void SetResourceCounter(kj counter)
+    public void SetResourceCounter(ProviderSet counter)
     {
         this.resourceCounter?.Dispose();
         this.resourceCounter = counter;
@@ -469,7 +469,7 @@ public sealed class ViewportRenderer : IRenderable2
         var separate = kind == TaskCuller.PassKind.Overlay | secondary;
 
         this.drawStage.pzk(this.culler.Buckets);
-        this.renderStates.BindShadersAndConstants(separate, secondary, this.ResolveSettings(), clipped, cb.FjShaders, this.resourceCounter.fer(), this.containers.ily(), this.containers.ilc().ipd);
+        this.renderStates.BindShadersAndConstants(separate, secondary, this.ResolveSettings(), clipped, cb.FjShaders, this.resourceCounter.GetPrimary(), this.containers.ily(), this.containers.ilc().ipd);
 
         // Six is the number of bucket ranges per pass kind that GetRange serves.
         for (var j = 0; j < 6; j++)
@@ -710,7 +710,7 @@ public sealed class ViewportRenderer : IRenderable2
             SizeOf(this.buffers?.sud),
         ];
 
-        vu.jdy((int)(((long)this.pixelCount * this.sampleCount * 24 / 1024 / 1024) + (rs.Sum() / 1024 / 1024) + (this.resourceCounter?.fes() ?? 0)));
+        vu.jdy((int)(((long)this.pixelCount * this.sampleCount * 24 / 1024 / 1024) + (rs.Sum() / 1024 / 1024) + (this.resourceCounter?.TotalLength() ?? 0)));
     }
 
     private static long SizeOf(D3D11.ID3D11Buffer buffer)

@@ -5,12 +5,12 @@ using Vortice.DXGI;
 
 public sealed class VolumeTexture : IDisposable
 {
-	private readonly VolumeSource source;
+	private readonly DistanceAdvisor source;
 	public CameraBuffer Data;
 	public ID3D11Texture3D Texture;
 	public ID3D11ShaderResourceView ShaderView;
 
-	public VolumeTexture(VolumeSource volumeSource, Vector3 offset)
+	public VolumeTexture(DistanceAdvisor volumeSource, Vector3 offset)
 	{
 		source = volumeSource;
 		// The offset translation is multiplied in before the source transform.
@@ -27,7 +27,7 @@ public sealed class VolumeTexture : IDisposable
 	{
 		// Does nothing until the source has loaded a texture, and never recreates an existing
 		// view.
-		if (this.ShaderView != null || !source.IsLoaded || source.Texture == null)
+		if (this.ShaderView != null || !source.CanCalculate || source.Texture == null)
 		{
 			return;
 		}
@@ -39,7 +39,7 @@ public sealed class VolumeTexture : IDisposable
 	public void SyncAndCreateView()
 	{
 		// Blocks until the source signals it has loaded.
-		source.LoadedEvent.WaitOne();
+		source.ReadyEvent.WaitOne();
 		this.CreateView();
 	}
 

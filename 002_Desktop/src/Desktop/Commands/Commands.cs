@@ -1312,9 +1312,9 @@ namespace Desktop.Commands
             var maxID = CollectionHelpers.HasElements(downloadStatusContext.Models) ? downloadStatusContext.Models.Max(_ => _.IDOffset + _.MaxID + 1) : 0;
 
 
-            var opacities = new List<(int, VisOpacityAtZoom)>();
+            var opacities = new List<(int, DistanceAdvisor)>();
 
-            var lookupRuns = new ModelContextHandleLookup(buildingsDownloader.Session, opacities, minRenderSphereOffset);
+            var lookupRuns = new ProviderSet(buildingsDownloader.Session, opacities, minRenderSphereOffset);
 
             _renderOffset = minRenderSphereOffset;
 
@@ -1373,7 +1373,7 @@ namespace Desktop.Commands
         /// <param name="enable"></param>
         public void SetGoogleTiles(bool enable)
         {
-            if (enable && (MeshletEngine?.IsInitialized() ?? false))
+            if (enable && (MeshletEngine?.IsActive() ?? false))
             {
                 if (_heightmapRenderer == null)
                     _heightmapRenderer = new HeightmapRenderer();
@@ -1583,7 +1583,7 @@ namespace Desktop.Commands
         {
             // Point clouds need a larger near plane (0.7 rather than 0.01), presumably to keep
             // depth precision.
-            if (PointCloudRenderEngine?.IsInitialized() ?? false)
+            if (PointCloudRenderEngine?.IsActive() ?? false)
                 return 0.7;
             else
                 return 0.01;
@@ -1612,7 +1612,7 @@ namespace Desktop.Commands
             Action<bool, string, string> progress = (isComplete, message, progressPercent) => SendCallback(RpcCallback.Progress(new DownloadProgress { Completed = isComplete, LoadingMessage = message, LoadingProgress = progressPercent }));
 
             // If the meshlet engine is not initialized, take the render offset from the point cloud
-            if (!MeshletEngine.IsInitialized())
+            if (!MeshletEngine.IsActive())
                 this._renderOffset = PointCloudRenderEngine.ComputeCenter(selectedGroups);
 
             PointCloudRenderEngine.StartRender(selectedGroups, RenderOffset(), refresh, progress);
@@ -2217,7 +2217,7 @@ namespace Desktop.Commands
             var mhltBounds = new BoundingBox2(Vector3.PositiveInfinity(), Vector3.NegativeInfinity());
             BoundingBox2 meshBoundsResult = null;
 
-            if (MeshletEngine?.IsInitialized() ?? false)
+            if (MeshletEngine?.IsActive() ?? false)
             {
                 if (_meshletBoundingBoxCompute == null)
                     _meshletBoundingBoxCompute = new BoundingBoxRefiner();
