@@ -169,7 +169,9 @@ internal sealed partial class RollingAverage : CoderFactory
     /// <returns>Returns a smoothed Gps coordinate.</returns>
     public override GeoPoint2 Transform(GeoPoint2 coordinate)
     {
-        return Transform(coordinate);
+        // The mean ignores the precision values, so the defaults GeodesicSolver's one-value form
+        // uses are passed.
+        return Transform(coordinate, DilutionOfPrecision.GetDefaultUnit(), DilutionOfPrecision.Good, DilutionOfPrecision.Good, Altitude2.Default, Clock.Default);
     }
 
     /// <summary>
