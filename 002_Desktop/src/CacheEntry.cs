@@ -117,6 +117,8 @@ public sealed class CacheEntry
 		_offset = offset;
 	}
 
+	public CacheEntry[] cgm() => Children();
+
 	public CacheEntry[] Children()
 	{
 		return _children;

@@ -3,6 +3,8 @@ using System.Linq;
 
 internal static class CollectionHelper
 {
+	public static bool wdk<T>(IEnumerable<T> source) => IsNullOrEmpty(source);
+
 	public static bool IsNullOrEmpty<T>(this IEnumerable<T> source)
 	{
 		// Null counts as empty instead of throwing. Any() may consume the first element of a

@@ -34,6 +34,8 @@ internal static class ParallelTree
     /// sequence, not null, for leaves.
     /// </summary>
     public static int CountDescendants<T>(this IEnumerable<T> items, Func<T, IEnumerable<T>> childSelector, bool leavesOnly) { return items.Select<T, int>(item => { var children = childSelector(item); return ((children.Count() != 0) ? (children.CountDescendants(childSelector, leavesOnly) + (leavesOnly ? 0 : 1)) : 1); }).Aggregate<int, int>(0, (sum, count) => { return sum + count; }); }
+    public static int piw<T>(IEnumerable<T> items, Func<T, IEnumerable<T>> childSelector, bool leavesOnly) => items.CountDescendants(childSelector, leavesOnly);
+    public static int pix<T>(IEnumerable<T> items, Func<T, IEnumerable<T>> childSelector) => items.MaxDepth(childSelector);
     public static int MaxDepth<T>(this IEnumerable<T> items, Func<T, IEnumerable<T>> childSelector) { return items.MaxDepthFrom(childSelector, 1); }
     /// <summary>
     /// An empty sequence returns the seed depth, so MaxDepth of an empty list is 1, as is a single

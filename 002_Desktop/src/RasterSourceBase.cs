@@ -10,10 +10,10 @@ public abstract class RasterSourceBase {
     public double Padding;
     private bool needsRefresh;
     public bool InvertedAxis;
-    public abstract Vector2D ScaleToTile(Vector2D point, int zoom);
-    public abstract Vector2D ProjectPoint(Vector3 position);
-    public abstract Vector2D ComputeTileIndex(Vector2D origin, Vector2D offset, int zoom);
-    public abstract string BuildTileUrl(int x, int y, int zoom);
+    public abstract Vector2D ProjectToLevel(Vector2D point, int zoom);
+    public abstract Vector2D UnprojectFromTile(Vector3 position);
+    public abstract Vector2D GetPixelOffset(Vector2D origin, Vector2D offset, int zoom);
+    public abstract string BuildTileKey(int x, int y, int zoom);
     protected Vector2D MinCorner = new Vector2D(-1d, -1d);
     protected Vector2D MaxCorner = new Vector2D(1d, 1d);
     public int TileSize = 256;
@@ -89,6 +89,14 @@ public abstract class RasterSourceBase {
         }
         return new Vector2D(bounds.Min.X, bounds.Max.Y);
     }
+    // TileMap's names for the extent, resolution, level count, axis direction and point hooks.
+    protected Vector2D Min => MinCorner;
+    protected Vector2D Max => MaxCorner;
+    protected double Resolution => BaseResolution;
+    public double LevelCount => MaxZoom;
+    protected bool FlipY => InvertedAxis;
+    protected Vector2D WorldToPixel(Vector2D point) => ClonePoint(point);
+    protected Vector2D PixelToWorld(Vector2D point) => CopyPointOffset(point);
     protected virtual Vector2D ClonePoint(Vector2D point) {
         return new Vector2D(point.X, point.Y);
     }

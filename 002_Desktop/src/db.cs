@@ -100,8 +100,8 @@ public sealed class TileMap : RasterSourceBase
     }
     public static TileMap CreateFromDescriptor(string name, TileMatrix desc)
     {
-        var m = new TileMap(name, desc.Rows, desc.Extent.Bounds.Min, desc.Extent.Bounds.Max, desc.Extent.Resolution, desc.ZoomLevel, new Vector2D(desc.Columns, desc.TileWidth));
-        m.CacheTag = desc.Crs;
+        var m = new TileMap(name, desc.Rows, desc.Extent.Bounds.Min, desc.Extent.Bounds.Max, desc.Extent.Resolution, desc.ZoomLevel, new Vector2D(desc.MatrixWidth, desc.TileWidth));
+        m.CacheTag = desc.Format;
         return m;
     }
     public static TileMap CreateFromXml(string pathBase, XElement desc, XElement desc2)

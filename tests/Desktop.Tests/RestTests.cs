@@ -66,4 +66,19 @@ public class RestTests
         Assert.Equal(new[] { 1f, 2.5f }, Newtonsoft.Json.JsonConvert.DeserializeObject<float[]>("[1, 2.5]", converter));
         Assert.Equal(new[] { "a" }, Newtonsoft.Json.JsonConvert.DeserializeObject<string[]>("\"a\"", converter));
     }
+
+    [Fact]
+    public void TileMapProjectsWorldToTileAndBack()
+    {
+        // 1024 units at 1 unit per pixel in 256-pixel tiles: 4 tiles a side at level 0, rows
+        // counted down from the top edge.
+        var map = new TileMap("m", 256, new Vector2D(0, 0), new Vector2D(1024, 1024), 1, 2, new Vector2D(1024, 1024));
+        Vector2D tile = map.ProjectToLevel(new Vector2D(512, 256), 0);
+        Assert.Equal(2, tile.X, 9);
+        Assert.Equal(3, tile.Y, 9);
+        Assert.Equal(2 * 2, map.ProjectToLevel(new Vector2D(512, 256), 1).X, 9);
+        Vector2D world = map.UnprojectFromTile(new Vector3(tile.X, tile.Y, 0));
+        Assert.Equal(512, world.X, 9);
+        Assert.Equal(256, world.Y, 9);
+    }
 }
