@@ -366,7 +366,7 @@ public sealed partial class CloudRenderer : IRenderable2
             VertexBatch vertices = null;
             if (!UsesGpuTiles())
             {
-                vertices = new VertexBatch();
+                vertices = new VertexBatch(true);
             }
             else
             {
@@ -1001,7 +1001,7 @@ public sealed partial class CloudRenderer : IRenderable2
             if (CollectionHelpers.HasElements(groupIds))
             {
                 HashSet<int> groupSet = groupIds.ToHashSet();
-                array = ClientFactory.CreateDefaultClient().GetCaptureGroups(Desktop.Settings.Instance.SiteID, true).Where((ViewCaptureGroup group) => groupSet.Contains(group.ID))
+                array = ClientFactory.CreateDefaultClient().ListCaptureGroups(Desktop.Settings.Instance.SiteID, true).Where((ViewCaptureGroup group) => groupSet.Contains(group.ID))
                     .ToArray();
                 if (Desktop.Settings.Instance.UseLocalRenderCache)
                 {

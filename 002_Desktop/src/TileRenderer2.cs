@@ -232,15 +232,14 @@ public sealed partial class TileRenderer2 : IRenderable2
 			}
 			if (!state.isQueued || state.frameCount == 0)
 			{
-				// New tiles restart the pass at index 0. When tileLoader is null the next line
-				// throws.
+				// New tiles restart the pass at index 0.
 				List<TileLoader.TileEntry> changedTiles = tileLoader?.TakeChangedTiles();
 				if (changedTiles != null)
 				{
 					PendingTiles = changedTiles;
 					state.frameCount = 0;
 				}
-				tileLoader.CameraPosition = GetCameraPosition();
+				tileLoader.Offset = GetCameraPosition();
 			}
 			// -1 marks a pass that completed; nothing is drawn until new tiles reset frameCount.
 			if (state.frameCount < 0)
@@ -435,7 +434,7 @@ public sealed partial class TileRenderer2 : IRenderable2
 			{
 				// Only the first site transform is used; an empty list throws into the catch
 				// below.
-				transform = ClientFactory.CreateDefaultClient().GetSiteTransforms(Desktop.Settings.Instance.SiteID)[0].GISTransform;
+				transform = ClientFactory.CreateDefaultClient().ListBuildingTransforms(Desktop.Settings.Instance.SiteID)[0].GISTransform;
 			}
 		}
 		catch
@@ -445,9 +444,10 @@ public sealed partial class TileRenderer2 : IRenderable2
 		{
 			throw new InvalidOperationException(StringResolver.GetString(1490390627));
 		}
-		IsBuilding = true;
-		// The shared file cache is reset before a loader for the new origin is created.
+		// The shared file cache is reset before a loader for the new origin is created. The build
+		// runs once the loader stands (its constructor throws on a transform it cannot read).
 		fileCache.Reset();
 		tileLoader = new TileLoader(this, bounds, onComplete, transform, origin, fileCache, session, grid, GetCameraPosition());
+		IsBuilding = true;
 	}
 }

@@ -5,11 +5,22 @@ public partial class VertexBatch
 	/// <summary>The bytes of the index buffer, read back through a staging copy.</summary>
 	private byte[] saa()
 	{
-		int size = indexBuffer.Description.ByteWidth;
+		return ReadBack(indexBuffer);
+	}
+
+	/// <summary>The bytes of one vertex stream (in the order added), read back through a staging copy.</summary>
+	public byte[] ReadVertexBytes(int stream)
+	{
+		return ReadBack(VertexBuffers[stream].GetBuffer());
+	}
+
+	private static byte[] ReadBack(ID3D11Buffer buffer)
+	{
+		int size = buffer.Description.ByteWidth;
 		byte[] bytes = new byte[size];
 		using (ID3D11Buffer staging = GraphicsDevice.Device11.CreateBuffer(size, BindFlags.None, ResourceUsage.Staging, CpuAccessFlags.Read))
 		{
-			DeviceContextExtensions.CopyResourceFrom(GraphicsDevice.Context11, indexBuffer, staging);
+			DeviceContextExtensions.CopyResourceFrom(GraphicsDevice.Context11, buffer, staging);
 			using (Vortice.DataStream stream = DeviceContextExtensions.MapBufferForRead(GraphicsDevice.Context11, staging))
 			{
 				stream.ReadRange(bytes, 0, size);

@@ -22,6 +22,7 @@ namespace Vortice.DXGI
         R16_Typeless, R16_Float, D16_UNorm, R16_UNorm, R16_UInt, R16_SNorm, R16_SInt,
         R8_UNorm, A8_UNorm,
         B5G6R5_UNorm, B5G5R5A1_UNorm, B8G8R8A8_UNorm, B8G8R8X8_UNorm, B8G8R8A8_UNorm_SRgb, B8G8R8X8_UNorm_SRgb,
+        R8_UInt,
     }
 
     public static class FormatHelper

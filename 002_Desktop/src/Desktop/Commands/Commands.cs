@@ -1165,7 +1165,7 @@ namespace Desktop.Commands
 
             // The color map is rebuilt every time, from the current context handle and version
             // hash. Those must be set before this call.
-            var colorMap = new MeshletColorMap(Settings.Instance.ContextHandle, Settings.Context.VersionHash, meshlets);
+            var colorMap = new ColorMap(Settings.Instance.ContextHandle, Settings.Context.VersionHash, meshlets);
             PointCloudRenderEngine.SetColorMap(colorMap);
         }
 
