@@ -36,7 +36,7 @@ class MipChainCache : CacheBase, IDisposable
         Encoder.AddVertexData(ids, 4, StringResolver.GetString(1490373231), Format.R32_UInt);
         bytesSinceCollect += ids.Length;
         byte[] triangles = node.UpperBlob.ReadBytes();
-        Encoder.SetIndices(triangles, node.UpperBlob.DataType == StringResolver.GetString(1490413520) ? 4 : 2);
+        Encoder.SetIndices(triangles, node.UpperBlob.Format == StringResolver.GetString(1490413520) ? 4 : 2);
         bytesSinceCollect += triangles.Length;
         ComputeIndicesAndWeight(node, positions, ids, triangles);
       }
@@ -50,21 +50,21 @@ class MipChainCache : CacheBase, IDisposable
     }
     else if (layout == BlobLayout.Mesh)
     {
-      node.BaseBlob.ReadBytes(ref buffer);
-      Encoder.AddVertexData(buffer, node.BaseBlob.GetLength(), 8, StringResolver.GetString(1490373194), Format.R16G16B16A16_SInt, true);
-      node.DetailBlob.ReadBytes(ref buffer);
-      Encoder.AddVertexData(buffer, node.DetailBlob.GetLength(), 4, StringResolver.GetString(1490373231), Format.R32_UInt, true);
-      node.UpperBlob.ReadBytes(ref buffer);
-      Encoder.SetIndices(buffer, node.UpperBlob.GetLength(), node.UpperBlob.DataType == StringResolver.GetString(1490413520) ? 4 : 2);
+      node.BaseBlob.ReadBytesInto(ref buffer);
+      Encoder.AddVertexData(buffer, node.BaseBlob.GetByteSize(), 8, StringResolver.GetString(1490373194), Format.R16G16B16A16_SInt, true);
+      node.DetailBlob.ReadBytesInto(ref buffer);
+      Encoder.AddVertexData(buffer, node.DetailBlob.GetByteSize(), 4, StringResolver.GetString(1490373231), Format.R32_UInt, true);
+      node.UpperBlob.ReadBytesInto(ref buffer);
+      Encoder.SetIndices(buffer, node.UpperBlob.GetByteSize(), node.UpperBlob.Format == StringResolver.GetString(1490413520) ? 4 : 2);
     }
     else if (layout == BlobLayout.Points)
     {
-      node.BaseBlob.ReadBytes(ref buffer);
-      Encoder.AddVertexData(buffer, node.BaseBlob.GetLength(), 8, StringResolver.GetString(1490373218), Format.R16G16B16A16_SInt, true);
-      node.DetailBlob.ReadBytes(ref buffer);
-      Encoder.AddVertexData(buffer, node.DetailBlob.GetLength(), 4, StringResolver.GetString(1490373231), Format.R32_UInt, false);
-      node.LowerBlob.ReadBytes(ref buffer);
-      Encoder.AddVertexData(buffer, node.LowerBlob.GetLength(), 4, StringResolver.GetString(1490173853), Format.R8G8B8A8_UNorm, false);
+      node.BaseBlob.ReadBytesInto(ref buffer);
+      Encoder.AddVertexData(buffer, node.BaseBlob.GetByteSize(), 8, StringResolver.GetString(1490373218), Format.R16G16B16A16_SInt, true);
+      node.DetailBlob.ReadBytesInto(ref buffer);
+      Encoder.AddVertexData(buffer, node.DetailBlob.GetByteSize(), 4, StringResolver.GetString(1490373231), Format.R32_UInt, false);
+      node.LowerBlob.ReadBytesInto(ref buffer);
+      Encoder.AddVertexData(buffer, node.LowerBlob.GetByteSize(), 4, StringResolver.GetString(1490173853), Format.R8G8B8A8_UNorm, false);
     }
   }
 

@@ -69,11 +69,11 @@ internal static class SurfaceMetrics
   {
     List<int> list = sketches.Aggregate(new List<int>(), (counts, sketch) =>
     {
-      counts.AddRange(sketch.GetLayers().Select(grid => 1 + ParallelTree.piw<CacheEntry>(grid.cgm(), child => child.cgm(), true)));
+      counts.AddRange(sketch.GetLayers().Select(grid => 1 + ParallelTree.CountDescendants<CacheEntry>(grid.Children(), child => child.Children(), true)));
       return counts;
     }).ToList<int>();
     double averageStep = sketches.Select(sketch => sketch.GetProcessingData().Step).Sum() / sketches.Count;
-    return System.Math.Log(CollectionHelper.wdk<int>(list) ? 0.0 : list.Max() * (SurfaceMetrics.ReferenceLength / averageStep)) / System.Math.Log(8.0);
+    return System.Math.Log(CollectionHelper.IsNullOrEmpty<int>(list) ? 0.0 : list.Max() * (SurfaceMetrics.ReferenceLength / averageStep)) / System.Math.Log(8.0);
   }
 
   /// <summary>
@@ -84,12 +84,12 @@ internal static class SurfaceMetrics
   {
     List<CacheEntry> grids = sketches.Aggregate(new List<CacheEntry>(), (parts, sketch) =>
     {
-      sketch.GetLayers().ToList<CacheEntry>().ForEach(layer => parts.AddRange(layer.cgm().Where(child => child.cgm().Length != 0)));
+      sketch.GetLayers().ToList<CacheEntry>().ForEach(layer => parts.AddRange(layer.Children().Where(child => child.Children().Length != 0)));
       return parts;
     });
     if (grids.Count < 1)
       return 1.0;
-    List<int> counts = grids.Select(grid => 1 + ParallelTree.pix<CacheEntry>(new List<CacheEntry> { grid }, child => child.cgm())).ToList<int>();
+    List<int> counts = grids.Select(grid => 1 + ParallelTree.MaxDepth<CacheEntry>(new List<CacheEntry> { grid }, child => child.Children())).ToList<int>();
     double average = (double) counts.Sum() / counts.Count;
     double max = counts.Max();
     return average / max;
