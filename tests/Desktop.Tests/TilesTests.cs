@@ -5,6 +5,7 @@ using System.Linq;
 using System.IO.Compression;
 using System.Text;
 using BimServer.Rendering.PointClouds.Contracts;
+using Desktop.RPC;
 using Newtonsoft.Json;
 using Xunit;
 
@@ -70,41 +71,79 @@ public class TilesTests
         Exception error = Assert.Throws<Exception>(() => GltfMeshLoader.LoadMeshes(path, out _, out _));
         Assert.EndsWith("0", error.Message);
     }
-    [Fact]
-    public void PointCloudTileIsReadIntoItsPoints()
+    // A processed cloud in a folder: one level of step 8 whose tile "1_0_2" holds the given samples (x, y, z and
+    // red, green, blue each), in the codec's planes, gzipped; loaded by PointCloudLoader as capture element 3 of
+    // group 7 once a camera looks at it.
+    internal static PointCloudLoader LoadCloud(ushort[][] samples, byte[][] colors, Func<byte[], int, int, ScopedReader> read)
     {
         string dir = TempDir() + "/";
-        File.WriteAllText(dir + "PointCloudProcessingData.json", JsonConvert.SerializeObject(new PointCloudProcessingData { ColorMode = 3, NumberOfLayers = 1, Step = 8 }));
+        var origin = new PointCloudProcessingData.SerializableVec3();
+        File.WriteAllText(dir + "PointCloudProcessingData.json", JsonConvert.SerializeObject(new PointCloudProcessingData { ColorMode = 3, NumberOfLayers = 1, Step = 8, Min = origin, Max = origin, GlobalOffset = origin }));
         File.WriteAllText(dir + "PointCloudProcessingNode.json", JsonConvert.SerializeObject(new PointCloudProcessingNode
         {
             Key = StringResolver.GetString(1490413857),
             Children = new[] { new PointCloudProcessingNode { Key = "1_0_2", Children = new PointCloudProcessingNode[0] } }
         }));
-        // The tile of level 0 under the codec's separator and extension: a header with the count, the
-        // x, y and z planes of 16-bit samples, then the red, green and blue planes of two points.
-        using (var file = new GZipStream(File.Create(dir + StringResolver.GetString(1490412803) + "0" + StringResolver.GetString(1490412803) + "1_0_2" + StringResolver.GetString(1490414026)), CompressionMode.Compress))
+        string sep = StringResolver.GetString(1490412803);
+        using (var file = new GZipStream(File.Create(dir + sep + "0" + sep + "1_0_2" + StringResolver.GetString(1490414026)), CompressionMode.Compress))
         {
             var writer = new BinaryWriter(file);
-            writer.Write(2);
-            foreach (ushort sample in new ushort[] { 10, 20, 30, 40, 50, 60 }) writer.Write(sample);
-            writer.Write(new byte[] { 255, 0, 0, 0, 0, 255 });
+            writer.Write(samples.Length);
+            for (int axis = 0; axis < 3; axis++) foreach (ushort[] sample in samples) writer.Write(sample[axis]);
+            for (int channel = 0; channel < 3; channel++) foreach (byte[] color in colors) writer.Write(color[channel]);
         }
-        var source = new FileSource(new TileSource());
-        var cloud = new PointCloudLayerSet(source.GetProcessingData(dir), dir);
+        var element = new ViewCaptureElement { CaptureElementID = 3, FileType = CaptureElementTypeEnum.Pointcloud, CachePath = dir };
+        var groups = new[] { new ViewCaptureGroup { ID = 7, CaptureElements = new List<ViewCaptureElement> { element } } };
+        PointCloudLoader loader = PointCloudLoader.Create(CaptureConverter.ToLayers(groups), read, layers => 0.1, new PersistentCache(1, 0, null, _ => null, false),
+            _ => { }, (done, title, detail) => { }, () => new FileSource(new TileSource()), Vector3.Zero(), null, 0);
+        // The tile spans (8, 0, 16)-(16, 8, 24); the camera looks at its middle from 40 units away.
+        loader.LoadPointsAsync(600, MatrixMath.LookAt(new Vector3(12, 4, 60), new Vector3(12, 4, 20)), Matrix4x4.Identity(), MatrixMath.CreatePerspective(1, 1, 0.1, 1000), new List<Line3>(), 1).Wait();
+        return loader;
+    }
+
+    [Fact]
+    public void PointCloudLoaderReadsTheTileInViewIntoItsPoints()
+    {
         var points = new List<ushort[]>();
-        CacheEntry root = CacheEntry.FromProcessingNode(source.GetProcessingNode(dir), cloud, (data, length, count) =>
+        PointCloudLoader loader = LoadCloud(new[] { new ushort[] { 10, 30, 50 }, new ushort[] { 20, 40, 60 } }, new[] { new byte[] { 255, 0, 0 }, new byte[] { 0, 0, 255 } }, (data, length, count) =>
         {
             for (int i = 0; i < count; i++) points.Add(Enumerable.Range(0, 4).Select(k => BitConverter.ToUInt16(data, i * 8 + k * 2)).ToArray());
             return new ScopedReader { position = count };
-        }, null);
-        CacheEntry tile = Assert.Single(root.Children());
-        byte[] decoded = new byte[0], read = new byte[0];
+        });
 
-        tile.RequestLoad(source, dir, ref decoded, ref read);
-
+        CacheEntry tile = Assert.Single(loader.Results);
         Assert.Equal(2, tile.PointCount());
+        // x, y, z, then the colour as 5-6-5 bits.
         Assert.Equal(new ushort[] { 10, 30, 50, 0xF800 }, points[0]);
         Assert.Equal(new ushort[] { 20, 40, 60, 0x001F }, points[1]);
         Assert.Equal((8.0, 0.0, 16.0), (tile.Bounds.Min.X, tile.Bounds.Min.Y, tile.Bounds.Min.Z));
+    }
+}
+
+[Collection("GraphicsDevice")]
+public class PointPickingTests : IDisposable
+{
+    private readonly GraphicsDevice device = new GraphicsDevice(0, null, Vortice.Direct3D11.DeviceCreationFlags.None, null, null, a => Vortice.Direct3D12.D3D12.IsSupported(a, Vortice.Direct3D.FeatureLevel.Level_11_0));
+
+    public void Dispose() => device.Dispose();
+
+    [Fact]
+    public void PickingFindsThePointNearestTheRayStart()
+    {
+        // Samples a quarter and three quarters into the tile: scene points (10, 2, 18) and (14, 6, 22).
+        PointCloudLoader loader = TilesTests.LoadCloud(new[] { new ushort[] { 49152, 49152, 49152 }, new ushort[] { 16384, 16384, 16384 } }, new[] { new byte[3], new byte[3] }, (data, length, count) =>
+        {
+            var batch = new VertexBatch(true);
+            batch.AddVertexData(data, length, 8, StringResolver.GetString(1490390038), Vortice.DXGI.Format.R16G16B16A16_UInt, true);
+            return new ScopedReader { source = batch, position = count };
+        });
+        var rays = new List<ClipSegment> { ClipSegment.Create(5, new Vector34(100, 100, 100), new Vector34(101, 100, 100)), ClipSegment.Create(6, new Vector34(8, 0, 16), new Vector34(16, 8, 24)) };
+
+        PointPicker.PickResult hit = Assert.Single(new PointPicker().Pick(loader, 800, rays, false, 0.5));
+        List<PointPicker.PickResult> all = new PointPicker().Pick(loader, 800, rays, true, 0.5);
+
+        Assert.Equal((1, 3, 7), (hit.RayIndex, hit.ElementId, hit.GroupId));
+        Assert.Equal((10f, 2f, 18f), (hit.Position.X, hit.Position.Y2, hit.Position.Z));
+        Assert.Equal(new[] { 18f, 22f }, all.Select(h => h.Position.Z));
     }
 }
