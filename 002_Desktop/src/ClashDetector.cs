@@ -623,7 +623,7 @@ internal sealed partial class ClashDetector
                                     num6 = Math.Max(num6, 1);
                                     if (highLimitTris > 0 && diffOut > highLimitTris)
                                     {
-                                        throw new axx(string.Format(StringResolver.GetString(1490419357), meshListIndices.xqc.Length / 2));
+                                        throw new BuildException(string.Format(StringResolver.GetString(1490419357), meshListIndices.xqc.Length / 2));
                                     }
                                 }
                                 finally

@@ -585,7 +585,7 @@ public sealed partial class CollisionSolver
         ValidFlags = new bool[e.RowOffsets.Length];
 
         string source = Path.Combine(workingDirectory, StringResolver.GetString(1490398278));
-        string target = Path.Combine(a, PathHelper.GetKey(source)) + StringResolver.GetString(1490416607);
+        string target = Path.Combine(a, PathHelper.ComputeUrlToken(source)) + StringResolver.GetString(1490416607);
         BoundingBox2 bounds = ResourceCache.ReadManifest(null, source, target);
 
         RotatedBox reference = new RotatedBox()

@@ -53,10 +53,10 @@ internal sealed class CsrGraph {
 
 	public static string DescribeNodeKind(NodeKind kind) {
 		NodeKind value = kind;
-		if (value == NodeKind.Primary) {
+		if (value == NodeKind.Standard) {
 			return StringResolver.GetString(1490417245);
 		}
-		if (value == NodeKind.Secondary) {
+		if (value == NodeKind.Expanded) {
 			return StringResolver.GetString(1490417292);
 		}
 		return string.Empty;

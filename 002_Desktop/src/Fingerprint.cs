@@ -180,7 +180,7 @@ public sealed class Fingerprint {
 	}
 
 	private string ToHex(string text) {
-		return PathHelper.mgy(text);
+		return PathHelper.ComputeUrlToken(text);
 	}
 
 	/// <summary>
@@ -192,6 +192,6 @@ public sealed class Fingerprint {
 		for (int i = 0; i < values.Length; ++i) {
 			Array.Copy(BitConverter.GetBytes(values[i]), 0, bytes, i * 4, 4);
 		}
-		return PathHelper.mgy(bytes);
+		return PathHelper.ComputeUrlToken(bytes);
 	}
 }

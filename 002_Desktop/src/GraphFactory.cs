@@ -2,46 +2,46 @@ using System.Collections.Generic;
 
 public sealed class GraphFactory
     {
-        public int Rows;
+        public int EdgeCount;
 
-        public int FirstCount;
+        public int NodeCount;
 
-        public int SecondCount;
+        public int NeighborCount;
 
-        public bool IsSymmetric;
+        public bool HasError;
 
-        public List<int> Counts = new List<int>();
+        public List<int> Offsets = new List<int>();
 
         public List<int> Weights = new List<int>();
 
-        public string Description = string.Empty;
+        public string ErrorMessage = string.Empty;
 
         /// <summary>
-        /// This does the same as Build on a. Counts needs FirstCount + SecondCount entries and
-        /// Weights needs SecondCount entries, or ArgumentOutOfRangeException is thrown.
+        /// This does the same as Build on a. Offsets needs NodeCount + NeighborCount entries and
+        /// Weights needs NeighborCount entries, or ArgumentOutOfRangeException is thrown.
         /// </summary>
         public static AdjacencyGraph BuildFrom(GraphFactory a)
         {
             int j;
             int i;
             var tmp = new AdjacencyGraph();
-            tmp.Ids = new int[a.FirstCount];
-            tmp.Offsets = new int[a.SecondCount];
-            tmp.Flags = new short[a.SecondCount];
+            tmp.xqb = new int[a.NodeCount];
+            tmp.xqc = new int[a.NeighborCount];
+            tmp.xqd = new short[a.NeighborCount];
             var ret = tmp;
 
             var idxElementStart = 0;
-            for (i = 0; i < a.FirstCount; i++)
+            for (i = 0; i < a.NodeCount; i++)
             {
-                idxElementStart += a.Counts[i];
-                ret.Ids[i] = idxElementStart;
+                idxElementStart += a.Offsets[i];
+                ret.xqb[i] = idxElementStart;
             }
             var idxElementEnd = 0;
-            for (j = 0; j < a.SecondCount; j++)
+            for (j = 0; j < a.NeighborCount; j++)
             {
-                idxElementEnd += a.Counts[a.FirstCount + j];
-                ret.Offsets[j] = idxElementEnd;
-                ret.Flags[j] = (short) a.Weights[j];
+                idxElementEnd += a.Offsets[a.NodeCount + j];
+                ret.xqc[j] = idxElementEnd;
+                ret.xqd[j] = (short) a.Weights[j];
             }
             return ret;
         }
@@ -51,27 +51,27 @@ public sealed class GraphFactory
             int j;
             int i;
             var tmp = new AdjacencyGraph();
-            tmp.Ids = new int[FirstCount];
-            tmp.Offsets = new int[SecondCount];
-            tmp.Flags = new short[SecondCount];
+            tmp.xqb = new int[NodeCount];
+            tmp.xqc = new int[NeighborCount];
+            tmp.xqd = new short[NeighborCount];
             var ret = tmp;
 
-            // Ids and Offsets hold running totals. Counts [2,3,1,4] with FirstCount 2 and
-            // SecondCount 2 gives Ids [2,5] and Offsets [1,5].
+            // xqb and xqc hold running totals. Offsets [2,3,1,4] with NodeCount 2 and
+            // NeighborCount 2 gives xqb [2,5] and xqc [1,5].
             var idxElementStart = 0;
-            for (i = 0; i < FirstCount; i++)
+            for (i = 0; i < NodeCount; i++)
             {
-                idxElementStart += Counts[i];
-                ret.Ids[i] = idxElementStart;
+                idxElementStart += Offsets[i];
+                ret.xqb[i] = idxElementStart;
             }
             var idxElementEnd = 0;
-            for (j = 0; j < SecondCount; j++)
+            for (j = 0; j < NeighborCount; j++)
             {
-                idxElementEnd += Counts[FirstCount + j];
-                ret.Offsets[j] = idxElementEnd;
+                idxElementEnd += Offsets[NodeCount + j];
+                ret.xqc[j] = idxElementEnd;
                 // In an unchecked context, the cast drops the high bits of weights outside the
                 // short range.
-                ret.Flags[j] = (short) Weights[j];
+                ret.xqd[j] = (short) Weights[j];
             }
             return ret;
         }

@@ -136,14 +136,14 @@ internal sealed class NavMapIO
         XElement root = XDocument.Load(path).Element(StringResolver.GetString(1490415860));
 
         BundleResult result = new BundleResult();
-        result.uql = root.Attribute(StringResolver.GetString(1490415772)).Value;
-        result.uqk = root.Attribute(StringResolver.GetString(1490415807)).Value;
-        result.uqm = root.Attribute(StringResolver.GetString(1490415687))?.Value;
-        result.uqn = Vector3.Parse(root.Attribute(StringResolver.GetString(1490415697)).Value);
-        result.uqi = int.Parse(root.Attribute(StringResolver.GetString(1490415742)).Value);
-        result.uqo = new BoundingBox2(root.Attribute(StringResolver.GetString(1490415630)).Value);
+        result.Label = root.Attribute(StringResolver.GetString(1490415772)).Value;
+        result.Name = root.Attribute(StringResolver.GetString(1490415807)).Value;
+        result.Description = root.Attribute(StringResolver.GetString(1490415687))?.Value;
+        result.Origin = Vector3.Parse(root.Attribute(StringResolver.GetString(1490415697)).Value);
+        result.Id = int.Parse(root.Attribute(StringResolver.GetString(1490415742)).Value);
+        result.Bounds = new BoundingBox2(root.Attribute(StringResolver.GetString(1490415630)).Value);
         try
-        { result.uqj = float.Parse((root.Attribute(StringResolver.GetString(1490415980)) != null ? root.Attribute(StringResolver.GetString(1490415980)).Value : StringResolver.GetString(1490415993)), System.Globalization.CultureInfo.InvariantCulture); }
+        { result.Resolution = float.Parse((root.Attribute(StringResolver.GetString(1490415980)) != null ? root.Attribute(StringResolver.GetString(1490415980)).Value : StringResolver.GetString(1490415993)), System.Globalization.CultureInfo.InvariantCulture); }
         catch { }
 
         // Read the cluster info from xml
@@ -159,7 +159,7 @@ internal sealed class NavMapIO
             entry.lam = clusterElement.Attribute(StringResolver.GetString(1490416591)).Value;
             entries.Add(entry);
         }
-        result.uqp = entries;
+        result.Items = entries;
 
         return result;
     }
@@ -255,23 +255,23 @@ internal sealed class NavMapIO
 
         int previousTotal = 0;
         int total = 0;
-        for (int clusterIndex = 0; clusterIndex < bundle.uqp.Count; clusterIndex++)
+        for (int clusterIndex = 0; clusterIndex < bundle.Items.Count; clusterIndex++)
         {
-            CacheEntry3 cluster = bundle.uqp[clusterIndex];
+            CacheEntry3 cluster = bundle.Items[clusterIndex];
 
-            Vector34 offset = cluster.lai.ToFloatVector() - bundle.uqn.ToFloatVector();
+            Vector34 offset = cluster.lai.ToFloatVector() - bundle.Origin.ToFloatVector();
 
-            string archivePath = bundle.uqp[clusterIndex].lal;
+            string archivePath = bundle.Items[clusterIndex].lal;
 
             string directory = archivePath.Substring(0, archivePath.LastIndexOf(StringResolver.GetString(1490416596)));
 
-            ArchiveAccess.ExtractEntry(bundle.uqp[clusterIndex].lal, Path.Combine(directory, StringResolver.GetString(1490416620)), StringResolver.GetString(1490415848), default(ArchiveContext));
+            ArchiveAccess.ExtractEntry(bundle.Items[clusterIndex].lal, Path.Combine(directory, StringResolver.GetString(1490416620)), StringResolver.GetString(1490415848), default(ArchiveContext));
             XElement pointElement = XDocument.Load(Path.Combine(directory, StringResolver.GetString(1490416620))).Element(StringResolver.GetString(1490415936));
 
             int count = int.Parse(pointElement.Attribute(StringResolver.GetString(1490415876)).Value);
             string entryName = pointElement.Element(StringResolver.GetString(1490415932)).Attribute(StringResolver.GetString(1490415823)).Value;
             MemoryStream dataStream = new MemoryStream();
-            ArchiveAccess.ExtractEntryToStream(bundle.uqp[clusterIndex].lal, dataStream, entryName, default(ArchiveContext));
+            ArchiveAccess.ExtractEntryToStream(bundle.Items[clusterIndex].lal, dataStream, entryName, default(ArchiveContext));
 
             // Parse point cloud info from byte array
             byte[] bytes;
@@ -282,7 +282,7 @@ internal sealed class NavMapIO
             values = new float[count];
             Buffer.BlockCopy(bytes, 0, values, 0, count * 4);
 
-            total += (bundle.uqp[clusterIndex].lak & 0xFFFFFF) + 64;
+            total += (bundle.Items[clusterIndex].lak & 0xFFFFFF) + 64;
             int sampleCount = count / 7;
             int padding = Math.Max(total - previousTotal - sampleCount, 0);
 

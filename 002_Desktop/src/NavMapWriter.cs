@@ -20,11 +20,11 @@ public sealed class NavMapWriter
     {
         if (GraphData.xqb == null)
         {
-            GraphData = GraphFactory.vmc(factory);
+            GraphData = GraphFactory.BuildFrom(factory);
             return;
         }
 
-        GraphData = CsrGraph.Union(GraphData, GraphFactory.vmc(factory));
+        GraphData = CsrGraph.Union(GraphData, GraphFactory.BuildFrom(factory));
     }
 
     public List<string> SaveGraph(string directory, double resolution, int pointCount, Vector3 origin, NodeKind kind, bool headerOnly, string message)

@@ -123,14 +123,6 @@ AccessMode GetResult();
 internal interface ISettingsProvider {
 Altitude GetSettings();
 }
-public struct AdjacencyGraph {
-public int[] Ids;
-public int[] Offsets;
-public short[] Flags;
-public float[] Weights;
-public Vector3 Origin;
-public float Scale;
-}
 public interface IRenderPass {
 bool IsInitialized();
 void Attach(ShaderBundle bundle);

@@ -44,6 +44,25 @@ public sealed class SampleHistogram : IDisposable
         GraphicsDevice.Context11.ClearUnorderedAccessView(histogramView, new Vortice.Mathematics.Int4(0));
     }
 
+    /// <summary>
+    /// Takes in the bins ClearBuffers copied out last frame and recounts both halves.
+    /// </summary>
+    public void Reset()
+    {
+        using (Vortice.DataStream stream = DeviceContextExtensions.MapBufferForRead(GraphicsDevice.Context11, stagingBuffer))
+        {
+            stream.ReadRange(Bins, 0, Bins.Length);
+        }
+        GraphicsDevice.Context11.Unmap(stagingBuffer);
+        PrimaryCount = 0;
+        SecondaryCount = 0;
+        for (int bin = 0; bin < 32; bin++)
+        {
+            PrimaryCount += Bins[bin];
+            SecondaryCount += Bins[32 + bin];
+        }
+    }
+
     public int CountAbove(float value, bool secondary)
     {
         double total = 0d;

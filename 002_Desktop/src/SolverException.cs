@@ -1,0 +1,7 @@
+/// <summary>
+/// The clash graph could not be built; CollisionSolver drops its cached extra files on it.
+/// </summary>
+public sealed class SolverException : BuildException
+{
+    public SolverException(string message) : base(message) { }
+}
