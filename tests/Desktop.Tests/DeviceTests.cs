@@ -7,6 +7,7 @@ using Vortice.DXGI;
 using WinDX.DXUtils;
 using Xunit;
 
+[Collection("GraphicsDevice")]
 public class DeviceTests : IDisposable
 {
     private readonly GraphicsDevice device = new GraphicsDevice(0, null, DeviceCreationFlags.None, null, null, a => Vortice.Direct3D12.D3D12.IsSupported(a, FeatureLevel.Level_11_0));

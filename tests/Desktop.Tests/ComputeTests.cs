@@ -1,0 +1,129 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Vortice.Direct3D;
+using Vortice.Direct3D11;
+using Xunit;
+
+[Collection("GraphicsDevice")]
+public class ComputeTests : IDisposable
+{
+    private readonly GraphicsDevice device = new GraphicsDevice(0, null, DeviceCreationFlags.None, null, null, a => Vortice.Direct3D12.D3D12.IsSupported(a, FeatureLevel.Level_11_0));
+
+    public void Dispose() => device.Dispose();
+
+    // Three nodes: 0-1 (weight 5), 0-2 (6), 1-2 (7), each edge stored on its lower end.
+    private static AdjacencyGraph Triangle() => new GraphFactory
+    {
+        NodeCount = 3,
+        NeighborCount = 3,
+        // Delta-coded row starts [0,2,3], then delta-coded neighbour ids [1,2,2].
+        Offsets = new List<int> { 0, 2, 1, 1, 1, 0 },
+        Weights = new List<int> { 5, 6, 7 },
+    }.Build();
+
+    [Fact]
+    public void GraphIsBuiltFromDeltaCodedEdgesAndFilteredIntoBothRows()
+    {
+        var graph = Triangle();
+        Assert.Equal(new[] { 0, 2, 3 }, graph.xqb);
+        Assert.Equal(new[] { 1, 2, 2 }, graph.xqc);
+        Assert.Equal(new short[] { 5, 6, 7 }, graph.xqd);
+
+        // Weights above 5 are kept and mirrored into both end rows.
+        var filtered = CsrGraph.FilterAdjacency(graph, null, null, 5, null, 0u, false);
+        Assert.Equal(new[] { 0, 1, 2 }, filtered.xqb);
+        Assert.Equal(new[] { 2, 2, 0, 1 }, filtered.xqc);
+        Assert.Equal(new short[] { 6, 7, 6, 7 }, filtered.xqd);
+
+        // An excluded pair is dropped in either direction.
+        var excluded = new Dictionary<(int, int), bool> { [(2, 1)] = true };
+        Assert.Equal(new[] { 2, 0 }, CsrGraph.FilterAdjacency(graph, null, null, 5, excluded, 0u, false).xqc);
+
+        // The second graph's weight wins where both hold an edge; zero weights are dropped.
+        var other = new AdjacencyGraph { xqb = new[] { 0, 1, 1 }, xqc = new[] { 2 }, xqd = new short[] { 9 } };
+        var union = CsrGraph.Union(graph, other);
+        Assert.Equal(new short[] { 5, 9, 7 }, union.xqd);
+        Assert.Empty(CsrGraph.Union(graph, new AdjacencyGraph { xqb = new int[1], xqc = new int[0], xqd = new short[0] }).xqc);
+    }
+
+    [Fact]
+    public void EdgesWithinTheThresholdMarkBothEnds()
+    {
+        // Within range: 0 < weight <= 5 marks the ends of 0-1; excluded node 2 gets -1.
+        Assert.Equal(new[] { 1, 1, -1 }, CsrGraph.MarkEdges(Triangle(), 3, 5, true, new[] { false, false, true }));
+        // Otherwise weight >= 7 marks only the ends of 1-2.
+        Assert.Equal(new[] { 0, 1, 1 }, CsrGraph.MarkEdges(Triangle(), 3, 7, false, null));
+    }
+
+    [Fact]
+    public void MutualContactsBecomeClashPairsAndTheRestStayForTheNextPass()
+    {
+        var graph = CsrGraph.FilterAdjacency(Triangle(), null, null, 5, null, 0u, false);
+        // Slots 0: 0->2, 1: 1->2, 2: 2->0, 3: 2->1; 1->2 has no contacts, so 1-2 is not mutual.
+        var contacts = new ContactMap
+        {
+            nxd = new[] { 3, 0, 4, 2 },
+            nxe = Enumerable.Range(0, 24).Select(i => (float)i).ToArray(),
+            nxf = new uint[] { 1, 0, 0 },
+        };
+        var bundle = CsrGraph.ExtractPairs(graph, contacts, 20, out long product, out int pairs, out AdjacencyGraph remaining);
+
+        Assert.Equal(1, pairs);
+        Assert.Equal(12L, product);
+        Assert.Equal(new[] { 0, 2 }, bundle.IntValues);
+        Assert.Equal(new[] { 3, 4 }, bundle.IntIndices);
+        Assert.Equal(new short[] { 6 }, bundle.ShortValues);
+        Assert.Equal(new[] { 0, -1, 1, -1 }, bundle.IntOffsets);
+        // Slot 0 of the pair takes the reverse edge's box (slot 2), slot 1 the forward edge's (slot 0).
+        Assert.Equal(new float[] { 12, 13, 14, 15, 16, 17, 0, 1, 2, 3, 4, 5 }, bundle.FloatValues);
+        Assert.Equal(7, bundle.SumOfValues());
+        Assert.Equal(new[] { 2, 1 }, remaining.xqc);
+        Assert.Equal(new short[] { -20, -20 }, remaining.xqd);
+    }
+
+    [Fact]
+    public void FingerprintsSharingAFilterAreRunOnceWithTheirMasksJoined()
+    {
+        var a = new Fingerprint("a", new uint[] { 1, 0 }, new uint[] { 0, 2 }, null, null, 0.01f, false);
+        var b = new Fingerprint("b", new uint[] { 1, 0 }, new uint[] { 4, 0 }, null, null, 0.01f, false);
+        var c = new Fingerprint("c", new uint[] { 8, 0 }, new uint[] { 0, 2 }, null, null, 0.02f, false);
+
+        var groups = Fingerprint.GroupBySimilarity(new List<Fingerprint> { a, b, c }, false);
+
+        Assert.Equal(new short[] { 20, 40 }, groups.Keys.OrderBy(k => k).ToArray());
+        var merged = Assert.Single(groups[20]);
+        Assert.Equal(new uint[] { 1, 0 }, merged.Bits);
+        Assert.Equal(new uint[] { 4, 2 }, merged.Mask);
+        Assert.Contains("a", merged.Partners);
+        Assert.Contains("b", merged.Partners);
+    }
+
+    [Fact]
+    public void HistogramBinsComeBackFromTheGpuBufferAndAnswerRankQueries()
+    {
+        using (var histogram = new SampleHistogram())
+        {
+            var bins = new int[64];
+            bins[16] = 10;      // primary values in [1, e)
+            bins[17] = 30;      // primary values in [e, e^2)
+            bins[32 + 15] = 5;  // secondary values in [1/e, 1)
+            GraphicsDevice.Context11.UpdateSubresource(bins, histogram.histogramView.Resource);
+            histogram.ClearBuffers();
+            histogram.Reset();
+
+            Assert.Equal(40, histogram.PrimaryCount);
+            Assert.Equal(5, histogram.SecondaryCount);
+            Assert.Equal(45, histogram.TotalCount());
+            // A quarter into bin 16 counts three quarters of it.
+            Assert.Equal(37, histogram.CountAbove((float)Math.Exp(0.25), false));
+            Assert.Equal(Math.E, histogram.ValueAtCount(30, false), 4);
+            Assert.Equal(5, histogram.CountAbove(0.1f, true));
+
+            // The GPU buffer was cleared for the next frame.
+            histogram.ClearBuffers();
+            histogram.Reset();
+            Assert.Equal(0, histogram.TotalCount());
+        }
+    }
+}
