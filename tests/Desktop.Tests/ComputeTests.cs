@@ -126,4 +126,37 @@ public class ComputeTests : IDisposable
             Assert.Equal(0, histogram.TotalCount());
         }
     }
+
+    [Fact]
+    public void ProbeHitsAreProjectedOntoTheFrameAndTheNearestIsKeptPerDirection()
+    {
+        var surface = new Desktop.Commands.HitInfo { ID = 7, Position = new Vector3(0, 0, 0), Normal = new Vector3(0, 0, 1) };
+        List<(Vector3, Vector3)> probes = null;
+        Func<List<(Vector3, Vector3)>, List<Desktop.Commands.HitInfo>> trace = segments =>
+        {
+            probes = segments;
+            return new List<Desktop.Commands.HitInfo>
+            {
+                new Desktop.Commands.HitInfo { ID = 9, RayID = 2, Position = new Vector3(5, 0, 0) },
+                new Desktop.Commands.HitInfo { ID = 0x1000008, RayID = 2, Position = new Vector3(3, 0, 0) },
+                new Desktop.Commands.HitInfo { ID = 10, RayID = 0, Position = new Vector3(0.2, -4, 0.1) },
+                new Desktop.Commands.HitInfo { ID = 11, RayID = 3, Position = new Vector3(-1, 0, 0) },
+                null,
+            };
+        };
+
+        var hits = HitDetection.CollectHits(trace, surface, new Vector3(0, 0, 1), new HitDetection.ProbeOptions(50, 0.1, false), 11);
+
+        // Two probes per frame axis, offset either side of the surface and capped at 20 each way.
+        Assert.Equal(4, probes.Count);
+        Assert.Equal(-20, probes[0].Item1.Y);
+        Assert.Equal(0.1, probes[0].Item1.Z);
+        Assert.Same(surface, hits[0]);
+        Assert.Null(hits[1]);
+        Assert.Equal(8, hits[3].ID);
+        Assert.Equal(3, hits[3].Position.X);
+        Assert.Equal(-4, hits[2].Position.Y);
+        Assert.Equal(0, hits[2].Position.X);
+        Assert.Null(hits[4]);
+    }
 }
