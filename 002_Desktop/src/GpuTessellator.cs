@@ -50,8 +50,8 @@ public sealed partial class GpuTessellator : System.IDisposable
     private static ShaderLibrary<EmptyEnum, EmptyEnum, ComputeKernel> Create(Vortice.Direct3D11.ID3D11Device dv)
     {
         return new ShaderLibrary<EmptyEnum, EmptyEnum, ComputeKernel>(dv,
-            @"cs_5_0", @"compute",
-            @"Utilities\Tessellator.hlsl", null, null);
+            @"Utilities\Tessellator.hlsl", @"compute",
+            @"cs_5_0", null, null);
     }
 
     public static void WarmUp()
@@ -106,7 +106,7 @@ public sealed partial class GpuTessellator : System.IDisposable
 
         GraphicsDevice.Context11.CSSetConstantBuffer(0, cbtBuf);
 
-        Collection<GpuBufferSet> un = new Collection<GpuBufferSet>();
+        Collection<GpuBufferSet> un = new Collection<GpuBufferSet>(new GpuBufferSet[0]);
         // The empty result collection is disposed before the cancellation exception is thrown, so
         // nothing leaks on this path.
         if (timeout.IsCancelled())

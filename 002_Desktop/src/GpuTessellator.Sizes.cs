@@ -1,0 +1,35 @@
+using Vortice.Direct3D11;
+
+public sealed partial class GpuTessellator
+{
+    /// <summary>
+    /// Counts what tessellating at the given triangle size would create: the counting kernels total
+    /// the sizes into the element buffer's extra last element (vertices, indices, elements), which
+    /// is read back. All zero when the GPU wrote nothing.
+    /// </summary>
+    private GpuBufferSet.BufferSizes CalculateTessellatedSize(UnorderedAccessBuffers buffers, float avgTriangleCreationSize)
+    {
+        cbt.Scale = avgTriangleCreationSize;
+        cbt.Reset = true;
+        GraphicsDevice.Context11.UpdateSubresource(ref cbt, cbtBuf, 0, 0, 0, null);
+        GraphicsDevice.Context11.CSSetShader(shaders.GetShader(ComputeKernel.CS_InitializeCounts));
+        GraphicsDevice.Context11.Dispatch(1, 1, 1);
+        GraphicsDevice.Context11.CSSetShader(shaders.GetShader(ComputeKernel.CS_PrepareSideCache));
+        GraphicsDevice.Context11.Dispatch((cbt.CornerCount * 3 + 63) / 64, 1, 1);
+        GraphicsDevice.Context11.CSSetShader(shaders.GetShader(ComputeKernel.CS_TessellationAccumulateCount));
+        GraphicsDevice.Context11.Dispatch((cbt.CornerCount + 63) / 64, 1, 1);
+
+        int totalsOffset = buffers.ElementBuffer.Description.ByteWidth - 16;
+        using (ID3D11Buffer staging = GraphicsDevice.Device11.CreateBuffer(16, BindFlags.None, ResourceUsage.Staging, CpuAccessFlags.Read, ResourceOptionFlags.None, 0))
+        {
+            GraphicsDevice.Context11.CopySubresourceRegion(staging, 0, 0, 0, 0, buffers.ElementBuffer, 0, new Vortice.Mathematics.Box(totalsOffset, 0, 0, totalsOffset + 16, 1, 1));
+            int[] totals = new int[4];
+            using (Vortice.DataStream stream = DeviceContextExtensions.MapBufferForRead(GraphicsDevice.Context11, staging))
+            {
+                stream.ReadRange(totals, 0, 4);
+            }
+            GraphicsDevice.Context11.Unmap(staging);
+            return new GpuBufferSet.BufferSizes { Count = totals[0], IndexCount = totals[1], ElementCount = totals[2] };
+        }
+    }
+}
