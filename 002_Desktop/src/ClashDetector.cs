@@ -85,7 +85,7 @@ internal sealed partial class ClashDetector
 
     public static ShaderLibrary<EmptyEnum, EmptyEnum, ShaderKind> CreateKernels()
     {
-        return new ShaderLibrary<EmptyEnum, EmptyEnum, ShaderKind>(GraphicsDevice.Device11, StringResolver.GetString(1490419602), StringResolver.GetString(1490419549), StringResolver.GetString(1490419578), default(string), new ShaderMacro2[] { ShaderRegistry.DefaultShader, CommonShaderMacros.tra });
+        return new ShaderLibrary<EmptyEnum, EmptyEnum, ShaderKind>(GraphicsDevice.Device11, StringResolver.GetString(1490419602), StringResolver.GetString(1490419549), StringResolver.GetString(1490419578), default(string), new ShaderMacro2[] { CommonShaderMacros.Default, CommonShaderMacros.tra });
     }
 
     public int[] DispatchCandidatePairs(List<Node> _indices, ClashWorkspace buff, int offset, Action<bool> callback)

@@ -124,6 +124,30 @@ static class ModelDumpWriter
     }
 
     /// <summary>
+    /// Writes chunk n's boxes as the box pass left them in the scratch buffer (nine floats a row,
+    /// boxCount rows), each row followed by the triangle counts of its pair (counts, two a pair).
+    /// </summary>
+    public static void vzt(string b, int n, int boxCount, ID3D11Buffer boxes, int[] counts, int[] offsets, int h, ArrayBundle bd)
+    {
+        var values = new float[boxes.Description.ByteWidth / 4];
+        using (var staging = GraphicsDevice.Device11.CreateBuffer(boxes.Description.ByteWidth, BindFlags.None, ResourceUsage.Staging, CpuAccessFlags.Read))
+        {
+            GraphicsDevice.Context11.CopyResourceFrom(boxes, staging);
+            using (var stream = GraphicsDevice.Context11.MapBufferForRead(staging))
+                stream.ReadRange(values, 0, values.Length);
+            GraphicsDevice.Context11.Unmap(staging);
+        }
+        using (var writer = new StreamWriter(Path.Combine(b, string.Format(StringResolver.GetString(1490417569), nameof(boxes), n))))
+        {
+            for (var i = 0; i < Math.Min(boxCount, values.Length / 9); i++)
+            {
+                var row = values.Skip(i * 9).Take(9).Select(v => v.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                writer.WriteLine(string.Join(" ", row) + (i < counts.Length / 2 ? " " + counts[i * 2] + " " + counts[i * 2 + 1] : string.Empty));
+            }
+        }
+    }
+
+    /// <summary>
     /// xqb holds the start of each row in xqc and xqd, which are read in parallel. The last row
     /// runs to the end of xqc.
     /// </summary>
