@@ -210,7 +210,7 @@ public sealed class SettingsForm : Form
 
         outsider.Controls.Add(
             CreateGroup("Clash", x => {
-                x.Add(CreateCheckBox(StringResolver.GetString(1490393423), CollisionSolver.sms, v => CollisionSolver.sms = v));
+                x.Add(CreateCheckBox(StringResolver.GetString(1490393423), CollisionSolver.ForceRebuild, v => CollisionSolver.ForceRebuild = v));
                 x.Add(btnSelectClashFolder);
                 x.Add(clashFolderLabel);
                 x.Add(CreateCheckBox("Write clash to files", Settings.Instance.WriteClashResultToFile, v => { Desktop.Settings.Instance.WriteClashResultToFile = v; }));
