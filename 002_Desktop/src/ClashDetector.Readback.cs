@@ -2,24 +2,6 @@ using Vortice.Direct3D11;
 
 internal sealed partial class ClashDetector
 {
-    /// <summary>
-    /// Copies the first count elements of a GPU buffer into a staging buffer and reads them.
-    /// </summary>
-    private static T[] ReadBack<T>(ID3D11Buffer buffer, int count) where T : unmanaged
-    {
-        T[] values = new T[count];
-        using (ID3D11Buffer staging = GraphicsDevice.Device11.CreateBuffer(buffer.Description.ByteWidth, BindFlags.None, ResourceUsage.Staging, CpuAccessFlags.Read, ResourceOptionFlags.None, 0))
-        {
-            DeviceContextExtensions.CopyResourceFrom(GraphicsDevice.Context11, buffer, staging);
-            using (Vortice.DataStream stream = DeviceContextExtensions.MapBufferForRead(GraphicsDevice.Context11, staging))
-            {
-                stream.ReadRange(values, 0, count);
-            }
-            GraphicsDevice.Context11.Unmap(staging);
-        }
-        return values;
-    }
-
     public sealed partial class ClashWorkspace
     {
         /// <summary>
@@ -27,7 +9,7 @@ internal sealed partial class ClashDetector
         /// </summary>
         public int[] eas(bool second)
         {
-            return ReadBack<int>(second ? _resultsBufferB : _resultsBufferA, ActiveCount);
+            return GraphicsDevice.Context11.ReadBuffer<int>(second ? _resultsBufferB : _resultsBufferA, ActiveCount);
         }
 
         /// <summary>
@@ -35,7 +17,7 @@ internal sealed partial class ClashDetector
         /// </summary>
         public int[] eao()
         {
-            return ReadBack<int>(_offsetsBuffer, _offsetCount);
+            return GraphicsDevice.Context11.ReadBuffer<int>(_offsetsBuffer, _offsetCount);
         }
 
         /// <summary>
@@ -43,7 +25,7 @@ internal sealed partial class ClashDetector
         /// </summary>
         public float[] eap()
         {
-            return ReadBack<float>(_debugBuffer, 18);
+            return GraphicsDevice.Context11.ReadBuffer<float>(_debugBuffer, 18);
         }
     }
 
@@ -54,7 +36,7 @@ internal sealed partial class ClashDetector
         /// </summary>
         public uint ebj()
         {
-            return ReadBack<uint>(_extraBuffer, 1)[0];
+            return GraphicsDevice.Context11.ReadBuffer<uint>(_extraBuffer, 1)[0];
         }
 
         /// <summary>
@@ -65,9 +47,9 @@ internal sealed partial class ClashDetector
             int count = _primaryBuffer.Description.ByteWidth / 4;
             return new ContactMap
             {
-                nxd = ReadBack<int>(_primaryBuffer, count),
-                nxe = ReadBack<float>(_secondaryBuffer, count * 6),
-                nxf = ReadBack<uint>(_extraBuffer, 2 + capacity * 2),
+                nxd = GraphicsDevice.Context11.ReadBuffer<int>(_primaryBuffer, count),
+                nxe = GraphicsDevice.Context11.ReadBuffer<float>(_secondaryBuffer, count * 6),
+                nxf = GraphicsDevice.Context11.ReadBuffer<uint>(_extraBuffer, 2 + capacity * 2),
             };
         }
     }

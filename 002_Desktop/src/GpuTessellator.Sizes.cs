@@ -1,5 +1,3 @@
-using Vortice.Direct3D11;
-
 public sealed partial class GpuTessellator
 {
     /// <summary>
@@ -19,17 +17,8 @@ public sealed partial class GpuTessellator
         GraphicsDevice.Context11.CSSetShader(shaders.GetShader(ComputeKernel.CS_TessellationAccumulateCount));
         GraphicsDevice.Context11.Dispatch((cbt.CornerCount + 63) / 64, 1, 1);
 
-        int totalsOffset = buffers.ElementBuffer.Description.ByteWidth - 16;
-        using (ID3D11Buffer staging = GraphicsDevice.Device11.CreateBuffer(16, BindFlags.None, ResourceUsage.Staging, CpuAccessFlags.Read, ResourceOptionFlags.None, 0))
-        {
-            GraphicsDevice.Context11.CopySubresourceRegion(staging, 0, 0, 0, 0, buffers.ElementBuffer, 0, new Vortice.Mathematics.Box(totalsOffset, 0, 0, totalsOffset + 16, 1, 1));
-            int[] totals = new int[4];
-            using (Vortice.DataStream stream = DeviceContextExtensions.MapBufferForRead(GraphicsDevice.Context11, staging))
-            {
-                stream.ReadRange(totals, 0, 4);
-            }
-            GraphicsDevice.Context11.Unmap(staging);
-            return new GpuBufferSet.BufferSizes { Count = totals[0], IndexCount = totals[1], ElementCount = totals[2] };
-        }
+        // The totals sit in the extra element after the last one.
+        int[] totals = GraphicsDevice.Context11.ReadBuffer<int>(buffers.ElementBuffer, 4, buffers.ElementBuffer.Description.ByteWidth - 16);
+        return new GpuBufferSet.BufferSizes { Count = totals[0], IndexCount = totals[1], ElementCount = totals[2] };
     }
 }

@@ -129,14 +129,7 @@ static class ModelDumpWriter
     /// </summary>
     public static void vzt(string b, int n, int boxCount, ID3D11Buffer boxes, int[] counts, int[] offsets, int h, ArrayBundle bd)
     {
-        var values = new float[boxes.Description.ByteWidth / 4];
-        using (var staging = GraphicsDevice.Device11.CreateBuffer(boxes.Description.ByteWidth, BindFlags.None, ResourceUsage.Staging, CpuAccessFlags.Read))
-        {
-            GraphicsDevice.Context11.CopyResourceFrom(boxes, staging);
-            using (var stream = GraphicsDevice.Context11.MapBufferForRead(staging))
-                stream.ReadRange(values, 0, values.Length);
-            GraphicsDevice.Context11.Unmap(staging);
-        }
+        var values = GraphicsDevice.Context11.ReadBuffer<float>(boxes, boxes.Description.ByteWidth / 4);
         using (var writer = new StreamWriter(Path.Combine(b, string.Format(StringResolver.GetString(1490417569), nameof(boxes), n))))
         {
             for (var i = 0; i < Math.Min(boxCount, values.Length / 9); i++)
