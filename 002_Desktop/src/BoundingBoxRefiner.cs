@@ -56,6 +56,42 @@ public sealed class BoundingBoxRefiner
     }
 
     /// <summary>
+    /// Bounds of the scene's shown items: the rough pass grows a fixed-point box over every item's
+    /// bounds, the refine pass tightens it to the items the state buffer leaves shown. Null when
+    /// the box stayed empty (no items, or the GPU wrote nothing).
+    /// </summary>
+    public BoundingBox2 Compute(Containers scene, avj.avo items)
+    {
+        int count = scene.ilm();
+        if (count == 0)
+        {
+            return null;
+        }
+        ID3D11DeviceContext context = GraphicsDevice.Context11;
+        int[] empty = { int.MaxValue, int.MaxValue, int.MaxValue, int.MinValue, int.MinValue, int.MinValue };
+        using (ID3D11Buffer boxBuffer = GraphicsDevice.Device11.CreateBuffer(empty, BindFlags.UnorderedAccess))
+        using (ID3D11UnorderedAccessView boxView = GraphicsDevice.Device11.CreateUnorderedAccessView(boxBuffer, new UnorderedAccessViewDescription(boxBuffer, Vortice.DXGI.Format.R32_SInt, 0, 6, BufferUnorderedAccessViewFlags.None)))
+        {
+            // 2000 steps per unit: the fixed point DecodeBoundingBox reads.
+            ConstantData constants = new ConstantData { scale = 2000 };
+            context.UpdateSubresource(ref constants, m_computerBufferScaleConstant);
+            context.CSSetConstantBuffer(0, m_computerBufferScaleConstant);
+            context.CSSetShaderResources(0, new[] { scene.ill(), scene.ilo(), items.sue });
+            context.CSSetUnorderedAccessView(0, boxView);
+            context.CSSetShader(m_computer.GetShader(BoundingBoxKernel.CS_ComputeConservativeRoughBoundingBox));
+            context.Dispatch((count + 63) / 64, 1, 1);
+            context.CSSetShader(m_computer.GetShader(BoundingBoxKernel.CS_RefineConservativeBoundingBox));
+            context.Dispatch((count + 63) / 64, 1, 1);
+            context.CSUnsetShaderResources(0, 3);
+            context.CSUnsetUnorderedAccessView(0);
+            context.CSUnsetConstantBuffer(0);
+
+            BoundingBox2 box = DecodeBoundingBox(0, context.ReadBuffer<int>(boxBuffer, 6));
+            return box.Min.X <= box.Max.X ? box : null;
+        }
+    }
+
+    /// <summary>
     /// Six ints per box, fixed-point at 0.0005 units per step, e.g. 2000 decodes to 1.0. The first
     /// three become the min corner and the next three the max corner.
     /// </summary>

@@ -18,12 +18,12 @@ public sealed class VisibilityGrid
     /// Builds a top-down coverage mask over the items' ground footprint. With no items the bounds
     /// are inverted (min 1, max -1), so IsVisible rejects every point and the mask is never read.
     /// </summary>
-    public VisibilityGrid(Containers containers, TaskRenderer renderer, Size baseSize, Float2 minimumExtent, TaskCuller.BucketBuffers buckets)
+    public VisibilityGrid(Containers containers, HeightmapRenderer renderer, Size baseSize, Float2 minimumExtent, TaskCuller.BucketBuffers buckets)
     {
         _shaders = CreateShaderLibrary();
         _constantBuffer = D3D11BufferExtensions.CreateBuffer(GraphicsDevice.Device11, default(SplatConstants), BindFlags.ConstantBuffer);
 
-        if (containers == null || containers.GetCount() == 0)
+        if (containers == null || containers.ilm() == 0)
         {
             _gridInfo.MaxBounds = new Vector34(-1f, -1f, -1f);
             _gridInfo.MinBounds = new Vector34(1f, 1f, 1f);
@@ -32,7 +32,7 @@ public sealed class VisibilityGrid
 
         _gridInfo = ComputeGridInfo(containers, baseSize, minimumExtent);
 
-        RenderVisibility(containers, renderer, buckets, out TaskRenderer.RenderTarget rendered, out TaskRenderer.RenderTarget splatted);
+        RenderVisibility(containers, renderer, buckets, out HeightmapRenderer.RenderTarget rendered, out HeightmapRenderer.RenderTarget splatted);
         using (rendered)
         using (splatted)
         {
@@ -49,7 +49,7 @@ public sealed class VisibilityGrid
 
     private GridInfo ComputeGridInfo(Containers containers, Size baseSize, Float2 minimumExtent)
     {
-        BoundingBox2 bounds = containers.GetRootNode().Bounds;
+        BoundingBox2 bounds = containers.GetRoot().Bounds;
         return BuildGridInfo(
             baseSize,
             minimumExtent,
@@ -105,16 +105,16 @@ public sealed class VisibilityGrid
     /// Splats each item into a base-size one-channel target on the compute shader, also writing
     /// per-item values to countView for the later depth render.
     /// </summary>
-    private TaskRenderer.RenderTarget SplatTasks(Containers containers, ID3D11UnorderedAccessView countView)
+    private HeightmapRenderer.RenderTarget SplatTasks(Containers containers, ID3D11UnorderedAccessView countView)
     {
-        TaskRenderer.RenderTarget target = new TaskRenderer.RenderTarget(_gridInfo.BaseSize, 1);
+        HeightmapRenderer.RenderTarget target = new HeightmapRenderer.RenderTarget(_gridInfo.BaseSize, 1);
         using (ID3D11UnorderedAccessView targetView = GraphicsDevice.Device11.CreateUnorderedAccessView(target.Texture))
         using (ID3D11RenderTargetView renderTargetView = GraphicsDevice.Device11.CreateRenderTargetView(target.Texture))
         {
             GraphicsDevice.Context11.ClearUnorderedAccessView(targetView, Vortice.Mathematics.Int4.Zero);
             GraphicsDevice.Context11.ClearRenderTargetView(renderTargetView, new Vortice.Mathematics.Color4(0, 0, 0, 0));
             GraphicsDevice.Context11.CSSetShader(_shaders.GetShader(ComputeShaderKind.CS_TaskSplatShader));
-            GraphicsDevice.Context11.CSSetShaderResources(0, new ID3D11ShaderResourceView[] { containers.GetShaderResourceView() });
+            GraphicsDevice.Context11.CSSetShaderResources(0, new ID3D11ShaderResourceView[] { containers.ill() });
             GraphicsDevice.Context11.CSSetUnorderedAccessViews(0, new ID3D11UnorderedAccessView[] { targetView, countView });
             GraphicsDevice.Context11.CSSetConstantBuffer(0, _constantBuffer);
 
@@ -123,11 +123,11 @@ public sealed class VisibilityGrid
             constants.MaxCorner = _gridInfo.MaxBounds.XZ;
             // Field order and the 32-byte size must match the shader's constant buffer layout.
             constants.Resolution = new Extent(_gridInfo.BaseSize.Width, _gridInfo.BaseSize.Height);
-            constants.ItemCount = containers.GetCount();
+            constants.ItemCount = containers.ilm();
             GraphicsDevice.Context11.UpdateSubresource(ref constants, _constantBuffer);
 
             // One thread group covers up to 512 items; rounding up means 513 items need 2 groups.
-            GraphicsDevice.Context11.Dispatch((containers.GetCount() + 511) / 512, 1, 1);
+            GraphicsDevice.Context11.Dispatch((containers.ilm() + 511) / 512, 1, 1);
             GraphicsDevice.Context11.CSUnsetConstantBuffer(0);
             GraphicsDevice.Context11.CSUnsetShaderResources(0, 1);
             // Unbinding frees the count buffer and target for use as shader inputs in the
@@ -137,7 +137,7 @@ public sealed class VisibilityGrid
         return target;
     }
 
-    private void RenderVisibility(Containers containers, TaskRenderer renderer, TaskCuller.BucketBuffers buckets, out TaskRenderer.RenderTarget rendered, out TaskRenderer.RenderTarget splatted)
+    private void RenderVisibility(Containers containers, HeightmapRenderer renderer, TaskCuller.BucketBuffers buckets, out HeightmapRenderer.RenderTarget rendered, out HeightmapRenderer.RenderTarget splatted)
     {
         Vector34 min = _gridInfo.MinBounds;
         Vector34 max = _gridInfo.MaxBounds;
@@ -179,13 +179,13 @@ public sealed class VisibilityGrid
             BindFlags = BindFlags.ShaderResource | BindFlags.UnorderedAccess,
             CPUAccessFlags = CpuAccessFlags.None,
             MiscFlags = ResourceOptionFlags.BufferStructured,
-            ByteWidth = containers.GetCount() * 4,
+            ByteWidth = containers.ilm() * 4,
             StructureByteStride = 4
         };
 
         using (ID3D11Buffer countBuffer = GraphicsDevice.Device11.CreateBuffer(countDescription))
         using (ID3D11ShaderResourceView countShaderView = GraphicsDevice.Device11.CreateShaderResourceView(countBuffer))
-        using (ID3D11UnorderedAccessView countAccessView = GraphicsDevice.Device11.CreateUnorderedAccessView(countBuffer, new UnorderedAccessViewDescription(countBuffer, Format.Unknown, 0, containers.GetCount(), BufferUnorderedAccessViewFlags.None)))
+        using (ID3D11UnorderedAccessView countAccessView = GraphicsDevice.Device11.CreateUnorderedAccessView(countBuffer, new UnorderedAccessViewDescription(countBuffer, Format.Unknown, 0, containers.ilm(), BufferUnorderedAccessViewFlags.None)))
         using (ID3D11Texture2D depthTexture = GraphicsDevice.Device11.CreateTexture2D(depthTextureDescription))
         using (ID3D11DepthStencilView depthView = GraphicsDevice.Device11.CreateDepthStencilView(depthTexture, depthViewDescription))
         {
@@ -196,17 +196,17 @@ public sealed class VisibilityGrid
         }
     }
 
-    private TaskRenderer.RenderTarget RenderDepth(Containers containers, TaskRenderer renderer, ID3D11DepthStencilView depthView, Size textureSize, CameraBuffer camera, BoundingBox2 bounds, TaskCuller.BucketBuffers buckets, ID3D11ShaderResourceView countView)
+    private HeightmapRenderer.RenderTarget RenderDepth(Containers containers, HeightmapRenderer renderer, ID3D11DepthStencilView depthView, Size textureSize, CameraBuffer camera, BoundingBox2 bounds, TaskCuller.BucketBuffers buckets, ID3D11ShaderResourceView countView)
     {
         ColorOverlayState overlay = new ColorOverlayState();
-        int count = containers.GetCount();
+        int count = containers.ilm();
         overlay.Resize(count);
 
         ColorOverlayState.ShaderBuffer colorBuffer = null;
         ColorOverlayState.EnsureBuffer(ref colorBuffer, overlay.Colors.Length);
         GraphicsDevice.Context11.UpdateSubresource(overlay.Colors, colorBuffer.Buffer);
 
-        TaskRenderer.RenderTarget result = renderer.Render(
+        HeightmapRenderer.RenderTarget result = renderer.Render(
             containers,
             new Size(textureSize.Width, textureSize.Height),
             colorBuffer.ShaderView,
@@ -223,7 +223,7 @@ public sealed class VisibilityGrid
         return result;
     }
 
-    private bool[] ReadMask(TaskRenderer.RenderTarget target, int mipLevel)
+    private bool[] ReadMask(HeightmapRenderer.RenderTarget target, int mipLevel)
     {
         int width = _gridInfo.BaseSize.Width;
         int height = _gridInfo.BaseSize.Height;
