@@ -201,7 +201,7 @@ public sealed partial class GpuLineSnapper
         if (closestPointlenSqr < closestPointThickness * closestPointThickness)
         {
             ret.ValidPoint = true;
-            ret.Point = RenderSettings.xnb().nzy(closestPoint.ToDouble());
+            ret.Point = RenderSettings.GetInverseViewMatrix().TransformPoint(closestPoint.ToDouble());
         }
         if (minLen < closestPointThickness * closestPointThickness)
         {
@@ -210,8 +210,8 @@ public sealed partial class GpuLineSnapper
             // radius.
             minLine = SnapLineToUnion(lineSegments, minLine, -userPoint.Z);
 
-            ret.LineA = RenderSettings.xnb().nzy(minLine.Item1.ToDouble());
-            ret.LineB = RenderSettings.xnb().nzy(minLine.Item2.ToDouble());
+            ret.LineA = RenderSettings.GetInverseViewMatrix().TransformPoint(minLine.Item1.ToDouble());
+            ret.LineB = RenderSettings.GetInverseViewMatrix().TransformPoint(minLine.Item2.ToDouble());
         }
 
         return ret;
@@ -267,19 +267,19 @@ public sealed partial class GpuLineSnapper
 
             state.Candidates = new List<(Vector34, Vector34)>();
 
-            Vector4D box = new Vector4D(clipVolume.Cutter.ivr.crm(), clipVolume.Cutter.ivr.crl - clipVolume.Cutter.ivs / 2f);
-            state.Grid = RenderSettings.xnc().oaa(box).ToVector4F();
+            Vector4D box = new Vector4D(clipVolume.Cutter.NormalPlane.Direction(), clipVolume.Cutter.NormalPlane.offset - clipVolume.Cutter.BiasAlongRayInWorldUnits / 2f);
+            state.Grid = RenderSettings.GetClipNormalMatrix().Transform(box).ToVector4F();
 
             cutlineGenerator.PrepareDispatch(buckets.CountUav);
             // The three passes all feed the same candidate list through the same callback.
-            cutlineGenerator.GenerateCutlines(buckets, TaskCuller.PassKind.Opaque, clipVolume, binding, new CutlineGenerator.ResultCallback(state.ssf), RenderSettings.xmw(), RenderSettings.xnc());
-            cutlineGenerator.GenerateCutlines(buckets, TaskCuller.PassKind.Transparent, clipVolume, binding, new CutlineGenerator.ResultCallback(state.ssf), RenderSettings.xmw(), RenderSettings.xnc());
-            cutlineGenerator.GenerateCutlines(buckets, TaskCuller.PassKind.Overlay, clipVolume, binding, new CutlineGenerator.ResultCallback(state.ssf), RenderSettings.xmw(), RenderSettings.xnc());
+            cutlineGenerator.GenerateCutlines(buckets, TaskCuller.PassKind.Opaque, clipVolume, binding, new CutlineGenerator.ResultCallback(state.ssf), RenderSettings.GetView(), RenderSettings.GetClipNormalMatrix());
+            cutlineGenerator.GenerateCutlines(buckets, TaskCuller.PassKind.Transparent, clipVolume, binding, new CutlineGenerator.ResultCallback(state.ssf), RenderSettings.GetView(), RenderSettings.GetClipNormalMatrix());
+            cutlineGenerator.GenerateCutlines(buckets, TaskCuller.PassKind.Overlay, clipVolume, binding, new CutlineGenerator.ResultCallback(state.ssf), RenderSettings.GetView(), RenderSettings.GetClipNormalMatrix());
 
             // Unbinds all five resource slots set for the first pass.
             context.CSUnsetShaderResources(0, 5);
 
-            Vector34 localCursor = RenderSettings.xmw().nzy(cursor).ToFloatVector();
+            Vector34 localCursor = RenderSettings.GetView().TransformPoint(cursor).ToFloatVector();
             Snap2DResult ret = Snap2DInternal1(state.Candidates, localCursor, (float)snapDistMeters);
 
             return ret;
