@@ -111,9 +111,9 @@ public sealed partial class CollisionSolver
         IsIdle = false;
         CurrentResult = new AdjacencyGraph
         {
-            RowOffsets = new int[0],
-            Columns = new int[0],
-            Weights = new short[0]
+            xqb = new int[0],
+            xqc = new int[0],
+            xqd = new short[0]
         };
         try
         {
@@ -124,7 +124,7 @@ public sealed partial class CollisionSolver
             RunSolve(e, token, p);
 
             token.ThrowIfCancellationRequested();
-            if (Result.Value.Columns.Length == 0)
+            if (Result.Value.xqc.Length == 0)
             {
                 return;
             }
@@ -135,7 +135,7 @@ public sealed partial class CollisionSolver
             var weight = (short)(e.Threshold * 2000f);
             var filtered = CsrGraph.FilterAdjacency(Result.Value, e.Bits, e.Mask, weight, ToPairSet(b), 0u, e.IsMarked);
 
-            if (filtered.Columns.Length == 0)
+            if (filtered.xqc.Length == 0)
             {
                 return;
             }
@@ -144,9 +144,9 @@ public sealed partial class CollisionSolver
 
             var empty = new AdjacencyGraph
             {
-                RowOffsets = new int[filtered.RowOffsets.Length],
-                Columns = new int[0],
-                Weights = new short[0]
+                xqb = new int[filtered.xqb.Length],
+                xqc = new int[0],
+                xqd = new short[0]
             };
             var known = empty;
 
@@ -156,13 +156,13 @@ public sealed partial class CollisionSolver
                 // them as known, so only the remaining pairs are checked again.
                 known = History.Prune(ref filtered, weight, e.IsMarked);
             }
-            if (filtered.Columns.Length == 0)
+            if (filtered.xqc.Length == 0)
             {
                 CurrentResult = known;
                 return;
             }
 
-            p(e.IsMarked ? ProgressStage.DetectingExpanded : ProgressStage.Detecting, string.Format(StringResolver.GetString(1490418765), known.Columns.Length / 2, filtered.Columns.Length / 2));
+            p(e.IsMarked ? ProgressStage.DetectingExpanded : ProgressStage.Detecting, string.Format(StringResolver.GetString(1490418765), known.xqc.Length / 2, filtered.xqc.Length / 2));
             token.ThrowIfCancellationRequested();
 
             // When IsMarked is set the distance is negated, and the expanded graph is built with
@@ -172,7 +172,7 @@ public sealed partial class CollisionSolver
             token.ThrowIfCancellationRequested();
 
             ArrayBundle bundle = CsrGraph.ExtractPairs(filtered, contacts, weight, out long _, out int sourceCount, out AdjacencyGraph direct);
-            int totalPairs = known.Columns.Length / 2 + direct.Columns.Length / 2;
+            int totalPairs = known.xqc.Length / 2 + direct.xqc.Length / 2;
             Action<int> report = v => p(e.IsMarked ? ProgressStage.DetectingExpanded : ProgressStage.Detecting,
                 string.Format(StringResolver.GetString(1490418765), v + totalPairs, sourceCount + totalPairs));
             token.ThrowIfCancellationRequested();
@@ -203,11 +203,11 @@ public sealed partial class CollisionSolver
                 {
                     History = new CsrMatrix();
                 }
-                if (detected.Columns.Length != 0)
+                if (detected.xqc.Length != 0)
                 {
                     History.MergeWeights(detected, weight, e.IsMarked);
                 }
-                if (merged.Columns.Length != 0)
+                if (merged.xqc.Length != 0)
                 {
                     History.MergeWeights(merged, (short)-weight, e.IsMarked);
                 }
@@ -215,7 +215,7 @@ public sealed partial class CollisionSolver
 
             // Pairs pruned from History were not checked again, so they are merged back in here
             // for the result to stay complete.
-            if (known.Columns.Length != 0)
+            if (known.xqc.Length != 0)
             {
                 detected = CsrGraph.Union(known, detected);
             }
@@ -248,8 +248,8 @@ public sealed partial class CollisionSolver
         {
             CurrentResult = new AdjacencyGraph
             {
-                Columns = new int[0],
-                RowOffsets = new int[0]
+                xqc = new int[0],
+                xqb = new int[0]
             };
             return new int[0];
         }
@@ -298,16 +298,16 @@ public sealed partial class CollisionSolver
                 // Runs with c true, so these batch runs neither read nor write History.
                 RunAndExtract(a, item, (stage, message) => { }, count, b, c, true);
 
-                if (!CurrentResult.HasValue || CurrentResult.Value.Columns.Length == 0)
+                if (!CurrentResult.HasValue || CurrentResult.Value.xqc.Length == 0)
                     continue;
 
                 var start = 0;
-                for (int i = 0; i < CurrentResult.Value.RowOffsets.Length; i++)
+                for (int i = 0; i < CurrentResult.Value.xqb.Length; i++)
                 {
                     var row = i;
-                    var end = i < CurrentResult.Value.RowOffsets.Length - 1
-                        ? CurrentResult.Value.RowOffsets[i + 1]
-                        : CurrentResult.Value.Columns.Length;
+                    var end = i < CurrentResult.Value.xqb.Length - 1
+                        ? CurrentResult.Value.xqb[i + 1]
+                        : CurrentResult.Value.xqc.Length;
 
                     for (int m = 0; m < e.Count; m++)
                     {
@@ -318,7 +318,7 @@ public sealed partial class CollisionSolver
                         {
                             for (int k = start; k < end; k++)
                             {
-                                var other = CurrentResult.Value.Columns[k];
+                                var other = CurrentResult.Value.xqc[k];
                                 // EdgeFlags persist on the fingerprint across groups, so the
                                 // TryGetValue check keeps a pair from being added twice.
                                 if (IsPairActive(row, other, e[m].Bits, e[m].Mask) && !e[m].EdgeFlags.TryGetValue((row, other), out _))
@@ -386,23 +386,23 @@ public sealed partial class CollisionSolver
 
     public void BuildSortedPairs(uint[] a, uint[] e)
     {
-        if (!CurrentResult.HasValue || CurrentResult.Value.Columns.Length == 0)
+        if (!CurrentResult.HasValue || CurrentResult.Value.xqc.Length == 0)
         {
             SortedPairs = new List<(int, int)>();
             return;
         }
 
         var counts = new List<(int, int)>();
-        for (int i = 0; i < Math.Min(CurrentResult.Value.RowOffsets.Length, a.Length); i++)
+        for (int i = 0; i < Math.Min(CurrentResult.Value.xqb.Length, a.Length); i++)
         {
             if (a[i] == 0)
             {
                 continue;
             }
-            var start = CurrentResult.Value.RowOffsets[i];
-            var end = i < CurrentResult.Value.RowOffsets.Length - 1
-                ? CurrentResult.Value.RowOffsets[i + 1]
-                : CurrentResult.Value.Columns.Length;
+            var start = CurrentResult.Value.xqb[i];
+            var end = i < CurrentResult.Value.xqb.Length - 1
+                ? CurrentResult.Value.xqb[i + 1]
+                : CurrentResult.Value.xqc.Length;
             if (end - start == 0)
             {
                 continue;
@@ -410,7 +410,7 @@ public sealed partial class CollisionSolver
             var count = 0;
             for (int k = start; k < end; k++)
             {
-                if (IsPairActive(i, CurrentResult.Value.Columns[k], a, e) && CurrentResult.Value.Weights[k] > 0)
+                if (IsPairActive(i, CurrentResult.Value.xqc[k], a, e) && CurrentResult.Value.xqd[k] > 0)
                 {
                     count++;
                 }
@@ -440,7 +440,7 @@ public sealed partial class CollisionSolver
         };
         // An empty result comes back when there is no graph, the start row is beyond the last row,
         // or no states are given.
-        if (CurrentResult == null || CurrentResult.Value.Columns.Length == 0 || start >= CurrentResult.Value.RowOffsets.Length || states == null)
+        if (CurrentResult == null || CurrentResult.Value.xqc.Length == 0 || start >= CurrentResult.Value.xqb.Length || states == null)
         {
             return result;
         }
@@ -451,12 +451,12 @@ public sealed partial class CollisionSolver
         hashs = new Dictionary<(int, int), bool>();
         var r = new List<int>();
         var s1 = 0;
-        for (i = start; i < CurrentResult.Value.RowOffsets.Length; i++)
+        for (i = start; i < CurrentResult.Value.xqb.Length; i++)
         {
             // 达到期望数量时结束
             if (n >= count) break;
 
-            var end = i < CurrentResult.Value.RowOffsets.Length - 1 ? CurrentResult.Value.RowOffsets[i + 1] : CurrentResult.Value.Columns.Length;
+            var end = i < CurrentResult.Value.xqb.Length - 1 ? CurrentResult.Value.xqb[i + 1] : CurrentResult.Value.xqc.Length;
 
             // Only rows whose state holds this exact value are listed. Other rows still advance s1
             // to their end.
@@ -468,9 +468,9 @@ public sealed partial class CollisionSolver
                     // non-positive weights, so a page can return fewer pairs than count.
                     if (n++ >= count) break;
 
-                    var other = CurrentResult.Value.Columns[j];
+                    var other = CurrentResult.Value.xqc[j];
 
-                    if (CurrentResult.Value.Weights[j] > 0 && !hashs.TryGetValue((i, other), out _)
+                    if (CurrentResult.Value.xqd[j] > 0 && !hashs.TryGetValue((i, other), out _)
                         && !hashs.TryGetValue((other, i), out _)
                         )
                     {
@@ -493,7 +493,7 @@ public sealed partial class CollisionSolver
     public CollisionInfo GetCollisionsForRow(int start, int count)
     {
         int i;
-        if (CurrentResult == null || CurrentResult.Value.Columns.Length == 0)
+        if (CurrentResult == null || CurrentResult.Value.xqc.Length == 0)
         {
             return new CollisionInfo { Collisions = [], TotalCount = 0 };
         }
@@ -501,24 +501,24 @@ public sealed partial class CollisionSolver
         var result = new List<int>();
 
         // start must be a valid row index. Unlike GetCollisionsAt, nothing here checks its range.
-        var parent_v1 = CurrentResult.Value.RowOffsets[start];
+        var parent_v1 = CurrentResult.Value.xqb[start];
         int parent_v2;
-        if (start < CurrentResult.Value.RowOffsets.Length - 1)
+        if (start < CurrentResult.Value.xqb.Length - 1)
         {
-            parent_v2 = CurrentResult.Value.RowOffsets[start + 1];
+            parent_v2 = CurrentResult.Value.xqb[start + 1];
         }
         else
         {
-            parent_v2 = CurrentResult.Value.Columns.Length;
+            parent_v2 = CurrentResult.Value.xqc.Length;
         }
 
         for (i = parent_v1; i < parent_v2; i++)
         {
             if (result.Count >= count) break;
 
-            if (CurrentResult.Value.Weights[i] > 0)
+            if (CurrentResult.Value.xqd[i] > 0)
             {
-                result.Add(CurrentResult.Value.Columns[i]);
+                result.Add(CurrentResult.Value.xqc[i]);
             }
         }
 
@@ -582,7 +582,7 @@ public sealed partial class CollisionSolver
 
     private void ComputeValidFlags(string a, AdjacencyGraph e)
     {
-        ValidFlags = new bool[e.RowOffsets.Length];
+        ValidFlags = new bool[e.xqb.Length];
 
         string source = Path.Combine(workingDirectory, StringResolver.GetString(1490398278));
         string target = Path.Combine(a, PathHelper.ComputeUrlToken(source)) + StringResolver.GetString(1490416607);
@@ -594,16 +594,16 @@ public sealed partial class CollisionSolver
             Size = bounds.GetExtent().ToFloatVector(),
             Angle = 0f
         };
-        // Boxes hold 7 floats per node: position x, y, z, size x, y, z, and angle. A node is valid
+        // xqe hold 7 floats per node: position x, y, z, size x, y, z, and angle. A node is valid
         // when its box touches or overlaps the manifest bounds, that is, the distance is at most
         // 0.
-        for (int i = 0; i < e.Boxes.Length / 7; i++)
+        for (int i = 0; i < e.xqe.Length / 7; i++)
         {
             RotatedBox box = new()
             {
-                Position = new Vector3((double)e.Boxes[i * 7], (double)e.Boxes[i * 7 + 1], (double)e.Boxes[i * 7 + 2]),
-                Size = new Vector34(e.Boxes[i * 7 + 3], e.Boxes[i * 7 + 4], e.Boxes[i * 7 + 5]),
-                Angle = e.Boxes[i * 7 + 6]
+                Position = new Vector3((double)e.xqe[i * 7], (double)e.xqe[i * 7 + 1], (double)e.xqe[i * 7 + 2]),
+                Size = new Vector34(e.xqe[i * 7 + 3], e.xqe[i * 7 + 4], e.xqe[i * 7 + 5]),
+                Angle = e.xqe[i * 7 + 6]
             };
             ValidFlags[i] = GeometryMath.ComputeDistance(reference, box, 0d) <= 0d;
         }
@@ -668,19 +668,19 @@ public sealed partial class CollisionSolver
         }
         catch (Exception ex)
         {
-            graph = new GraphFactory { Failed = true, Message = ex.Message };
+            graph = new GraphFactory { HasError = true, ErrorMessage = ex.Message };
         }
 
-        if (!graph.Failed)
+        if (!graph.HasError)
         {
             a.MergeGraph(graph);
         }
         else
         {
-            throw new SolverException(graph.Message);
+            throw new SolverException(graph.ErrorMessage);
         }
 
-        ResourceCache.SaveIndex(a.SaveGraph(targetDir, e.Resolution, boxes.Count, e.Origin, kind, graph.Failed, graph.Message));
+        ResourceCache.SaveIndex(a.SaveGraph(targetDir, e.Resolution, boxes.Count, e.Origin, kind, graph.HasError, graph.ErrorMessage));
         // The provider is updated only after a successful build, so HasChanged keeps reporting a
         // change after a failure.
         a.ExtraSource.Update(bits, mask, expanded, d);
