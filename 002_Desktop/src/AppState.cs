@@ -1,4 +1,6 @@
 using System;
+using System.Windows.Forms;
+using Windows.ApplicationModel;
 
 /// <summary>
 /// Process-wide state of the desktop program: its main window, whether it is closing, and the folder
@@ -13,8 +15,40 @@ internal static class AppState
     // Turns off the custom frame handling and host resizes; nothing sets it in this build.
     public static bool veq;
 
+    // Start flags carried in each diagnostics report; nothing sets them in this build.
+    public static bool StartupOption1, StartupOption2, StartupOption3;
+
+    // Whether the program runs with a package identity (without one, Package.Current throws).
+    public static bool IsPackaged()
+    {
+        try { return Package.Current != null; } catch (InvalidOperationException) { return false; }
+    }
+
+    // Ends the program once an installed update has been started in its place.
+    public static void vez()
+    {
+        Application.Exit();
+    }
+
+    // This run of the program; while ViewRenderer.DebugCapture is on, it logs the local files read for the views.
+    public static readonly CaptureLog Current = new CaptureLog();
+
+    internal sealed class CaptureLog
+    {
+        public void RecordPath(string path)
+        {
+            Serilog.Log.Information("Capture read {Path}", path);
+        }
+    }
+
     public static string GetDataFolder()
     {
         return Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+    }
+
+    /// <summary>The folder point-cloud tiles are cached in, inside the data folder.</summary>
+    public static string GetCacheDirectory()
+    {
+        return System.IO.Path.Combine(GetDataFolder(), nameof(PointCloudLayerSet));
     }
 }

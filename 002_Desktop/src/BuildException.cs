@@ -1,10 +1,11 @@
 using System;
 
 /// <summary>
-/// A failure of a model build or of the clash data behind it whose message is shown to the user
-/// (RenderLayoutForm reports it as a user error).
+/// A build of derived data (clashes, collisions, navigation maps) failed; its message is shown to the user.
 /// </summary>
-public class BuildException : Exception
+public sealed class BuildException : Exception
 {
-    public BuildException(string message) : base(message) { }
+    public BuildException(string message) : base(message)
+    {
+    }
 }

@@ -109,17 +109,17 @@ ImageGrouping
             kvp = kvp_iter;
             System.Int32 texId = kvp.Key;
             MeshData resourceEntry = kvp.Value.Source;
-            if (resourceEntry.ona is null)
+            if (resourceEntry.imageData is null)
             {
                 continue;
             }
             // The image bytes are replaced in the source entry itself, so the binding keeps the
             // resized data after this call.
-            resourceEntry.ona = ResizeImage(resourceEntry.ona, out System.Int32 width, out System.Int32 height);
+            resourceEntry.imageData = ResizeImage(resourceEntry.imageData, out System.Int32 width, out System.Int32 height);
             // Bounds use the size after resizing, so the tile's pixel rectangle matches the stored
             // bytes.
-            Rectangle imageBounds = GetImageBounds(resourceEntry.omy, width, height);
-            TileImage patch = new TileImage(resourceEntry.ona, texId, imageBounds, width, height);
+            Rectangle imageBounds = GetImageBounds(resourceEntry.UvData, width, height);
+            TileImage patch = new TileImage(resourceEntry.imageData, texId, imageBounds, width, height);
             patches.Add(patch);
         }
         return patches;
@@ -161,31 +161,5 @@ ImageGrouping
             allBinPatches[i].SavePage(guid, i);
         }
         return allBinPatches;
-    }
-}
-/// <summary>   Turns failed HRESULT codes into exceptions. </summary>
-internal static class
-ExceptionThrower
-{
-    /// <summary>
-    /// Throws when the HRESULT is not success.
-    /// </summary>
-    /// <exception cref="Exception">
-    /// Thrown when one or more errors occur.
-    /// </exception>
-    /// <param name="hr">   The hr. </param>
-    public static void
-    ThrowForHResult(System.Int32 hr)
-    { 
-        // This is the HRESULT for a full disk, thrown as an IOException carrying the code; any
-        // other non-zero code becomes a plain Exception.
-        if (hr == -2147024784) //0x80070070
-        {
-            throw new IOException(StringResolver.GetString(1490414913) + hr.ToString(), hr);
-        }
-        if (hr != 0)
-        {
-            throw new Exception(StringResolver.GetString(1490414913) + hr.ToString());
-        }
     }
 }

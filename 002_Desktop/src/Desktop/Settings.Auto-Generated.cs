@@ -35,12 +35,15 @@ namespace Desktop
 		private bool lastExitClean;
 		private bool useLocalRenderCache;
 		private string localRenderCachePath;
+		private string tileHost;
 		private string outClashResultFolder;
 		private bool outClashResult;
 		private int minLocalRenderCacheVersion;
 		private bool showEdgeGridDebugLines;
 		private string commandLogFile;
 		private bool showEdgesSplatted;
+		private string appInstallerPath;
+		private string reportUrl;
 
 		/// <summary>
 		/// Folder named after the running assembly's file name without its extension, inside the
@@ -283,6 +286,21 @@ namespace Desktop
 				this.localRenderCachePath = value;
             }
         }
+		/// <summary>
+		/// Address of the 3-D map tile service the tileset and its tiles are fetched from (a server
+		/// serving a folder of them), without a trailing slash.
+		/// </summary>
+		public string TileHost
+        {
+			get
+            {
+				return this.tileHost;
+            }
+			set
+            {
+				this.tileHost = value;
+            }
+        }
 		public string OutClashResultFolder
         {
 			get
@@ -348,6 +366,36 @@ namespace Desktop
 			set
 			{
 				this.showEdgesSplatted = value;
+			}
+		}
+
+		/// <summary>
+		/// The app-installer file the update check reads (a path or address); unset, the built-in one.
+		/// </summary>
+		public string AppInstallerPath
+		{
+			get
+			{
+				return this.appInstallerPath;
+			}
+			set
+			{
+				this.appInstallerPath = value;
+			}
+		}
+
+		/// <summary>
+		/// Address of the server that takes error and start reports; unset, the built-in one.
+		/// </summary>
+		public string ReportUrl
+		{
+			get
+			{
+				return this.reportUrl;
+			}
+			set
+			{
+				this.reportUrl = value;
 			}
 		}
 
