@@ -48,6 +48,29 @@ public class ComputeTests : IDisposable
     }
 
     [Fact]
+    public void OverlappingBoxesBecomeWeightedEdgesOnTheirLowerEnd()
+    {
+        RotatedBox Box(double x) => new RotatedBox { Position = new Vector3(x, 0, 0), Size = new Vector34(2, 2, 2) };
+        var boxes = new List<RotatedBox> { Box(0), Box(1.5), null, Box(10) };
+        var area = new RotatedBox { Position = new Vector3(5, 0, 0), Size = new Vector34(14, 4, 4) };
+
+        var factory = new GraphBuilder(boxes, area, double.MaxValue, 0.001, 1000, null, 0, null, null, false, null, null).Build();
+
+        Assert.False(factory.HasError);
+        Assert.Equal(1, factory.EdgeCount);
+        var graph = GraphFactory.BuildFrom(factory);
+        Assert.Equal(new[] { 0, 1, 1, 1 }, graph.xqb);
+        Assert.Equal(new[] { 1 }, graph.xqc);
+        // The overlap in units of 1/2000.
+        Assert.Equal(new short[] { 1000 }, graph.xqd);
+
+        // More edges than allowed fail the build with a message instead of a graph.
+        var refused = new GraphBuilder(boxes, area, double.MaxValue, 0.001, 0, null, 0, null, null, false, null, null).Build();
+        Assert.True(refused.HasError);
+        Assert.Empty(refused.Offsets);
+    }
+
+    [Fact]
     public void EdgesWithinTheThresholdMarkBothEnds()
     {
         // Within range: 0 < weight <= 5 marks the ends of 0-1; excluded node 2 gets -1.
