@@ -16,6 +16,7 @@ internal sealed class ConicProjection2 : ProjectionBase
     {
         tvy(StringResolver.GetString(1490177574));
         __n978826d366502e3cb71d3fd1(StringResolver.GetString(1490171011));
+        SetAliases(new[] { StringResolver.GetString(1490177593) });
     }
 
     protected override void __n201dec5cc520f7ae5f2d306f(double[] input, double[] output, int offset, int count)
@@ -55,7 +56,7 @@ internal sealed class ConicProjection2 : ProjectionBase
             double rh;
             // At zero radius the point is the projection origin and the formulas would divide by
             // zero, so latitude phi0 and longitude 0 are used.
-            if ((rh = MathUtil.zbj(input[i0], input[i1])) > 0)
+            if ((rh = MathUtil.Hypotenuse(input[i0], input[i1])) > 0)
             {
                 double z = 2 * Math.Atan2(rh, twoR);
                 double sz = Math.Sin(z);

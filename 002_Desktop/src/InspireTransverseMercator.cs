@@ -25,7 +25,7 @@ internal sealed class InspireTransverseMercator : ProjectionBase
     /// <param name="lpTo">Output array of projected x and y values.</param>
     /// <param name="ztFrom">Index of the first point to convert.</param>
     /// <param name="count">The number of values to convert.</param>
-    protected override void ProjectArrayFirstTwo(double[] lpFrom, double[] lpTo, int ztFrom, int count)
+    protected override void __n201dec5cc520f7ae5f2d306f(double[] lpFrom, double[] lpTo, int ztFrom, int count)
     {
         for (int x = ztFrom; x < ztFrom + count; x++)
         {
@@ -77,11 +77,11 @@ internal sealed class InspireTransverseMercator : ProjectionBase
             // longitude of 0.2 rad gives theta = 0.1 rad.
             guA = lpFrom[p - 1] * m_ConeExponent; // (theta)
 
-            // x = a * r * sin(theta)
-            // y = a * (r0 - r * cos(theta))
-            lpTo[tuPoint] = GetSemiMajorAxis() * (m_Radius * Math.Sin(guA));
+            // x = r * sin(theta)
+            // y = r0 - r * cos(theta), in units of the semi-major axis like every projection step
+            lpTo[tuPoint] = m_Radius * Math.Sin(guA);
             // At theta 0 and r = r0, y is 0, so the origin latitude maps onto the x axis.
-            lpTo[tvPoint] = GetSemiMajorAxis() * (m_OriginRadius - m_Radius * Math.Cos(guA));
+            lpTo[tvPoint] = m_OriginRadius - m_Radius * Math.Cos(guA);
         }
     }
 
@@ -91,7 +91,7 @@ internal sealed class InspireTransverseMercator : ProjectionBase
     /// <param name="lpTo">Output array of geodetic longitude and latitude values in radians.</param>
     /// <param name="ptFrom">Index of the first point to convert.</param>
     /// <param name="count">The number of values to convert.</param>
-    protected override void UnprojectArrayFirstTwo(double[] src, double[] lpTo, int ptFrom, int count)
+    protected override void __n609acedf15e80798adca4bca(double[] src, double[] lpTo, int ptFrom, int count)
     {
         // r = sign(n) * sqrt(x * x + y * y)
         // theta = atan(x / y)
@@ -105,10 +105,10 @@ internal sealed class InspireTransverseMercator : ProjectionBase
             // latitude.
             int yPoint = z * 2;
             int xPoint = z * 2 + 1;
-            x1 = src[yPoint] / GetSemiMajorAxis();
-            // Undoes y = a * (r0 - r cos theta), giving the apex-relative y in units of the
-            // semi-major axis.
-            yV = m_OriginRadius - src[xPoint] / GetSemiMajorAxis();
+            x1 = src[yPoint];
+            // Undoes y = r0 - r cos theta, giving the apex-relative y in units of the semi-major
+            // axis.
+            yV = m_OriginRadius - src[xPoint];
 
             m_Radius = Math.Sqrt(x1 * x1 + yV * yV);
             // A zero radius is the apex of the cone and maps directly to a pole with longitude 0.

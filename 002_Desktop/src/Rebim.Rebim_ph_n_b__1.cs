@@ -61,9 +61,6 @@ System.Collections.Generic.IReadOnlyList<string> GetTags();
 internal interface IRecordFormat {
 TimeSpan GetDuration();
 }
-internal interface SerializableBase {
-void Interpolate(ResourceHandle2 source, ResourceHandle2 target, double[] sourceValues, double[] targetValues, int start, int count);
-}
 internal interface IParameterBinder {
 void ApplyParameters(ParameterValue[] parameters, object[] values);
 }
@@ -73,11 +70,6 @@ bool TryMerge(IMergeable other, out System.Collections.Generic.List<string> conf
 internal interface ServiceBase {
 string[] GetNames();
 ReflectiveModel GetModel(string name);
-}
-public sealed class ErrorInfo2 {
-public string Message;
-public Desktop.Commands.ErrorType Error;
-public bool IsFatal;
 }
 internal interface IRefreshable {
 void Refresh();
@@ -96,10 +88,6 @@ void Reset();
 ShaderLibrary<WinDX.DXUtils.EmptyEnum, WinDX.DXUtils.EmptyEnum, ShaderStage2.CS> Transform(ShaderLibrary<WinDX.DXUtils.EmptyEnum, WinDX.DXUtils.EmptyEnum, ShaderStage2.CS> library);
 void Release();
 bool IsValid();
-}
-internal struct AngularPoint {
-public double Easting;
-public double Northing;
 }
 internal interface IStatisticsSource {
 System.Collections.Generic.IList<Filter2> GetItems();
