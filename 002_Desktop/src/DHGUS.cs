@@ -132,11 +132,11 @@ public sealed partial class GpuPairSelector : IDisposable
 				GraphicsDevice.Context11.CSSetShaderResources(0,
 					new ID3D11ShaderResourceView[]
 						{containers.ill(), containers.ilo(), containers.ilr(), containers.ils()});
-				// The same bindings and callback serve both passes, so albedo and shadow-light
+				// The same bindings and callback serve both passes, so opaque and transparent
 				// results go into one list in that order.
 				cutlineGenerator.PrepareDispatch(buckets.CountUav);
-				cutlineGenerator.GenerateCutlines(buckets, TaskCuller.PassKind.Albedo, clip, binding, callback, transform, inverseTranspose);
-				cutlineGenerator.GenerateCutlines(buckets, TaskCuller.PassKind.ShadowLights, clip, binding, callback, transform, inverseTranspose);
+				cutlineGenerator.GenerateCutlines(buckets, TaskCuller.PassKind.Opaque, clip, binding, callback, transform, inverseTranspose);
+				cutlineGenerator.GenerateCutlines(buckets, TaskCuller.PassKind.Transparent, clip, binding, callback, transform, inverseTranspose);
 				GraphicsDevice.Context11.CSUnsetShaderResources(0, 4);
 				return output.Results;
 				}

@@ -87,4 +87,3 @@ public sealed class RenderTargetSet : IDisposable
         GraphicsDevice.Context11.ClearDepthStencilView(GetDepthView(), DepthStencilClearFlags.Depth | DepthStencilClearFlags.Stencil, 0.0f, 0);
     }
 }
-

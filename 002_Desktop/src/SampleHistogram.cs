@@ -38,14 +38,9 @@ public sealed class SampleHistogram : IDisposable
         histogramView.Dispose();
     }
 
-    public void ClearBuffers()
-    {
-        DeviceContextExtensions.CopyResourceFrom(GraphicsDevice.Context11, histogramBuffer, stagingBuffer);
-        GraphicsDevice.Context11.ClearUnorderedAccessView(histogramView, new Vortice.Mathematics.Int4(0));
-    }
-
     /// <summary>
-    /// Takes in the bins ClearBuffers copied out last frame and recounts both halves.
+    /// Takes the counts ClearBuffers last copied out of the GPU histogram into Bins, PrimaryCount
+    /// and SecondaryCount.
     /// </summary>
     public void Reset()
     {
@@ -59,8 +54,14 @@ public sealed class SampleHistogram : IDisposable
         for (int bin = 0; bin < 32; bin++)
         {
             PrimaryCount += Bins[bin];
-            SecondaryCount += Bins[32 + bin];
+            SecondaryCount += Bins[bin + 32];
         }
+    }
+
+    public void ClearBuffers()
+    {
+        DeviceContextExtensions.CopyResourceFrom(GraphicsDevice.Context11, histogramBuffer, stagingBuffer);
+        GraphicsDevice.Context11.ClearUnorderedAccessView(histogramView, new Vortice.Mathematics.Int4(0));
     }
 
     public int CountAbove(float value, bool secondary)

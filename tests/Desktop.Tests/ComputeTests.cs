@@ -182,4 +182,24 @@ public class ComputeTests : IDisposable
         Assert.Equal(0, hits[2].Position.X);
         Assert.Null(hits[4]);
     }
+
+    [Fact]
+    public void CutAndFillAreSummedPerCellAndDrawnAsAHeatmap()
+    {
+        var grid = new VolumeGrid(new BoundingBox2(new Vector3(0, 0, 0), new Vector3(4, 1, 2)), 2, 2);
+        // Cells of 2 x 1: one 0.5 above the design, one 0.25 below, one level, one not measured.
+        grid.Difference[0] = 0.5;
+        grid.Difference[1] = -0.25;
+        grid.Difference[2] = 0;
+
+        var result = grid.GetResult();
+        Assert.Equal(1.0, result.CutVolume, 9);
+        Assert.Equal(0.5, result.FillVolume, 9);
+
+        var view = grid.GetTextureView();
+        Assert.Equal(new byte[] { 255, 0, 0, 255, 0, 0, 155, 255, 0, 0, 0, 255, 0, 0, 0, 0 }, view.Texture);
+        // Texture (1, 1) is the area's far corner, on its top.
+        var corner = view.Texture2World.TransformPoint(new Vector3(1, 1, 0));
+        Assert.Equal((4.0, 1.0, 2.0), (corner.X, corner.Y, corner.Z));
+    }
 }
