@@ -395,7 +395,7 @@ public sealed partial class TileRenderer2 : IRenderable2
 		IsBuilding = false;
 	}
 
-	public void BeginBuild(Containers containers, TaskCuller.BucketBuffers buffers, SpatialIndex index, Vector3 origin, Action onComplete)
+	public void BeginBuild(Containers containers, TaskCuller.BucketBuffers buffers, HeightmapRenderer index, Vector3 origin, Action onComplete)
 	{
 		// Same origin with a live loader keeps the loaded tiles and only flags the build as
 		// running.
