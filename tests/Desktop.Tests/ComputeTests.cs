@@ -202,4 +202,20 @@ public class ComputeTests : IDisposable
         var corner = view.Texture2World.TransformPoint(new Vector3(1, 1, 0));
         Assert.Equal((4.0, 1.0, 2.0), (corner.X, corner.Y, corner.Z));
     }
+
+    [Fact]
+    public void SceneBoundsStayEmptyWhereTheGpuWroteNothing()
+    {
+        var refiner = new BoundingBoxRefiner();
+        var tile = new Containers.Triangle("t", new Vector34(1, 2, 3), 0, null);
+        using (var scene = Containers.Create(new List<Containers.Triangle> { tile }, true))
+        using (var items = new avj.avo(scene.ilm()))
+        {
+            // Both passes run and the box comes back still inverted: no bounds.
+            Assert.Null(refiner.Compute(scene, items));
+        }
+        using (var empty = Containers.Create(new List<Containers.Triangle>(), true))
+        using (var none = new avj.avo(0))
+            Assert.Null(refiner.Compute(empty, none));
+    }
 }
