@@ -85,7 +85,7 @@ internal sealed partial class ClashDetector
 
     public static ShaderLibrary<EmptyEnum, EmptyEnum, ShaderKind> CreateKernels()
     {
-        return new ShaderLibrary<EmptyEnum, EmptyEnum, ShaderKind>(GraphicsDevice.Device11, StringResolver.GetString(1490419602), StringResolver.GetString(1490419549), StringResolver.GetString(1490419578), default(string), new ShaderMacro2[] { ShaderRegistry.DefaultShader, CommonShaderMacros.tra });
+        return new ShaderLibrary<EmptyEnum, EmptyEnum, ShaderKind>(GraphicsDevice.Device11, StringResolver.GetString(1490419602), StringResolver.GetString(1490419549), StringResolver.GetString(1490419578), default(string), new ShaderMacro2[] { CommonShaderMacros.Default, CommonShaderMacros.tra });
     }
 
     public int[] DispatchCandidatePairs(List<Node> _indices, ClashWorkspace buff, int offset, Action<bool> callback)
@@ -623,7 +623,7 @@ internal sealed partial class ClashDetector
                                     num6 = Math.Max(num6, 1);
                                     if (highLimitTris > 0 && diffOut > highLimitTris)
                                     {
-                                        throw new axx(string.Format(StringResolver.GetString(1490419357), meshListIndices.xqc.Length / 2));
+                                        throw new BuildException(string.Format(StringResolver.GetString(1490419357), meshListIndices.xqc.Length / 2));
                                     }
                                 }
                                 finally
