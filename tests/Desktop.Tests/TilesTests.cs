@@ -5,12 +5,17 @@ using System.Linq;
 using System.IO.Compression;
 using System.Text;
 using BimServer.Rendering.PointClouds.Contracts;
+using Desktop.GoogleTiles;
 using Desktop.RPC;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Xunit;
 
 // Point clouds and 3-D map tiles: the glTF reader, the tileset walk and the point-cloud tile reader,
 // on small files each test writes.
+[Collection("Settings")]
 public class TilesTests
 {
     static string TempDir()
@@ -71,6 +76,56 @@ public class TilesTests
         Exception error = Assert.Throws<Exception>(() => GltfMeshLoader.LoadMeshes(path, out _, out _));
         Assert.EndsWith("0", error.Message);
     }
+    // A tile whose box (centre, then three half axes in earth-centred metres) is a cube of the given half size
+    // around a latitude/longitude; a leaf carries its content and an explicit null children list.
+    static object Tile(double latitude, double longitude, double half, string uri, params object[] children)
+    {
+        Vector3 c = RemoteClient.ToGeographic(new Vector2D(latitude, longitude));
+        return new { boundingVolume = new { box = new[] { c.X, c.Y, c.Z, half, 0, 0, 0, half, 0, 0, 0, half } }, content = uri == null ? null : new { uri }, children = uri == null ? children : null };
+    }
+
+    [Fact]
+    public void TilesetWalkReachesTheContentAtThePositionThroughNestedTilesets()
+    {
+        var files = new Dictionary<string, object>
+        {
+            ["/tileset_json_multiple"] = new { root = Tile(45, 7, 10000, null,
+                Tile(45, 7, 5000, null,
+                    Tile(45, 7, 100, "/v1/t/abc/near.int_manage"),
+                    // Its box holds the position, its centre lies 0.01 degrees east: not in view.
+                    Tile(45, 7.01, 3000, "/v1/t/abc/east.int_manage"),
+                    Tile(45, 7, 100, "/v1/t/abc/sub.json")),
+                // A box far away: its subtree is not walked, whatever its children hold.
+                Tile(0, 100, 100, null, Tile(45, 7, 100, "/v1/t/abc/hidden.int_manage"))) },
+            ["/v1/t/abc/sub.json"] = new { root = Tile(45, 7, 100, "/v1/t/abc/nested.int_manage") },
+        };
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        using (var server = new HttpListener())
+        {
+            server.Prefixes.Add($"http://127.0.0.1:{port}/");
+            server.Start();
+            Task.Run(() =>
+            {
+                while (server.IsListening)
+                {
+                    HttpListenerContext context = server.GetContext();
+                    byte[] body = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(files[context.Request.Url.AbsolutePath]));
+                    context.Response.OutputStream.Write(body, 0, body.Length);
+                    context.Response.Close();
+                }
+            });
+            Desktop.Settings.Instance = new Desktop.Settings { TileHost = $"http://127.0.0.1:{port}" };
+            var position = new Vector2D(45, 7);
+
+            List<TileContent> contents = new TilesetLoader("key", new TilesetSession(), 2.5).CollectContents(RemoteClient.ToGeographic(position), position);
+
+            Assert.Equal(new[] { "/v1/t/abc/near.int_manage", "/v1/t/abc/nested.int_manage" }, contents.Select(c => c.uri));
+        }
+    }
+
     // A processed cloud in a folder: one level of step 8 whose tile "1_0_2" holds the given samples (x, y, z and
     // red, green, blue each), in the codec's planes, gzipped; loaded by PointCloudLoader as capture element 3 of
     // group 7 once a camera looks at it.
