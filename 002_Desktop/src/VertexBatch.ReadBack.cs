@@ -16,17 +16,6 @@ public partial class VertexBatch
 
 	private static byte[] ReadBack(ID3D11Buffer buffer)
 	{
-		int size = buffer.Description.ByteWidth;
-		byte[] bytes = new byte[size];
-		using (ID3D11Buffer staging = GraphicsDevice.Device11.CreateBuffer(size, BindFlags.None, ResourceUsage.Staging, CpuAccessFlags.Read))
-		{
-			DeviceContextExtensions.CopyResourceFrom(GraphicsDevice.Context11, buffer, staging);
-			using (Vortice.DataStream stream = DeviceContextExtensions.MapBufferForRead(GraphicsDevice.Context11, staging))
-			{
-				stream.ReadRange(bytes, 0, size);
-			}
-			GraphicsDevice.Context11.Unmap(staging);
-		}
-		return bytes;
+		return GraphicsDevice.Context11.ReadBuffer<byte>(buffer, buffer.Description.ByteWidth);
 	}
 }
