@@ -117,8 +117,6 @@ public sealed class CacheEntry
 		_offset = offset;
 	}
 
-	public CacheEntry[] cgm() => Children();
-
 	public CacheEntry[] Children()
 	{
 		return _children;

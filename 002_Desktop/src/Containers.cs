@@ -162,6 +162,9 @@ public sealed class Containers : IDisposable
 	/// <summary>Number of triangles of the scene.</summary>
 	public int ily() => 0;
 
+	/// <summary>Number of vertices of the scene (the clash kernels' bound).</summary>
+	public int ilz() => 0;
+
 	/// <summary>Uploads the changes since the last call; onChanged runs when the buffers were built anew.</summary>
 	public void iml(Action onChanged)
 	{

@@ -54,14 +54,6 @@ AccessMode GetResult();
 internal interface ISettingsProvider {
 Altitude GetSettings();
 }
-public struct AdjacencyGraph {
-public int[] Ids;
-public int[] Offsets;
-public short[] Flags;
-public float[] Weights;
-public Vector3 Origin;
-public float Scale;
-}
 internal interface IStatisticsSource {
 System.Collections.Generic.IList<Filter2> GetItems();
 }
