@@ -81,4 +81,25 @@ public class RestTests
         Assert.Equal(512, world.X, 9);
         Assert.Equal(256, world.Y, 9);
     }
+
+    [Fact]
+    public void FixSentenceFieldsGiveTheFix()
+    {
+        // A fix as ServerReplyReader hands its fields on: time, latitude and longitude as degrees
+        // and minutes with their hemisphere letters, fix code, station, dilution, altitude, separation.
+        string north = StringResolver.GetString(1490369014), east = StringResolver.GetString(1490368724);
+        string[] fields = { "123519.5", "4807.038", north, "01131.000", east, "1", "08", "0.9", "545.4", "M", "46.9", "M", "", "" };
+        var fix = new GpsFixRecord("", "GPGGA", fields, "47");
+        Assert.Equal(new System.TimeSpan(0, 12, 35, 19, 500), fix.Time());
+        Assert.Equal(48.1173, fix.Source().GetLatitude().GetDegrees(), 9);
+        Assert.Equal(11 + 31.0 / 60, fix.Source().GetLongitude().GetDegrees(), 9);
+        Assert.Equal(Algorithm.ReceiverDifferential, fix.FixType());
+        Assert.Equal(0.9f, fix.Quality().GetValue());
+        Assert.Equal(545.4, fix.Primary().GetValue(), 9);
+        Assert.Equal(-1, fix.SatelliteCount());
+        fields[2] = fields[4] = "x";
+        fix = new GpsFixRecord("", "GPGGA", fields, "47");
+        Assert.Equal(-48.1173, fix.Source().GetLatitude().GetDegrees(), 9);
+        Assert.True(fix.Source().GetLongitude().GetDegrees() < 0);
+    }
 }
