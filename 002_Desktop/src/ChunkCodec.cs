@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 /// MeshClusterWriter writes them. MergeLods places each chunk as header, colours, data, with DataOffset
 /// at the colours: the header (the chunk's primitive indices) ends there.
 /// </summary>
-internal static class ChunkCodec
+internal static partial class ChunkCodec
 {
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public struct ChunkDescriptor

@@ -102,4 +102,13 @@ public class RestTests
         Assert.Equal(-48.1173, fix.Source().GetLatitude().GetDegrees(), 9);
         Assert.True(fix.Source().GetLongitude().GetDegrees() < 0);
     }
+
+    [Fact]
+    public void ClusterPositionsAreStepsFromTheirOrigin()
+    {
+        var origin = new ChunkCodec.QuantizedOrigin(new Vector34(1, 2, 3), 0.0005f);
+        int[][] steps = MeshClusterWriter.QuantizePositions(new List<Vector34> { new Vector34(1.001f, 2, 2.9995f) }, origin);
+        Assert.Equal(new[] { 2, 0, -1 }, steps[0]);
+        Assert.Throws<System.ArgumentOutOfRangeException>(() => MeshClusterWriter.QuantizePositions(new List<Vector34> { new Vector34(1, 2, 600) }, origin));
+    }
 }
