@@ -1331,7 +1331,7 @@ namespace Desktop.Commands
             RequestRefresh(true);
 
             if (GraphicsDevice.AdapterName.StartsWith("DEBUG"))
-                AppMessage.SetCameraFromLastSerialized();
+                ErrorReporter.SetCameraFromLastSerialized();
         }
 
 
