@@ -79,7 +79,7 @@ public sealed class SettingsForm : Form
         outsider.Controls.Add(CreateNumberBox(StringResolver.GetString(1490393111), MainRenderable.nol, v => MainRenderable.nol = (int)v));
         // Ticked means the default (zero) shading mode and unticked means mode 1; any other
         // current mode shows as unticked.
-        outsider.Controls.Add(CreateCheckBox(StringResolver.GetString(1490393126), CloudRenderer.shadingMode == default(CloudRenderer.ka), v => CloudRenderer.shadingMode = v ? default(CloudRenderer.ka) : (CloudRenderer.ka)1));
+        outsider.Controls.Add(CreateCheckBox(StringResolver.GetString(1490393126), CloudRenderer.shadingMode == default(ShadingType), v => CloudRenderer.shadingMode = v ? default(ShadingType) : (ShadingType)1));
         outsider.Controls.Add(CreateCheckBox(StringResolver.GetString(1490394079), CloudRenderer.useDynamicScale, v => CloudRenderer.useDynamicScale = v));
         outsider.Controls.Add(CreateCheckBox(StringResolver.GetString(1490394086), DeviceSession.IsDiagnostic, v => DeviceSession.IsDiagnostic = v));
 
@@ -150,7 +150,7 @@ public sealed class SettingsForm : Form
             CreateGroup("Local Cache Config", x => {
                 // Stale directories are deleted before the new value is stored, on both ticking
                 // and unticking.
-                x.Add(CreateCheckBox("Use Local Cache", Settings.Instance.UseLocalRenderCache, v => { FileCache.DeleteStaleDirectories(AppState.vew()); Settings.Instance.UseLocalRenderCache = v; }));
+                x.Add(CreateCheckBox("Use Local Cache", Settings.Instance.UseLocalRenderCache, v => { FileCache.DeleteStaleDirectories(AppState.GetDataFolder()); Settings.Instance.UseLocalRenderCache = v; }));
 
                 x.Add(new Label { Text = "Min Local Render Cache Version", Anchor = AnchorStyles.Left, Width = 200 });
                 TextBox minVersionBox;
@@ -248,8 +248,9 @@ public sealed class SettingsForm : Form
                 x.Add(CreateCheckBox(StringResolver.GetString(1490393494), Desktop.Commands.Commands.EnableTessellatedHighlight, v =>
                 {
                     Desktop.Commands.Commands.EnableTessellatedHighlight = v;
-                    // The post processor may be absent; pvw runs only when one exists.
-                    session.Host.postProcessor?.pvw();
+                    // The post processor may be absent; its scene items are cleared only when one
+                    // exists.
+                    session.Host.postProcessor?.ClearSceneItems();
                 }));
             })
         );
@@ -278,7 +279,7 @@ public sealed class SettingsForm : Form
             var tempPath = Path.GetTempFileName();
             using (var stream = File.OpenWrite(tempPath))
             {
-                SchemaSerializer.WriteSchema(stream, typeof(Desktop.Commands.Commands), StringResolver.GetString(1490395039), null, null, false);
+                RalsaRo.ServiceLib.RPC.CodeGeneration.LocalClientGenerator.GenerateCode(stream, typeof(Desktop.Commands.Commands), StringResolver.GetString(1490395039), null, null, false);
             }
             var process = Process.Start(StringResolver.GetString(1490395051), tempPath);
             if (process != null)
