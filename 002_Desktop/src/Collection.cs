@@ -3,6 +3,10 @@ using System.Collections.Generic;
 
 public sealed class Collection<T0> : List<T0>, IDisposable where T0 : IDisposable
 {
+    public Collection()
+    {
+    }
+
     public Collection(IEnumerable<T0> items) 
     {
         AddRange(items);

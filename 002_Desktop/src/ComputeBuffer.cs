@@ -15,7 +15,7 @@ using Vortice.Mathematics;
 /// Owns one constant buffer sized from ConstantBufferData and a compute shader library loaded when
 /// the instance is built.
 /// </summary>
-public sealed class ComputeBuffer
+public sealed partial class ComputeBuffer
 {
 #pragma warning disable CS0649
     /// <summary>

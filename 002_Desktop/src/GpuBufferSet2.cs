@@ -1,7 +1,8 @@
 using Vortice.Direct3D11;
 
 /// <summary>
-/// Wraps a GpuBufferSet; every getter returns null when the inner set is null.
+/// Wraps a ComputeBuffers set (one element's gathered triangles, see PipelineState); every getter
+/// returns null when the inner set is null.
 /// </summary>
 public sealed class GpuBufferSet2 : System.IDisposable
 {
@@ -10,94 +11,94 @@ public sealed class GpuBufferSet2 : System.IDisposable
     public int width;
     public int height;
 
-    private GpuBufferSet buffers;
+    private ComputeBuffers buffers;
 
     public GpuBufferSet2()
     {
-        buffers = new GpuBufferSet();
+        buffers = new ComputeBuffers();
     }
 
     public int GetElementCount()
     {
         // Six color elements make up one item, so the count is the element count divided by six,
         // or 0 when no view exists.
-        int? count = buffers?.ColorView?.Description.Buffer.NumElements / 6;
+        int? count = buffers?.BlockSrv?.Description.Buffer.NumElements / 6;
         return count.GetValueOrDefault();
     }
 
     public ID3D11Buffer GetPositionBuffer()
     {
-        return buffers?.PositionBuffer;
+        return buffers?.HeaderBuffer;
     }
 
     public ID3D11ShaderResourceView GetPositionView()
     {
-        return buffers?.PositionView;
+        return buffers?.HeaderSrv;
     }
 
     public ID3D11UnorderedAccessView GetPositionUav()
     {
-        return buffers?.PositionUav;
+        return buffers?.HeaderUav;
     }
 
     public ID3D11Buffer GetNormalBuffer()
     {
-        return buffers?.NormalBuffer;
+        return buffers?.DataBuffer;
     }
 
     public ID3D11ShaderResourceView GetNormalView()
     {
-        return buffers?.NormalView;
+        return buffers?.DataSrv;
     }
 
     public ID3D11UnorderedAccessView GetNormalUav()
     {
-        return buffers?.NormalUav;
+        return buffers?.DataUav;
     }
 
     public ID3D11Buffer GetColorBuffer()
     {
-        return buffers?.ColorBuffer;
+        return buffers?.BlockBuffer;
     }
 
     public ID3D11UnorderedAccessView GetColorUav()
     {
-        return buffers?.ColorUav;
+        return buffers?.BlockUav;
     }
 
     public ID3D11ShaderResourceView GetColorView()
     {
-        return buffers?.ColorView;
+        return buffers?.BlockSrv;
     }
 
     public ID3D11Buffer GetDepthBuffer()
     {
-        return buffers?.DepthBuffer;
+        return buffers?.IndexBuffer;
     }
 
     public ID3D11UnorderedAccessView GetDepthUav()
     {
-        return buffers?.DepthUav;
+        return buffers?.IndexUav;
     }
 
     public ID3D11ShaderResourceView GetDepthView()
     {
-        return buffers?.DepthView;
+        return buffers?.IndexSrv;
     }
 
     public ID3D11Buffer GetIndexBuffer()
     {
-        return buffers?.IndexBuffer;
+        return buffers?.ScratchBuffer;
     }
 
     public ID3D11UnorderedAccessView GetIndexUav()
     {
-        return buffers?.IndexUav;
+        return buffers?.ScratchUav;
     }
 
     public ID3D11ShaderResourceView GetIndexView()
     {
-        return buffers?.IndexView;
+        return buffers?.ScratchSrv;
     }
 
     /// <summary>
@@ -106,12 +107,12 @@ public sealed class GpuBufferSet2 : System.IDisposable
     /// </summary>
     public void Resize(int count)
     {
-        buffers.Resize(count);
+        buffers.AllocateScratch(count);
     }
 
     public void Write(int index, int count, int value)
     {
-        buffers.Write(index, count, value);
+        buffers.AllocateBuffers(index, count, value);
     }
 
     public void Dispose()

@@ -5,13 +5,13 @@ using WinDX.DXUtils;
 /// <summary>
 /// Holds one compute shader program and a single constant buffer sized from ConstantBufferData.
 /// </summary>
-public sealed class ShaderProgramHolder : System.IDisposable
+public sealed partial class ShaderProgramHolder : System.IDisposable
 {
     /// <summary>Compute shader program used by this holder.</summary>
     private readonly ShaderLibrary<EmptyEnum, EmptyEnum, ProgramKind> CSShader;
 
     /// <summary>
-    /// Never written here; only its size is read when creating the GPU buffer.
+    /// The constants of one dispatch of elh (ShaderProgramHolder.MaxDistance.cs).
     /// </summary>
     private ConstantBufferData CS_buffer;
 

@@ -149,6 +149,8 @@ namespace Vortice.Direct3D11
             Format = format;
             ViewDimension = ShaderResourceViewDimension.BufferExtended;
             BufferEx = new BufferExtendedShaderResourceView { FirstElement = firstElement, NumElements = numElements, Flags = flags };
+            // Buffer and BufferEx share their first two fields (a union in Direct3D).
+            Buffer = new BufferShaderResourceView { FirstElement = firstElement, NumElements = numElements };
         }
 
         public ShaderResourceViewDescription(ShaderResourceViewDimension viewDimension, Format format, int mostDetailedMip, int mipLevels, int firstArraySlice, int arraySize, BufferExtendedShaderResourceViewFlags flags) : this()
