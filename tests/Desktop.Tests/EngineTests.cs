@@ -31,20 +31,13 @@ public class EngineTests : IDisposable
         form.Dispose();
     }
 
-    private sealed class NoVolume : kj
-    {
-        public VolumeTexture fer() => null;
-        public int fes() => 0;
-        public void Dispose() { }
-    }
-
     [Fact]
     public void RenderablesAreBuiltAndAFrameDrawsTheSceneToTheEnd()
     {
         Assert.Equal(new[] { typeof(TileRenderer2), typeof(MainRenderable), typeof(CloudRenderer), typeof(ViewportRenderer) }, view.GetRenderables().Select(r => r.GetType()));
         ViewportRenderer viewport = view.FindRenderable<ViewportRenderer>();
         viewport.AttachScene(Containers.Create(new List<Containers.Triangle> { new Containers.Triangle("a", new Vector34(0, 0, 0), 0, 1), new Containers.Triangle("b", new Vector34(4, 0, 0), 0, 1) }, true));
-        viewport.SetResourceCounter(new NoVolume());
+        viewport.SetResourceCounter(new ProviderSet());
 
         // The stand-in's culler counts nothing, so every pass of the scene ends within the first
         // frame and no further frame is asked for; a selected renderable starts over.
