@@ -99,9 +99,9 @@ public sealed class Contour
                             );
 
                             // Edges shorter than lenStep are skipped.
-                            if (segment.uzw < lenStep) continue;
+                            if (segment.Length < lenStep) continue;
 
-                            if (!segment.vad(extents[j])) continue;
+                            if (!segment.Touches(extents[j])) continue;
 
                             for (int l = 0; l < graph[j].Rings.Count; l++)        
                             {                                                           
@@ -123,25 +123,25 @@ public sealed class Contour
                                             graph[j].Weight
                                         );
 
-                                        if (nextSegment.uzw < lenStep) continue;
+                                        if (nextSegment.Length < lenStep) continue;
 
-                                        if (!nextSegment.vad(extents[i])) continue;
+                                        if (!nextSegment.Touches(extents[i])) continue;
 
                                         // The direction cross product is near zero only for edges
                                         // that are nearly parallel or nearly opposite.
-                                        if (Math.Abs(Vector2D.Cross(segment.uzv, nextSegment.uzv)) > angle)
+                                        if (Math.Abs(Vector2D.Cross(segment.Direction, nextSegment.Direction)) > angle)
                                             continue;
 
-                                        var t1 = segment.vaa(nextSegment.uzt);
-                                        var t2 = segment.vaa(nextSegment.uzu);
+                                        var t1 = segment.ProjectParameter(nextSegment.Start);
+                                        var t2 = segment.ProjectParameter(nextSegment.End);
 
                                         // Skipped when the projected overlap, clamped to [0,1] on
                                         // segment, is shorter than angleStep.
                                         if(Math.Abs(Math.Max(Math.Min(t1, 1), 0) - Math.Max(Math.Min(t2, 1), 0)) < angleStep)
                                             continue;
 
-                                        var closestPointBase = segment.uzz(t1);
-                                        var orthDistance = (closestPointBase - nextSegment.uzt).Length();
+                                        var closestPointBase = segment.PointAt(t1);
+                                        var orthDistance = (closestPointBase - nextSegment.Start).Length();
 
                                         // Edges already closer than dist, or farther apart than
                                         // weld, are left alone.
@@ -155,8 +155,8 @@ public sealed class Contour
 
                                         if (changed.TryGetValue((i, h, k), out var _))
                                         {
-                                            var a = segment.uzz(t1);
-                                            var b = segment.uzz(t2);
+                                            var a = segment.PointAt(t1);
+                                            var b = segment.PointAt(t2);
                                             graph[j].Rings[l][o] = new DoubleVector(a.X, a.Y);
                                             graph[j].Rings[l][nextCurr] = new DoubleVector(b.X, b.Y);
                                             changed[(j, l, o)] = true;
@@ -165,8 +165,8 @@ public sealed class Contour
 
                                         if (changed.TryGetValue((j, l, o), out var _))
                                         {
-                                            var a = nextSegment.uzz(segment.uzt);
-                                            var b = nextSegment.uzz(segment.uzu);
+                                            var a = nextSegment.Project(segment.Start);
+                                            var b = nextSegment.Project(segment.End);
                                             graph[i].Rings[h][k] = new DoubleVector(a.X, a.Y);
                                             graph[i].Rings[h][curr] = new DoubleVector(b.X, b.Y);
                                             changed[(i, h, k)] = true;
@@ -177,14 +177,14 @@ public sealed class Contour
                                         // orthDistance of 0.2, the j edge moves 0.1 toward
                                         // segment, and segment's ends are then projected onto the
                                         // moved edge.
-                                        var shift = (nextSegment.uzt - closestPointBase) / orthDistance;
-                                        var res1 = nextSegment.uzt - shift * orthDistance / 2;
-                                        var res2 = nextSegment.uzu - shift * orthDistance / 2;
+                                        var shift = (nextSegment.Start - closestPointBase) / orthDistance;
+                                        var res1 = nextSegment.Start - shift * orthDistance / 2;
+                                        var res2 = nextSegment.End - shift * orthDistance / 2;
 
                                         var newSegment = new Edge(res1, res2, 0);
                                         
-                                        var t1Base = newSegment.uzz(segment.uzt);
-                                        var t2Base = newSegment.uzz(segment.uzu);
+                                        var t1Base = newSegment.Project(segment.Start);
+                                        var t2Base = newSegment.Project(segment.End);
 
                                         graph[j].Rings[l][o] = new DoubleVector(res1.X, res1.Y);
                                         graph[j].Rings[l][nextCurr] = new DoubleVector(res2.X, res2.Y);
@@ -245,9 +245,9 @@ public sealed class Contour
             bbox.Min.X, bbox.Min.Y
             }
         ));
-        var sub = Metrics.gpa(Rings, extAreaLoop, pi.Difference, 2);
+        var sub = Metrics.Merge(Rings, extAreaLoop, Operation.Intersection, 2);
         area = Metrics.gpk(sub);
-        // The result is true only when the difference area is non-zero.
+        // The result is true only when the overlap area is non-zero.
         return area != 0d;
     }
 

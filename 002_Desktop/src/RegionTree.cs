@@ -92,8 +92,8 @@ public sealed class RegionTree
 
         foreach (var item in segments)
         {
-            bounds.Expand(item.uzt);
-            bounds.Expand(item.uzu);
+            bounds.Expand(item.Start);
+            bounds.Expand(item.End);
         }
         // The projection is rebuilt only after bounds have grown to cover every segment; the
         // constructor's version still has empty bounds.

@@ -213,7 +213,7 @@ public sealed class SunExposureRenderer : IDisposable
                 }
                 listOfFloorPlanModels[i].Add(triangle);
             }
-            listOfFloorPlanModels[i] = Metrics.FillTwinAdjacentEdges(listOfFloorPlanModels[i], null, Operation.Union, 2);
+            listOfFloorPlanModels[i] = Metrics.Merge(listOfFloorPlanModels[i], null, Operation.Union, 2);
             listOfFloorPlanModels[i] = Metrics.Perturbate(listOfFloorPlanModels[i], 0.025, SnapMode.None, TurnStatus.Both, 10, 8, 0);
             bBoxOfFloorPlanModels[i] = new BoundingBox3();
             bBoxOfFloorPlanModels[i].Expand(listOfFloorPlanModels[i].SelectMany(polygon => polygon.Select(point => new Vector2D(point.X, point.Y))));
