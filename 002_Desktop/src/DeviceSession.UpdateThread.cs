@@ -36,6 +36,9 @@ public sealed partial class DeviceSession
                     // engine asks for further frames while its passes are not finished.
                     bool restart = _isReady;
                     _isReady = _renderedFirstFrame = false;
+                    // The frame draws from the view the page last set (Commands.ChangeCamera).
+                    if (Desktop.Commands.Commands.TargetView != null)
+                        RenderSettings.SetView(Desktop.Commands.Commands.TargetView);
                     if (Host.DrawFrame(restart))
                         _renderedFirstFrame = true;
                     _invalidateView();

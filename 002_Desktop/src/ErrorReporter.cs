@@ -68,4 +68,15 @@ public sealed class ErrorReporter
         // on the main form's thread and blocks the caller until it is closed.
         if (dialogShown) return; dialogShown = true; string msg = StringResolver.GetString(1490394516) + StringResolver.GetString(1490394481) + StringResolver.GetString(1490394319); AppState.MainWindow.Invoke(new Action(() => { MessageBox.Show(AppState.MainWindow, msg, StringResolver.GetString(1490391955)); }));
     }
+
+    /// <summary>
+    /// On a debug adapter, after a context load: puts the camera back to the view the page set last.
+    /// </summary>
+    public static void SetCameraFromLastSerialized()
+    {
+        if (Desktop.Commands.Commands.TargetView != null)
+        {
+            RenderSettings.SetView(Desktop.Commands.Commands.TargetView);
+        }
+    }
 }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Desktop;
+using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.WinForms;
 
 /// <summary>
@@ -16,6 +17,10 @@ public sealed class WebViewForm : CustomFrameForm
 
     private readonly Control renderHost;
 
+    private ViewRenderer renderer;
+
+    private DeviceSession session;
+
 
     public WebViewForm()
     {
@@ -25,6 +30,7 @@ public sealed class WebViewForm : CustomFrameForm
         renderLayout.Controls.Add(renderHost);
         Controls.Add(renderLayout);
         Controls.Add(webView);
+        KeyPreview = true;
         AppState.MainWindow = this;
     }
 
@@ -41,7 +47,13 @@ public sealed class WebViewForm : CustomFrameForm
             ShowChromeUnderMono(false);
             BeginInvoke((Action)(() => ShowChromeUnderMono(true)));
         }
+        renderer = new ViewRenderer(renderHost);
+        Resize += renderer.OnHostResized;
+        Desktop.Commands.Commands.DragAreasUpdated += (sender, areas) => SetSegments(areas.Item1, areas.Item2, areas.Item3);
+        session = new DeviceSession(SendToPage, renderHost.Invalidate, renderer);
         await webView.EnsureCoreWebView2Async(null);
+        DiagnosticsReporter.WebviewVersion = CoreWebView2Environment.GetAvailableBrowserVersionString();
+        webView.CoreWebView2.WebMessageReceived += (sender, args) => session.EnqueueEntries(new[] { new LogEntry(args.TryGetWebMessageAsString()) });
         if (!string.IsNullOrEmpty(Settings.Instance.WebUri))
         {
             webView.CoreWebView2.Navigate(Settings.Instance.WebUri);
@@ -74,9 +86,34 @@ public sealed class WebViewForm : CustomFrameForm
         }
     }
 
+    /// <summary>
+    /// A reply or notification for the page, as "callback@json"; the update thread sends it, the web
+    /// view takes it on the UI thread.
+    /// </summary>
+    private void SendToPage(string callback, string json)
+    {
+        if (!IsDisposed && IsHandleCreated)
+        {
+            BeginInvoke((Action)(() => webView.CoreWebView2?.PostWebMessageAsString(callback + "@" + json)));
+        }
+    }
+
+    /// <summary>
+    /// F12 opens the settings and debug window.
+    /// </summary>
+    protected override void OnKeyDown(KeyEventArgs e)
+    {
+        base.OnKeyDown(e);
+        if (e.KeyCode == Keys.F12 && session != null)
+        {
+            new SettingsForm(webView, session).Show(this);
+        }
+    }
+
     protected override void OnFormClosing(FormClosingEventArgs e)
     {
         AppState.IsClosing = true;
         base.OnFormClosing(e);
+        renderer?.ReleaseResources();
     }
 }
