@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Desktop;
 using Xunit;
@@ -36,5 +37,14 @@ public class StartTests
             Assert.Equal(7, saved.SiteRightID);
             Assert.True(saved.LastExitClean);
         }
+    }
+
+    [Fact]
+    public void APageCallsTheDesktopAndGetsItsReplies()
+    {
+        var replies = PageRun.Run(new[] { "info@GetMachineInfo@{\"args\":{}}", "fly@Fly@{\"args\":{}}" }, "info", "fly");
+        Assert.Equal("Success", (string)replies.First(reply => reply.Callback == "info").Json["status"]);
+        Assert.NotEmpty((string)replies.First(reply => reply.Callback == "info").Json["result"]);
+        Assert.Equal("MethodNotFound", (string)replies.First(reply => reply.Callback == "fly").Json["status"]);
     }
 }

@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using Desktop;
+using Newtonsoft.Json.Linq;
+
+/// <summary>
+/// Starts the program as its start command does, on a page file of the given messages, and gathers what the
+/// desktop posts to the page (callback, JSON) until every callback named has answered; then closes the window.
+/// </summary>
+public static class PageRun
+{
+    public static List<(string Callback, JObject Json)> Run(IEnumerable<string> messages, params string[] callbacks)
+    {
+        Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "desktop-page-" + Guid.NewGuid().ToString("N")));
+        Directory.CreateDirectory(Settings.TempPath);
+        string page = Path.Combine(Settings.TempPath, "page.txt");
+        File.WriteAllLines(page, messages);
+        Settings.Instance = new Settings { WebUri = page };
+        Settings.Save(false);
+
+        Posts posts = new Posts();
+        TextWriter console = Console.Out;
+        Console.SetOut(posts);
+        AppState.MainWindow = null;
+        Thread ui = new Thread(() => typeof(Program).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] }));
+        ui.SetApartmentState(ApartmentState.STA);
+        try
+        {
+            ui.Start();
+            SpinWait.SpinUntil(() => callbacks.All(posts.Has), 60000);
+        }
+        finally
+        {
+            SpinWait.SpinUntil(() => AppState.MainWindow != null && AppState.MainWindow.IsHandleCreated, 20000);
+            AppState.MainWindow.Invoke((Action)AppState.MainWindow.Close);
+            ui.Join(20000);
+            Console.SetOut(console);
+        }
+        lock (posts.Replies) return posts.Replies.ToList();
+    }
+
+    /// <summary>Standard output, where the web view stand-in prints what the desktop posts to the page.</summary>
+    private sealed class Posts : StringWriter
+    {
+        public readonly List<(string Callback, JObject Json)> Replies = new List<(string, JObject)>();
+
+        public override Encoding Encoding => Encoding.UTF8;
+
+        public bool Has(string callback)
+        {
+            lock (Replies) return Replies.Any(reply => reply.Callback == callback);
+        }
+
+        public override void WriteLine(string value)
+        {
+            int at = value?.IndexOf('@') ?? -1;
+            if (at > 0 && value.IndexOf('{') == at + 1)
+            {
+                lock (Replies) Replies.Add((value.Substring(0, at), JObject.Parse(value.Substring(at + 1))));
+            }
+        }
+    }
+}
