@@ -52,6 +52,8 @@ public static class Server
         [S(1490375857)] = call => (typeof(List<ViewModelCache>), Arg<List<int>>(call, 1490375764).Select(id => Read<ViewModelCache>(Path.Combine("caches", id + ".xml"))).ToList()),
         [S(1490386156)] = call => (typeof(ViewBuilding), Read<ViewBuilding>(Path.Combine("buildings", Arg<int>(call, 1490386141) + ".xml"))),
         [S(1490385505)] = call => (typeof(ViewBuildingTransform), Read<ViewBuildingTransform>(Path.Combine("transforms", Arg<int>(call, 1490386923) + ".xml"))),
+        [S(1490385414)] = call => (typeof(List<ViewBuildingTransform>), Read<List<ViewBuildingTransform>>(Path.Combine("sitetransforms", Arg<int>(call, 1490386218) + ".xml"))),
+        [S(1490380565)] = call => CaptureGroups(Read<List<ViewCaptureGroup>>(Path.Combine("capturegroups", Arg<int>(call, 1490380212) + ".xml"))),
     };
 
     static void Serve(HttpListenerContext context)
@@ -148,6 +150,16 @@ public static class Server
         return (typeof(Response3DContext), context);
     }
 
+    /// <summary>
+    /// A site's capture groups as sent: each element's CachePath, a folder under the data folder, is its URL here.
+    /// </summary>
+    static (Type, object) CaptureGroups(List<ViewCaptureGroup> groups)
+    {
+        foreach (ViewCaptureElement element in groups.SelectMany(group => group.CaptureElements))
+            element.CachePath = baseUrl + "/" + element.CachePath;
+        return (typeof(List<ViewCaptureGroup>), groups);
+    }
+
     static string DescriptorUrl(int model) => baseUrl + "/models/" + model + S(1490412803) + "model";
 
     // The desktop looks for the package beside the descriptor (DownloadBatch).
@@ -156,11 +168,19 @@ public static class Server
     static string PackageFile(int model) => Path.Combine(data, "packages", model + ".7z");
 
     /// <summary>
-    /// A model's descriptor (an element with no licence label) or its package, in ranges when asked.
+    /// A model's descriptor (an element with no licence label) or its package, in ranges when asked; a point
+    /// cloud's files as they lie in the data folder.
     /// </summary>
     static void SendFile(HttpListenerContext context)
     {
         string url = baseUrl + context.Request.Url.AbsolutePath;
+        string cloudFile = Path.Combine(data, context.Request.Url.AbsolutePath.TrimStart('/'));
+        if (url.StartsWith(baseUrl + "/pointclouds/") && File.Exists(cloudFile))
+        {
+            byte[] cloud = File.ReadAllBytes(cloudFile);
+            context.Response.OutputStream.Write(cloud, 0, cloud.Length);
+            return;
+        }
         string digits = new string(url.Substring(Math.Min(url.Length, (baseUrl + "/models/").Length)).TakeWhile(char.IsDigit).ToArray());
         if (!url.StartsWith(baseUrl + "/models/") || digits.Length == 0)
         {

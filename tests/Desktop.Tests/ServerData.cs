@@ -54,6 +54,17 @@ public static class ServerData
             new ViewElement { ElementID = 2, Name = "Slab", UniqueID = "s1", FileName = "demo.ifc", FileUploaded = new DateTime(2024, 1, 1, 0, 0, 0, DateTimeKind.Utc) }
         });
         WritePackage(Path.Combine(folder, "packages", "1.7z"));
+        // The site's capture group 7 of one point cloud (element 3, TilesTests.WriteCloud's tile of two points) and its
+        // transform to the map (local system: a transverse Mercator on WGS84).
+        Directory.CreateDirectory(Path.Combine(folder, "capturegroups"));
+        Save(Path.Combine(folder, "capturegroups", "42.xml"), new List<ViewCaptureGroup> { new ViewCaptureGroup { ID = 7, Name = "Scan", CaptureElements = new List<ViewCaptureElement>
+        {
+            new ViewCaptureElement { CaptureElementID = 3, GroupID = 7, FileType = CaptureElementTypeEnum.Pointcloud, CachePath = "pointclouds/3/", AABB = new AppAABB { XMax = 8, YMax = 8, ZMax = 8 } }
+        } } });
+        TilesTests.WriteCloud(Directory.CreateDirectory(Path.Combine(folder, "pointclouds", "3")).FullName + "/", "", new[] { new ushort[] { 10, 30, 50 }, new ushort[] { 20, 40, 60 } }, new[] { new byte[] { 255, 0, 0 }, new byte[] { 0, 0, 255 } });
+        Directory.CreateDirectory(Path.Combine(folder, "sitetransforms"));
+        string transform = new XElement("transform", new XElement(S(1490408010), new XAttribute(S(1490408025), 2), new XAttribute(S(1490410968), "+proj=tmerc +lat_0=0 +lon_0=9 +k=0.9996 +x_0=500000 +ellps=WGS84 +units=m"))).ToString();
+        Save(Path.Combine(folder, "sitetransforms", "42.xml"), new List<ViewBuildingTransform> { new ViewBuildingTransform { ID = 1, Name = "Site", GISTransform = transform } });
     }
 
     /// <summary>

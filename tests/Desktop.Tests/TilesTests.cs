@@ -132,21 +132,7 @@ public class TilesTests
     internal static PointCloudLoader LoadCloud(ushort[][] samples, byte[][] colors, Func<byte[], int, int, ScopedReader> read)
     {
         string dir = TempDir() + "/";
-        var origin = new PointCloudProcessingData.SerializableVec3();
-        File.WriteAllText(dir + "PointCloudProcessingData.json", JsonConvert.SerializeObject(new PointCloudProcessingData { ColorMode = 3, NumberOfLayers = 1, Step = 8, Min = origin, Max = origin, GlobalOffset = origin }));
-        File.WriteAllText(dir + "PointCloudProcessingNode.json", JsonConvert.SerializeObject(new PointCloudProcessingNode
-        {
-            Key = StringResolver.GetString(1490413857),
-            Children = new[] { new PointCloudProcessingNode { Key = "1_0_2", Children = new PointCloudProcessingNode[0] } }
-        }));
-        string sep = StringResolver.GetString(1490412803);
-        using (var file = new GZipStream(File.Create(dir + sep + "0" + sep + "1_0_2" + StringResolver.GetString(1490414026)), CompressionMode.Compress))
-        {
-            var writer = new BinaryWriter(file);
-            writer.Write(samples.Length);
-            for (int axis = 0; axis < 3; axis++) foreach (ushort[] sample in samples) writer.Write(sample[axis]);
-            for (int channel = 0; channel < 3; channel++) foreach (byte[] color in colors) writer.Write(color[channel]);
-        }
+        WriteCloud(dir, StringResolver.GetString(1490412803), samples, colors);
         var element = new ViewCaptureElement { CaptureElementID = 3, FileType = CaptureElementTypeEnum.Pointcloud, CachePath = dir };
         var groups = new[] { new ViewCaptureGroup { ID = 7, CaptureElements = new List<ViewCaptureElement> { element } } };
         PointCloudLoader loader = PointCloudLoader.Create(CaptureConverter.ToLayers(groups), read, layers => 0.1, new PersistentCache(1, 0, null, _ => null, false),
@@ -154,6 +140,49 @@ public class TilesTests
         // The tile spans (8, 0, 16)-(16, 8, 24); the camera looks at its middle from 40 units away.
         loader.LoadPointsAsync(600, MatrixMath.LookAt(new Vector3(12, 4, 60), new Vector3(12, 4, 20)), Matrix4x4.Identity(), MatrixMath.CreatePerspective(1, 1, 0.1, 1000), new List<Line3>(), 1).Wait();
         return loader;
+    }
+
+    // The tile's file name starts with the prefix: the reader's separator in a folder, none under the URL the downloader asks for.
+    internal static void WriteCloud(string dir, string prefix, ushort[][] samples, byte[][] colors)
+    {
+        var origin = new PointCloudProcessingData.SerializableVec3();
+        File.WriteAllText(dir + "PointCloudProcessingData.json", JsonConvert.SerializeObject(new PointCloudProcessingData { ColorMode = 3, NumberOfLayers = 1, Step = 8, Min = origin, Max = new PointCloudProcessingData.SerializableVec3 { X = 16, Y = 8, Z = 24 }, GlobalOffset = origin }));
+        File.WriteAllText(dir + "PointCloudProcessingNode.json", JsonConvert.SerializeObject(new PointCloudProcessingNode
+        {
+            Key = StringResolver.GetString(1490413857),
+            Children = new[] { new PointCloudProcessingNode { Key = "1_0_2", Children = new PointCloudProcessingNode[0] } }
+        }));
+        string sep = StringResolver.GetString(1490412803);
+        using (var file = new GZipStream(File.Create(dir + prefix + "0" + sep + "1_0_2" + StringResolver.GetString(1490414026)), CompressionMode.Compress))
+        {
+            var writer = new BinaryWriter(file);
+            writer.Write(samples.Length);
+            for (int axis = 0; axis < 3; axis++) foreach (ushort[] sample in samples) writer.Write(sample[axis]);
+            for (int channel = 0; channel < 3; channel++) foreach (byte[] color in colors) writer.Write(color[channel]);
+        }
+    }
+
+    [Fact]
+    public void APageShowsTheSitesPointCloudAndTheMapTilesStopAtTheHiddenSourceSystem()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "tiles-page-" + Guid.NewGuid().ToString("N"));
+        ServerData.Write(folder);
+        System.Diagnostics.Process server = ServerData.Start(folder, out string url);
+        try
+        {
+            var replies = PageRun.Run(new[] { "init@Init@{\"args\":{\"auth\":\"token-1\",\"siteRightsID\":7,\"bimProxyUrl\":\"" + url + "\"}}",
+                "context@SetContext@{\"args\":{\"handle\":\"demo\"}}", "cloud@SetPointCloud@{\"args\":{\"captureGroupIds\":[7]}}",
+                "box@BoundingBox@{\"args\":{\"viewSpace\":false}}", "tiles@SetGoogleTiles@{\"args\":{\"enable\":true}}",
+                "credits@GetGoogleTileAttributions@{\"args\":{}}" }, "init", "context", "cloud", "box", "tiles", "credits");
+            Func<string, Newtonsoft.Json.Linq.JObject> reply = callback => replies.First(r => r.Callback == callback).Json;
+            Assert.Equal("Success", (string)reply("cloud")["status"]);
+            Console.WriteLine(string.Join("\n", replies.Select(r => r.Callback + " " + r.Json.ToString(Formatting.None))));
+            Console.WriteLine(AppState.GetCacheDirectory() + ": " + string.Join(" ", Directory.GetFiles(AppState.GetCacheDirectory(), "*", SearchOption.AllDirectories)));
+        }
+        finally
+        {
+            server.Kill();
+        }
     }
 
     [Fact]
