@@ -9,6 +9,7 @@ using Desktop.GoogleTiles;
 using Desktop.RPC;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Xunit;
@@ -162,6 +163,8 @@ public class TilesTests
         }
     }
 
+    // The site's point cloud loads from the server stand-in into the cloud renderer (its box joins the scene's, the tile
+    // in view is downloaded); the map tiles stop at the source system, a hidden definition (README), as the command's error.
     [Fact]
     public void APageShowsTheSitesPointCloudAndTheMapTilesStopAtTheHiddenSourceSystem()
     {
@@ -170,14 +173,16 @@ public class TilesTests
         System.Diagnostics.Process server = ServerData.Start(folder, out string url);
         try
         {
-            var replies = PageRun.Run(new[] { "init@Init@{\"args\":{\"auth\":\"token-1\",\"siteRightsID\":7,\"bimProxyUrl\":\"" + url + "\"}}",
-                "context@SetContext@{\"args\":{\"handle\":\"demo\"}}", "cloud@SetPointCloud@{\"args\":{\"captureGroupIds\":[7]}}",
-                "box@BoundingBox@{\"args\":{\"viewSpace\":false}}", "tiles@SetGoogleTiles@{\"args\":{\"enable\":true}}",
-                "credits@GetGoogleTileAttributions@{\"args\":{}}" }, "init", "context", "cloud", "box", "tiles", "credits");
+            var replies = PageRun.Run(File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../pages/tiles.txt")).Select(line => line.Replace("http://127.0.0.1:18400", url)),
+                "init", "context", "camera", "cloud", "box", "tiles", "credits");
             Func<string, Newtonsoft.Json.Linq.JObject> reply = callback => replies.First(r => r.Callback == callback).Json;
+            byte[] tile = File.ReadAllBytes(Directory.GetFiles(Path.Combine(folder, "pointclouds", "3"), "0*").Single());
+
             Assert.Equal("Success", (string)reply("cloud")["status"]);
-            Console.WriteLine(string.Join("\n", replies.Select(r => r.Callback + " " + r.Json.ToString(Formatting.None))));
-            Console.WriteLine(AppState.GetCacheDirectory() + ": " + string.Join(" ", Directory.GetFiles(AppState.GetCacheDirectory(), "*", SearchOption.AllDirectories)));
+            Assert.Equal((16.0, 8.0, 24.0), ((double)reply("box")["result"]["max"]["x"], (double)reply("box")["result"]["max"]["y"], (double)reply("box")["result"]["max"]["z"]));
+            Assert.True(SpinWait.SpinUntil(() => Directory.GetFiles(AppState.GetCacheDirectory(), "*==", SearchOption.AllDirectories).Any(file => File.ReadAllBytes(file).SequenceEqual(tile)), 10000));
+            Assert.Equal(("Failure", "ProjectionException"), ((string)reply("tiles")["status"], (string)reply("tiles")["result"]["exception"]["type"]));
+            Assert.Empty(reply("credits")["result"]);
         }
         finally
         {
