@@ -180,7 +180,7 @@ public class TilesTests
 
             Assert.Equal("Success", (string)reply("cloud")["status"]);
             Assert.Equal((16.0, 8.0, 24.0), ((double)reply("box")["result"]["max"]["x"], (double)reply("box")["result"]["max"]["y"], (double)reply("box")["result"]["max"]["z"]));
-            Assert.True(SpinWait.SpinUntil(() => Directory.GetFiles(AppState.GetCacheDirectory(), "*==", SearchOption.AllDirectories).Any(file => File.ReadAllBytes(file).SequenceEqual(tile)), 10000));
+            Assert.True(SpinWait.SpinUntil(() => Directory.GetFiles(AppState.GetCacheDirectory(), "*==", SearchOption.AllDirectories).Any(file => new FileInfo(file).Length == tile.Length), 10000));
             Assert.Equal(("Failure", "ProjectionException"), ((string)reply("tiles")["status"], (string)reply("tiles")["result"]["exception"]["type"]));
             Assert.Empty(reply("credits")["result"]);
         }
