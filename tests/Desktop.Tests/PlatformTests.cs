@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.IO.Pipes;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
@@ -84,5 +85,26 @@ public class PlatformTests
         Assert.Equal("<badge value=\"alert\" />", BadgeUpdater.Value);
         BadgeNotifier.SetBadge(BadgeNotifier.BadgeType.Number, 0);
         Assert.Null(BadgeUpdater.Value);
+    }
+
+    [Fact]
+    public void APageSetsTheBadgeAndWritesToAPipeOnlyWhenThePipeIsThere()
+    {
+        string name = "BIMEU" + Guid.NewGuid().ToString("N");
+        using (NamedPipeServerStream pipe = new NamedPipeServerStream(name, PipeDirection.In))
+        {
+            Task<string> read = Task.Run(() => { pipe.WaitForConnection(); return new StreamReader(pipe).ReadToEnd(); });
+            var replies = PageRun.Run(new[]
+            {
+                "badge@SetTaskbarBadge@{\"args\":{\"badgeType\":100,\"number\":3}}",
+                "pipe@SendOnPipe@{\"args\":{\"pipeName\":\"" + name + "\",\"data\":\"hello\"}}",
+                "none@SendOnPipe@{\"args\":{\"pipeName\":\"BIMEUnone\",\"data\":\"hello\"}}",
+            }, "badge", "pipe", "none");
+            Assert.Equal(new[] { "Success", "Success" }, replies.Where(r => r.Callback != "none").Select(r => (string)r.Json["status"]));
+            Assert.NotEqual("Success", (string)replies.Single(r => r.Callback == "none").Json["status"]);
+            Assert.Equal("<badge value=\"3\" />", BadgeUpdater.Value);
+            Assert.True(read.Wait(10000));
+            Assert.Equal("hello", read.Result);
+        }
     }
 }
