@@ -26,6 +26,7 @@ public static class PageRun
         TextWriter console = Console.Out;
         Console.SetOut(posts);
         AppState.MainWindow = null;
+        AppState.IsClosing = false;
         Thread ui = new Thread(() => typeof(Program).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] }));
         ui.SetApartmentState(ApartmentState.STA);
         try
