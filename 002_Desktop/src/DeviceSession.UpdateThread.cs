@@ -39,8 +39,12 @@ public sealed partial class DeviceSession
                     // The frame draws from the view the page last set (Commands.ChangeCamera).
                     if (Desktop.Commands.Commands.TargetView != null)
                         RenderSettings.SetView(Desktop.Commands.Commands.TargetView);
-                    if (Host.DrawFrame(restart))
-                        _renderedFirstFrame = true;
+                    // The window releases the device under the same lock, so never in the middle of a frame.
+                    lock (Host)
+                    {
+                        if (Host.DrawFrame(restart))
+                            _renderedFirstFrame = true;
+                    }
                     _invalidateView();
                 }
                 else
