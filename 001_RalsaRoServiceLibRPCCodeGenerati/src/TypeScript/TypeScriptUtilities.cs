@@ -322,13 +322,9 @@ internal static class TypeScriptUtilities
 
     public static string GetRelativeIncludePath(System.Type baseType, System.Type thisType, TypeScriptSettings rules)
     {
-        if(baseType.Namespace == null)
-            throw new NullReferenceException();
-        if(thisType.Namespace == null)
-            throw new NullReferenceException();
-
+        // A type in the global namespace (as the program's own value types are) stands at the root.
         // find common parent of thisType and baseType Namespace
-        var dir = baseType.Namespace.Split(new string[]{"."}, StringSplitOptions.None).Select(a => new NamespaceNode(a)).ToArray();
+        var dir = (baseType.Namespace ?? string.Empty).Split(new string[]{"."}, StringSplitOptions.None).Select(a => new NamespaceNode(a)).ToArray();
         // Links each segment to its neighbours so a matched node can later walk forward from its
         // remainder to the end of the namespace.
         for (int i = 1; i < dir.Length; ++i)
@@ -337,7 +333,7 @@ internal static class TypeScriptUtilities
             dir[i - 1].SetNext(dir[i]);
         }
 
-        var rel = thisType.Namespace.Split(new string[]{"."}, StringSplitOptions.None).Select(a => new NamespaceNode(a)).ToArray();
+        var rel = (thisType.Namespace ?? string.Empty).Split(new string[]{"."}, StringSplitOptions.None).Select(a => new NamespaceNode(a)).ToArray();
         for (int i = 1; i < rel.Length; ++i)
         {
             rel[i].SetPrevious(rel[i - 1]);
@@ -416,11 +412,9 @@ internal static class TypeScriptUtilities
 
     public static string GetAbsoluteIncludePath(System.Type type)
     {
-        if(type.Namespace == null)
-            throw new NullReferenceException();
-
+        // A type in the global namespace stands at the root.
         // Segments are joined with "/" and each is camel-cased, so "My.Api" becomes "my/api".
-        var segments = type.Namespace.Split(new string[]{"."}, StringSplitOptions.None).Select(a => new NamespaceNode(a)).ToArray();
+        var segments = (type.Namespace ?? string.Empty).Split(new string[]{"."}, StringSplitOptions.None).Select(a => new NamespaceNode(a)).ToArray();
         var sb = new System.Text.StringBuilder();
         for (int i = 0; i < segments.Length; i++)
         {
