@@ -15,7 +15,8 @@ using Xunit;
 public class SettingsFormTests
 {
     /// <summary>
-    /// Starts the program on a page (PageRun), opens the settings window with F12 once the session runs
+    /// Starts the program on a page that sets the camera (PageRun; frames then draw), opens the settings
+    /// window with F12 once the session runs
     /// commands, and gives it and the session to act (on a thread of its own); returns the page's replies
     /// once the callbacks named and a last command sent after act have answered.
     /// </summary>
@@ -32,7 +33,9 @@ public class SettingsFormTests
             act(window.OwnedForms.OfType<SettingsForm>().Single(), session);
             session.EnqueueEntries(new[] { new LogEntry("done@GetMachineInfo@{\"args\":{}}") });
         });
-        var replies = PageRun.Run(new[] { "info@GetMachineInfo@{\"args\":{}}" }, callbacks.Concat(new[] { "done" }).ToArray());
+        string camera = "cam@ChangeCamera@{\"args\":{\"view\":{\"M11\":1,\"M22\":1,\"M33\":1,\"M44\":1},\"projection\":{\"M11\":1,\"M22\":1,\"M33\":-1.0001,\"M34\":-1,\"M43\":-0.1},"
+            + "\"width\":64,\"height\":48,\"xOffset\":0,\"yOffset\":0,\"totalWidth\":64}}";
+        var replies = PageRun.Run(new[] { camera }, callbacks.Concat(new[] { "done" }).ToArray());
         opened.Wait();
         return replies;
     }
