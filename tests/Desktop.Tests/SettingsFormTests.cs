@@ -16,9 +16,8 @@ public class SettingsFormTests
 {
     /// <summary>
     /// Starts the program on a page that sets the camera (PageRun; frames then draw), opens the settings
-    /// window with F12 once the session runs
-    /// commands, and gives it and the session to act (on a thread of its own); returns the page's replies
-    /// once the callbacks named and a last command sent after act have answered.
+    /// window with F12 once the session runs commands, and gives it and the session to act (on a thread of
+    /// its own); returns the page's replies once the callbacks named and a command sent after act answered.
     /// </summary>
     private static List<(string Callback, JObject Json)> Run(Action<SettingsForm, DeviceSession> act, params string[] callbacks)
     {
