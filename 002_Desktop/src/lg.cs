@@ -47,8 +47,8 @@ public sealed class lg
             record.Reply = reply;
         try
         {
-            // One record per line, each followed by a comma: the file reads as a JSON array once it is
-            // put between brackets, as the settings window's Sync does.
+            // One record per line, each followed by a comma: the list that the settings window's Sync
+            // wraps and reads back.
             lock (fileLock)
                 File.AppendAllText(fjd(), JsonConvert.SerializeObject(record) + "," + Environment.NewLine);
         }
