@@ -394,7 +394,7 @@ public partial struct ElementSnapshot
         }
 
         Task.WaitAll(tasks.ToArray());
-        RenderCache.CacheStore.AddAndPersist(localPaths, null, null);
+        RenderCache.CacheStore.AddAndPersist(localPaths.Where(path => path != null), null, null);
         return results;
     }
 

@@ -54,6 +54,16 @@ public static class ServerData
             new ViewElement { ElementID = 2, Name = "Slab", UniqueID = "s1", FileName = "demo.ifc", FileUploaded = new DateTime(2024, 1, 1, 0, 0, 0, DateTimeKind.Utc) }
         });
         WritePackage(Path.Combine(folder, "packages", "1.7z"));
+        // Every filter of the context keeps elements 1 and 2 (a colour each, visible); the model has two
+        // revisions, neither with a cache file.
+        Directory.CreateDirectory(Path.Combine(folder, "filters"));
+        using (var deflate = new System.IO.Compression.DeflateStream(File.Create(Path.Combine(folder, "filters", "demo")), System.IO.Compression.CompressionMode.Compress))
+            deflate.Write(new uint[] { 0, 0xFF0000FF, 0xFF00FF00 }.SelectMany(BitConverter.GetBytes).ToArray(), 0, 12);
+        Directory.CreateDirectory(Path.Combine(folder, "lights"));
+        Directory.CreateDirectory(Path.Combine(folder, "caches"));
+        Save(Path.Combine(folder, "lights", "1.xml"), new List<ViewBuildingModelLight> { new ViewBuildingModelLight { ID = 11, BaseID = 1, Type = FileTypeEnum.IFC, Revision = 1, FileName = "demo.ifc" }, new ViewBuildingModelLight { ID = 12, BaseID = 1, Type = FileTypeEnum.IFC, Revision = 2, FileName = "demo.ifc" } });
+        Save(Path.Combine(folder, "caches", "11.xml"), new ViewModelCache { ModelId = 11, CachePath = string.Empty });
+        Save(Path.Combine(folder, "caches", "12.xml"), new ViewModelCache { ModelId = 12, CachePath = string.Empty });
     }
 
     /// <summary>
