@@ -12,6 +12,8 @@ public sealed partial class DeviceSession
     private Action<string, string> _sendEventToD2UI;
     private Action _invalidateView;
     private Desktop.Commands.Commands _webpageCommands;
+    /// <summary>The update thread: the window waits for it to leave its loop before the device is released.</summary>
+    internal readonly Thread Updater;
     private DateTime? _lastPerformanceReport;
     private Action<bool> _onRefreshStarted;
     public static DateTime? StartedAt;
@@ -33,8 +35,8 @@ public sealed partial class DeviceSession
 
         // The update thread is a highest-priority background thread, so it does not keep the
         // process alive on exit.
-        var t = new Thread(UpdateThread) { Name = StringResolver.GetString(1490377999), Priority = ThreadPriority.Highest, IsBackground = true };
-        t.Start();
+        Updater = new Thread(UpdateThread) { Name = StringResolver.GetString(1490377999), Priority = ThreadPriority.Highest, IsBackground = true };
+        Updater.Start();
     }
 
     public static bool IsEnabled = true;
