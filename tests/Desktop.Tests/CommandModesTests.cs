@@ -74,6 +74,10 @@ public class CommandModesTests
         Assert.Equal(12, (int)Result(replies, "one").Single()["buildingModelId"]);
         Assert.Empty(Result(replies, "out"));
         Assert.Equal(JTokenType.Null, Result(replies, "off").Type);
+
+        // With no primary context loaded there is nothing to compare against.
+        var alone = PageRun.Run(new[] { "cmp@SetCompareContext@{\"args\":{\"compareHandle\":\"demo\"}}" }, "cmp").Single(reply => reply.Callback == "cmp").Json;
+        Assert.Equal("CommandArgumentException", (string)alone["result"]["exception"]["type"]);
     }
 
     [Fact]
