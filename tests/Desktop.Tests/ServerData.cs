@@ -8,7 +8,7 @@ using Desktop.RPC;
 
 /// <summary>
 /// Writes a data folder for the server stand-in (stubs/server): a site right, its token, and a context of one
-/// model of two elements whose package holds two chunks of geometry. stubs/server/data was written by it.
+/// model of two elements whose package holds two chunks of geometry, and the context's element filter. stubs/server/data was written by it.
 /// </summary>
 public static class ServerData
 {
@@ -54,6 +54,10 @@ public static class ServerData
             new ViewElement { ElementID = 2, Name = "Slab", UniqueID = "s1", FileName = "demo.ifc", FileUploaded = new DateTime(2024, 1, 1, 0, 0, 0, DateTimeKind.Utc) }
         });
         WritePackage(Path.Combine(folder, "packages", "1.7z"));
+        // What any element filter of the context gives: one colour per element, 0 without alpha, 1 red, 2 green.
+        Directory.CreateDirectory(Path.Combine(folder, "filters"));
+        using (var deflate = new System.IO.Compression.DeflateStream(File.Create(Path.Combine(folder, "filters", "demo")), System.IO.Compression.CompressionMode.Compress))
+            deflate.Write(new uint[] { 0x00FFFFFF, 0xFF0000FF, 0xFF00FF00 }.SelectMany(BitConverter.GetBytes).ToArray(), 0, 12);
     }
 
     /// <summary>
