@@ -5,12 +5,24 @@ using Desktop.Commands;
 
 public sealed partial class DeviceSession
 {
+    private Thread _updateThread;
+
+    /// <summary>
+    /// Waits (at most two seconds) until the update thread has seen the window closing and left its frame, so
+    /// the device is not released under a frame being drawn.
+    /// </summary>
+    internal void WaitForUpdateThread()
+    {
+        _updateThread?.Join(2000);
+    }
+
     /// <summary>
     /// Creates the device and the page's Commands, then runs what the page sent, forwards the keyboard
     /// to the page and draws a frame whenever one was asked for, until the window closes.
     /// </summary>
     private void UpdateThread()
     {
+        _updateThread = Thread.CurrentThread;
         RefreshWebpage();
         _webpageCommands = new Desktop.Commands.Commands(Host, OnAfter, HandleCommand, RequestStop);
         _webpageCommands.RegisterCallback(OnRpcCallbackNative);

@@ -114,6 +114,7 @@ public sealed class WebViewForm : CustomFrameForm
     {
         AppState.IsClosing = true;
         base.OnFormClosing(e);
+        session?.WaitForUpdateThread();
         renderer?.ReleaseResources();
     }
 }

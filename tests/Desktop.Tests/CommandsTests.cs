@@ -118,8 +118,9 @@ public class CommandsTests : IClassFixture<CommandsTests.Server>
     {
         AllSucceed(Run("overlay"));
         SceneOverlayRenderer overlays = ((ViewRenderer)Field(AppState.MainWindow, "renderer")).postProcessor;
-        Assert.False(overlays.IsLayerHidden(OverlayBatch.DefaultStyleName));
-        Assert.True(overlays.IsLayerHidden("b"));
+        // A named layer keeps what was recorded into it until it is cleared, and a cleared one is dropped.
+        Assert.Equal((true, false), (overlays.IsLayerVisible("c"), overlays.IsLayerHidden("c")));
+        Assert.False(overlays.IsLayerVisible("b"));
     }
 
     [Fact]
@@ -160,6 +161,6 @@ public class CommandsTests : IClassFixture<CommandsTests.Server>
         Assert.Equal(JTokenType.Null, replies["f1"]["result"].Type);
         // Laser traces give way only to a later one of the same handle.
         Assert.Equal(JTokenType.Null, replies["l1"]["result"].Type);
-        Assert.Equal(new[] { JTokenType.Array, JTokenType.Array }, new[] { "l2", "l3" }.Select(name => replies[name]["result"].Type));
+        Assert.Equal(new[] { JTokenType.Array, JTokenType.Array }, new[] { "l2", "l3" }.Select(name => replies[name]["result"].Type).ToArray());
     }
 }
