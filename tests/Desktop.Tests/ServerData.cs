@@ -8,7 +8,7 @@ using Desktop.RPC;
 
 /// <summary>
 /// Writes a data folder for the server stand-in (stubs/server): a site right, its token, and a context of one
-/// model of two elements whose package holds two chunks of geometry. stubs/server/data was written by it.
+/// model of two elements whose package holds two chunks of geometry, and the context's element filter. stubs/server/data was written by it.
 /// </summary>
 public static class ServerData
 {
@@ -54,11 +54,11 @@ public static class ServerData
             new ViewElement { ElementID = 2, Name = "Slab", UniqueID = "s1", FileName = "demo.ifc", FileUploaded = new DateTime(2024, 1, 1, 0, 0, 0, DateTimeKind.Utc) }
         });
         WritePackage(Path.Combine(folder, "packages", "1.7z"));
-        // Every filter of the context keeps elements 1 and 2 (a colour each, visible); the model has two
-        // revisions, neither with a cache file.
+        // What any element filter of the context gives: one colour per element, 0 without alpha, 1 red, 2 green;
+        // the model has two revisions, neither with a cache file.
         Directory.CreateDirectory(Path.Combine(folder, "filters"));
         using (var deflate = new System.IO.Compression.DeflateStream(File.Create(Path.Combine(folder, "filters", "demo")), System.IO.Compression.CompressionMode.Compress))
-            deflate.Write(new uint[] { 0, 0xFF0000FF, 0xFF00FF00 }.SelectMany(BitConverter.GetBytes).ToArray(), 0, 12);
+            deflate.Write(new uint[] { 0x00FFFFFF, 0xFF0000FF, 0xFF00FF00 }.SelectMany(BitConverter.GetBytes).ToArray(), 0, 12);
         Directory.CreateDirectory(Path.Combine(folder, "lights"));
         Directory.CreateDirectory(Path.Combine(folder, "caches"));
         Save(Path.Combine(folder, "lights", "1.xml"), new List<ViewBuildingModelLight> { new ViewBuildingModelLight { ID = 11, BaseID = 1, Type = FileTypeEnum.IFC, Revision = 1, FileName = "demo.ifc" }, new ViewBuildingModelLight { ID = 12, BaseID = 1, Type = FileTypeEnum.IFC, Revision = 2, FileName = "demo.ifc" } });
