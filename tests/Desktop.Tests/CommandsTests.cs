@@ -42,13 +42,7 @@ public class CommandsTests : IClassFixture<CommandsTests.Server>
     public CommandsTests(Server server) { this.server = server; }
 
     /// <summary>Runs tests/pages/name.txt; gives each callback's reply (result and status).</summary>
-    private Dictionary<string, JObject> Run(string name)
-    {
-        string[] page = File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../pages", name + ".txt"))
-            .Select(line => line.Replace("http://127.0.0.1:18100", server.Url)).ToArray();
-        return PageRun.Run(page, page.Select(line => line.Split('@')[0]).ToArray())
-            .Where(reply => reply.Callback != "Notification").ToDictionary(reply => reply.Callback, reply => reply.Json);
-    }
+    private Dictionary<string, JObject> Run(string name) => PageRun.RunPage(name, server.Url);
 
     private static object Field(object owner, string name)
     {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Desktop;
 using Newtonsoft.Json.Linq;
@@ -42,6 +43,18 @@ public static class PageRun
             Console.SetOut(console);
         }
         lock (posts.Replies) return posts.Replies.ToList();
+    }
+
+    /// <summary>
+    /// Runs tests/pages/name.txt with its server address pointed at serverUrl; gives each callback's reply
+    /// (notifications left out).
+    /// </summary>
+    public static Dictionary<string, JObject> RunPage(string name, string serverUrl)
+    {
+        string[] page = File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../pages", name + ".txt"))
+            .Select(line => Regex.Replace(line, @"http://127\.0\.0\.1:\d+", serverUrl)).ToArray();
+        return Run(page, page.Select(line => line.Split('@')[0]).ToArray())
+            .Where(reply => reply.Callback != "Notification").ToDictionary(reply => reply.Callback, reply => reply.Json);
     }
 
     /// <summary>Standard output, where the web view stand-in prints what the desktop posts to the page.</summary>

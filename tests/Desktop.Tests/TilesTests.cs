@@ -173,9 +173,8 @@ public class TilesTests
         System.Diagnostics.Process server = ServerData.Start(folder, out string url);
         try
         {
-            var replies = PageRun.Run(File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../pages/tiles.txt")).Select(line => line.Replace("http://127.0.0.1:18400", url)),
-                "init", "context", "camera", "cloud", "box", "tiles", "credits");
-            Func<string, Newtonsoft.Json.Linq.JObject> reply = callback => replies.First(r => r.Callback == callback).Json;
+            var replies = PageRun.RunPage("tiles", url);
+            Func<string, Newtonsoft.Json.Linq.JObject> reply = callback => replies[callback];
             byte[] tile = File.ReadAllBytes(Directory.GetFiles(Path.Combine(folder, "pointclouds", "3"), "0*").Single());
 
             Assert.Equal("Success", (string)reply("cloud")["status"]);
