@@ -9,8 +9,7 @@ using Desktop.RPC;
 using Xunit;
 
 /// <summary>
-/// Loading a context from the server stand-in through the program's loaders. Out of the test build until the
-/// loaders are in the program's (tests/Desktop.Tests/Desktop.Tests.csproj says why).
+/// Loading a context from the server stand-in through the program's loaders.
 /// </summary>
 public class ContextLoadTests
 {

@@ -16,6 +16,12 @@ public static class PageRun
 {
     public static List<(string Callback, JObject Json)> Run(IEnumerable<string> messages, params string[] callbacks)
     {
+        return Run(messages, replies => callbacks.All(callback => replies.Any(reply => reply.Callback == callback)));
+    }
+
+    /// <summary>As above, until done holds for what has been posted so far.</summary>
+    public static List<(string Callback, JObject Json)> Run(IEnumerable<string> messages, Func<List<(string Callback, JObject Json)>, bool> done)
+    {
         Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "desktop-page-" + Guid.NewGuid().ToString("N")));
         Directory.CreateDirectory(Settings.TempPath);
         string page = Path.Combine(Settings.TempPath, "page.txt");
@@ -33,7 +39,7 @@ public static class PageRun
         try
         {
             ui.Start();
-            SpinWait.SpinUntil(() => callbacks.All(posts.Has), 60000);
+            SpinWait.SpinUntil(() => { lock (posts.Replies) return done(posts.Replies.ToList()); }, 60000);
         }
         finally
         {
@@ -63,11 +69,6 @@ public static class PageRun
         public readonly List<(string Callback, JObject Json)> Replies = new List<(string, JObject)>();
 
         public override Encoding Encoding => Encoding.UTF8;
-
-        public bool Has(string callback)
-        {
-            lock (Replies) return Replies.Any(reply => reply.Callback == callback);
-        }
 
         public override void WriteLine(string value)
         {

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -106,5 +108,33 @@ public class PlatformTests
             Assert.True(read.Wait(10000));
             Assert.Equal("hello", read.Result);
         }
+    }
+
+    [Fact]
+    public void KeysHeldInTheTestsXServerReachThePageAsTheKeyboardState()
+    {
+        // Once the page's reply shows the update thread has read the starting state, W is held, then Shift+Left,
+        // then all are released, each step once the page has heard the state of the one before.
+        string[] keys = { "keydown w", "keydown shift keydown Left", "keyup Left keyup shift keyup w" };
+        string[] pressed = { "w", "w shift left", "" };
+        int step = 0;
+        var replies = PageRun.Run(new[] { "info@GetMachineInfo@{\"args\":{}}" }, posted =>
+        {
+            if (step == 0 ? posted.Any(r => r.Callback == "info") : Pressed(posted).LastOrDefault() == pressed[step - 1])
+            {
+                if (step == keys.Length)
+                    return true;
+                Process.Start("xdotool", keys[step++]).WaitForExit();
+            }
+            return false;
+        });
+        Assert.Equal(pressed, Pressed(replies).Where(pressed.Contains).Distinct());
+    }
+
+    /// <summary>The keys held in each keyboard state the page heard.</summary>
+    private static IEnumerable<string> Pressed(List<(string Callback, JObject Json)> posted)
+    {
+        return posted.Select(r => (r.Json["result"] as JObject)?["desktopKeyboardState"] as JObject).Where(s => s != null)
+            .Select(s => string.Join(" ", s.Properties().Where(p => (bool)p.Value).Select(p => p.Name)));
     }
 }
