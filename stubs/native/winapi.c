@@ -45,11 +45,10 @@ static void *Display(void)
     return display;
 }
 
-/* The X keysym of a virtual key: letters, digits, the arrows and the left/right Shift, Control and Alt keys. */
+/* The X keysym of a virtual key: letters, the arrows and the left/right Shift, Control and Alt keys. */
 static KeySym VirtualKeyToKeysym(int virtualKey)
 {
     if (virtualKey >= 'A' && virtualKey <= 'Z') return virtualKey - 'A' + 'a';
-    if (virtualKey >= '0' && virtualKey <= '9') return virtualKey;
     switch (virtualKey)
     {
         case 0x25: return 0xff51; /* VK_LEFT: XK_Left */
