@@ -3,7 +3,6 @@
  * (user32.dll, dwmapi.dll) and for loading the archive library (kernel32.dll). There is no desktop window manager here: the calls answer as a plain
  * desktop at 96 DPI would, without touching any window; the keyboard is read from the X server. Mapped by Desktop.exe.config (<dllmap>).
  */
-#include <stdint.h>
 #include <string.h>
 
 /* user32: messages and mouse capture are left to Mono's own window system. */
