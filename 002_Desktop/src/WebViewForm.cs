@@ -39,7 +39,7 @@ public sealed class WebViewForm : CustomFrameForm
         return webView.Source?.ToString();
     }
 
-    protected override async void OnLoad(EventArgs e)
+    protected override void OnLoad(EventArgs e)
     {
         base.OnLoad(e);
         if (Type.GetType("Mono.Runtime") != null)
@@ -47,6 +47,16 @@ public sealed class WebViewForm : CustomFrameForm
             ShowChromeUnderMono(false);
             BeginInvoke((Action)(() => ShowChromeUnderMono(true)));
         }
+    }
+
+    /// <summary>
+    /// The view and the page start once the window is shown. Mono raises Load while it is still creating the
+    /// window's handle, before it records the window's thread, so until then Invoke from another thread (the
+    /// update thread's, say) runs on the calling thread instead of the window's.
+    /// </summary>
+    protected override async void OnShown(EventArgs e)
+    {
+        base.OnShown(e);
         renderer = new ViewRenderer(renderHost);
         Resize += renderer.OnHostResized;
         Desktop.Commands.Commands.DragAreasUpdated += (sender, areas) => SetSegments(areas.Item1, areas.Item2, areas.Item3);

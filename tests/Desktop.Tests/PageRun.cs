@@ -29,8 +29,8 @@ public static class PageRun
         Settings.Instance = new Settings { WebUri = page };
         Settings.Save(false);
 
-        Posts posts = new Posts();
         TextWriter console = Console.Out;
+        Posts posts = new Posts(console);
         Console.SetOut(posts);
         AppState.MainWindow = null;
         AppState.IsClosing = false;
@@ -63,12 +63,28 @@ public static class PageRun
             .Where(reply => reply.Callback != "Notification").ToDictionary(reply => reply.Callback, reply => reply.Json);
     }
 
-    /// <summary>Standard output, where the web view stand-in prints what the desktop posts to the page.</summary>
-    private sealed class Posts : StringWriter
+    /// <summary>
+    /// Standard output, where the web view stand-in prints what the desktop posts to the page. What else is written
+    /// meanwhile (the test runner's own report shares the console) goes on to the console.
+    /// </summary>
+    private sealed class Posts : TextWriter
     {
         public readonly List<(string Callback, JObject Json)> Replies = new List<(string, JObject)>();
 
-        public override Encoding Encoding => Encoding.UTF8;
+        private readonly TextWriter console;
+
+        public Posts(TextWriter console)
+        {
+            this.console = console;
+        }
+
+        public override Encoding Encoding => console.Encoding;
+
+        public override void Write(char value) => console.Write(value);
+
+        public override void Write(string value) => console.Write(value);
+
+        public override void Flush() => console.Flush();
 
         public override void WriteLine(string value)
         {
@@ -76,6 +92,10 @@ public static class PageRun
             if (at > 0 && value.IndexOf('{') == at + 1)
             {
                 lock (Replies) Replies.Add((value.Substring(0, at), JObject.Parse(value.Substring(at + 1))));
+            }
+            else
+            {
+                console.WriteLine(value);
             }
         }
     }

@@ -15,6 +15,8 @@ public class StartTests
         Directory.CreateDirectory(Settings.TempPath);
         Settings.Instance = new Settings { WebUri = "page.txt", SiteRightID = 7 };
         Settings.Save(false);
+        AppState.MainWindow = null;
+        DeviceSession.StartedAt = null;
 
         Exception failure = null;
         Thread ui = new Thread(() =>
@@ -24,11 +26,15 @@ public class StartTests
         });
         ui.SetApartmentState(ApartmentState.STA);
         ui.Start();
-        SpinWait.SpinUntil(() => AppState.MainWindow != null && AppState.MainWindow.IsHandleCreated && AppState.MainWindow.Visible, 20000);
+        // The window is closed, as a user would, once it shows and the update thread has started the session.
+        SpinWait.SpinUntil(() => AppState.MainWindow != null && AppState.MainWindow.IsHandleCreated && AppState.MainWindow.Visible && DeviceSession.StartedAt != null, 20000);
         Assert.True(AppState.MainWindow.Visible);
+        // By then the window has recorded its thread, so Invoke from this one runs on the window's.
+        bool marshalled = AppState.MainWindow.InvokeRequired;
         AppState.MainWindow.Invoke((Action)AppState.MainWindow.Close);
         Assert.True(ui.Join(20000));
         Assert.Null(failure);
+        Assert.True(marshalled);
 
         using (FileStream stream = File.OpenRead(Settings.SettingsFileName))
         {
