@@ -176,12 +176,14 @@ namespace RalsaRo.ServiceLib.RPC.CodeGeneration
                     commandBodyBuilder.Append($"\n\t\t\t\t.AddArgument{(issimpletype(parameter) ? "Simple" : "")}(\"{parameter.Name}\", {parameter.Name})");
                 }
 
-                // The path parameter is added to the command in every variant but appears only in
-                // the sync signature.
+                // The path parameter is added to the command and to the signature in every variant.
                 if (flexFunction.HasDebugPathParameter)
                 {
                     commandBodyBuilder.Append("\n\t\t\t\t.SetPathParameter(pathParameter)");
                     syncAppendBuilder.Append(first ? "string pathParameter" : ", string pathParameter");
+                    asyncAppendBuilder.Append(first ? "string pathParameter" : ", string pathParameter");
+                    callBackAppendBuilder.Append(first ? "string pathParameter" : ", string pathParameter");
+                    first = false;
                 }
 
                 syncAppendBuilder.AppendLine(")\n		{");
@@ -203,7 +205,7 @@ namespace RalsaRo.ServiceLib.RPC.CodeGeneration
                 else
                 {
                     var commandbuilder = "NewCommand(\"" + flexFunction.Name + "\")" + commandBodyBuilder.ToString();
-                    var client = _settings.UseCustomHttpClient ? "_httpClient, " : string.Empty;
+                    var client = _settings.UseCustomHttpClient && !_settings.CustomCommandPrefix && string.IsNullOrEmpty(_settings.CommandPrefix) ? "_httpClient, " : string.Empty;
 
                     // Boxed results come back as XML and are read from the "Value" element of
                     // "Response"; void boxed calls discard the reply.
@@ -221,13 +223,20 @@ namespace RalsaRo.ServiceLib.RPC.CodeGeneration
                     {
                         syncAppendBuilder.AppendLine("			var command = " + commandbuilder + ";");
                         asyncAppendBuilder.AppendLine("			var command = " + commandbuilder + ";");
-                        // For void functions ReturnClass.CSName() is written into the generic
-                        // argument as it is.
-                        syncAppendBuilder.AppendLine("			return SendCommand<" + flexFunction.ReturnClass.CSName() + ">(command);");
-                        if (_settings.UseCustomHttpClient)
-                            asyncAppendBuilder.AppendLine("			return await SendCommandAsync<" + flexFunction.ReturnClass.CSName() + ">(" + client + "command);");
+                        // Void functions send the command and discard the reply.
+                        if (isvoid)
+                        {
+                            syncAppendBuilder.AppendLine("			SendCommandXml(command);");
+                            asyncAppendBuilder.AppendLine("			await SendCommandXmlAsync(" + client + "command);");
+                        }
                         else
-                            asyncAppendBuilder.AppendLine("			return await SendCommandAsync<" + flexFunction.ReturnClass.CSName() + ">(command);");
+                        {
+                            syncAppendBuilder.AppendLine("			return SendCommand<" + flexFunction.ReturnClass.CSName() + ">(command);");
+                            if (_settings.UseCustomHttpClient)
+                                asyncAppendBuilder.AppendLine("			return await SendCommandAsync<" + flexFunction.ReturnClass.CSName() + ">(" + client + "command);");
+                            else
+                                asyncAppendBuilder.AppendLine("			return await SendCommandAsync<" + flexFunction.ReturnClass.CSName() + ">(command);");
+                        }
                     }
                     callBackAppendBuilder.AppendLine("			var command = " + commandbuilder + ";");
                     callBackAppendBuilder.AppendLine("			BeginSendCommand" + (flexFunction.BoxResult ? "Boxed" : "") + generictype + "(command, errorhandler, callback);");
@@ -279,8 +288,8 @@ namespace RalsaRo.ServiceLib.RPC.CodeGeneration
 
             foreach (MemberInfo m in type.GetMembers(BindingFlags.Public | BindingFlags.Static))
             {
-                // The int cast assumes an int-backed enum; other underlying types throw here.
-                var value = (int)Enum.Parse(type, m.Name);
+                // Convert.ToInt32 reads the value whatever the enum's underlying type is.
+                var value = Convert.ToInt32(Enum.Parse(type, m.Name));
                 outputWriter.WriteLine("		" + m.Name + " = " + value + ",");
             }
 
