@@ -226,7 +226,7 @@ namespace RalsaRo.ServiceLib.RPC.CodeGeneration
         protected void AppendBaseMethods(Type type, List<MethodInfo> methods, HashSet<Type> foundTypes)
         {
             // DeclaredOnly plus the base-class recursion below visits each level once; an override
-            // in a subclass and its base declaration are both added.
+            // in a subclass is added and its base declaration is then skipped.
             foreach (var m in type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
             {
                 if (m.IsSpecialName)
@@ -235,6 +235,10 @@ namespace RalsaRo.ServiceLib.RPC.CodeGeneration
                 // Dispose is skipped by name, so any public Dispose overload is left out of the
                 // generated client.
                 if(m.Name == "Dispose")
+                    continue;
+
+                var baseDef = m.GetBaseDefinition();
+                if (methods.Any(x => { var b = x.GetBaseDefinition(); return b.MetadataToken == baseDef.MetadataToken && b.Module == baseDef.Module; }))
                     continue;
 
                 // only collect the types used by methods that are not deprecated
@@ -252,9 +256,9 @@ namespace RalsaRo.ServiceLib.RPC.CodeGeneration
                 methods.Add(m);
             }
             
-            // Recursion stops at the first base that is exactly object; methods declared on object
-            // are never collected.
-            if (type.BaseType == typeof(object))
+            // Recursion stops at the first base that is exactly object, or when there is no base;
+            // methods declared on object are never collected.
+            if (type.BaseType == null || type.BaseType == typeof(object))
                 return;
 
             AppendBaseMethods(type.BaseType, methods, foundTypes);
@@ -805,6 +809,10 @@ namespace RalsaRo.ServiceLib.RPC.CodeGeneration
             else if (paramType == typeof(Double))
             {
                 return Convert.ToString((Double)p.DefaultValue, System.Globalization.CultureInfo.InvariantCulture);
+            }
+            else if (paramType == typeof(Boolean))
+            {
+                return (Boolean)p.DefaultValue ? "true" : "false";
             }
             else
             {
