@@ -87,8 +87,8 @@ internal sealed class TypeScriptGenerator
         {
             return null; // Cant process this
         }
-        // The cache lookup uses the name before collection unwrapping, while registration below
-        // uses the unwrapped item type's name.
+        // The first lookup uses the name before collection unwrapping; the item type's name, which
+        // registration below uses, is looked up again after unwrapping.
         if (processedData.ContainsKey(realType.FullName))
         {
             return processedData[realType.FullName];

@@ -127,16 +127,10 @@ namespace RalsaRo.ServiceLib.RPC.CodeGeneration.TypeScript
                 return;
             sw.Flush();
             sw.BaseStream.Seek(0, SeekOrigin.Begin);
-            try
+            var zipArchive = outputZip.CreateEntry(Path.Combine(path, TypeScriptUtilities.ToCamelCase(name, false) + ".ts"), CompressionLevel.Optimal);
+            using (var zipStreamWriter = zipArchive.Open())
             {
-                var zipArchive = outputZip.CreateEntry(Path.Combine(path, TypeScriptUtilities.ToCamelCase(name, false) + ".ts"), CompressionLevel.Optimal);
-                using (var zipStreamWriter = zipArchive.Open())
-                {
-                    sw.BaseStream.CopyTo(zipStreamWriter);
-                }
-            }
-            catch (Exception)
-            {
+                sw.BaseStream.CopyTo(zipStreamWriter);
             }
         }
     }
