@@ -43,15 +43,18 @@ namespace GeneratorContracts
     }
 
     public class BadKeyService { public BadKey Get() => null; }
+    public enum Level : byte { Low = 1, High = 2 }
+    public class LevelService { public Level Get() => Level.Low; }
+    public interface IPartApi { Part GetPart(int id); }
 }
 
 public class CodeGeneratorTests
 {
-    static string CSharp(Type service)
+    static string CSharp(Type service, bool boxed = true)
     {
         var stream = new MemoryStream();
         var cg = new CSharpGenerator(new CSharpGeneratorSettings(), stream);
-        cg.GenerateService("Part", null, null, service, true, out var types);
+        cg.GenerateService("Part", null, null, service, boxed, out var types);
         foreach (var type in types) cg.GenerateValueObject(type);
         foreach (var type in cg.Enums.ToList()) cg.GenerateEnum(type);
         cg.Flush();
@@ -78,6 +81,8 @@ public class CodeGeneratorTests
         Assert.Contains("return (Part)serializer.GetValue(typeof(Part), \"Value\", RalsaRo.Xml.Serializer.GetDBNull(), xe, \"Response\");", code);
         Assert.Contains("public void Upload(int id, byte[] file)", code);
         Assert.Contains("public class Part\n\t{\n\t\tpublic int Id;\n\t\tpublic string Name;", code);
+        Assert.Contains("\t\t\tSendCommandXml(command);", CSharp(typeof(GeneratorContracts.PartService), false));
+        Assert.Contains("public Part GetPart(int id)", CSharp(typeof(GeneratorContracts.IPartApi)));
     }
 
     [Theory]
@@ -159,6 +164,8 @@ public class CodeGeneratorTests
         Assert.Contains("export enum Shape {\n\tbox = 1,\n\tsphere = 5,\n}", ts);
         Assert.Contains("\t\t\tshape: (0 as Shape),", ts);
         Assert.Contains("\t\t\tunit: 0,", ts);
+        Assert.Contains("export enum Level {\n\tlow = 1,\n\thigh = 2,\n}", TypeScript(service: typeof(GeneratorContracts.LevelService)));
+        Assert.Contains("\t\tLow = 1,", CSharp(typeof(GeneratorContracts.LevelService)));
     }
 
     [Fact]

@@ -89,11 +89,12 @@ namespace RalsaRo.ServiceLib.RPC.CodeGeneration.TypeScript
                 return null;
 
             // Only collections outside System, such as arrays, get here. The lookup above used the
-            // collection's own name, so the element type can be built again; the guard before Add
-            // keeps the first entry.
+            // collection's own name, so the element type is looked up again once unwrapped.
             if (TypeScriptUtilities.IsCollection(targetType))
             {
                 targetType = TypeScriptUtilities.GetCollectionBaseType(targetType);
+                if (foundClasses.ContainsKey(targetType.FullName))
+                    return foundClasses[targetType.FullName];
             }
 
             // RPC_ID is imported from the shared RpcId module when a member uses it, so no file is
@@ -200,9 +201,9 @@ namespace RalsaRo.ServiceLib.RPC.CodeGeneration.TypeScript
                 return foundEnums[type.FullName];
 
             var members = type.GetMembers(BindingFlags.Static | BindingFlags.Public);
-            // Enum.Parse returns the boxed enum, and unboxing it to int throws
-            // InvalidCastException unless the enum's underlying type is int.
-            var values = members.Select(x => new CodeEnumValue(x.Name, (int)Enum.Parse(type, x.Name))).ToArray();
+            // Enum.Parse returns the boxed enum; Convert.ToInt32 reads its value whatever the
+            // enum's underlying type is.
+            var values = members.Select(x => new CodeEnumValue(x.Name, Convert.ToInt32(Enum.Parse(type, x.Name)))).ToArray();
             var codeClass = new CodeEnum(type, values);
             foundEnums.Add(type.FullName, codeClass);
             return codeClass;
@@ -476,7 +477,7 @@ namespace RalsaRo.ServiceLib.RPC.CodeGeneration.TypeScript
                     // Base<Name> must match GetBaseClassName and the camel-cased file under
                     // BaseClassFolderName. Example: Order imports BaseOrder from './generated/'
                     // plus the camel-cased BaseOrder.
-                    code.AppendLine($"export {interfaceType} {codeClass.Name} extends {baseClassName} {'{'}");
+                    code.AppendLine($"export class {codeClass.Name} extends {baseClassName} {'{'}");
                     code.AppendLine();
                     code.AppendLine($"\tconstructor() {'{'}");
                     code.AppendLine("\t\tsuper();");
