@@ -121,9 +121,9 @@ public abstract class AppUpdater
     public async Task<bool> ConfirmUpdateAsync(bool force) {
         try {
             UpdateStatus status = await CheckForUpdateAsync();
-            // Returns early only when the check failed and force is set. With force false, the
+            // Returns early when the check failed and force is not set. With force true, the
             // install runs even when no update was reported.
-            if (!status.Succeeded() && force)
+            if (!status.Succeeded() && !force)
                 return false;
 
             MessageBox.Show(AppState.MainWindow, StringResolver.GetString(1490402281), StringResolver.GetString(1490402120));
@@ -247,9 +247,9 @@ public abstract class AppUpdater
                     // finished still invokes a newly assigned Completed handler.
                     operation.Completed = (asyncInfo, asyncStatus) => resetEvent.Set();
 
-                    // Blocks the calling thread until deployment finishes. Nothing after this
-                    // point awaits, so the rest of the method runs on this same thread.
-                    resetEvent.WaitOne();
+                    // Waits on a pool thread until deployment finishes, so the calling thread
+                    // stays free.
+                    await Task.Run(() => resetEvent.WaitOne());
 
                     if (operation.Status == Windows.Foundation.AsyncStatus.Error)
                     {
@@ -282,11 +282,11 @@ public abstract class AppUpdater
                             }
                         }
 
-                        // Fixed pauses of 2000 ms before and 500 ms after this call, on the
-                        // blocking thread.
-                        System.Threading.Thread.Sleep(2000);
+                        // Fixed pauses of 2000 ms before and 500 ms after this call, without
+                        // blocking the thread.
+                        await Task.Delay(2000);
                         AppState.vez();
-                        System.Threading.Thread.Sleep(500);
+                        await Task.Delay(500);
 
                         return new UpdateResult();
                     }
