@@ -66,7 +66,7 @@ internal sealed class BaseAreaCompute
 		for (int i = 0, batchCount = CeilDivide(CeilDivide(cellCount, groupX), groupY); i < batchCount; ++i)
 		{
 			constants.Start = i*groupX*groupY;
-			constants.End = Math.Max(cellCount, (i + 1)*groupX*groupY);
+			constants.End = Math.Min(cellCount, (i + 1)*groupX*groupY);
 			GraphicsDevice.Context11.UpdateSubresource(ref constants, constBuf);
 			GraphicsDevice.Context11.Dispatch(groupX, groupY, 1);
 			// Flush submits each batch separately instead of queuing all of them.
