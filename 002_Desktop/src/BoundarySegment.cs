@@ -63,9 +63,9 @@ public sealed class BoundarySegment
         double crossOther = Vector2D.Cross(toOther, otherDirection);
         double denominator = Vector2D.Cross(direction, otherDirection);
         point = Vector2D.Zero();
-        // Collinear here means other.Start lies on this segment's line; the overlap test then only
-        // checks that other.Start falls between Start and End on some axis.
-        collinear = crossDirection == 0;
+        // Collinear here means the lines are parallel and other.Start lies on this segment's line;
+        // the overlap test then only checks that other.Start falls between Start and End on some axis.
+        collinear = denominator == 0 && crossDirection == 0;
         if (collinear)
         {
             if ((other.Start.X - Start.X < 0) != (other.Start.X - End.X < 0) ||
