@@ -129,13 +129,14 @@ public sealed class BoundingBox3 : ICloneable, IEquatable<BoundingBox3>
     }
 
     /// <summary>
-    /// Center is read again after Min has moved, so Max scales about a shifted center; the result
-    /// is not symmetric about the original center.
+    /// Center is read once before either corner moves, so both corners scale about the original
+    /// center.
     /// </summary>
     public void Scale(double factor)
     {
-        Min = (Min - Center()) * factor + Center();
-        Max = (Max - Center()) * factor + Center();
+        Vector2D center = Center();
+        Min = (Min - center) * factor + center;
+        Max = (Max - center) * factor + center;
     }
 
 
