@@ -149,7 +149,7 @@ internal sealed class BoundsPartitioner {
 
         int num2;
         if (array2[0] + array3[0] < array2[1] + array3[1])
-            num2 = array2[0] + array3[0] < array2[2] + array3[2] ? 0 : 1;
+            num2 = array2[0] + array3[0] < array2[2] + array3[2] ? 0 : 2;
         else
             num2 = array2[1] + array3[1] < array2[2] + array3[2] ? 1 : 2;
 
