@@ -59,7 +59,7 @@ public sealed partial class ClipVolume
     }
 
     public IEnumerable<ShapeInstance> PlanesWithoutCutter() {
-        int skip = Cutter == null ? 1 : 0;
+        int skip = 0;
         return Planes.Skip(skip);
     }
 
