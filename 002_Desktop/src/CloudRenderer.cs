@@ -745,6 +745,7 @@ public sealed partial class CloudRenderer : IRenderable2
                             // Second dispatch covers the points past the cap; for tiles under the
                             // cap this is negative and skipped.
                             constants.tileCount = vertices.GetVertexCount() - maxBytes;
+                            constants.tileOffset = maxBytes;
                             if (constants.tileCount > 0)
                             {
                                 ShaderHelper.UpdateConstantBuffer(GraphicsDevice.Context11, constantBuffer, constants);
