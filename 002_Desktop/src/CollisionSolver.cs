@@ -62,7 +62,7 @@ public sealed partial class CollisionSolver
         // flag, bits or mask. With no provider yet, the graph is always rebuilt.
         if (Result.HasValue)
         {
-            if (extraFiles == null || !extraFiles.HasChanged(a.Threshold, a.IsMarked, a.Bits, a.Mask))
+            if (extraFiles != null && !extraFiles.HasChanged(a.Threshold, a.IsMarked, a.Bits, a.Mask))
             {
                 return;
             }
@@ -450,7 +450,7 @@ public sealed partial class CollisionSolver
         // 添加去重哈希集，成对模型会从不同方向的一级索引中添加，需排除
         hashs = new Dictionary<(int, int), bool>();
         var r = new List<int>();
-        var s1 = 0;
+        var s1 = CurrentResult.Value.xqb[start];
         for (i = start; i < CurrentResult.Value.xqb.Length; i++)
         {
             // 达到期望数量时结束

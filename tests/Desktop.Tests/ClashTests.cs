@@ -78,6 +78,7 @@ public class ClashTests : IDisposable
         Assert.Equal(new[] { 0, 2, 0, 3 }, page.Collisions);
         Assert.Equal(2, page.TotalCount);
         Assert.Equal(new[] { 0, 2 }, solver.GetCollisionsAt(0, 1, ref states).Collisions);
+        Assert.Equal(new[] { 2, 0 }, solver.GetCollisionsAt(2, 10, ref states).Collisions);
         Assert.Equal(new[] { 0 }, solver.GetCollisionsForRow(3, 10).Collisions);
     }
 
