@@ -161,10 +161,9 @@ public sealed class ColorOverlayState
 
 		SetDirty(false);
 
-		// RecomputeRenderColours runs before the selection, highlights and overrides are cleared,
-		// so Colors still reflects them until the next recompute.
+		// RecomputeRenderColours runs after the selection, highlights and overrides are cleared,
+		// so Colors no longer reflects them.
 		ColorMask = null;
-		RecomputeRenderColours();
 		_renderPending = true;
 		_highlightIds = null;
 		_highlightColours = null;
@@ -172,6 +171,7 @@ public sealed class ColorOverlayState
 		ColorOverrides = null;
 		ranges = null;
 		allowedIndices = null;
+		RecomputeRenderColours();
 	}
 
 	public void Initialize(int cs)
@@ -429,9 +429,8 @@ public sealed class ColorOverlayState
 			}
 		}
 
-		// Only the first part sets the size; later parts longer than it would index past
-		// _rawColours in the merge loop below.
-		Resize(parts[0].Length);
+		// The longest part sets the size, so every part fits in the merge loop below.
+		Resize(parts.Max(p => p.Length));
 
 		for (var i = 0; i < _rawColours.Length; i++)
 		{
@@ -454,9 +453,9 @@ public sealed class ColorOverlayState
 		if (allColours != null)
 		{
 			// The case colour set only recolours elements some part already made nonzero, so it
-			// cannot bring back elements the parts left out. Its length must not exceed
-			// _rawColours, or the index runs past the end.
-			for (var i = 0; i < allColours.Length; i++)
+			// cannot bring back elements the parts left out. Entries past the end of
+			// _rawColours are ignored.
+			for (var i = 0; i < Math.Min(allColours.Length, _rawColours.Length); i++)
 			{
 				if (_rawColours[i] != 0)
 					_rawColours[i] = allColours[i];
@@ -874,7 +873,7 @@ public sealed class ColorOverlayState
 		string bits = "_200_";
 
 		stride = DefaultColour;
-		var lower = string.Concat(rpc.Where(c => !char.IsWhiteSpace(c))).ToLower();
+		var lower = string.Concat((rpc ?? string.Empty).Where(c => !char.IsWhiteSpace(c))).ToLower();
 		if (!lower.StartsWith(cols))
 			return false;
 
