@@ -83,6 +83,7 @@ internal sealed class ConformalProjection : ProjectionBase {
             }
         }
 
+        originCosine = Math.Cos(originLatitude);
         originTangent = Math.Tan((Math.PI / 4) + (0.5 * originLatitude));
     }
 }
