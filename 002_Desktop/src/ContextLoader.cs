@@ -289,6 +289,8 @@ sealed public partial class ContextLoader
         // Unload runs after the new data is built, so a failure above leaves the previous scene in
         // place.
         Unload();
+        if (render3dContext.StateProperties == Response3DContextReadinessEnum.WorkingOnIt)
+            RequestCreationState(render3dContext);
         this.loadedContext = render3dContext;
         this.loadedItems = newModels;
         loadedSettings = axisSystem;
@@ -362,7 +364,7 @@ sealed public partial class ContextLoader
         bool useLoaded = IsLoaded() && index > modelsOffset;
         context = useLoaded ? loadedContext : Settings.Context;
         localIndex = useLoaded ? index - modelsOffset : index;
-        if (!useLoaded)
+        if (useLoaded)
             return loadedContext;
         return Settings.Context;
     }
