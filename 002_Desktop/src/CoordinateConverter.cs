@@ -157,7 +157,7 @@ internal sealed partial class CoordinateConverter
 
         List<Vector3?> dds = ddd.Select(vv =>
         {
-            if (vv.IsInvalid() == false) return null;
+            if (vv.IsInvalid()) return null;
             return (Vector3?)vv;
         }).ToList();
 
