@@ -154,7 +154,7 @@ internal sealed class CsrGraph {
 			}
 			// A node marked -1 here is overwritten with 1 if any of its own edges qualify, or any
 			// edge that reaches it from another node.
-			if (excluded != null && excluded[i]) {
+			if (excluded != null && excluded[i] && marks[i] != 1) {
 				marks[i] = -1;
 			}
 			int j = start;
