@@ -166,7 +166,7 @@ public sealed class CutlineGenerator : IDisposable
 		// start instance. Vertex count starts at 0 for the shader to fill; instance count must be
 		// 1 or nothing is drawn.
 		Vortice.Mathematics.UInt4 count = new Vortice.Mathematics.UInt4(0u, 1u, 0u, 0u);
-		GraphicsDevice.Context11.UpdateSubresource(ref count, this.drawArgsBuffer, 0, 0, 0, null);
+		GraphicsDevice.Context11.UpdateSubresource(ref count, this.drawArgsBuffer, 0, 0, 0, new Vortice.Mathematics.Box(0, 0, 0, 16, 1, 1));
 	}
 
 	public CutlineBinding CreateBufferBinding(ID3D11Buffer buffer, Format format)
