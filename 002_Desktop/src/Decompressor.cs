@@ -462,8 +462,8 @@ internal sealed class Decompressor : IStreamTranscoder, alw
         {
             size += (uint)properties[1 + i] << i * 8;
         }
-        // The window is sized to twice the stored value.
-        SetDictionarySize(size * 2u);
+        // The window is sized to the stored value.
+        SetDictionarySize(size);
         SetLiteralProperties(posBitsLiteral, prevBits);
         SetPosBitsProperties(posBits);
     }
