@@ -451,7 +451,20 @@ public sealed class DiagnosticsReporter
         }
         else
         {
-            existingTask.Wait();
+            var owner = AppState.MainWindow;
+            if (owner != null && owner.IsHandleCreated && !owner.InvokeRequired)
+            {
+                // On the UI thread, keep pumping messages so a first caller marshalled here through
+                // Invoke can finish its dialogs.
+                while (!existingTask.Wait(50))
+                {
+                    Application.DoEvents();
+                }
+            }
+            else
+            {
+                existingTask.Wait();
+            }
         }
         // Kill runs for every caller, including ones that only waited on another report. An access
         // violation or a matching message forces this even when the caller did not ask to give up
