@@ -115,10 +115,9 @@ internal struct DilutionOfPrecision : IFormattable, IComparable<DilutionOfPrecis
     public Rating GetRating()
     {
         //Determine if the dop value is unknown
-        if (Value < 0)
+        if (Value <= 0 || float.IsNaN(Value))
         {
-            // Only a default-initialised or NaN value can arrive here. NaN fails every comparison
-            // below and falls through to Poor, not Unknown.
+            // Only a default-initialised or NaN value can arrive here. Both are rated Unknown.
             return Rating.Unknown;
         }
         //Determine if the dop value is within ideal range.
