@@ -72,7 +72,7 @@ public sealed class DownloadBatch
 
 	public List<TileRecord> SnapshotResults()
 	{
-		lock (pendingCachedElements)
+		lock (cachedElements)
 		{
 			return new List<TileRecord>(cachedElements.Concat(pendingCachedElements));
 		}
@@ -92,7 +92,7 @@ public sealed class DownloadBatch
 
 		ThrowIfFailedOrCancelled();
 
-		lock (pendingCachedElements)
+		lock (cachedElements)
 		{
 			return new List<TileRecord>(cachedElements.Concat(pendingCachedElements));
 		}
@@ -104,7 +104,7 @@ public sealed class DownloadBatch
 	/// </summary>
 	public List<TileRecord> TakeResults()
 	{
-		lock (pendingCachedElements)
+		lock (cachedElements)
 		{
 			cachedElements.AddRange(pendingCachedElements);
 			var result = pendingCachedElements;
@@ -124,8 +124,8 @@ public sealed class DownloadBatch
 				Interlocked.Increment(ref runningCount);
 
 				// The gate counts the task about to start, so at most ten downloads hold a slot;
-				// the slot is released right after the download and unpack succeed, or never if
-				// they fail.
+				// the slot is released right after the download and unpack succeed, or after the
+				// last attempt fails.
 				while (!ct.IsCancellationRequested && runningCount > 10)
 				{
 					Thread.Sleep(10);
@@ -185,7 +185,7 @@ public sealed class DownloadBatch
 						{
 							var item = CreateCurrent(model, info, options);
 
-							lock (pendingCachedElements)
+							lock (cachedElements)
 							{
 								pendingCachedElements.Add(item);
 							}
@@ -201,6 +201,12 @@ public sealed class DownloadBatch
 						if (i == 0)
 						{
 							exception = ex;
+
+							if (!released)
+							{
+								Interlocked.Decrement(ref runningCount);
+								released = true;
+							}
 						}
 						else
 						{
