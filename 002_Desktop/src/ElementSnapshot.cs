@@ -417,8 +417,8 @@ public partial struct ElementSnapshot
                 geometryChange = (diff & ChangeKind.Geometry) == ChangeKind.Geometry;
             }
 
-            // elements[i] pairs with cachefiles[i], which only holds if the cache list keeps the
-            // same length and order as the id list; Deduplicate can shorten it.
+            // elements[i] pairs with cachefiles[i]: GetElementHistory expands the deduplicated
+            // reads back to one per id, in the id list's order.
             result.Add(new Desktop.Commands.ElementHistoryEntry {
                 BuildingModelId = elements[i],
                 FileExists      = file.FileExists,
@@ -518,13 +518,20 @@ public partial struct ElementSnapshot
         }
 
         var cacheModels = client.ListModelCaches(buildingmodelid);
+        var allCacheModels = new List<Desktop.RPC.ViewModelCache>(cacheModels);
 
         // Throws if the base path has no '/'; the path is cut at its last '/'.
         BubbleUpParent(cacheModels, basemodel.Path.Substring(0, basemodel.Path.LastIndexOf('/')));
         Deduplicate(cacheModels);
         VerifyCachePaths(basemodel.BaseModelID, cacheModels);
 
-        return CompileCacheFiles(ReadCaches(cacheModels, key), buildingmodelid);
+        var read = ReadCaches(cacheModels, key);
+        var expanded = allCacheModels.Select(cm => {
+            var idx = cacheModels.IndexOf(cm);
+            return read[idx >= 0 ? idx : cacheModels.FindIndex(c => c.CachePath == cm.CachePath)];
+        }).ToArray();
+
+        return CompileCacheFiles(expanded, buildingmodelid);
     }
 
     public struct Identity : IEqualityComparer<Identity>

@@ -39,8 +39,8 @@ public class CommandModesTests : IClassFixture<CommandsTests.Server>
 
         Assert.Contains("license", (string)replies["cmp"]["result"]["exception"]["message"]);
         Assert.Equal(0, (int)Result(replies, "page")["totalRowCount"]);
-        // Both revisions have the same (empty) cache path, so they count as one, and it has no file.
-        Assert.Equal((11, false), Result(replies, "hist").Select(entry => ((int)entry["buildingModelId"], (bool)entry["fileExists"])).Single());
+        // Both revisions have the same (empty) cache path, so it is read once and listed for each; it has no file.
+        Assert.Equal(new[] { (11, false), (12, false) }, Result(replies, "hist").Select(entry => ((int)entry["buildingModelId"], (bool)entry["fileExists"])));
         Assert.Equal(12, (int)Result(replies, "one").Single()["buildingModelId"]);
         Assert.Empty(Result(replies, "hist9"));
         Assert.Equal(JTokenType.Null, Result(replies, "off").Type);
