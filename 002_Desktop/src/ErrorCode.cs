@@ -592,8 +592,8 @@ sealed class ErrorCode : System.IEquatable<ErrorCode>
 
     public override int GetHashCode()
     {
-        // Combines category and name with XOR.
-        return category.GetHashCode() ^ name.GetHashCode();
+        // Combines category and angle with XOR, matching the fields that Equals compares.
+        return category.GetHashCode() ^ unit.GetHashCode();
     }
 
     /// <summary>
