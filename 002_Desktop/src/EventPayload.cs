@@ -316,8 +316,8 @@ internal class EventPayload : FormattableBase, IEquatable<EventPayload>
 	{
 		int maxIndex = Math.Max(index0, index1);
 
-		// The sentinel is returned only when both fields are blank.
-		if (GetFields().Length <= maxIndex || (GetFields()[index0].Length == 0 && GetFields()[index1].Length == 0))
+		// The sentinel is returned when either field is blank.
+		if (GetFields().Length <= maxIndex || GetFields()[index0].Length == 0 || GetFields()[index1].Length == 0)
 		{
 			return DateTime.MinValue;
 		}
