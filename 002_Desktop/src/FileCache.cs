@@ -251,8 +251,9 @@ public sealed class FileCache
             {
                 try
                 {
+                    var length = f.Length;
                     f.Delete();
-                    size += f.Length;
+                    size += length;
                 }
                 catch (Exception) { }
             }
@@ -359,23 +360,25 @@ public sealed class FileCache
 
     private void accessFileStream(Action<FileStream> action, FileAccess access)
     {
-        // The exclusive open, with FileShare.None, serves as the cross-process lock. Any failure,
-        // including one thrown by the action itself, retries the whole action every 50 ms with no
-        // limit.
+        // The exclusive open, with FileShare.None, serves as the cross-process lock. A failed open
+        // is retried every 50 ms with no limit; an exception thrown by the action is passed on.
         while (true)
         {
+            FileStream filestream;
             try
             {
-                using (var filestream = new FileStream(GetIndexPath(), FileMode.OpenOrCreate, access, FileShare.None))
-                {
-                    action(filestream);
-                    break;
-                }
+                filestream = new FileStream(GetIndexPath(), FileMode.OpenOrCreate, access, FileShare.None);
             }
             catch
             {
                 Thread.Sleep(50);
+                continue;
             }
+            using (filestream)
+            {
+                action(filestream);
+            }
+            break;
         }
     }
 
@@ -511,6 +514,11 @@ public sealed class FileCache
                         continue;
                     }
                 }
+                if (callUpdate)
+                {
+                    writeData(filestream);
+                }
+                callUpdate = false;
             }
         }, FileAccess.ReadWrite);
     }
