@@ -80,12 +80,13 @@ internal sealed class FileOutputProvider : StreamWriterBase, IDisposable
                     output = null;
                     return 0;
                 }
-                if (!string.IsNullOrEmpty(directory))
+                string targetDirectory = Path.GetDirectoryName(targetPath);
+                if (!string.IsNullOrEmpty(targetDirectory))
                 {
-                    Directory.CreateDirectory(directory);
+                    Directory.CreateDirectory(targetDirectory);
                 }
-                // Each new file replaces the previous stream reference, so only the last opened
-                // file is closed by Finish or Dispose.
+                // Finish, which the library calls after each entry, closes this file before the
+                // next one is opened.
                 stream = File.Create(targetPath);
                 writer = new ArchiveWriter(stream);
             }
