@@ -291,7 +291,6 @@ public sealed partial class CollisionSolver
         var index = 0;
         foreach (var group in groups)
         {
-            var key = group.Key;
             foreach (var item in group.Value)
             {
                 p(string.Format(StringResolver.GetString(1490383953), total, ++index));
@@ -311,10 +310,9 @@ public sealed partial class CollisionSolver
 
                     for (int m = 0; m < e.Count; m++)
                     {
-                        // Only edges whose group key matches this fingerprint's threshold weight
-                        // are added, because one detection run serves every fingerprint in its
-                        // similarity group.
-                        if (row < e[m].Bits.Length && e[m].Bits[row] != 0 && key == e[m].Threshold * 2000f)
+                        // Only edges of fingerprints with this run's threshold are added, because
+                        // one detection run serves every fingerprint in its similarity group.
+                        if (row < e[m].Bits.Length && e[m].Bits[row] != 0 && item.Threshold == e[m].Threshold)
                         {
                             for (int k = start; k < end; k++)
                             {

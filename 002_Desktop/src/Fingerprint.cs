@@ -138,7 +138,7 @@ public sealed class Fingerprint {
 					dic2[right].Add(left);
 			}
 			// Tick key is the threshold times 2000, rounded: 0.0125 gives 25. Thresholds closer
-			// than 1/4000 collide here, and Add then throws on the duplicate tick.
+			// than 1/4000 collide here and then share one tick's list.
 			short tick = (short)Math.Round(x.Key * 2000f);
 			HashSet<(string, string)> done = new HashSet<(string, string)>();
 			// Nodes with most neighbours go first, so they claim shared edges before smaller
@@ -174,7 +174,10 @@ public sealed class Fingerprint {
 					list.Add(a);
 				}
 			}
-			tickslist.Add(tick, list);
+			if (tickslist.ContainsKey(tick))
+				tickslist[tick].AddRange(list);
+			else
+				tickslist.Add(tick, list);
 		}
 		return tickslist;
 	}

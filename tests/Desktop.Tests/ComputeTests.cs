@@ -120,6 +120,10 @@ public class ComputeTests : IDisposable
         Assert.Equal(new uint[] { 4, 2 }, merged.Mask);
         Assert.Contains("a", merged.Partners);
         Assert.Contains("b", merged.Partners);
+
+        // Thresholds closer than 1/4000 share one tick.
+        var d = new Fingerprint("d", new uint[] { 8, 0 }, new uint[] { 0, 4 }, null, null, 0.01002f, false);
+        Assert.Equal(2, Assert.Single(Fingerprint.GroupBySimilarity(new List<Fingerprint> { a, d }, false)).Value.Count);
     }
 
     [Fact]
