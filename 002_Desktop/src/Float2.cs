@@ -182,13 +182,13 @@ public struct Float2
 
     /// <summary>
     /// Signed turn at b from segment ab to segment bc, in radians within [-pi, pi]. Positive means
-    /// a left turn, for example a=(0,0), b=(1,0), c=(1,1) gives +pi/2. Rounding can push the dot
-    /// product slightly past 1, making Acos return NaN, and a zero-length segment gives pi/2.
+    /// a left turn, for example a=(0,0), b=(1,0), c=(1,1) gives +pi/2. The dot product is clamped
+    /// to [-1, 1] so rounding cannot make Acos return NaN, and a zero-length segment gives pi/2.
     /// </summary>
     public static float AngleBetween(Float2 a, Float2 b, Float2 c) {
         var ab = Normalized(b - a);
         var bc = Normalized(c - b);
-        var a1 = (float)Acos(ab.Dot(bc));
+        var a1 = (float)Acos(Max(-1.0, Min(1.0, (double)ab.Dot(bc))));
         return Cross(ab, bc) >= 0 ? a1 : -a1;
     }
 
