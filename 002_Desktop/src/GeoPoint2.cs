@@ -339,6 +339,6 @@ internal struct GeoPoint2 : IFormattable, IEquatable<GeoPoint2>, IGeoValue<GeoPo
 
     public GeoPoint2 Clone()
     {
-        return new GeoPoint2(m_Coordinate);
+        return new GeoPoint2(m_Altitude, m_Coordinate);
     }
 }
