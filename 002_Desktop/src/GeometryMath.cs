@@ -47,12 +47,13 @@ internal static class GeometryMath
             return Math.Min(d1, Math.Min(d2, Math.Min(d3, d4)));
         }
 
-        double s = (caCd * cdAb - caAb * cdCd) / delta;
-        // The s and t from the closed form are clamped separately below, so for some non-parallel
-        // segments the result can be larger than the true minimum.
-        double t = (caCd + cdAb * s) / cdCd;
-        var onAB = A + Math.Max(0, Math.Min(s, 1)) * AB;
-        var onCD = C + Math.Max(0, Math.Min(t, 1)) * CD;
+        double s = Math.Max(0, Math.Min((caCd * cdAb - caAb * cdCd) / delta, 1));
+        // s from the closed form is clamped, t is recomputed from it and clamped, and s is then
+        // recomputed from the clamped t.
+        double t = Math.Max(0, Math.Min((caCd + cdAb * s) / cdCd, 1));
+        s = Math.Max(0, Math.Min((cdAb * t - caAb) / Vector3.Dot(AB, AB), 1));
+        var onAB = A + s * AB;
+        var onCD = C + t * CD;
         return (onAB - onCD).SquaredLength();
     }
 
@@ -202,12 +203,14 @@ internal static class GeometryMath
             return false;
         }
 
-        // Only the chosen plane's coordinate is checked against the box extents, with tolerance as
-        // slack; the other two coordinates are copied unchecked from candidate.
+        // All three coordinates of the point where the ray reaches the chosen plane are checked
+        // against the box extents, with tolerance as slack.
         hit = candidate;
         if (plane == 0)
         {
             hit.X = start.X + maxT.X * dir.X;
+            hit.Y = start.Y + maxT.X * dir.Y;
+            hit.Z = start.Z + maxT.X * dir.Z;
             if (hit.X < min.X && Math.Abs(hit.X - min.X) > tolerance)
             {
                 return false;
@@ -220,6 +223,8 @@ internal static class GeometryMath
         else if (plane == 1)
         {
             hit.Y = start.Y + maxT.Y * dir.Y;
+            hit.X = start.X + maxT.Y * dir.X;
+            hit.Z = start.Z + maxT.Y * dir.Z;
             if (hit.Y < min.Y && Math.Abs(hit.Y - min.Y) > tolerance)
             {
                 return false;
@@ -232,6 +237,8 @@ internal static class GeometryMath
         else
         {
             hit.Z = start.Z + maxT.Z * dir.Z;
+            hit.X = start.X + maxT.Z * dir.X;
+            hit.Y = start.Y + maxT.Z * dir.Y;
             if (hit.Z < min.Z && Math.Abs(hit.Z - min.Z) > tolerance)
             {
                 return false;
@@ -241,7 +248,16 @@ internal static class GeometryMath
                 return false;
             }
         }
+        if (OutOfRange(hit.X, min.X, max.X, tolerance) || OutOfRange(hit.Y, min.Y, max.Y, tolerance) || OutOfRange(hit.Z, min.Z, max.Z, tolerance))
+        {
+            return false;
+        }
         return true;
+    }
+
+    private static bool OutOfRange(double value, double min, double max, double tolerance)
+    {
+        return value < min && Math.Abs(value - min) > tolerance || value > max && Math.Abs(value - max) > tolerance;
     }
 
     /// <summary>
@@ -383,8 +399,8 @@ internal static class GeometryMath
         {
             return 0;
         }
-        // Returns sqrt(R² - d²), not R - d. With R = 1 and d² = 0.36, the result is 0.8, not 0.4.
-        return Math.Sqrt((radiusA + radiusB) * (radiusA + radiusB) - d);
+        // Depth is R - d. With R = 1 and d² = 0.36, the result is 0.4.
+        return (radiusA + radiusB) - Math.Sqrt(d);
     }
 
     /// <summary>

@@ -81,6 +81,7 @@ public class MathTests
         Assert.Equal(new Vector34(2, 2, 0), triangle.ClosestPoint(new Vector34(3, 3, 0)));
         Assert.Equal(new Vector34(0, 0, 0), triangle.ClosestPoint(new Vector34(-1, -1, 0)));
         Near(3.0, triangle.DistanceTo(new Vector34(1, 1, 3)));
+        Near(1.8, GeometryMath.SegmentSegmentDistance(new Vector3(0, 0, 0), new Vector3(1, 0, 0), new Vector3(2, 1, 0), new Vector3(3, -1, 0)));
     }
 
     [Fact]
