@@ -74,6 +74,7 @@ namespace glTFLoader.Schema
     {
         [JsonProperty("byteOffset")] public int ByteOffset;
         [JsonProperty("byteLength")] public int ByteLength;
+        [JsonProperty("byteStride")] public int? ByteStride;
     }
 
     public class Image

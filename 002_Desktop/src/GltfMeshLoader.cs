@@ -48,7 +48,7 @@ static class GltfMeshLoader
         // Only the first node's matrix is read, and only its translation column (elements 12 to 14
         // of the column-major 4x4).
         translation = new Vector3((float)model.Nodes[0].Matrix[12], (float)model.Nodes[0].Matrix[13], (float)model.Nodes[0].Matrix[14]);
-        copyright = model.Asset.Copyright.Split(';').ToList();
+        copyright = model.Asset.Copyright?.Split(';').ToList() ?? new List<string>();
         var staticMeshes = new List<MeshData>();
         int imageIndex = 0;
         foreach (var mesh in model.Meshes)
@@ -235,20 +235,21 @@ static class GltfMeshLoader
     /// <param name="buffer">Buffer containing the data</param>
     private static Vector34[] ReadPositions(Accessor accessor, BufferView buffer, byte[] m_BufferViews)
     {
-        // Positions must be tightly packed VEC3 floats, 12 bytes per vertex: vertex 2 starts 24
-        // bytes past the offset.
+        // Positions must be VEC3 floats, 12 bytes per vertex, spaced byteStride apart or tightly
+        // packed when no stride is given: then vertex 2 starts 24 bytes past the offset.
         if (accessor.Type != TypeEnum.VEC3 || accessor.ComponentType != ComponentTypeEnum.FLOAT)
         {
             throw new Exception($"Unsupported format for positions in glTF accessor: {accessor.Type}, {accessor.ComponentType}");
         }
-        CheckRange(m_BufferViews, (long)buffer.ByteOffset + accessor.ByteOffset, (long)accessor.Count * 12);
+        int stride = buffer.ByteStride ?? 12;
+        CheckRange(m_BufferViews, (long)buffer.ByteOffset + accessor.ByteOffset, accessor.Count == 0 ? 0 : (long)(accessor.Count - 1) * stride + 12);
         Vector34[] positions = new Vector34[accessor.Count];
         var offset = buffer.ByteOffset + accessor.ByteOffset;
         for (int i = 0; i < accessor.Count; i++)
         {
-            float x = BitConverter.ToSingle(m_BufferViews, offset + i * 12 + 0);
-            float y = BitConverter.ToSingle(m_BufferViews, offset + i * 12 + 4);
-            float z = BitConverter.ToSingle(m_BufferViews, offset + i * 12 + 8);
+            float x = BitConverter.ToSingle(m_BufferViews, offset + i * stride + 0);
+            float y = BitConverter.ToSingle(m_BufferViews, offset + i * stride + 4);
+            float z = BitConverter.ToSingle(m_BufferViews, offset + i * stride + 8);
             positions[i] = new Vector34(x, y, z);
         }
         return positions;
@@ -261,18 +262,20 @@ static class GltfMeshLoader
     /// <param name="buffer">Buffer containing the data</param>
     private static Float2[] ReadUvs(Accessor accessor, BufferView buffer, byte[] m_BufferViews)
     {
-        // UVs must be tightly packed VEC2 floats, 8 bytes per vertex.
+        // UVs must be VEC2 floats, 8 bytes per vertex, spaced byteStride apart or tightly packed
+        // when no stride is given.
         if (accessor.Type != TypeEnum.VEC2 || accessor.ComponentType != ComponentTypeEnum.FLOAT)
         {
             throw new Exception($"Unsupported format for uvs in glTF accessor: {accessor.Type}, {accessor.ComponentType}");
         }
-        CheckRange(m_BufferViews, (long)buffer.ByteOffset + accessor.ByteOffset, (long)accessor.Count * 8);
+        int stride = buffer.ByteStride ?? 8;
+        CheckRange(m_BufferViews, (long)buffer.ByteOffset + accessor.ByteOffset, accessor.Count == 0 ? 0 : (long)(accessor.Count - 1) * stride + 8);
         Float2[] uvs = new Float2[accessor.Count];
         var offset = buffer.ByteOffset + accessor.ByteOffset;
         for (int i = 0; i < accessor.Count; i++)
         {
-            float x = BitConverter.ToSingle(m_BufferViews, offset + i * 8 + 0);
-            float y = BitConverter.ToSingle(m_BufferViews, offset + i * 8 + 4);
+            float x = BitConverter.ToSingle(m_BufferViews, offset + i * stride + 0);
+            float y = BitConverter.ToSingle(m_BufferViews, offset + i * stride + 4);
             uvs[i] = new Float2(x, y);
         }
         return uvs;

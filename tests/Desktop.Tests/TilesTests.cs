@@ -64,6 +64,19 @@ public class TilesTests
         Assert.Equal((1f, 1f, 0.5f), (mesh.PositionData[3].X, mesh.PositionData[3].Y2, mesh.PositionData[3].Z));
         Assert.Equal((10.0, 20.0, 30.0), (translation.X, translation.Y, translation.Z));
         Assert.Equal(new[] { "Maps", "Survey" }, copyright);
+
+        // Positions 16 bytes apart, and no copyright, which the format allows.
+        bin.SetLength(12);
+        foreach (float value in new float[] { 0, 0, 0, 9, 1, 0, 0, 9, 0, 1, 0, 9, 1, 1, 0.5f, 9 }) writer.Write(value);
+        path = WriteGlb(@"{""asset"":{""version"":""2.0""},""nodes"":[{}],
+            ""meshes"":[{""primitives"":[{""attributes"":{""POSITION"":1},""indices"":0}]}],
+            ""accessors"":[{""bufferView"":0,""componentType"":5123,""count"":6,""type"":""SCALAR""},
+                           {""bufferView"":1,""componentType"":5126,""count"":4,""type"":""VEC3""}],
+            ""bufferViews"":[{""buffer"":0,""byteOffset"":0,""byteLength"":12},{""buffer"":0,""byteOffset"":12,""byteLength"":64,""byteStride"":16}]}",
+            bin.ToArray());
+        mesh = Assert.Single(GltfMeshLoader.LoadMeshes(path, out _, out copyright));
+        Assert.Equal((1f, 1f, 0.5f), (mesh.PositionData[3].X, mesh.PositionData[3].Y2, mesh.PositionData[3].Z));
+        Assert.Empty(copyright);
     }
 
     [Fact]
