@@ -77,26 +77,27 @@ internal sealed class GpsFixRecord : EventPayload, IRecordSerializer, IRecordFor
         SetTime(dsi(0));
         SetSource(dsf(1, 2, 3, 4));
         SetFixType(dsd(5));
+        SetSatelliteCount(-1);
         if (wordCount >= 7)
         {
             if (words[6].Length != 0)
-                SetSequence(int.Parse(words[6], drr));
+                SetSatelliteCount(int.Parse(words[6], drr));
         }
         SetQuality(drz(7));
         SetPrimary(dsa(8, DotSpatial.Positioning.DistanceUnit.Meters));
         SetSecondary(dsa(10, DotSpatial.Positioning.DistanceUnit.Meters));
 
-        // Age and satellite count are read only when both words are present and non-empty. The
+        // Age and sequence are read only when both words are present and non-empty. The
         // inner emptiness checks are therefore always true.
         if (wordCount >= 14 && words[12].Length != 0 && words[13].Length != 0)
         {
             // Age is parsed as float seconds, so "2.5" gives 2.5 seconds.
             SetAge(words[12].Length != 0 ? TimeSpan.FromSeconds((double)float.Parse(words[12], drr)) : TimeSpan.MinValue);
-            SetSatelliteCount(words[13].Length != 0 ? int.Parse(words[13], drr) : -1);
+            SetSequence(words[13].Length != 0 ? int.Parse(words[13], drr) : -1);
         }
         else
         {
-            SetSatelliteCount(-1);
+            SetSequence(-1);
             SetAge(TimeSpan.MinValue);
         }
     }

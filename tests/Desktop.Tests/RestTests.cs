@@ -86,7 +86,7 @@ public class RestTests
     public void FixSentenceFieldsGiveTheFix()
     {
         // A fix as ServerReplyReader hands its fields on: time, latitude and longitude as degrees
-        // and minutes with their hemisphere letters, fix code, station, dilution, altitude, separation.
+        // and minutes with their hemisphere letters, fix code, satellites, dilution, altitude, separation.
         string north = StringResolver.GetString(1490369014), east = StringResolver.GetString(1490368724);
         string[] fields = { "123519.5", "4807.038", north, "01131.000", east, "1", "08", "0.9", "545.4", "M", "46.9", "M", "", "" };
         var fix = new GpsFixRecord("", "GPGGA", fields, "47");
@@ -96,7 +96,7 @@ public class RestTests
         Assert.Equal(Algorithm.ReceiverDifferential, fix.FixType());
         Assert.Equal(0.9f, fix.Quality().GetValue());
         Assert.Equal(545.4, fix.Primary().GetValue(), 9);
-        Assert.Equal(-1, fix.SatelliteCount());
+        Assert.Equal(8, fix.SatelliteCount());
         fields[2] = fields[4] = "x";
         fix = new GpsFixRecord("", "GPGGA", fields, "47");
         Assert.Equal(-48.1173, fix.Source().GetLatitude().GetDegrees(), 9);
