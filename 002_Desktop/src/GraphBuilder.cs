@@ -393,8 +393,9 @@ internal sealed partial class GraphBuilder
                 if (boxes[other] != null && other != node)
                 {
                     // Two large boxes are compared only once, from the lower id's side; a large
-                    // box is always compared with non-large boxes.
-                    if (!largeBoxes.ContainsKey(other) || other >= node)
+                    // box is compared with non-large boxes. With masks present, a pair qualifies
+                    // only if one side is in the from set and the other in the to set.
+                    if ((!largeBoxes.ContainsKey(other) || other >= node) && (fromMask == null || toMask == null || ((fromMask[node] != 0U && toMask[other] != 0U) || (fromMask[other] != 0U && toMask[node] != 0U))))
                     {
                         if (!(extraPairs != null && excludedPairs[node].Contains(other)))
                         {
