@@ -366,11 +366,16 @@ internal sealed partial class GraphicsDevice : IDisposable
 		if ((dt - LastUsageEstimation).TotalMilliseconds > 50)
 		{
 			LastUsageEstimation = dt;
-			var mv = Device11.QueryInterface<IDXGIDevice3>().GetAdapter().QueryInterface<IDXGIAdapter3>().QueryVideoMemoryInfo(0, MemorySegmentGroup.Local);
-			CurrentUsage = (int)(mv.CurrentUsage / 1024 / 1024);
-			// The budget covers only the local segment group, converted from bytes to whole
-			// megabytes.
-			ExpectedAvailableBudget = (int)(mv.Budget / 1024 / 1024);
+			using (var dd = Device11.QueryInterface<IDXGIDevice3>())
+			using (var ad = dd.GetAdapter())
+			using (var ad3 = ad.QueryInterface<IDXGIAdapter3>())
+			{
+				var mv = ad3.QueryVideoMemoryInfo(0, MemorySegmentGroup.Local);
+				CurrentUsage = (int)(mv.CurrentUsage / 1024 / 1024);
+				// The budget covers only the local segment group, converted from bytes to whole
+				// megabytes.
+				ExpectedAvailableBudget = (int)(mv.Budget / 1024 / 1024);
+			}
 		}
 	}
 	/// <summary>
