@@ -206,13 +206,13 @@ internal static class MathUtil
         double previous;
         double[] deriv = new double[2];
         bool first = true;
-        double[] sum = coefficients[count];
+        double[] sum = (double[])coefficients[count].Clone();
         while (count-- > 0)
         {
             if (first)
             {
                 first = false;
-                deriv = sum;
+                deriv = (double[])sum.Clone();
             }
             else
             {
