@@ -246,9 +246,9 @@ internal sealed class MeridianLocation : RandomizableObject, ILocatable
 
         if (!v.Contains("TimeZoneInfo[")) return;
 
-        // Adds 7 to the start index, which is shorter than the 13-character marker. The substring
-        // taken therefore begins inside the marker text.
-        int valueStrStart = v.IndexOf("TimeZoneInfo[", StringComparison.Ordinal) + 7;
+        // Adds the 13-character marker length to the start index. The substring taken therefore
+        // begins just after the marker text.
+        int valueStrStart = v.IndexOf("TimeZoneInfo[", StringComparison.Ordinal) + 13;
 
         int valueStrEnd = v.IndexOf("]", valueStrStart, StringComparison.Ordinal);
 
@@ -256,9 +256,8 @@ internal sealed class MeridianLocation : RandomizableObject, ILocatable
 
         string[] arr = v.Substring(valueStrStart, valueStrEnd - valueStrStart).Split(new[] { ',' });
         this.cityName = arr[0];
-        // Drops the first and last characters of the name field. A field shorter than 2 characters
-        // throws here.
-        this.cityName = this.cityName.Substring(1, this.cityName.Length - 2);
+        // Removes any surrounding double quotes from the name field.
+        this.cityName = this.cityName.Trim('"');
         this.longitude = double.Parse(arr[1], CultureInfo.InvariantCulture);
     }
 
