@@ -102,7 +102,7 @@ internal static class MeshClusterWriter
                 {
                     if (currentObject.EdgeIndices.Count > 0)
                     {
-                        r.Add(ReduceTo(currentObject, currentObject.TriangleIndices, 3));
+                        r.Add(ReduceTo(currentObject, new List<int>(System.Linq.Enumerable.Range(0, currentObject.TriangleIndices.Count / 3)), 3));
                     }
                     else
                     {
@@ -125,7 +125,7 @@ internal static class MeshClusterWriter
                 {
                     if (currentObject.TriangleIndices.Count > 0)
                     {
-                        r.Add(ReduceTo(currentObject, currentObject.EdgeIndices, 2));
+                        r.Add(ReduceTo(currentObject, new List<int>(System.Linq.Enumerable.Range(0, currentObject.EdgeIndices.Count / 2)), 2));
                     }
                     else
                     {
@@ -134,7 +134,7 @@ internal static class MeshClusterWriter
                 }
                 else
                 {
-                    List<List<int>> objectContents = SplitToMaximumUniqueVertices(currentObject.TriangleIndices, 2);
+                    List<List<int>> objectContents = SplitToMaximumUniqueVertices(currentObject.EdgeIndices, 2);
                     foreach (List<int> eachObject in objectContents)
                     {
                         r.Add(ReduceTo(currentObject, eachObject, 2));
@@ -196,6 +196,7 @@ internal static class MeshClusterWriter
         int s, t;
         int ptIndex, ptTarget;
         Dictionary<int, int> lookup = new Dictionary<int, int>();
+        List<int> sourceIndices = (indexStride == 3) ? source.TriangleIndices : source.EdgeIndices;
 
         // count vertices
 
@@ -208,7 +209,7 @@ internal static class MeshClusterWriter
             int i = validIndices[s];
             for (t = 0; t < indexStride; t++)
             {
-                ptIndex = source.TriangleIndices[i * indexStride + t];
+                ptIndex = sourceIndices[i * indexStride + t];
                 if (!lookup.ContainsKey(ptIndex))
                 {
                     lookup[ptIndex] = sourceToTarget.Count;
@@ -233,9 +234,9 @@ internal static class MeshClusterWriter
             int i = validIndices[s];
             for (t = 0; t < indexStride; t++)
             {
-                ptIndex = source.TriangleIndices[i * indexStride + t];
+                ptIndex = sourceIndices[i * indexStride + t];
                 ptTarget = lookup[ptIndex];
-                target.TriangleIndices.Add(ptTarget);
+                ((indexStride == 3) ? target.TriangleIndices : target.EdgeIndices).Add(ptTarget);
             }
         }
 
