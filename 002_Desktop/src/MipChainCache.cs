@@ -145,15 +145,18 @@ class MipChainCache : CacheBase, IDisposable
         // example, 16384 becomes 0.5, before the node transform is applied.
         points.Add(node.Transform.TransformPoint(new Vector34(x, y, z) * 3.0517578e-05f));
       }
+      bool wide = node.UpperBlob.Format == StringResolver.GetString(1490413520);
       corners = new MipChainCache.ByteView { AsBytes = triangles }.AsUInt16s;
+      uint[] wideCorners = new MipChainCache.ByteView { AsBytes = triangles }.AsUInt32s;
       node.Weight = 0f;
       triangleIndex = 0;
-      // corners.Length / 2 is the number of 16-bit indices, and three are read per triangle.
-      while (triangleIndex < corners.Length / 2)
+      // corners.Length / 2 is the number of 16-bit indices (or / 4 for 32-bit indices), and three
+      // are read per triangle.
+      while (triangleIndex < (wide ? corners.Length / 4 : corners.Length / 2))
       {
-        int first = corners[triangleIndex++];
-        int second = corners[triangleIndex++];
-        int third = corners[triangleIndex++];
+        int first = wide ? (int)wideCorners[triangleIndex++] : corners[triangleIndex++];
+        int second = wide ? (int)wideCorners[triangleIndex++] : corners[triangleIndex++];
+        int third = wide ? (int)wideCorners[triangleIndex++] : corners[triangleIndex++];
         // Half the cross-product length is the triangle's area, so Weight ends up as the total
         // surface area after transformation.
         node.Weight += Vector34.Cross(points[second] - points[first], points[third] - points[first]).Length() * 0.5f;
