@@ -239,7 +239,7 @@ internal class ObliqueMercatorProjection2 : ProjectionBase
         cosRotation = Math.Cos(rotation);
         if (parameters.GetOffsetAtCenter().HasValue) {
             // Moves the u origin to the projection centre; d>=1 keeps the square root real.
-            uOffset = Math.Abs(uScale * Math.Atan(Math.Sqrt(d * d - 1) / cosRotation) / exponentB);
+            uOffset = Math.Abs(uScale * Math.Atan(Math.Sqrt(d * d - 1) / Math.Cos(alpha)) / exponentB);
         } else {
             uOffset = 0;
         }

@@ -44,6 +44,16 @@ public class GeoTests
     }
 
     [Fact]
+    public void ProjectsToHotineObliqueMercator()
+    {
+        // EPSG Guidance Note 7-2, Hotine Oblique Mercator (variant B) example, Timbalai 1948 / RSO Borneo:
+        // 5°23'14.1129"N 115°48'19.8196"E gives E 679245.73 N 596562.78.
+        string omerc = Proj(new ObliqueMercatorProjection2()) + " +lat_0=4 +lonc=115 +alpha=53.31582047 +k=0.99984 +x_0=590476.87 +y_0=442857.65 +a=6377298.556 +rf=300.8017 +units=m";
+        string timbalai = Proj(new ScalingTransform()) + " +a=6377298.556 +rf=300.8017";
+        AssertPoint(new[] { 679245.73, 596562.78 }, Transform(timbalai, omerc, Dms(115, 48, 19.8196), Dms(5, 23, 14.1129), 0), 0.01);
+    }
+
+    [Fact]
     public void ProjectsToWebMercatorAndBack()
     {
         // EPSG Guidance Note 7-2, Popular Visualisation Pseudo Mercator example: 24°22'54.433"N
