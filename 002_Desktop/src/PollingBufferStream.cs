@@ -303,8 +303,10 @@ internal abstract class PollingBufferStream : Stream
     public override bool CanTimeout { get { return true; } }
     public override void Flush()
     {
-        this.readBuffer.Clear();
-        this.writeBuffer.Clear();
+        if (this.writeBuffer.Count > 0)
+        {
+            this.writeSignal.Set();
+        }
     }
     public override long Seek(long offset, SeekOrigin origin) { throw new NotSupportedException(); }
     public override void SetLength(long value) { throw new NotSupportedException(); }
@@ -388,7 +390,7 @@ internal abstract class PollingBufferStream : Stream
     /// the front.
     /// </summary>
     public override long Length { get { return this.readBuffer.Count; } }
-    public override bool CanWrite { get { return false; } }
+    public override bool CanWrite { get { return !this.disposed; } }
     public override int ReadTimeout
     {
         get { return Convert.ToInt32(this.readTimeout.TotalMilliseconds); }
