@@ -291,9 +291,9 @@ internal sealed class ProjectionTransform4 : DualStepSolver {
     // Zero eccentricity selects the sphere formulas.
     if (EccentricitySquared() == 0.0) {
       UseCoreSolver(false);
-      // On the sphere every aspect runs through the oblique formulas. With sin/cos of the origin
-      // latitude being 0 or ±1, these reduce to the equatorial and polar cases.
-      m_aspect = ProjectionBase.Aspect.Oblique;
+      // On the sphere the equatorial aspect runs through the oblique formulas. With sin/cos of the
+      // origin latitude being 0 and 1, these reduce to the equatorial case; polar aspects keep theirs.
+      m_aspect = m_aspect == ProjectionBase.Aspect.Equatorial ? ProjectionBase.Aspect.Oblique : m_aspect;
       m_sin_beta1 = Math.Sin(OriginLatitude());
       m_cos_beta1 = Math.Cos(OriginLatitude());
       return;
