@@ -288,11 +288,10 @@ internal sealed class ProxyCodeWriter : ProxyWriterBase
         this.textWriter.WriteLine(StringResolver.GetString(1490403475));
         this.textWriter.WriteLine(StringResolver.GetString(1490403334) + GetTypeName(type) + StringResolver.GetString(1490403346));
         // Public static members of an enum are its named values; each is written with its value
-        // cast to int, which fails for enums with a different underlying type or values out of int
-        // range.
+        // in decimal form of the enum's underlying type.
         foreach (MemberInfo member in type.GetMembers(BindingFlags.Static | BindingFlags.Public))
         {
-            int value = (int)Enum.Parse(type, member.Name);
+            string value = Enum.Format(type, Enum.Parse(type, member.Name), "D");
             this.textWriter.WriteLine(StringResolver.GetString(1490403368) + member.Name + StringResolver.GetString(1490409540) + value.ToString() + StringResolver.GetString(1490414984));
         }
         this.textWriter.WriteLine(StringResolver.GetString(1490403391));
