@@ -68,8 +68,8 @@ internal partial class RandomizableObject : ModelBase, IComparableModel, IRandom
 			IEnumerable rightItems = right as IEnumerable;
 			if (rightItems != null)
 			{
-				// The left sequence is walked against a cursor on the right; a shorter right side
-				// gives false, while extra right items are not checked.
+				// The left sequence is walked against a cursor on the right; a shorter or longer
+				// right side gives false.
 				IEnumerator enumerator = rightItems.GetEnumerator();
 				bool hasItem = enumerator.MoveNext();
 				foreach (object item in leftItems)
@@ -80,9 +80,10 @@ internal partial class RandomizableObject : ModelBase, IComparableModel, IRandom
 					}
 					hasItem = enumerator.MoveNext();
 				}
+				return !hasItem;
 			}
-			// Also reached when right is not enumerable, which then counts as equal.
-			return true;
+			// Reached when right is not enumerable, which then counts as different.
+			return false;
 		}
 		if (left == null && right == null)
 		{
