@@ -54,7 +54,8 @@ public sealed class RegionTree
 
         var rootNode = NodeInfo.Create();
         // Until Build and BuildParallel run, the root alone points at the seed key.
-        rootNode.KeyIndex = (int)seedValue;
+        keys.Add(seedValue);
+        rootNode.KeyIndex = keys.Count - 1;
 
         root = new TreeNode
         {
@@ -89,6 +90,13 @@ public sealed class RegionTree
             keyIndex[f[i].Weight] = i;
         }
         keys.Add(SeedValue);
+        if (root.Children == null)
+        {
+            var seedNode = nodes[0];
+            seedNode.KeyIndex = keys.Count - 1;
+            nodes[0] = seedNode;
+            root.Info = seedNode;
+        }
 
         foreach (var item in segments)
         {
