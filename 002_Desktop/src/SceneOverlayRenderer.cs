@@ -144,6 +144,7 @@ public sealed class SceneOverlayRenderer
 			{
 				desc.Texture2D.MipLevels = 1;
 			}
+			ResourceHelper.qba(ref overlayEffect.SecondaryTexture);
 			overlayEffect.SecondaryTexture = GraphicsDevice.Device11.CreateShaderResourceView(sceneDepth, desc);
 			// Sprites and overlays sample the same scene-depth view, so both effects must point at
 			// the one created here.
@@ -255,7 +256,9 @@ public sealed class SceneOverlayRenderer
 				desc.Texture2D.MipLevels = 1;
 			}
 			overlayEffect.Camera = RenderSettings.GetView() * RenderSettings.GetProjection();
+			ResourceHelper.qba(ref overlayEffect.SecondaryTexture);
 			overlayEffect.SecondaryTexture = GraphicsDevice.Device11.CreateShaderResourceView(sceneDepth, desc);
+			spriteEffect.SecondaryTexture = overlayEffect.SecondaryTexture;
 			sceneRenderer.RenderOverlays(GraphicsDevice.Context11, overlayEffect.SecondaryTexture, camera, true, overlayLayer.BuildTuples());
 			if (!offscreenPass.gzk())
 			{
