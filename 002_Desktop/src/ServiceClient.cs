@@ -391,9 +391,9 @@ public abstract partial class ServiceClient
 
         public RequestBuilder SetAttribute<T>(string name, T value)
         {
-            // Uses the value's own ToString, which is culture-sensitive. The double and float
-            // overloads format with the invariant culture instead.
-            Element.SetAttributeValue(name, value.ToString());
+            // Formattable values use the invariant culture, like the double and float overloads.
+            // Other values use their own ToString.
+            Element.SetAttributeValue(name, value is IFormattable ? ((IFormattable)value).ToString(null, CultureInfo.InvariantCulture) : value.ToString());
             return this;
         }
 
