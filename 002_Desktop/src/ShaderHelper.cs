@@ -248,6 +248,10 @@ public sealed class ShaderHelper {
 			var setvls = new ShaderHelper.RenderStateSnapshot(rasterizerState, blendState, depthStencilState);//스텐실 설정 같은거 적용.
 			// Restore is used here to apply the freshly built states, not to return to old ones.
 			setvls.Restore(context);
+			// The context keeps its own references to the bound states.
+			rasterizerState.Dispose();
+			blendState?.Dispose();
+			depthStencilState.Dispose();
 
 			// Shaders and the constant buffer are reloaded on first use and after the device is
 			// removed, since resources from a lost device cannot be used.
