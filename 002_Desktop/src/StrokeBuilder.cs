@@ -297,6 +297,7 @@ internal sealed class StrokeBuilder
     {
         solution.Clear();
         output = solution;
+        pathOutput = null;
         ExecuteInternal(delta);
     }
 
