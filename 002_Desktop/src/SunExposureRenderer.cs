@@ -38,7 +38,7 @@ public sealed class SunExposureRenderer : IDisposable
             return;
 
         var lispElColors = lispWithEl.Select(x => x.Color).ToList();
-        lispElColors.Add(width.Value);
+        lispElColors.Add(width.GetValueOrDefault());
         // The width is compared along with the space colors, so changing only the width still
         // forces a rebuild.
         if (previousBimId == bimIdHash && Cache.Rasterized() && Cache.ColorsEqual(lispElColors))
