@@ -37,7 +37,7 @@ internal sealed class TextSanitizer
 			}
 		}
 		
-		return Regex.IsMatch(text, StringResolver.GetString(1490410693));
+		return !Regex.IsMatch(text, StringResolver.GetString(1490410693));
 	}
 	
 	/// <summary>
