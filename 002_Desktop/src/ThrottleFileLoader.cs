@@ -30,13 +30,14 @@ internal sealed class ThrottleFileLoader : SimulationLoop
         using (var box = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read)) using (var sen = new StreamReader(box))
         {c = sen.ReadToEnd().Split(Environment.NewLine.ToCharArray());}
         var start = reverse ? c.Length - 1 : 0;
-        var end = reverse ? 0 : c.Length - 1;
-        // The loop stops before reaching end, so the last line in the chosen direction is never
-        // loaded.
+        var end = reverse ? -1 : c.Length;
+        var first = true;
+        // The loop stops on reaching end, one past the last line in the chosen direction, so
+        // every line is loaded.
         for (var index = start; index != end; index += reverse ? -1 : 1)
         {
             var line = c[index]; if (!string.IsNullOrEmpty(line))
-            {var state = new Coordinate2D(line);if (index == start){SetCurrentState(state);SetNextState(state);}GetStates().Add(state);}
+            {var state = new Coordinate2D(line);if (first){SetCurrentState(state);SetNextState(state);first = false;}GetStates().Add(state);}
         }
     }
 }
