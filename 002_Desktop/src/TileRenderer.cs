@@ -202,6 +202,8 @@ public sealed class TileRenderer : System.IDisposable
 
         var context = GraphicsDevice.Device11.ImmediateContext;
         context.RSSetState(rasterizerState);
+        context.OMSetBlendState(blendState);
+        context.OMSetDepthStencilState(depthStencilState, 0);
         context.IASetPrimitiveTopology(PrimitiveTopology.TriangleStrip);
 
         ShaderCollection shaders = ShaderCollection.GetInstance();
