@@ -16,9 +16,9 @@ public sealed class Triangle
 
     public bool IsDegenerate()
     {
-        // This returns true when the cross product is nonzero, that is, when the edges are not
+        // This returns true when the cross product is zero, that is, when the edges are
         // collinear.
-        return !(Vector34.Cross(Vertex1 - Vertex0, Vertex2 - Vertex0).LengthSquared() == 0f);
+        return Vector34.Cross(Vertex1 - Vertex0, Vertex2 - Vertex0).LengthSquared() == 0f;
     }
 
     public Vector34 ClosestPoint(Vector34 point)
