@@ -106,6 +106,10 @@ internal sealed class TypeScriptGenerator
         {
             realType = JsonConverterFactory.GetItemType(realType);
         }
+        if (processedData.ContainsKey(realType.FullName))
+        {
+            return processedData[realType.FullName];
+        }
         if (realType == typeof(DynamicType))
         {
             return null;
@@ -224,7 +228,7 @@ internal sealed class TypeScriptGenerator
         }
         // An enum's public static members are its named values. Each value is parsed back from its
         // name and cast to int.
-        var values = builder.GetMembers(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public).Select(x => new LabeledValue(x.Name, (int)Enum.Parse(builder, x.Name))).ToArray();
+        var values = builder.GetMembers(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public).Select(x => new LabeledValue(x.Name, Convert.ToInt32(Enum.Parse(builder, x.Name)))).ToArray();
         var code = new StaticMemberDescriptor(builder, values);
         // The entry is cached by FullName, so every later reference to this enum returns the same
         // descriptor.
@@ -412,7 +416,7 @@ internal sealed class TypeScriptGenerator
                 classBuilder.AppendLine($"    tables:{'{'}");
                 foreach (var fieldDefinition in processedField.Members)
                 {
-                    classBuilder.AppendLine("        " + JsonConverterFactory.ResolvePropertyName(fieldDefinition.phz, true) + "?: " + JsonConverterFactory.GetTypeName(fieldDefinition.phy) + ",");
+                    classBuilder.AppendLine("        " + JsonConverterFactory.ResolvePropertyName(fieldDefinition.phz, true) + ": " + JsonConverterFactory.GetTypeName(fieldDefinition.phy) + ",");
                 }
                 classBuilder.AppendLine($"{'}'}");
                 classBuilder.AppendLine($"{'}'}");
