@@ -46,13 +46,13 @@ internal sealed class UnitConversion : RandomizableObject, ILocatable
     public void Deserialize(string data)
     {
         // Input without the expected marker leaves the current name and factor unchanged.
-        if (!data.Contains("\"Conversion\':{"))
+        if (!data.Contains("\"Conversion\":{"))
         {
             return;
         }
-        // The offset of 5 from the marker start decides where the name text begins; the name
+        // The name text begins after the marker and the "Wkid" key; the name
         // substring below then strips one character from each end.
-        int i = data.IndexOf("\"Conversion\':{", System.StringComparison.Ordinal) + 5;
+        int i = data.IndexOf("\"Conversion\":{", System.StringComparison.Ordinal) + "\"Conversion\":{\"Wkid\": ".Length;
         int end = data.IndexOf("}}", i, System.StringComparison.Ordinal);
 
         if (end < i)
@@ -67,7 +67,7 @@ internal sealed class UnitConversion : RandomizableObject, ILocatable
         SetName(details[0]);
         SetName(GetName().Substring(1, GetName().Length - 2));
 
-        SetFactor(double.Parse(details[1], CultureInfo.InvariantCulture));
+        SetFactor(double.Parse(details[1].Substring(details[1].IndexOf(':') + 1), CultureInfo.InvariantCulture));
     }
 
     /// <summary>
