@@ -52,6 +52,9 @@ public struct Vector2D : IComparable<Vector2D>
         else if (X == compareToFoo.X && Y > compareToFoo.Y)
             return 1;
 
+        else if (X == compareToFoo.X && Y == compareToFoo.Y)
+            return 0;
+
         return -1;
     }
 
@@ -302,14 +305,15 @@ public struct Vector2D : IComparable<Vector2D>
         this.Y *= num;
     }
     public static double AngleBetween(Vector2D first, Vector2D corner, Vector2D last) {
-        // Both legs are normalized so their dot product is the cosine of the turn. A zero-length
-        // leg normalizes to (0,0), giving a dot of 0 and a result of π/2.
+        // Both legs are normalized so their dot product is the cosine of the turn, clamped to
+        // [-1, 1] so rounding cannot make Acos return NaN. A zero-length leg normalizes to (0,0),
+        // giving a dot of 0 and a result of π/2.
         Vector2D incoming = Vector2D.Normalized(corner - first);
         Vector2D outgoing = Vector2D.Normalized(last - corner);
         // The angle is signed by the cross product, so a left (counterclockwise) turn at the
         // corner is positive and a right turn negative. For first (0,0), corner (1,0), last (1,1):
         // incoming (1,0), outgoing (0,1), dot 0 gives π/2, and cross 1 keeps it positive.
-        double num = Math.Acos(incoming.Dot(outgoing));
+        double num = Math.Acos(Math.Max(-1.0, Math.Min(1.0, incoming.Dot(outgoing))));
         if (Vector2D.Cross(incoming, outgoing) < 0.0) {
             return -num;
         }
