@@ -702,7 +702,7 @@ public struct Vector3
 
     public bool IsInvalid()
     {
-        return !double.IsNaN(this.X) && !double.IsInfinity(this.X) && !double.IsNaN(this.Y) && !double.IsInfinity(this.Y) && !double.IsNaN(this.Z) && !double.IsInfinity(this.Z);
+        return double.IsNaN(this.X) || double.IsInfinity(this.X) || double.IsNaN(this.Y) || double.IsInfinity(this.Y) || double.IsNaN(this.Z) || double.IsInfinity(this.Z);
     }
 
     /// <summary>
