@@ -437,9 +437,9 @@ public struct Vector34
 	{
 		if (!float.IsNaN(X) && !float.IsInfinity(X) && !float.IsNaN(Y2) && !float.IsInfinity(Y2) && !float.IsNaN(Z))
 		{
-			return !float.IsInfinity(Z);
+			return float.IsInfinity(Z);
 		}
-		return false;
+		return true;
 	}
 
 	/// <summary>
