@@ -166,15 +166,18 @@ public partial class VertexBatch : BatchBase
 		resourceSlots.Clear();
 		ResourceHelper.qba(ref indexBuffer);
 		InputElements.Clear();
-		// The view list itself is not cleared here, so later AddVertexData calls keep comparing
-		// against the old count.
+		// The view list is cleared as well, so later AddVertexData calls compare against an empty
+		// list.
 		if (vertexResourceViews != null)
 		{
 			foreach (ID3D11ShaderResourceView item3 in vertexResourceViews)
 			{
 				item3.Dispose();
 			}
+			vertexResourceViews.Clear();
 		}
+		combinedResourceViews = null;
+		VertexCount = 0;
 		ResourceHelper.qba(ref indexResourceView);
 		ReleaseInputLayouts();
 	}
@@ -404,7 +407,7 @@ public partial class VertexBatch : BatchBase
 		// up.
 		if (vertexResourceViews != null && InputElements.Count < vertexResourceViews.Count)
 		{
-			for (int i = InputElements.Count; i < vertexResourceViews.Count - InputElements.Count + 1; i++)
+			for (int i = InputElements.Count; i < vertexResourceViews.Count; i++)
 			{
 				GraphicsDevice.Context11.VSSetShaderResource(1 + i - InputElements.Count, vertexResourceViews[i]);
 			}
@@ -444,7 +447,7 @@ public partial class VertexBatch : BatchBase
 		}
 		if (vertexResourceViews != null && InputElements.Count < vertexResourceViews.Count)
 		{
-			for (int k = InputElements.Count; k < vertexResourceViews.Count - InputElements.Count + 1; k++)
+			for (int k = InputElements.Count; k < vertexResourceViews.Count; k++)
 			{
 				GraphicsDevice.Context11.VSSetShaderResource(1 + k - InputElements.Count, null);
 			}
@@ -486,6 +489,7 @@ public partial class VertexBatch : BatchBase
 				}
 			};
 			indexResourceView = GraphicsDevice.Device11.CreateShaderResourceView(indexBuffer, viewDesc);
+			combinedResourceViews = null;
 		}
 		// New buffers can change the element set, so cached layouts and answers are dropped.
 		ReleaseInputLayouts();
