@@ -169,7 +169,7 @@ public sealed class VisibilityGrid
         };
         DepthStencilViewDescription depthViewDescription = new DepthStencilViewDescription
         {
-            ViewDimension = DepthStencilViewDimension.Texture2DMultisampled,
+            ViewDimension = DepthStencilViewDimension.Texture2D,
             Format = Format.D24_UNorm_S8_UInt,
             Flags = DepthStencilViewFlags.None
         };
