@@ -178,9 +178,8 @@ public partial class XElementSerializer
         try
         {
             int iResult = Int32.Parse( GetStringValue( e, elementName, null, true ) );
-            // Only positive values survive. "0" and "-3" both come back as null, so zero and
-            // negatives cannot be stored through this getter.
-            result = iResult > 0 ? (int?)iResult : null;
+            // Every parsed value is kept, so "0" and "-3" come back as 0 and -3.
+            result = iResult;
         }
         catch( FormatException exc )
         {
@@ -324,8 +323,10 @@ public partial class XElementSerializer
 
     public virtual Stream GetStream(XElement e, string elementName, Stream @default)
     {
-        // Both a missing attribute and a null value give the default stream. An empty array still
-        // gives an empty MemoryStream.
+        // A missing attribute gives the default stream, and is required when there is none; a null
+        // value gives the default stream. An empty array still gives an empty MemoryStream.
+        if (GetAttribute(e, elementName, @default == null) == null)
+            return @default;
         var raw = GetBinary(e, elementName, null);
         if (raw == null)
             return @default;
