@@ -59,7 +59,7 @@ public sealed unsafe partial class DracoDecoder
     [DllImport("dracodec_unity")]
     private static extern bool GetAttributeData(MeshHandle* p0, AttributeHandle* p1, DataBuffer** p2);
 
-    [DllImport("kernel32.dll")]
+    [DllImport("kernel32.dll", EntryPoint = "RtlMoveMemory")]
     public static extern void CopyMemory(IntPtr p0, IntPtr p1, uint p2);
 
     public static int DecodeMesh(byte[] data, ref List<MeshData> meshes)
@@ -106,19 +106,22 @@ public sealed unsafe partial class DracoDecoder
 
         // Get all positions
         attribute = null;
-        // The return value is ignored; a mesh without positions leaves the attribute null and is
-        // dereferenced below.
+        // The return value is ignored; a mesh without positions leaves the attribute null, which is
+        // checked below.
         GetAttributeByType(mesh, DracoAttributeType.POSITION, 0, &attribute);
 
         {
             positionData = null;
-            GetAttributeData(mesh, attribute, &positionData);
-            elementSize = GetDataTypeSize((DracoDataType)positionData->DataType) * attribute->ComponentCount;
-            fixed (Vector34* destination = &positions[0])
-                CopyMemory((IntPtr)destination, positionData->DataPointer, GetCopySize(mesh->PointCount, elementSize, (long)positions.Length * sizeof(Vector34)));
-            ReleaseDracoData(&positionData);
+            if (attribute != null && GetAttributeData(mesh, attribute, &positionData) && positionData != null)
+            {
+                elementSize = GetDataTypeSize((DracoDataType)positionData->DataType) * attribute->ComponentCount;
+                fixed (Vector34* destination = &positions[0])
+                    CopyMemory((IntPtr)destination, positionData->DataPointer, GetCopySize(mesh->PointCount, elementSize, (long)positions.Length * sizeof(Vector34)));
+                ReleaseDracoData(&positionData);
+            }
 
-            ReleaseDracoAttribute(&attribute);
+            if (attribute != null)
+                ReleaseDracoAttribute(&attribute);
 
             // Get all normals
             if (GetAttributeByType(mesh, DracoAttributeType.NORMAL, 0, &attribute))
