@@ -24,6 +24,7 @@ public sealed class TextureLoader : IDisposable
     int mipLevels = 1;
 
     Stream pendingStream = null;
+    string pendingPath = null;
 
     public readonly string Source;
     public bool IsCached;
@@ -126,7 +127,7 @@ public sealed class TextureLoader : IDisposable
 
 
     /// <summary>
-    /// The path is stored nowhere, so with initialize false this instance can never load; Source
+    /// With initialize false the path is kept and loaded on first use; Source
     /// stays null.
     /// </summary>
     public TextureLoader(string path,
@@ -139,6 +140,8 @@ public sealed class TextureLoader : IDisposable
 
         if (initialize)
             LoadFromFile(path);
+        else
+            pendingPath = path;
 
         // IsLoaded is set even when loading was deferred, so it does not mean a texture exists.
         IsLoaded = true;
@@ -176,6 +179,14 @@ public sealed class TextureLoader : IDisposable
             // close it either.
             stream.Dispose();
         }
+
+        if (pendingPath != null)
+        {
+            string path = pendingPath;
+            pendingPath = null;
+
+            LoadFromFile(path);
+        }
     }
 
 
@@ -184,19 +195,21 @@ public sealed class TextureLoader : IDisposable
      */
     public static IWICBitmapSource DecodeFile(string path)
     {
-        IWICBitmapDecoder decoder = WicFactory.CreateDecoderFromFileName(path, FileAccess.Read, DecodeOptions.CacheOnDemand);
+        using (IWICBitmapDecoder decoder = WicFactory.CreateDecoderFromFileName(path, FileAccess.Read, DecodeOptions.CacheOnDemand))
+        using (var frame = decoder.GetFrame(0))
+        {
+            IWICFormatConverter converter = WicFactory.CreateFormatConverter();
 
-        IWICFormatConverter converter = WicFactory.CreateFormatConverter();
+            converter.Initialize(
+                frame,
+                PixelFormat.Format32bppPRGBA,
+                BitmapDitherType.None,
+                null,
+                0.0,
+                BitmapPaletteType.Custom);
 
-        converter.Initialize(
-            decoder.GetFrame(0),
-            PixelFormat.Format32bppPRGBA,
-            BitmapDitherType.None,
-            null,
-            0.0,
-            BitmapPaletteType.Custom);
-
-        return converter;
+            return converter;
+        }
     }
 
     /// <summary>
@@ -372,15 +385,43 @@ public sealed class TextureLoader : IDisposable
                 description.MiscFlags = forRenderTarget ? ResourceOptionFlags.GenerateMips : ResourceOptionFlags.None;
 
                 var levels = new DataRectangle[mipLevelCount];
+                var levelPixels = new DataStream[mipLevelCount];
 
-                for (int i = 0; i < mipLevelCount; i += 1)
+                if (WicFactory == null)
+                    WicFactory = new IWICImagingFactory();
+
+                try
                 {
-                    // Every level points at the full top-level pixels; only the first level's
-                    // dimensions match, so the lower levels carry no real downscaled data.
-                    levels[i] = data;
-                }
+                    for (int i = 0; i < mipLevelCount; i += 1)
+                    {
+                        // The first level uses the top-level pixels; each lower level is a
+                        // downscaled copy of the bitmap at half the previous size.
+                        if (i == 0)
+                        {
+                            levels[i] = data;
+                            continue;
+                        }
 
-                return device.CreateTexture2D(description, levels);
+                        int levelWidth = Math.Max(1, bitmap.Size.Width >> i);
+                        int levelHeight = Math.Max(1, bitmap.Size.Height >> i);
+
+                        using (IWICBitmapScaler scaler = WicFactory.CreateBitmapScaler())
+                        {
+                            scaler.Initialize(bitmap, levelWidth, levelHeight, BitmapInterpolationMode.Fant);
+                            levelPixels[i] = new DataStream(levelHeight * (levelWidth * 4), true, true);
+                            scaler.CopyPixels(levelWidth * 4, (int)levelPixels[i].Length, levelPixels[i].BasePointer);
+                        }
+
+                        levels[i] = new DataRectangle(levelPixels[i].BasePointer, levelWidth * 4);
+                    }
+
+                    return device.CreateTexture2D(description, levels);
+                }
+                finally
+                {
+                    foreach (DataStream levelStream in levelPixels)
+                        levelStream?.Dispose();
+                }
             }
             catch (Exception exception)
             {
