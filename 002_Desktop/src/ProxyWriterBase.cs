@@ -310,6 +310,10 @@ internal abstract partial class ProxyWriterBase
             { continue; }
             if (methodInfo.Name == "get_SSLFingerprintCertificates")
             { continue; }
+            // An override met in a subclass is kept and its base declaration skipped.
+            MethodInfo baseDefinition = methodInfo.GetBaseDefinition();
+            if (methods.Any(x => x.GetBaseDefinition().MetadataToken == baseDefinition.MetadataToken && x.GetBaseDefinition().Module == baseDefinition.Module))
+            { continue; }
 
             // Methods carrying a MemberAttribute are still added to the list. Only their return
             // and parameter types are not collected.
@@ -328,7 +332,7 @@ internal abstract partial class ProxyWriterBase
             methods.Add(methodInfo);
         }
 
-        if (type.BaseType != typeof(object))
+        if (type.BaseType != null && type.BaseType != typeof(object))
         {
             CollectMethods(type.BaseType, methods, typesNeeded);
         }
@@ -894,6 +898,11 @@ internal abstract partial class ProxyWriterBase
         if (type == typeof(double))
         {
             return Convert.ToString((double)param.Payload, CultureInfo.InvariantCulture);
+        }
+
+        if (type == typeof(bool))
+        {
+            return (bool)param.Payload ? "true" : "false";
         }
 
         return param.Payload.ToString();
