@@ -142,22 +142,14 @@ internal sealed class TypeGraphWriter : ProxyWriterBase
         writer.Flush();
         // The buffer is rewound so the whole entry is copied from its start.
         writer.BaseStream.Seek(0L, SeekOrigin.Begin);
-        Stream stream = null;
-        // A failed entry is dropped and the remaining entries are still written.
+        Stream stream = zipArchive.CreateEntry(Path.Combine(folder, JsonConverterFactory.ResolvePropertyName(name, false) + StringResolver.GetString(1490400052)), CompressionLevel.Optimal).Open();
         try
         {
-            stream = zipArchive.CreateEntry(Path.Combine(folder, JsonConverterFactory.ResolvePropertyName(name, false) + StringResolver.GetString(1490400052)), CompressionLevel.Optimal).Open();
-            try
-            {
-                writer.BaseStream.CopyTo(stream);
-            }
-            finally
-            {
-                stream?.Dispose();
-            }
+            writer.BaseStream.CopyTo(stream);
         }
-        catch (Exception)
+        finally
         {
+            stream?.Dispose();
         }
     }
 }
