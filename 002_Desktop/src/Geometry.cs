@@ -100,9 +100,9 @@ public static class Geometry
 		double num = Vector3.Dot(a, b);
 		double num2 = a.Length();
 		double num3 = b.Length();
-		// Rounding can push the ratio slightly past ±1, and Acos then returns NaN. A zero-length
-		// input also divides by zero.
-		return Math.Acos(num / (num2 * num3));
+		// The ratio is clamped to [-1, 1] so rounding cannot make Acos return NaN. A zero-length
+		// input divides by zero.
+		return Math.Acos(Math.Max(-1.0, Math.Min(1.0, num / (num2 * num3))));
 	}
 
 	public static Vector4D ToAxisAngle(Matrix4x4 m)
