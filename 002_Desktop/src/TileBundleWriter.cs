@@ -49,7 +49,7 @@ public sealed class TileBundleWriter
             for (int i = 0; i < atlas.Tiles.Count; i++)
             {
                 TileImage image = atlas.Tiles[i];
-                TileBinding binding = bindings[image.Format];
+                TileBinding binding = bindings[image.TextureId];
                 // Indices are later written as 16-bit values. A single tile above 64000 vertices
                 // could never fit in one part, so it is rejected outright.
                 if (binding.Source.PositionData.Length > 64000)
@@ -146,8 +146,8 @@ public sealed class TileBundleWriter
             {
                 // Texture coordinates are scaled into the image, moved out of its own bounds and
                 // into its position on the atlas page, giving pixel coordinates on the page.
-                int x = (int)(coord.X * image.Pitch) - image.Bounds.X + position.Item1;
-                int y = (int)(coord.Y * image.Channels) - image.Bounds.Y + position.Item2;
+                int x = (int)(coord.X * image.ImageWidth) - image.Bounds.X + position.Item1;
+                int y = (int)(coord.Y * image.ImageHeight) - image.Bounds.Y + position.Item2;
                 screenPoints.Add(new ValueTuple<int, int>(x, y));
             }
             foreach (int index in binding.Source.Indices)

@@ -1,21 +1,21 @@
 public sealed class TileImage
 {
 	public System.Drawing.Rectangle Bounds;
-	public int Pitch;
-	public int Channels;
+	public int ImageWidth;
+	public int ImageHeight;
 	public byte[] Pixels;
-	public int Format;
-	public TileImage(byte[] pixels, int format, System.Drawing.Rectangle bounds, int pitch, int channels)
+	public int TextureId;
+	public TileImage(byte[] pixels, int textureId, System.Drawing.Rectangle bounds, int imageWidth, int imageHeight)
 	{
 		Pixels = pixels;
-		Format = format;
+		TextureId = textureId;
 		Bounds = bounds;
-		Pitch = pitch;
-		Channels = channels;
+		ImageWidth = imageWidth;
+		ImageHeight = imageHeight;
 	}
 	/// <summary>
-	/// Width and height come from Bounds; Pitch and Channels are kept apart and are not checked
-	/// against Pixels.
+	/// Width and height come from Bounds, the tile's part of the image; ImageWidth and ImageHeight
+	/// are the whole image's size and are not checked against Pixels.
 	/// </summary>
 	public int GetWidth()
 	{
