@@ -44,8 +44,8 @@ sealed class PolyBudget {
 sealed class RenderScheduler
 {
     struct Sample {
-        public bool isCached;
-        public int polyCount;
+        public bool complete;
+        public int milliseconds;
     }
     int refreshInterval;
     readonly PolyBudget budget = new PolyBudget();
@@ -62,37 +62,37 @@ sealed class RenderScheduler
     /// <summary>How many polygons may be processed each frame? More is generally better, and we have configured the setting to grow or shrink automatically.</summary>
     public int GetPolyBudget() => budget.GetBudget();
     public bool IsProgressive() => quality.IsActive();
-    public int GetPolyCount() => statistics.GetTargetFrameRate();
+    public int GetTargetFrameTime() => statistics.GetTargetFrameRate();
     public override string ToString()
     {
         string str = "{0:#,000}K tris, {1:#,000} ms call, one second? {2}";
-        return string.Format(str, GetPolyBudget()/1000, GetPolyCount(), IsProgressive());
+        return string.Format(str, GetPolyBudget()/1000, GetTargetFrameTime(), IsProgressive());
     }
     public void ResetSampler() {
         quality.Update();
     }
     public void UpdateFrame(Extent extent) {
-        int polysTotal = samples.Sum(item=>item.polyCount);
-        // Adjusts only after enough polys or more than 100 samples, so one frame's noise does not
-        // steer the budget.
-        if (polysTotal > hireWire || samples.Count > 100) {
+        int millisecondsTotal = samples.Sum(item=>item.milliseconds);
+        // Adjusts only after enough milliseconds or more than 100 samples, so one frame's noise does
+        // not steer the budget.
+        if (millisecondsTotal > hireWire || samples.Count > 100) {
             hireWire = Math.Min(hireWire * 2, 400);
-            int polysPerFrame = polysTotal / samples.Count;
-            // Finishing sooner is allowed only if every sampled call hit the cache and averaged
-            // below the current count.
-            bool wouldBeOkToCompleteSooner = samples.All(sample=>sample.isCached) && polysPerFrame < statistics.GetTargetFrameRate();
+            int averageMilliseconds = millisecondsTotal / samples.Count;
+            // Finishing sooner is allowed only if every sampled frame completed and averaged
+            // below the target frame time.
+            bool wouldBeOkToCompleteSooner = samples.All(sample=>sample.complete) && averageMilliseconds < statistics.GetTargetFrameRate();
             samples.Clear();
-            var polyCount = statistics.GetTargetFrameRate();
+            var targetMilliseconds = statistics.GetTargetFrameRate();
             bool finished = statistics.UpdateQuality(budget.GetBudget(), quality.IsActive(), wouldBeOkToCompleteSooner);
             quality.Adjust(extent, budget.GetBudget(), wouldBeOkToCompleteSooner);
-            budget.Adjust(polysPerFrame, polyCount, refreshInterval);
+            budget.Adjust(averageMilliseconds, targetMilliseconds, refreshInterval);
             // Shrinks by 30% once caught up, otherwise grows by 30%.
             if (finished) budget.Scale(statistics.useLowTarget? 0.7f : 1.3f);
         }
     }
-    public void AddSample(int polysThisCall, bool isCached)
+    public void AddSample(int milliseconds, bool complete)
     {
-        samples.Add(new Sample { polyCount = polysThisCall, isCached = isCached });
+        samples.Add(new Sample { milliseconds = milliseconds, complete = complete });
     }
     public void SetRefreshInterval(int interval)
     {
