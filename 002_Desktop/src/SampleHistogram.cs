@@ -105,10 +105,10 @@ public sealed class SampleHistogram : IDisposable
         return ValueAtCount(count + offset, secondary);
     }
 
-    public int CountBetween(float low, float high, bool secondary)
+    public int CountBetween(float upper, float lower, bool secondary)
     {
-        int lowCount = CountAbove(low, secondary);
-        int highCount = CountAbove(high, secondary);
-        return Math.Max(0, highCount - lowCount);
+        int aboveUpper = CountAbove(upper, secondary);
+        int aboveLower = CountAbove(lower, secondary);
+        return Math.Max(0, aboveLower - aboveUpper);
     }
 }
