@@ -59,8 +59,7 @@ public sealed partial class ClipVolume
     }
 
     public IEnumerable<ShapeInstance> PlanesWithoutCutter() {
-        int skip = 0;
-        return Planes.Skip(skip);
+        return Planes;
     }
 
     private static List<Line3> GetBoxPlanes(ReverseCutBox box) {
