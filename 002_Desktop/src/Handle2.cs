@@ -3,5 +3,5 @@
 /// </summary>
 internal struct Handle2
 {
-    public int bpr;
+    public int Value;
 }

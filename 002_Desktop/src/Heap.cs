@@ -70,7 +70,7 @@ internal sealed class Heap<T> where T : class
         {
             Up(position);
         }
-        return new Handle2 { bpr = handle };
+        return new Handle2 { Value = handle };
     }
 
     /// <summary>Takes out the first item; null when empty.</summary>
@@ -81,7 +81,7 @@ internal sealed class Heap<T> where T : class
             return null;
         }
         T item = items[nodes[1]];
-        qum(new Handle2 { bpr = nodes[1] });
+        qum(new Handle2 { Value = nodes[1] });
         return item;
     }
 
@@ -94,7 +94,7 @@ internal sealed class Heap<T> where T : class
     /// <summary>Removes the item of the handle.</summary>
     public void qum(Handle2 handle)
     {
-        int h = handle.bpr;
+        int h = handle.Value;
         int position = positions[h];
         int last = nodes[size--];
         if (position <= size)

@@ -130,7 +130,7 @@ internal sealed class SortedCollection<T0> where T0 : class
             Array.Resize(ref items, capacity);
         }
         items[i] =  item;
-        return new Handle2 { bpr = -(i + 1) };
+        return new Handle2 { Value = -(i + 1) };
     }
 
     public T0 PopMax()
@@ -170,7 +170,7 @@ internal sealed class SortedCollection<T0> where T0 : class
 
     public void Remove(Handle2 handle)
     {
-        int i = handle.bpr;
+        int i = handle.Value;
         if (i >= 0)
         {
             heap.qum(handle);
