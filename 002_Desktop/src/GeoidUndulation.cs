@@ -126,20 +126,20 @@ internal static class GeoidUndulation
 			// After the first pass of the loop a2 equals (a/r)^i for degree i.
 			a2 *= 6378137.0 / radius;
 			num5++;
-			double num6 = legendre[num5] * GeoidCoefficients.bur[num5];
-			double num7 = legendre[num5] * GeoidCoefficients.bup[num5];
+			double num6 = legendre[num5] * GeoidCoefficients.PotentialCos[num5];
+			double num7 = legendre[num5] * GeoidCoefficients.CorrectionCos[num5];
 			for (int j = 1; j <= i; j++)
 			{
 				num5++;
-				double num8 = GeoidCoefficients.bup[num5] * cosTerms[j] + GeoidCoefficients.buq[num5] * sinTerms[j];
-				double num9 = GeoidCoefficients.bur[num5] * cosTerms[j] + GeoidCoefficients.bus[num5] * sinTerms[j];
+				double num8 = GeoidCoefficients.CorrectionCos[num5] * cosTerms[j] + GeoidCoefficients.CorrectionSin[num5] * sinTerms[j];
+				double num9 = GeoidCoefficients.PotentialCos[num5] * cosTerms[j] + GeoidCoefficients.bus[num5] * sinTerms[j];
 				num7 += legendre[num5] * num8;
 				num6 += legendre[num5] * num9;
 			}
 			num4 += num7;
 			num2 += num6 * a2;
 		}
-		num4 += GeoidCoefficients.bup[1] + legendre[2] * GeoidCoefficients.bup[2] + legendre[3] * (GeoidCoefficients.bup[3] * cosTerms[1] + GeoidCoefficients.buq[3] * sinTerms[1]);
+		num4 += GeoidCoefficients.CorrectionCos[1] + legendre[2] * GeoidCoefficients.CorrectionCos[2] + legendre[3] * (GeoidCoefficients.CorrectionCos[3] * cosTerms[1] + GeoidCoefficients.CorrectionSin[3] * sinTerms[1]);
 		// The gravity and radius from ToGeocentric scale the summed series here.
 		return num2 * 3.986004418E+14 / (gravity * radius) + num4 / 100.0 - 0.53;
 	}
