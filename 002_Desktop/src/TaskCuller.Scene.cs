@@ -19,7 +19,7 @@ public sealed partial class TaskCuller
 	/// Sizes the buckets for a scene: every bucket can take all items. The see-through items
 	/// follow the opaque ones.
 	/// </summary>
-	public void bzv(Containers scene)
+	public void SizeBuckets(Containers scene)
 	{
 		ReleaseBuckets();
 		int[] counts = new int[Enum.GetValues(typeof(PassKind)).Length * 6];

@@ -114,7 +114,7 @@ public sealed class ViewportRenderer : IRenderable2
 
         this.containers = scene;
         this.transparencyPass.Configure(scene);
-        this.culler.bzv(scene);
+        this.culler.SizeBuckets(scene);
         this.drawStage.pzg(this.culler.Buckets.MaxItems);
         this.cutlineBinding = null;
         this.renderer.yzf(scene);
