@@ -91,7 +91,7 @@ internal struct OrbitFilter
 
     public DilutionOfPrecision ScaleY() { return new DilutionOfPrecision((float)scaleY); }
 
-    public GeoPoint2 ProjectVelocity() { return velocity.cdn(category); }
+    public GeoPoint2 ProjectVelocity() { return velocity.ToGeodeticPoint(category); }
 
     public bool IsStatic() { return !position.cdm(); }
 
@@ -99,7 +99,7 @@ internal struct OrbitFilter
 
     public GeoPoint2 ProjectPosition()
     {
-        return position.cdn(category);
+        return position.ToGeodeticPoint(category);
     }
 
     public void Reset(GeoPoint2 _viewPort)
@@ -148,22 +148,22 @@ internal struct OrbitFilter
         );
         // The previous estimate is moved along by the time since the last update to measure how
         // far the prediction drifts.
-        GeoPoint2 _clientViewport = position.cdn(category);
+        GeoPoint2 _clientViewport = position.ToGeodeticPoint(category);
         _clientViewport = _clientViewport.dft(
             _axisOfViewingRotationConvention,
             _axisOrder.bot(elapsed), category);
         Vector32 _clientComponents = _clientViewport.dfm();
         Vector32 _clientDifference = new Vector32(
-            Altitude.pam((_clientComponents.cdi().ozb()) - (velocity.cdi().ozb())),
-            Altitude.pam((_clientComponents.cdj().ozb()) - (velocity.cdj().ozb())),
-            Altitude.pam((_clientComponents.cdk().ozb()) - (velocity.cdk().ozb()))
+            Altitude.pam((_clientComponents.GetX().ozb()) - (velocity.GetX().ozb())),
+            Altitude.pam((_clientComponents.GetY().ozb()) - (velocity.GetY().ozb())),
+            Altitude.pam((_clientComponents.GetZ().ozb()) - (velocity.GetZ().ozb()))
         );
         // Absolute drift per axis becomes the diagonal noise added to the compensation below.
         rotationPerturbation = new Matrix3
         (
-            System.Math.Abs(_clientDifference.cdi().ozb()), 0, 0,
-            0, System.Math.Abs(_clientDifference.cdj().ozb()), 0,
-            0, 0, System.Math.Abs(_clientDifference.cdk().ozb())
+            System.Math.Abs(_clientDifference.GetX().ozb()), 0, 0,
+            0, System.Math.Abs(_clientDifference.GetY().ozb()), 0,
+            0, 0, System.Math.Abs(_clientDifference.GetZ().ozb())
         );
         velocity = _viewPort.dfm(category);
         // Predict step: position is carried forward by positionPerturbation plus the transformed
@@ -171,9 +171,9 @@ internal struct OrbitFilter
         Vector32 _rotation = (positionPerturbation.Transform(position));
         Vector32 _translation = (translationPerturbation.Transform(translation));
         position = new Vector32(
-            Altitude.pam(_rotation.cdi().ozb() + _translation.cdi().ozb()),
-            Altitude.pam(_rotation.cdj().ozb() + _translation.cdj().ozb()),
-            Altitude.pam(_rotation.cdk().ozb() + _translation.cdk().ozb())
+            Altitude.pam(_rotation.GetX().ozb() + _translation.GetX().ozb()),
+            Altitude.pam(_rotation.GetY().ozb() + _translation.GetY().ozb()),
+            Altitude.pam(_rotation.GetZ().ozb() + _translation.GetZ().ozb())
         );
         // Compensation is propagated through the same matrix and widened by the drift noise, so
         // prediction must come before correction.
@@ -184,18 +184,18 @@ internal struct OrbitFilter
         Vector32 _rotationalDifference = scalePerturbation.Transform(position);
         Vector32 _componentsRotationalDifference = new Vector32
         (
-            Altitude.pam(velocity.cdi().ozb() - _rotationalDifference.cdi().ozb()),
-            Altitude.pam(velocity.cdj().ozb() - _rotationalDifference.cdj().ozb()),
-            Altitude.pam(velocity.cdk().ozb() - _rotationalDifference.cdk().ozb())
+            Altitude.pam(velocity.GetX().ozb() - _rotationalDifference.GetX().ozb()),
+            Altitude.pam(velocity.GetY().ozb() - _rotationalDifference.GetY().ozb()),
+            Altitude.pam(velocity.GetZ().ozb() - _rotationalDifference.GetZ().ozb())
         );
         // Correction: the gap between the new reading and the predicted one, scaled by the gain,
         // is added to position.
         Vector32 _scaleCompensationRotation = _resultingScaleCompensation.Transform(_componentsRotationalDifference);
         position = new Vector32
         (
-            Altitude.pam(position.cdi().ozb() + _scaleCompensationRotation.cdi().ozb()),
-            Altitude.pam(position.cdj().ozb() + _scaleCompensationRotation.cdj().ozb()),
-            Altitude.pam(position.cdk().ozb() + _scaleCompensationRotation.cdk().ozb())
+            Altitude.pam(position.GetX().ozb() + _scaleCompensationRotation.GetX().ozb()),
+            Altitude.pam(position.GetY().ozb() + _scaleCompensationRotation.GetY().ozb()),
+            Altitude.pam(position.GetZ().ozb() + _scaleCompensationRotation.GetZ().ozb())
         );
         // Compensation shrinks by the part the reading explained.
         scaleCompensation -= _resultingScaleCompensation * scalePerturbation * scaleCompensation;

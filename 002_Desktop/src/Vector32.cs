@@ -107,11 +107,11 @@ internal struct Vector32 : IFormattable, IEquatable<Vector32>, IXmlSerializable
     /// Gets a value that indicates whether the distances are all empty.
     /// </summary>
     /// <returns><b>True</b> if all distances are empty; otherwise, <b>false</b>.</returns>
-    public Altitude cdi() => X();
-    public Altitude cdj() => Y();
-    public Altitude cdk() => Z();
+    public Altitude GetX() => X();
+    public Altitude GetY() => Y();
+    public Altitude GetZ() => Z();
     public bool cdm() => HasValue();
-    public GeoPoint2 cdn(ErrorCategory ellipsoid) => ToGeodetic(ellipsoid);
+    public GeoPoint2 ToGeodeticPoint(ErrorCategory ellipsoid) => ToGeodetic(ellipsoid);
 
     public bool HasValue()
     {
