@@ -105,7 +105,7 @@ internal static class GeoTransformMath
         // Points already marked +infinity keep that mark. The offset is added here and the
         // target's is subtracted after the datum step, so the datum step works on longitudes
         // measured from one common meridian.
-        double meridianShift = source.hmx().rqt().yxg() * source.hmx().rqx().cvc();
+        double meridianShift = source.hmx().rqt().yxg() * source.hmx().rqx().GetRadians();
         if (meridianShift != 0D)
         {
             for (int i = startIndex; i < endIndex; i++)
@@ -129,7 +129,7 @@ internal static class GeoTransformMath
         {
             datumShift.Interpolate(source, target, xy, z, startIndex, endIndex);
         }
-        meridianShift = target.hmx().rqt().yxg() * target.hmx().rqx().cvc();
+        meridianShift = target.hmx().rqt().yxg() * target.hmx().rqx().GetRadians();
         if (meridianShift != 0D)
         {
             for (int i = startIndex; i < endIndex; i++)

@@ -13,7 +13,7 @@ internal sealed class SectionFooter : RandomizableObject, ILocatable
     public void SetName(string value) => name = value;
 
     public double GetConversionFactor() => radians;
-    public double cvc() => radians;
+    public double GetRadians() => radians;
     public void SetConversionFactor(double value) => radians = value;
 
     public string Serialize()
