@@ -56,9 +56,9 @@ internal sealed class GeoTransform
             // The correction is looked up at the unconverted point with X and Y swapped back,
             // reading route.Reversed.
             Vector2D correction = ApplyGridCorrection(record.Segments, new Vector2D(points[index].Y, points[index].X), true);
-            // Correction and offset are added first, then the sum is scaled by czr. Example:
-            // offset (10, 0), correction (0.5, 0), czp 1 and czr 2 give (23, 0).
-            Vector2D shifted = (offset + correction + new Vector2D(record.Stats?.czp ?? 0.0, record.Stats?.czq ?? 0.0)) * (record.Stats?.czr ?? 1.0);
+            // Correction and offset are added first, then the sum is scaled by Scale. Example:
+            // offset (10, 0), correction (0.5, 0), OffsetX 1 and Scale 2 give (23, 0).
+            Vector2D shifted = (offset + correction + new Vector2D(record.Stats?.OffsetX ?? 0.0, record.Stats?.OffsetY ?? 0.0)) * (record.Stats?.Scale ?? 1.0);
             Vector2D rotated = RotateForward(record, shifted);
             // Meters scales last, after the rotation and the optional axis swap.
             Vector2D scaled = ApplyAxisOrder(record, rotated) * record.Meters;
@@ -71,7 +71,7 @@ internal sealed class GeoTransform
     }
 
     /// <summary>
-    /// The Vector3 Y (height) is dropped. A zero Meters or czr yields Infinity or NaN rather than
+    /// The Vector3 Y (height) is dropped. A zero Meters or Scale yields Infinity or NaN rather than
     /// an exception.
     /// </summary>
     public static List<Vector2D> UnprojectPoints(MeasurementRecord record, List<Vector3> points, Func<double[], string, string, double[]> convert)
@@ -88,7 +88,7 @@ internal sealed class GeoTransform
             // The axis swap is its own inverse, so the same helper undoes it. It runs before the
             // back rotation because projection swaps after rotating.
             Vector2D rotated = ApplyAxisOrder(record, scaled);
-            Vector2D shifted = RotateBackward(record, rotated) * (1.0 / (record.Stats?.czr ?? 1.0)) - new Vector2D(record.Stats?.czp ?? 0.0, record.Stats?.czq ?? 0.0);
+            Vector2D shifted = RotateBackward(record, rotated) * (1.0 / (record.Stats?.Scale ?? 1.0)) - new Vector2D(record.Stats?.OffsetX ?? 0.0, record.Stats?.OffsetY ?? 0.0);
             // Here the correction is read from route.Waypoints at the already shifted point, then
             // subtracted.
             Vector2D correction = ApplyGridCorrection(record.Segments, shifted, false);
@@ -136,12 +136,12 @@ internal sealed class GeoTransform
     }
 
     /// <summary>
-    /// czs is in radians. RotateBackward by the same angle undoes this, so both must read the same
+    /// Rotation is in radians. RotateBackward by the same angle undoes this, so both must read the same
     /// value.
     /// </summary>
     private static Vector2D RotateForward(MeasurementRecord record, Vector2D point)
     {
-        double angle = record.Stats?.czs ?? 0.0;
+        double angle = record.Stats?.Rotation ?? 0.0;
         double x = point.X * Math.Cos(angle) + point.Y * Math.Sin(angle);
         double y = point.Y * Math.Cos(angle) - point.X * Math.Sin(angle);
         return new Vector2D(x, y);
@@ -149,19 +149,19 @@ internal sealed class GeoTransform
 
     private static Vector2D RotateBackward(MeasurementRecord record, Vector2D point)
     {
-        double angle = record.Stats?.czs ?? 0.0;
+        double angle = record.Stats?.Rotation ?? 0.0;
         double x = point.X * Math.Cos(angle) - point.Y * Math.Sin(angle);
         double y = point.X * Math.Sin(angle) + point.Y * Math.Cos(angle);
         return new Vector2D(x, y);
     }
 
     /// <summary>
-    /// Swaps only when czt is exactly true. A null Stats or a null or false flag leaves the point
+    /// Swaps only when SwapAxes is exactly true. A null Stats or a null or false flag leaves the point
     /// unchanged.
     /// </summary>
     private static Vector2D ApplyAxisOrder(MeasurementRecord record, Vector2D point)
     {
-        if (record.Stats?.czt != true)
+        if (record.Stats?.SwapAxes != true)
         {
             return point;
         }

@@ -1,13 +1,13 @@
 /// <summary>
 /// Plane adjustment of a georeference, as MeasurementRecord.ApplySample fills it from the
-/// settings: offset (czp, czq), scale (czr), rotation in radians (czs) and whether the axes swap
-/// (czt).
+/// settings: offset (OffsetX, OffsetY), scale (Scale), rotation in radians (Rotation) and whether the axes swap
+/// (SwapAxes).
 /// </summary>
 internal sealed class SampleStats
 {
-    public double czp;
-    public double czq;
-    public double czr = 1;
-    public double czs;
-    public bool czt;
+    public double OffsetX;
+    public double OffsetY;
+    public double Scale = 1;
+    public double Rotation;
+    public bool SwapAxes;
 }

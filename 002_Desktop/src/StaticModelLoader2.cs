@@ -60,10 +60,10 @@ sealed class MeasurementRecord
     {
         Stats = new SampleStats
         {
-            czr = settings.GetRadius(),
-            czt = settings.GetIsVisible(),
-            czq = settings.GetOffsetY(),
-            czp = settings.GetAngle()
+            Scale = settings.GetRadius(),
+            SwapAxes = settings.GetIsVisible(),
+            OffsetY = settings.GetOffsetY(),
+            OffsetX = settings.GetAngle()
         };
     }
 
