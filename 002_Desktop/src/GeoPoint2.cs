@@ -94,10 +94,10 @@ internal struct GeoPoint2 : IFormattable, IEquatable<GeoPoint2>, IGeoValue<GeoPo
         return m_Coordinate.GetLatitude();
     }
 
-    public Vector32 dfm() => ToCoordinate();
-    public Vector32 dfm(ErrorCategory category) => ToCoordinate(category);
-    public bool dfr() => !IsDefined();
-    public GeoPoint2 dft(Altitude2 system, Altitude altitude, ErrorCategory category) => Transform(system, altitude, category);
+    public Vector32 ToCartesian() => ToCoordinate();
+    public Vector32 ToCartesian(ErrorCategory category) => ToCoordinate(category);
+    public bool IsUndefined() => !IsDefined();
+    public GeoPoint2 MoveAlongBearing(Altitude2 system, Altitude altitude, ErrorCategory category) => Transform(system, altitude, category);
 
     public Vector32 ToCoordinate()
     {

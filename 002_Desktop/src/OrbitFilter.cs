@@ -65,9 +65,9 @@ internal struct OrbitFilter
         elapsed = TimeSpan.MaxValue;
         lastUpdate = DateTime.MinValue;
 
-        // The filter is seeded only when the viewport passes the dfr check; otherwise position
+        // The filter is seeded only when the viewport passes the IsUndefined check; otherwise position
         // stays as given.
-        if (!_viewPort.dfr()) { Reset(_viewPort); }
+        if (!_viewPort.IsUndefined()) { Reset(_viewPort); }
     }
 
     public TimeSpan ElapsedTime() { return elapsed; }
@@ -107,7 +107,7 @@ internal struct OrbitFilter
         // Reset maps the reading back through the inverse of scalePerturbation, so that matrix
         // must be invertible.
         Matrix3 perturbation = Matrix3.Inverse(scalePerturbation);
-        velocity = _viewPort.dfm(category);
+        velocity = _viewPort.ToCartesian(category);
         position = (perturbation * velocity);
         scaleCompensation = (perturbation * pointsPerturbation * Matrix3.Inverse(Matrix3.Transpose(scalePerturbation)));
         lastUpdate = DateTime.Now;
@@ -149,10 +149,10 @@ internal struct OrbitFilter
         // The previous estimate is moved along by the time since the last update to measure how
         // far the prediction drifts.
         GeoPoint2 _clientViewport = position.ToGeodeticPoint(category);
-        _clientViewport = _clientViewport.dft(
+        _clientViewport = _clientViewport.MoveAlongBearing(
             _axisOfViewingRotationConvention,
             _axisOrder.bot(elapsed), category);
-        Vector32 _clientComponents = _clientViewport.dfm();
+        Vector32 _clientComponents = _clientViewport.ToCartesian();
         Vector32 _clientDifference = new Vector32(
             Altitude.pam((_clientComponents.GetX().ozb()) - (velocity.GetX().ozb())),
             Altitude.pam((_clientComponents.GetY().ozb()) - (velocity.GetY().ozb())),
@@ -165,7 +165,7 @@ internal struct OrbitFilter
             0, System.Math.Abs(_clientDifference.GetY().ozb()), 0,
             0, 0, System.Math.Abs(_clientDifference.GetZ().ozb())
         );
-        velocity = _viewPort.dfm(category);
+        velocity = _viewPort.ToCartesian(category);
         // Predict step: position is carried forward by positionPerturbation plus the transformed
         // translation.
         Vector32 _rotation = (positionPerturbation.Transform(position));
