@@ -46,18 +46,18 @@ internal class EventPayload : FormattableBase, IEquatable<EventPayload>
 
 	// The sentence classes call these members by their short names.
 	protected static CultureInfo drr => Culture;
-	protected void drw() => AppendChecksum();
-	protected Altitude2 dry(int index) => ParseTextCode(index);
-	protected DilutionOfPrecision drz(int index) => ParseQuantity(index);
-	protected Altitude dsa(int index, DotSpatial.Positioning.DistanceUnit unit) => ParseDistance(index, unit);
-	protected Phase dsb(int index, bool isPlusOne) => ParseQualityLevel(index, isPlusOne);
-	protected Kind dsc(int index) => ParseStatusCode(index);
-	protected Algorithm dsd(int index) => ParseIndicatorType(index);
-	protected Coordinate2D dsf(int latitudeIndex, int northSouthIndex, int longitudeIndex, int eastWestIndex) => ParsePositionFix(latitudeIndex, northSouthIndex, longitudeIndex, eastWestIndex);
-	protected Clock dsg(int index, DotSpatial.Positioning.SpeedUnit unit) => ParseSpeed(index, unit);
-	protected TimeSpan dsi(int index) => ParseTimeOfDay(index);
-	protected string[] dsj() => GetFields();
-	protected void dss(string content) => SetSentence(content);
+	protected void AddChecksum() => AppendChecksum();
+	protected Altitude2 ReadTextCode(int index) => ParseTextCode(index);
+	protected DilutionOfPrecision ReadQuantity(int index) => ParseQuantity(index);
+	protected Altitude ReadDistance(int index, DotSpatial.Positioning.DistanceUnit unit) => ParseDistance(index, unit);
+	protected Phase ReadQualityLevel(int index, bool isPlusOne) => ParseQualityLevel(index, isPlusOne);
+	protected Kind ReadStatusCode(int index) => ParseStatusCode(index);
+	protected Algorithm ReadIndicatorType(int index) => ParseIndicatorType(index);
+	protected Coordinate2D ReadPositionFix(int latitudeIndex, int northSouthIndex, int longitudeIndex, int eastWestIndex) => ParsePositionFix(latitudeIndex, northSouthIndex, longitudeIndex, eastWestIndex);
+	protected Clock ReadSpeed(int index, DotSpatial.Positioning.SpeedUnit unit) => ParseSpeed(index, unit);
+	protected TimeSpan ReadTimeOfDay(int index) => ParseTimeOfDay(index);
+	protected string[] GetFieldValues() => GetFields();
+	protected void SetText(string content) => SetSentence(content);
 
 	public void AppendChecksum()
 	{

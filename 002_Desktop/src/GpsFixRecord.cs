@@ -65,27 +65,27 @@ internal sealed class GpsFixRecord : EventPayload, IRecordSerializer, IRecordFor
         
         // The built text is stored first and then parsed back, so the fields reflect exactly what
         // the sentence contains.
-        dss(text.ToString());
+        SetText(text.ToString());
         ParseFields();
-        drw();
+        AddChecksum();
     }
 
     private void ParseFields()
     {
-        var words = dsj();
+        var words = GetFieldValues();
         int wordCount = words.Length;
-        SetTime(dsi(0));
-        SetSource(dsf(1, 2, 3, 4));
-        SetFixType(dsd(5));
+        SetTime(ReadTimeOfDay(0));
+        SetSource(ReadPositionFix(1, 2, 3, 4));
+        SetFixType(ReadIndicatorType(5));
         SetSatelliteCount(-1);
         if (wordCount >= 7)
         {
             if (words[6].Length != 0)
                 SetSatelliteCount(int.Parse(words[6], drr));
         }
-        SetQuality(drz(7));
-        SetPrimary(dsa(8, DotSpatial.Positioning.DistanceUnit.Meters));
-        SetSecondary(dsa(10, DotSpatial.Positioning.DistanceUnit.Meters));
+        SetQuality(ReadQuantity(7));
+        SetPrimary(ReadDistance(8, DotSpatial.Positioning.DistanceUnit.Meters));
+        SetSecondary(ReadDistance(10, DotSpatial.Positioning.DistanceUnit.Meters));
 
         // Age and sequence are read only when both words are present and non-empty. The
         // inner emptiness checks are therefore always true.

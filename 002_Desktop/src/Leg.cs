@@ -25,9 +25,9 @@ internal sealed class Leg : EventPayload, IAltitudeProvider, GroupReply, IDistan
     private void Initialize()
     {
         Altitude2 reference;
-        string[] tags = dsj();
+        string[] tags = GetFieldValues();
         int num = tags.Length;
-        SetAltitude(dry(0));
+        SetAltitude(ReadTextCode(0));
         // The distance is only derived when field 2 is present and non-empty; for example 120.5
         // minus an altitude of 100 gives 20.5. Otherwise the default from Latitude is used.
         if (num >= 3 && tags[2].Length != 0)
@@ -39,12 +39,12 @@ internal sealed class Leg : EventPayload, IAltitudeProvider, GroupReply, IDistan
         else
             SetDistance(Latitude.ksm);
 
-        SetSpeed(dsg(4, SpeedUnit.Knots));
+        SetSpeed(ReadSpeed(4, SpeedUnit.Knots));
         // A missing or zero knots value falls back to field 6 in km/h, but only if that field is
         // present, so a zero knots reading stays when field 6 is missing.
         if (GetSpeed() == Clock.bnz || GetSpeed().boa() == 0.0)
         {
-            var fallback = dsg(6, SpeedUnit.KilometersPerHour);
+            var fallback = ReadSpeed(6, SpeedUnit.KilometersPerHour);
             if (fallback != Clock.bnz)
                 SetSpeed(fallback);
         }

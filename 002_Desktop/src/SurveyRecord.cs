@@ -71,10 +71,10 @@ internal sealed class SurveyRecord : EventPayload, IReadingSource, IQualitySourc
         empty.Append(bias.GetValue().ToString(drr));
         empty.Append(',');
         empty.Append(variance.GetValue().ToString(drr));
-        dss(empty.ToString());
-        // Initialize must run after dss so it parses the new text rather than stale tags.
+        SetText(empty.ToString());
+        // Initialize must run after SetText so it parses the new text rather than stale tags.
         Initialize();
-        drw();
+        AddChecksum();
     }
 
     internal SurveyRecord(string zresxName, string text, string[] tags, string oid)
@@ -146,10 +146,10 @@ internal sealed class SurveyRecord : EventPayload, IReadingSource, IQualitySourc
 
     private void Initialize()
     {
-        var tags = dsj();
+        var tags = GetFieldValues();
         var num = tags.Length;
-        SetValidity(dsc(0));
-        SetQuality(dsb(1, true));
+        SetValidity(ReadStatusCode(0));
+        SetQuality(ReadQualityLevel(1, true));
         // Without a satellite field, readings stays unset and GetReadings returns null.
         if (num >= 3)
         {
@@ -162,8 +162,8 @@ internal sealed class SurveyRecord : EventPayload, IReadingSource, IQualitySourc
                     readings.Add(new Filter2(int.Parse(tags[index], drr)));
         }
 
-        SetMean(drz(14));
-        SetBias(drz(15));
-        SetVariance(drz(16));
+        SetMean(ReadQuantity(14));
+        SetBias(ReadQuantity(15));
+        SetVariance(ReadQuantity(16));
     }
 }
