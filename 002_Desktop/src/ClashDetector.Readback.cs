@@ -7,7 +7,7 @@ internal sealed partial class ClashDetector
         /// <summary>
         /// The per-pair results the detection pass wrote into buffer A (second false) or B.
         /// </summary>
-        public int[] eas(bool second)
+        public int[] ReadResults(bool second)
         {
             return GraphicsDevice.Context11.ReadBuffer<int>(second ? _resultsBufferB : _resultsBufferA, ActiveCount);
         }
@@ -15,7 +15,7 @@ internal sealed partial class ClashDetector
         /// <summary>
         /// The triangle counts the box pass wrote per offset (two per pair).
         /// </summary>
-        public int[] eao()
+        public int[] ReadTriangleCounts()
         {
             return GraphicsDevice.Context11.ReadBuffer<int>(_offsetsBuffer, _offsetCount);
         }
@@ -23,7 +23,7 @@ internal sealed partial class ClashDetector
         /// <summary>
         /// The two triangles of the self test, nine floats each.
         /// </summary>
-        public float[] eap()
+        public float[] ReadSelfTestTriangles()
         {
             return GraphicsDevice.Context11.ReadBuffer<float>(_debugBuffer, 18);
         }
@@ -34,7 +34,7 @@ internal sealed partial class ClashDetector
         /// <summary>
         /// The number of meshlet pairs the prepass found: the first word of the pair list.
         /// </summary>
-        public uint ebj()
+        public uint ReadPairCount()
         {
             return GraphicsDevice.Context11.ReadBuffer<uint>(_extraBuffer, 1)[0];
         }
@@ -42,7 +42,7 @@ internal sealed partial class ClashDetector
         /// <summary>
         /// Per edge slot the contact count and box, and the pair list sized for capacity pairs.
         /// </summary>
-        public ContactMap ebk(int capacity)
+        public ContactMap ReadContactMap(int capacity)
         {
             int count = _primaryBuffer.Description.ByteWidth / 4;
             return new ContactMap

@@ -125,7 +125,7 @@ internal sealed partial class ClashDetector
             }
             DateTime now = DateTime.Now;
             DateTime now2 = DateTime.Now;
-            MergeMaxInto(buff.eas(flag), dictionary);
+            MergeMaxInto(buff.ReadResults(flag), dictionary);
             DateTime now3 = DateTime.Now;
             DateTime now4 = DateTime.Now;
             List<Node> list = new List<Node>();
@@ -151,8 +151,8 @@ internal sealed partial class ClashDetector
             num4 = timeSpan.TotalMilliseconds;
             flag = !flag;
         }
-        MergeMaxInto(buff.eas(flag), dictionary);
-        MergeMaxInto(buff.eas(!flag), dictionary);
+        MergeMaxInto(buff.ReadResults(flag), dictionary);
+        MergeMaxInto(buff.ReadResults(!flag), dictionary);
         int[] array3 = new int[buff.ActiveCount];
         for (int k = 0; k < buff.ActiveCount; k++)
         {
@@ -538,7 +538,7 @@ internal sealed partial class ClashDetector
                                         GraphicsDevice.Context11.Dispatch(num12, 1, 1);
                                         GraphicsDevice.Context11.Flush();
                                     }
-                                    int[] array = passContext.Workspace.eao();
+                                    int[] array = passContext.Workspace.ReadTriangleCounts();
                                     if (limited)
                                     {
                                         ModelDumpWriter.WriteModelDump(directory, bundle);
@@ -762,7 +762,7 @@ internal sealed partial class ClashDetector
                             GraphicsDevice.Context11.CSSetUnorderedAccessView(6, meshletBuffers.ExtraView, -1);
                             GraphicsDevice.Context11.CSSetShader(Kernels.oxo(ShaderKind.CSMeshletOBBIntersectionPrepass));
                             boxDispatcher.DispatchBoxes(ref detectorHandle, ref paramsHolder, ref bufferHolder);
-                            int num5 = (int)meshletBuffers.ebj();
+                            int num5 = (int)meshletBuffers.ReadPairCount();
                             if (num5 > pairCapacity)
                             {
                                 ChunkOffset chunkOffset = new ChunkOffset();
@@ -788,7 +788,7 @@ internal sealed partial class ClashDetector
                                 GraphicsDevice.Context11.Dispatch(num8, 1, 1);
                                 GraphicsDevice.Context11.Flush();
                             }
-                            ContactMap contactMap = meshletBuffers.ebk(pairCapacity);
+                            ContactMap contactMap = meshletBuffers.ReadContactMap(pairCapacity);
                             if (contactMap.nxd.Any((int _k) => _k == -1))
                             {
                                 throw new BuildException(StringResolver.GetString(1490419242));
@@ -1119,7 +1119,7 @@ internal sealed partial class ClashDetector
 
         public void RunSelfTest()
         {
-            float[] values = eap();
+            float[] values = ReadSelfTestTriangles();
             Vector34 firstA = new Vector34(values[0], values[1], values[2]);
             Vector34 firstB = new Vector34(values[3], values[4], values[5]);
             Vector34 firstC = new Vector34(values[6], values[7], values[8]);

@@ -45,7 +45,7 @@ public class ClashTests : IDisposable
             context.UpdateSubresource(new[] { 8, 16, 40, 64 }, workspace.OutputViewA.Resource);
             context.UpdateSubresource(new[] { 0, 2, 0 }, workspace.OutputViewE.Resource);
             context.UpdateSubresource(new[] { 1, 0, 0 }, workspace.OutputViewF.Resource);
-            Assert.Equal(new[] { 8, 16, 40, 64 }, workspace.eao());
+            Assert.Equal(new[] { 8, 16, 40, 64 }, workspace.ReadTriangleCounts());
 
             var pairs = new List<Node> { new Node { kzp = 0 }, new Node { kzp = 1 }, new Node { kzp = 2, kzq = 8 } };
             Assert.Equal(new[] { 1, 2, 0 }, detector.DispatchCandidatePairs(pairs, workspace, 0, second => { }));
