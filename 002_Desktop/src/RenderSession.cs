@@ -142,7 +142,7 @@ public sealed class RenderSession : IDisposable
             tessellation = tessellator.TessellatePair(pair, 0.1f, maxDistance, cancel);
             primaryDeviation = projection.mlu(tessellation.PrimaryIndex, pair.Second, maxDistance, cancel);
             secondaryDeviation = projection.mlu(tessellation.SecondaryIndex, pair.First, maxDistance, cancel);
-            double deviation = shaderProgram.elh(primaryDeviation.Concat(secondaryDeviation), cancel.Options);
+            double deviation = shaderProgram.GetMaxDistance(primaryDeviation.Concat(secondaryDeviation), cancel.Options);
             if (settings != null)
             {
                 Collection<BufferPair> primaryPairs = new Collection<BufferPair>(tessellation.PrimaryIndex.Zip(primaryDeviation, (buffer, values) => new BufferPair(buffer, values)));

@@ -10,7 +10,7 @@ public sealed partial class ShaderProgramHolder
     /// distance) and keeps the largest as an atomic maximum over float bits, read back at the end;
     /// 0 when none was written.
     /// </summary>
-    public double elh(IEnumerable<UintGpuBuffer> distances, SolverOptions options)
+    public double GetMaxDistance(IEnumerable<UintGpuBuffer> distances, SolverOptions options)
     {
         ID3D11DeviceContext context = GraphicsDevice.Context11;
         using (ID3D11Buffer result = GraphicsDevice.Device11.CreateBuffer(new uint[1], BindFlags.UnorderedAccess))

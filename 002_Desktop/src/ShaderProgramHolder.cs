@@ -11,7 +11,7 @@ public sealed partial class ShaderProgramHolder : System.IDisposable
     private readonly ShaderLibrary<EmptyEnum, EmptyEnum, ProgramKind> CSShader;
 
     /// <summary>
-    /// The constants of one dispatch of elh (ShaderProgramHolder.MaxDistance.cs).
+    /// The constants of one dispatch of GetMaxDistance (ShaderProgramHolder.MaxDistance.cs).
     /// </summary>
     private ConstantBufferData CS_buffer;
 
