@@ -33,7 +33,7 @@ public sealed class PackageUpdater {
             }
 
             token.ThrowIfCancellationRequested();
-            UpdateTelemetry.ffa(null, default(UpdateTelemetry.TelemetryLevel));
+            UpdateTelemetry.LogStarted(null, default(UpdateTelemetry.TelemetryLevel));
             Uri uri = new(info.GetSecondaryName());
             PackageManager packageManager = new();
             // ForceApplicationShutdown lets the update close this running app.
@@ -42,7 +42,7 @@ public sealed class PackageUpdater {
             token.ThrowIfCancellationRequested();
             return new OptionalText();
         } catch (Exception exception) {
-            UpdateTelemetry.ffb();
+            UpdateTelemetry.LogFailed();
             return new OptionalText("Error_ErrorCheckingUpdate" + exception.Message);
         }
     }

@@ -1,7 +1,7 @@
 using Serilog;
 
 /// <summary>
-/// Logs the steps of a package update: its start (ffa, with an optional message) and its failure (ffb).
+/// Logs the steps of a package update: its start (LogStarted, with an optional message) and its failure (LogFailed).
 /// </summary>
 internal static class UpdateTelemetry
 {
@@ -10,12 +10,12 @@ internal static class UpdateTelemetry
         Information,
     }
 
-    public static void ffa(string message, TelemetryLevel level)
+    public static void LogStarted(string message, TelemetryLevel level)
     {
         Log.Information("Package update started {Message} ({Level})", message, level);
     }
 
-    public static void ffb()
+    public static void LogFailed()
     {
         Log.Error("Package update failed");
     }
