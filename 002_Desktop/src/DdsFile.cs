@@ -34,21 +34,21 @@ public sealed class DdsFile {
     {
         ImageFileWriter image = new ImageFileWriter(path);
         TextureFormat format = TextureFormat.ARGB32;
-        bool hasAlpha = (image.Header.fie.fhf & 2u) != 0;
-        bool hasFourCC = (image.Header.fie.fhf & 4u) != 0;
-        bool isRgb = (image.Header.fie.fhf & 0x40) != 0;
-        bool hasAlphaPixels = (image.Header.fie.fhf & 1) != 0;
-        bool isLuminance = (image.Header.fie.fhf & 0x20000) != 0;
-        bool isRgbaOrder = image.Header.fie.fhi == 255 && image.Header.fie.fhj == 65280 && image.Header.fie.fhk == 16711680;
-        bool isBgraOrder = image.Header.fie.fhi == 16711680 && image.Header.fie.fhj == 65280 && image.Header.fie.fhk == 255;
+        bool hasAlpha = (image.Header.PixelFormat.fhf & 2u) != 0;
+        bool hasFourCC = (image.Header.PixelFormat.fhf & 4u) != 0;
+        bool isRgb = (image.Header.PixelFormat.fhf & 0x40) != 0;
+        bool hasAlphaPixels = (image.Header.PixelFormat.fhf & 1) != 0;
+        bool isLuminance = (image.Header.PixelFormat.fhf & 0x20000) != 0;
+        bool isRgbaOrder = image.Header.PixelFormat.fhi == 255 && image.Header.PixelFormat.fhj == 65280 && image.Header.PixelFormat.BlueMask == 16711680;
+        bool isBgraOrder = image.Header.PixelFormat.fhi == 16711680 && image.Header.PixelFormat.fhj == 65280 && image.Header.PixelFormat.BlueMask == 255;
         if (hasFourCC)
         {
-            switch (image.Header.fie.fhg)
+            switch (image.Header.PixelFormat.fhg)
             {
                 case 808540228:
-                    if (image.Dx10Extension.fgz != 61)
+                    if (image.Dx10Extension.DxgiFormat != 61)
                     {
-                        throw new System.NotSupportedException(string.Format(StringResolver.GetString(1490412231), image.Dx10Extension.fgz));
+                        throw new System.NotSupportedException(string.Format(StringResolver.GetString(1490412231), image.Dx10Extension.DxgiFormat));
                     }
                     format = TextureFormat.R8_UNORM;
                     break;
@@ -77,7 +77,7 @@ public sealed class DdsFile {
         }
         if (!hasFourCC && isBgraOrder)
         {
-            uint stride = image.Header.fie.fhh / 8u;
+            uint stride = image.Header.PixelFormat.fhh / 8u;
             for (uint i = 0u; i < image.PixelData.Length; i += stride)
             {
                 byte first = image.PixelData[(int)i];
@@ -90,7 +90,7 @@ public sealed class DdsFile {
             Width = (int)image.Header.fhp,
             Height = (int)image.Header.fho,
             Depth = (int)image.Header.fhr,
-            MipLevels = (int)image.Header.fhs,
+            MipLevels = (int)image.Header.MipCount,
             Format = format,
             Data = image.PixelData
         };

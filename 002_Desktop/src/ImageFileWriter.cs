@@ -22,20 +22,20 @@ internal sealed class ImageFileWriter
 			Header.fhp = reader.ReadUInt32();
 			reader.ReadUInt32();
 			Header.fhr = reader.ReadUInt32();
-			Header.fhs = reader.ReadUInt32();
+			Header.MipCount = reader.ReadUInt32();
 			// 11 reserved values, then the pixel format's own size field.
 			reader.ReadBytes(12 * 4);
-			Header.fie.fhf = reader.ReadUInt32();
-			Header.fie.fhg = reader.ReadUInt32();
-			Header.fie.fhh = reader.ReadUInt32();
-			Header.fie.fhi = reader.ReadUInt32();
-			Header.fie.fhj = reader.ReadUInt32();
-			Header.fie.fhk = reader.ReadUInt32();
+			Header.PixelFormat.fhf = reader.ReadUInt32();
+			Header.PixelFormat.fhg = reader.ReadUInt32();
+			Header.PixelFormat.fhh = reader.ReadUInt32();
+			Header.PixelFormat.fhi = reader.ReadUInt32();
+			Header.PixelFormat.fhj = reader.ReadUInt32();
+			Header.PixelFormat.BlueMask = reader.ReadUInt32();
 			// Alpha mask, four caps values and one reserved value.
 			reader.ReadBytes(6 * 4);
-			if (Header.fie.fhg == 808540228)
+			if (Header.PixelFormat.fhg == 808540228)
 			{
-				Dx10Extension.fgz = reader.ReadUInt32();
+				Dx10Extension.DxgiFormat = reader.ReadUInt32();
 				reader.ReadBytes(4 * 4);
 			}
 			PixelData = reader.ReadBytes((int)(reader.BaseStream.Length - reader.BaseStream.Position));
@@ -45,19 +45,19 @@ internal sealed class ImageFileWriter
 	/// <summary>Height, width, depth and mip count, and the pixel format.</summary>
 	public struct DdsHeader
 	{
-		public uint fho, fhp, fhr, fhs;
-		public DdsPixelFormat fie;
+		public uint fho, fhp, fhr, MipCount;
+		public DdsPixelFormat PixelFormat;
 	}
 
 	/// <summary>Flags, FourCC, bits per pixel and the red, green and blue masks.</summary>
 	public struct DdsPixelFormat
 	{
-		public uint fhf, fhg, fhh, fhi, fhj, fhk;
+		public uint fhf, fhg, fhh, fhi, fhj, BlueMask;
 	}
 
 	/// <summary>The DXGI format of a DX10 file.</summary>
 	public struct DdsHeaderDx10
 	{
-		public uint fgz;
+		public uint DxgiFormat;
 	}
 }
