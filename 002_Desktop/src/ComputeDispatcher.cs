@@ -56,7 +56,7 @@ public sealed partial class ComputeDispatcher {
 
 		internal void Build(PointCloudLayerSet layerSet) {
 			Constants.GridHeight = layerSet.GetContext().gjo();
-			Constants.GridWidth = layerSet.GetDocument().fio();
+			Constants.GridWidth = layerSet.GetDocument().GetId();
 			bool visible = false;
 			// The children selector reads the shared visible flag set by the visitor. Descent
 			// continues only below nodes whose bounds a ray hit.

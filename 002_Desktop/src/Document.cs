@@ -16,13 +16,13 @@ public sealed class Document
     }
 
     /// <summary>The capture group's id.</summary>
-    public int fio()
+    public int GetId()
     {
         return id;
     }
 
     /// <summary>The group's capture elements.</summary>
-    public List<SourceRecord> fiu()
+    public List<SourceRecord> GetRecords()
     {
         return records;
     }

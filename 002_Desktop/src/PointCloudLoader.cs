@@ -90,9 +90,9 @@ public sealed class PointCloudLoader : IDisposable
         ulong key = 1UL;
         for (int i = 0; i < count; i++)
         {
-            // Plain product that wraps on overflow, and a zero fio() value makes the key 0. Order
+            // Plain product that wraps on overflow, and a zero GetId() value makes the key 0. Order
             // of layers does not change the result.
-            key *= (ulong)layers[i].GetDocument().fio() * 6151UL;
+            key *= (ulong)layers[i].GetDocument().GetId() * 6151UL;
         }
         return key;
     }
@@ -384,12 +384,12 @@ public sealed class PointCloudLoader : IDisposable
         double nProgress = 0.0;
         // Counts all source records, including non point-cloud ones, so progress may finish below
         // 100%.
-        double nTotalSteps = documents.Aggregate(0, (int current, Document n) => current + n.fiu().Count);
+        double nTotalSteps = documents.Aggregate(0, (int current, Document n) => current + n.GetRecords().Count);
         List<PointCloudLayerSet> loadedData = new List<PointCloudLayerSet>();
         Context2 context = contextFactory();
         documents.ToList().ForEach(delegate (Document n)
         {
-            Parallel.ForEach<SourceRecord>(n.fiu(), delegate (SourceRecord file)
+            Parallel.ForEach<SourceRecord>(n.GetRecords(), delegate (SourceRecord file)
             {
                 Action action = delegate ()
                 {
