@@ -102,7 +102,7 @@ ExpiryWatcher
             }
             // Each packet is dispatched alone, in enumeration order, and the flag is set only
             // after the first dispatch has happened.
-            dispatchQueue.DispatchNow(new LogEntry[] { workpacket.fjm() }); 
+            dispatchQueue.DispatchNow(new LogEntry[] { workpacket.ToLogEntry() }); 
             hasDispatched = true;
         }
     }

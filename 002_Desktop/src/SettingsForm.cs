@@ -86,16 +86,16 @@ public sealed class SettingsForm : Form
         outsider.Controls.Add(
             CreateGroup("Logging", x =>
             {
-                x.Add(CreateCheckBox(StringResolver.GetString(1490394891), lg.fiz, v => lg.fiz = v));
+                x.Add(CreateCheckBox(StringResolver.GetString(1490394891), lg.Enabled, v => lg.Enabled = v));
                 x.Add(
                     Control(
                         "Log Level",
                         new[] { StringResolver.GetString(1490394940), StringResolver.GetString(1490394930), StringResolver.GetString(1490394825) },
                         lg.fiy,
-                        v => { lg.fiy = v; if (v == default(lg.LogSetting)) session.Reporter.fjf(); }
+                        v => { lg.fiy = v; if (v == default(lg.LogSetting)) session.Reporter.ClearLogFile(); }
                     )
                 );
-                x.Add(Control("Dump event log", lg.fjd(), v => Settings.Instance.CommandLogFile = v));
+                x.Add(Control("Dump event log", lg.GetLogFile(), v => Settings.Instance.CommandLogFile = v));
                 var syncButton = new Button { Text = "Sync" };
                 syncButton.Click += (s, e) =>
                 {

@@ -11,7 +11,7 @@ using Newtonsoft.Json;
 public sealed class lg
 {
     /// <summary>Logging is on.</summary>
-    public static bool fiz;
+    public static bool Enabled;
 
     /// <summary>What a record keeps.</summary>
     public static LogSetting fiy;
@@ -29,14 +29,14 @@ public sealed class lg
     }
 
     /// <summary>The command log file.</summary>
-    public static string fjd()
+    public static string GetLogFile()
     {
         return Settings.Instance.CommandLogFile;
     }
 
     public void AddCommand(DebugOverlay overlay, LogEntry entry, string reply)
     {
-        if (!fiz)
+        if (!Enabled)
             return;
         string[] parts = entry.Id.Split(new[] { '@' }, 3);
         overlay.PushCommand(parts.Length == 3 ? parts[1] : entry.Id);
@@ -50,7 +50,7 @@ public sealed class lg
             // One record per line, each followed by a comma: the list that the settings window's Sync
             // wraps and reads back.
             lock (fileLock)
-                File.AppendAllText(fjd(), JsonConvert.SerializeObject(record) + "," + Environment.NewLine);
+                File.AppendAllText(GetLogFile(), JsonConvert.SerializeObject(record) + "," + Environment.NewLine);
         }
         catch (Exception)
         {
@@ -58,12 +58,12 @@ public sealed class lg
     }
 
     /// <summary>Starts the command log file anew.</summary>
-    public void fjf()
+    public void ClearLogFile()
     {
         try
         {
             lock (fileLock)
-                File.Delete(fjd());
+                File.Delete(GetLogFile());
         }
         catch (Exception)
         {
@@ -80,7 +80,7 @@ public sealed class lg
 
         public string Reply;
 
-        public LogEntry fjm()
+        public LogEntry ToLogEntry()
         {
             return new LogEntry(Message);
         }
