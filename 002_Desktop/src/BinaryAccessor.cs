@@ -303,9 +303,9 @@ public sealed class BinaryAccessor {
                     @do[bb] = new Vector34(@in, @is, on) * @if;
                 }
 
-                // Only the dequantized packed values go through @as.gol. Float vectors read above
+                // Only the dequantized packed values go through @as.TransformCoordinate. Float vectors read above
                 // are returned unchanged.
-                @do[bb] = @as.gol(@do[bb]);
+                @do[bb] = @as.TransformCoordinate(@do[bb]);
             }
         }
 

@@ -30,7 +30,7 @@ public struct CameraBuffer
 
     public static CameraBuffer Identity() => new CameraBuffer(Matrix4x4.Identity());
 
-    public static CameraBuffer gnx() => Identity();
+    public static CameraBuffer CreateIdentity() => Identity();
 
     public static CameraBuffer CreateTranslation(Vector34 offset) => new CameraBuffer(Matrix4x4.Translation(offset.ToDouble()));
 
@@ -52,7 +52,7 @@ public struct CameraBuffer
     /// </summary>
     public Vector34 TransformPoint(Vector34 point) => ToDouble().TransformPoint(point.ToDouble()).ToFloatVector();
 
-    public Vector34 gol(Vector34 point) => TransformPoint(point);
+    public Vector34 TransformCoordinate(Vector34 point) => TransformPoint(point);
 
     public Vector4 TransformVector(Vector4 v) => ToDouble().Transform(new Vector4D(v.X, v.Y, v.Z, v.W)).ToVector4F();
 }

@@ -153,7 +153,7 @@ public sealed class IndexSorter
                 var point = points[indices[index]];
                 // Each point is projected through the camera before it is added to its group's
                 // box.
-                blockBounds[group].Extend(camera.gol(new Vector34((float)point.X, (float)point.Y, (float)point.Z)).ToDouble());
+                blockBounds[group].Extend(camera.TransformCoordinate(new Vector34((float)point.X, (float)point.Y, (float)point.Z)).ToDouble());
             }
             // The overall bounds are the union of all group boxes.
             bounds.Extend(blockBounds[group]);

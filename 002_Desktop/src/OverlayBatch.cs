@@ -118,7 +118,7 @@ public sealed class OverlayBatch
         // Keys are hashes, so two different meshes that collide would share one cached batch.
         if (_computeCache.TryGet(key, out var cached))
         {
-            AddSprite((BatchBase)cached, CameraBuffer.gnx(), color, depthMode);
+            AddSprite((BatchBase)cached, CameraBuffer.CreateIdentity(), color, depthMode);
             return;
         }
 
@@ -129,7 +129,7 @@ public sealed class OverlayBatch
         vertexBatch.AddVertexData(vertices, StringResolver.GetString(1490390038));
         vertexBatch.SetIndices(indices);
         _computeCache.Add(key, vertexBatch, size);
-        AddSprite((BatchBase)vertexBatch, CameraBuffer.gnx(), color, depthMode);
+        AddSprite((BatchBase)vertexBatch, CameraBuffer.CreateIdentity(), color, depthMode);
     }
 
     internal void AddContour(string text, Vector3 position, Vector2D offset, int size, Extent extent, Vector34 start, Vector34 end, bool showBorder, bool showBackground)

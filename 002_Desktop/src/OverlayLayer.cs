@@ -10,5 +10,5 @@ sealed class OverlayLayer
     /// Every entry shares the layer's context, a fresh camera buffer and the Less depth mode.
     /// </summary>
     public IEnumerable<(BatchBase batch, CameraBuffer camera, Vector4 context, OverlayDepthMode depthMode)> BuildTuples()
-        => entries.Select(p => ((BatchBase)p, CameraBuffer.gnx(), context, OverlayDepthMode.Less));
+        => entries.Select(p => ((BatchBase)p, CameraBuffer.CreateIdentity(), context, OverlayDepthMode.Less));
 }

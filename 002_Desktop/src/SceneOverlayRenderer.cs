@@ -174,7 +174,7 @@ public sealed class SceneOverlayRenderer
 		// Shapes are drawn in ascending order of the camera-space value, so blending layers them
 		// by distance.
 		var source = from x in batch.ShapeEntries
-					 orderby camera.gol(x.Item1).Z
+					 orderby camera.TransformCoordinate(x.Item1).Z
 					 select x;
 		foreach (var (position, size, texture, rotation, tint, depthMode2) in source)
 		{
@@ -192,14 +192,14 @@ public sealed class SceneOverlayRenderer
 		// Each label group is ordered by its nearest label, and the labels inside a group are
 		// sorted the same way before their text is built.
 		foreach (var (item, labels) in from x in groups
-									   orderby x.Item2.Min(y => camera.gol(y.Item2.ToFloatVector()).Z)
+									   orderby x.Item2.Min(y => camera.TransformCoordinate(y.Item2.ToFloatVector()).Z)
 									   select x)
 		{
 			var (start, _) = item;
 			var (_, end) = item;
 			GetTextRenderer().ResetBuffers();
 			foreach (var (text, anchor, offset, fontSize, labelExtent, flag, flag2) in from x in labels
-																					  orderby camera.gol(x.Item2.ToFloatVector()).Z
+																					  orderby camera.TransformCoordinate(x.Item2.ToFloatVector()).Z
 																					  select x)
 			{
 				Float2? projected = ProjectToScreen(anchor, labelExtent);

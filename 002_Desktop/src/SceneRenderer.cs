@@ -143,7 +143,7 @@ public sealed class SceneRenderer
 
         cb.Tint = new Vector4(0.3f, 0.7f, 0.3f, 1.0f);
         cb.PositionOnly = false;
-        cb.View = CameraBuffer.gnx();
+        cb.View = CameraBuffer.CreateIdentity();
         cb.World = viewProjectMatrix;
         // The light circles the vertical axis as time advances; at time 0 it is (0, 0.2, 1) before
         // normalizing.
