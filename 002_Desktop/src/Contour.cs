@@ -236,7 +236,7 @@ public sealed class Contour
 
         // The box ring repeats its first corner so that it is closed.
         var extAreaLoop = new TextLineList();
-        extAreaLoop.Add(Metrics.gqj(new double[]
+        extAreaLoop.Add(Metrics.MakeRing(new double[]
             {
             bbox.Min.X, bbox.Min.Y,
             bbox.Max.X, bbox.Min.Y,

@@ -28,7 +28,7 @@ public static class Metrics
         => (awd)Clipper.PointInPolygon(new Clipper2Lib.PointD(point.X, point.Y), ToPath(ring), precision);
 
     /// <summary>A ring of the coordinate pairs x0, y0, x1, y1, ...</summary>
-    public static Line2 gqj(double[] coordinates) => ToRing(Clipper.MakePath(coordinates));
+    public static Line2 MakeRing(double[] coordinates) => ToRing(Clipper.MakePath(coordinates));
 
     /// <summary>Signed area of a ring set: outer rings count positive, holes negative.</summary>
     public static double gpk(TextLineList rings) => Clipper.Area(ToPaths(rings));

@@ -7,7 +7,7 @@ using Xunit;
 
 public class ClipperTests
 {
-    static Line2 Ring(params double[] xy) => Metrics.gqj(xy);
+    static Line2 Ring(params double[] xy) => Metrics.MakeRing(xy);
     static TextLineList Rings(params Line2[] rings) { var r = new TextLineList(); r.AddRange(rings); return r; }
     static Contour Square(double x0, double y0, double x1, double y1, uint weight) => new Contour(Rings(Ring(x0, y0, x1, y0, x1, y1, x0, y1)), weight);
 
