@@ -275,7 +275,7 @@ internal sealed class RedBlackTree : IPoolItem<RedBlackTree>
 
     /// <summary>
     /// For each marked loop, this removes an edge shared with another marked loop when the merged
-    /// edge count stays within maxEdges and both gvr tests pass. For example, 3 + 3 - 2 = 4 is
+    /// edge count stays within maxEdges and both IsCounterClockwise tests pass. For example, 3 + 3 - 2 = 4 is
     /// allowed when maxEdges is 4.
     /// </summary>
     public void RemoveDegenerate(NodeAllocator allocator, int maxEdges) {
@@ -300,8 +300,8 @@ internal sealed class RedBlackTree : IPoolItem<RedBlackTree>
                     int count = loop.CountEdges();
                     int twinCount = twin.loop.CountEdges();
                     if (count + twinCount - 2 <= maxEdges
-                        && TriangleTests.gvr(edge.GetNextTwin().face, edge.face, twin.previous.previous.face)
-                        && TriangleTests.gvr(twin.GetNextTwin().face, twin.face, edge.previous.previous.face))
+                        && TriangleTests.IsCounterClockwise(edge.GetNextTwin().face, edge.face, twin.previous.previous.face)
+                        && TriangleTests.IsCounterClockwise(twin.GetNextTwin().face, twin.face, edge.previous.previous.face))
                     {
                         // The next edge is read from the twin before the twin is removed. Setting
                         // edge to null skips the end test for this step.

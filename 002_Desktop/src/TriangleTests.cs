@@ -7,7 +7,7 @@ using System;
 internal static class TriangleTests
 {
     /// <summary>True when u, v, w turn counter-clockwise (or lie on one line).</summary>
-    public static bool gvr(MeshOps.Face u, MeshOps.Face v, MeshOps.Face w)
+    public static bool IsCounterClockwise(MeshOps.Face u, MeshOps.Face v, MeshOps.Face w)
     {
         return u.centerX * (v.centerY - w.centerY) + v.centerX * (w.centerY - u.centerY) + w.centerX * (u.centerY - v.centerY) >= 0f;
     }
