@@ -267,7 +267,7 @@ public sealed class SceneOverlayRenderer
 				overlayEffect.Intensity = extent.czy;
 				overlayEffect.Exposure = extent.czz;
 				overlayEffect.HasUv = false;
-				offscreenPass.gzi(overlayEffect, extent);
+				offscreenPass.Draw(overlayEffect, extent);
 			}
 			GraphicsDevice.Context11.PSSetShaderResource(1, null);
 			GraphicsDevice.Context11.OMSetRenderTargets(renderTarget, null);
@@ -359,7 +359,7 @@ public sealed class SceneOverlayRenderer
 
 	public void ScheduleOffscreen(List<ResponseKey> keys, List<uint> ids, Vector3 origin)
 	{
-		offscreenPass?.gzj(keys, ids, origin, 0f);
+		offscreenPass?.Schedule(keys, ids, origin, 0f);
 	}
 
 	public void SetSceneItems(List<GpuBufferSet> items, Vector4 color)
