@@ -127,7 +127,7 @@ public sealed class CompareRenderPass : IRenderPass, IDisposable
         // int truncates, e.g. 1280.5 gives 1280.
         constants.ViewportWidth = GraphicsDevice.Context11.RSGetViewport().Width;
         constants.ViewportHeight = GraphicsDevice.Context11.RSGetViewport().Height;
-        resourceCache.hhn(clipVolume, firstBuffers, secondBuffers, GetTarget((int)constants.ViewportWidth, (int)constants.ViewportHeight), settings);
+        resourceCache.Render(clipVolume, firstBuffers, secondBuffers, GetTarget((int)constants.ViewportWidth, (int)constants.ViewportHeight), settings);
     }
 
     public void Detach(ShaderBundle context)

@@ -14,7 +14,7 @@ using Vortice.Mathematics;
 public sealed class ResourceCache2 : IDisposable
 {
     /// <summary>The settings window's Tessellation option: draws the pieces' triangles as wireframe.</summary>
-    public static bool hhd;
+    public static bool ShowWireframe;
 
     private enum VertexShader
     {
@@ -76,7 +76,7 @@ public sealed class ResourceCache2 : IDisposable
         wireframeState.Dispose();
     }
 
-    public void hhn(ClipVolume clip, Collection<BufferPair> first, Collection<BufferPair> second, OffscreenTarget target, ElementCompareRenderSettings settings)
+    public void Render(ClipVolume clip, Collection<BufferPair> first, Collection<BufferPair> second, OffscreenTarget target, ElementCompareRenderSettings settings)
     {
         ID3D11DeviceContext context = GraphicsDevice.Context11;
         context.ClearRenderTargetView(target.Targets.ColorRenderTargetView, new Color4(0f, 0f, 0f, 0f));
@@ -84,7 +84,7 @@ public sealed class ResourceCache2 : IDisposable
         context.OMSetRenderTargets(target.Targets.ColorRenderTargetView, target.Targets.DepthStencilView);
         context.OMSetBlendState(null);
         context.OMSetDepthStencilState(depthState, 0);
-        context.RSSetState(hhd ? wireframeState : target.Targets.RasterizerState);
+        context.RSSetState(ShowWireframe ? wireframeState : target.Targets.RasterizerState);
         context.IASetInputLayout(inputLayout);
         context.IASetPrimitiveTopology(PrimitiveTopology.TriangleList);
         context.VSSetShader(shaders.GetVertexShader(clip.PlaneCount() > 0 ? VertexShader.VS_DeviationClip : VertexShader.VS_Deviation));

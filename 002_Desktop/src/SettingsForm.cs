@@ -244,7 +244,7 @@ public sealed class SettingsForm : Form
         outsider.Controls.Add(
             CreateGroup("Tessellation", x =>
             {
-                x.Add(CreateCheckBox(StringResolver.GetString(1490393478), ResourceCache2.hhd, v => ResourceCache2.hhd = v));
+                x.Add(CreateCheckBox(StringResolver.GetString(1490393478), ResourceCache2.ShowWireframe, v => ResourceCache2.ShowWireframe = v));
                 x.Add(CreateCheckBox(StringResolver.GetString(1490393494), Desktop.Commands.Commands.EnableTessellatedHighlight, v =>
                 {
                     Desktop.Commands.Commands.EnableTessellatedHighlight = v;
