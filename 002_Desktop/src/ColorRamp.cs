@@ -31,12 +31,12 @@ using System.Runtime.CompilerServices;
     /// <summary>
     /// Начальное значение.
     /// </summary>
-    private Coordinate2D _startValue = Coordinate2D.hiv;
+    private Coordinate2D _startValue = Coordinate2D.Origin;
 
     /// <summary>
     /// Конечное значение.
     /// </summary>
-    private Coordinate2D _endValue = Coordinate2D.hiv;
+    private Coordinate2D _endValue = Coordinate2D.Origin;
 
     /// <summary>
     /// Количество делений.
@@ -198,13 +198,13 @@ using System.Runtime.CompilerServices;
       {
         _points = new Coordinate2D[GetDivisions()];
       }
-      Latitude startLatitude = _startValue.hjc();
-      Latitude endLatitude = _endValue.hjc();
+      Latitude startLatitude = _startValue.GetLat();
+      Latitude endLatitude = _endValue.GetLat();
       // Latitude and longitude are interpolated separately over the same number of steps. Point i
       // pairs step i of each.
       double startInterval = (double)startLatitude.ksn();
       _latitudeCurve = new CurveParameters(startInterval, endLatitude.ksn(), GetDivisions());
-      _longitudeCurve = new CurveParameters(_startValue.hjb().jce(), _endValue.hjb().jce(), GetDivisions());
+      _longitudeCurve = new CurveParameters(_startValue.GetLon().jce(), _endValue.GetLon().jce(), GetDivisions());
       for (int i = 0; i < GetDivisions(); i++)
       {
         _points[i] = new Coordinate2D(new Longitude(_longitudeCurve[i]), new Latitude(_latitudeCurve[i]));

@@ -11,7 +11,7 @@ internal struct Coordinate2D : IFormattable, IEquatable<Coordinate2D>
 
     public static readonly Coordinate2D Zero = new Coordinate2D(Latitude.Zero, Longitude.Zero);
     public static readonly Coordinate2D Empty = Zero;
-    public static readonly Coordinate2D hiv = Zero;
+    public static readonly Coordinate2D Origin = Zero;
     public static readonly Coordinate2D Undefined = new Coordinate2D(new Latitude(double.NaN), new Longitude(double.NaN));
 
     public Coordinate2D(Latitude latitude, Longitude longitude)
@@ -40,8 +40,8 @@ internal struct Coordinate2D : IFormattable, IEquatable<Coordinate2D>
     public Latitude GetLatitude() => latitude;
 
     public Longitude GetLongitude() => longitude;
-    public Longitude hjb() => longitude;
-    public Latitude hjc() => latitude;
+    public Longitude GetLon() => longitude;
+    public Latitude GetLat() => latitude;
 
     public bool IsDefined() => !double.IsNaN(latitude.GetValue()) && !double.IsNaN(longitude.GetValue());
 

@@ -34,8 +34,8 @@ internal sealed class GpsFixRecord : EventPayload, IRecordSerializer, IRecordFor
         text.Append(fixTime.Hours.ToString(StringResolver.GetString(1490343912), drr)); text.Append(fixTime.Minutes.ToString(StringResolver.GetString(1490343912), drr));
         text.Append(fixTime.Seconds.ToString(StringResolver.GetString(1490343912), drr)); text.Append('.');
         text.Append(fixTime.Milliseconds.ToString(StringResolver.GetString(1490343935), drr)); text.Append(',');
-        text.Append(position.hjc().ToString(StringResolver.GetString(1490343925), drr));
-        text.Append(position.hjb().ToString(StringResolver.GetString(1490343810), drr));
+        text.Append(position.GetLat().ToString(StringResolver.GetString(1490343925), drr));
+        text.Append(position.GetLon().ToString(StringResolver.GetString(1490343810), drr));
         // Writes the fix type code from 0 to 8. A value not listed writes nothing, which leaves
         // that field empty.
         switch (method)

@@ -18,7 +18,7 @@ internal struct LineSegment : IFormattable
         _end = end;
     }
 
-    public static readonly LineSegment Zero = new LineSegment(Coordinate2D.hiv, Coordinate2D.hiv);
+    public static readonly LineSegment Zero = new LineSegment(Coordinate2D.Origin, Coordinate2D.Origin);
 
     public Altitude GetBounds()
     {
@@ -40,8 +40,8 @@ internal struct LineSegment : IFormattable
     /// </summary>
     public Coordinate2D Midpoint()
     {
-        var longitude = _start.hjb().jdg(_end.hjb().jce()).jdj(0.5);
-        var latitude = _start.hjc().ktq(_end.hjc().ksn()).ktt(0.5);
+        var longitude = _start.GetLon().jdg(_end.GetLon().jce()).jdj(0.5);
+        var latitude = _start.GetLat().ktq(_end.GetLat().ksn()).ktt(0.5);
         return new Coordinate2D(longitude, latitude);
     }
 
@@ -59,10 +59,10 @@ internal struct LineSegment : IFormattable
         }
 
         var direction = _end.hjx(_start);
-        double numerator = (point.hjc().ksn() - _start.hjc().ksn()) * direction.hjc().ksn()
-            + (point.hjb().jce() - _start.hjb().jce()) * direction.hjb().jce();
-        double denominator = direction.hjc().ksn() * direction.hjc().ksn()
-            + direction.hjb().jce() * direction.hjb().jce();
+        double numerator = (point.GetLat().ksn() - _start.GetLat().ksn()) * direction.GetLat().ksn()
+            + (point.GetLon().jce() - _start.GetLon().jce()) * direction.GetLon().jce();
+        double denominator = direction.GetLat().ksn() * direction.GetLat().ksn()
+            + direction.GetLon().jce() * direction.GetLon().jce();
         // t is the projection parameter: 0 at start, 1 at end, e.g. a point level with the
         // midpoint gives 0.5.
         double t = numerator / denominator;
@@ -77,8 +77,8 @@ internal struct LineSegment : IFormattable
             return point.hjq(_end);
         }
 
-        var longitude = new Longitude((1d - t) * _start.hjb().jce() + t * _end.hjb().jce());
-        var latitude = new Latitude((1d - t) * _start.hjc().ksn() + t * _end.hjc().ksn());
+        var longitude = new Longitude((1d - t) * _start.GetLon().jce() + t * _end.GetLon().jce());
+        var latitude = new Latitude((1d - t) * _start.GetLat().ksn() + t * _end.GetLat().ksn());
         return point.hjq(new Coordinate2D(longitude, latitude));
     }
 

@@ -99,7 +99,7 @@ internal abstract class PollingBufferStream : Stream
         this.heading = Altitude2.jgo;
         this.baseHeading = this.random.NextDouble() * 360.0;
         this.headingSpread = 10.0;
-        this.currentState = Coordinate2D.hiv;
+        this.currentState = Coordinate2D.Origin;
         this.states = new List<Coordinate2D>();
     }
 
