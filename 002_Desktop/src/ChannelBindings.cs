@@ -9,7 +9,7 @@ internal sealed class ChannelBindings : ReflectiveModel
     public readonly ResourceHandle2 MaskChannel;
 
     /// <summary>
-    /// Main and Aux are built empty and then named; the other five come from hpv with null and -1.
+    /// Main and Aux are built empty and then named; the other five come from FromProj4String with null and -1.
     /// </summary>
     public ChannelBindings()
     {
@@ -17,36 +17,36 @@ internal sealed class ChannelBindings : ReflectiveModel
         MainChannel.__nb58addc1f9be1ce966783dce(StringResolver.GetString(1490290981));
         AuxChannel = new ResourceHandle2();
         AuxChannel.__nb58addc1f9be1ce966783dce(StringResolver.GetString(1490291593));
-        DepthChannel = ResourceHandle2.hpv(StringResolver.GetString(1490291308), null, -1);
-        NormalChannel = ResourceHandle2.hpv(StringResolver.GetString(1490548173), null, -1);
-        ColorChannel = ResourceHandle2.hpv(StringResolver.GetString(1490548155), null, -1);
-        GlowChannel = ResourceHandle2.hpv(StringResolver.GetString(1490547990), null, -1);
-        MaskChannel = ResourceHandle2.hpv(StringResolver.GetString(1490547954), null, -1);
+        DepthChannel = ResourceHandle2.FromProj4String(StringResolver.GetString(1490291308), null, -1);
+        NormalChannel = ResourceHandle2.FromProj4String(StringResolver.GetString(1490548173), null, -1);
+        ColorChannel = ResourceHandle2.FromProj4String(StringResolver.GetString(1490548155), null, -1);
+        GlowChannel = ResourceHandle2.FromProj4String(StringResolver.GetString(1490547990), null, -1);
+        MaskChannel = ResourceHandle2.FromProj4String(StringResolver.GetString(1490547954), null, -1);
 
-        // MainChannel gets no hnn call, unlike the other six.
-        AuxChannel.hnn(StringResolver.GetString(1490547821));
-        DepthChannel.hnn(StringResolver.GetString(1490547824));
-        NormalChannel.hnn(StringResolver.GetString(1490547739));
-        ColorChannel.hnn(StringResolver.GetString(1490547751));
-        GlowChannel.hnn(StringResolver.GetString(1490548674));
-        MaskChannel.hnn(StringResolver.GetString(1490548707));
+        // MainChannel gets no AssignName call, unlike the other six.
+        AuxChannel.AssignName(StringResolver.GetString(1490547821));
+        DepthChannel.AssignName(StringResolver.GetString(1490547824));
+        NormalChannel.AssignName(StringResolver.GetString(1490547739));
+        ColorChannel.AssignName(StringResolver.GetString(1490547751));
+        GlowChannel.AssignName(StringResolver.GetString(1490548674));
+        MaskChannel.AssignName(StringResolver.GetString(1490548707));
 
         // The channels share settings in three groups: Main with Aux, Depth with Normal, and
         // Color, Glow and Mask. A new channel must match its group in both blocks.
-        MainChannel.hmx().rqw(StringResolver.GetString(1490296172));
-        AuxChannel.hmx().rqw(StringResolver.GetString(1490296172));
-        DepthChannel.hmx().rqw(StringResolver.GetString(1490312470));
-        NormalChannel.hmx().rqw(StringResolver.GetString(1490312470));
-        ColorChannel.hmx().rqw(StringResolver.GetString(1490329982));
-        GlowChannel.hmx().rqw(StringResolver.GetString(1490329982));
-        MaskChannel.hmx().rqw(StringResolver.GetString(1490329982));
+        MainChannel.GetGeographicPart().rqw(StringResolver.GetString(1490296172));
+        AuxChannel.GetGeographicPart().rqw(StringResolver.GetString(1490296172));
+        DepthChannel.GetGeographicPart().rqw(StringResolver.GetString(1490312470));
+        NormalChannel.GetGeographicPart().rqw(StringResolver.GetString(1490312470));
+        ColorChannel.GetGeographicPart().rqw(StringResolver.GetString(1490329982));
+        GlowChannel.GetGeographicPart().rqw(StringResolver.GetString(1490329982));
+        MaskChannel.GetGeographicPart().rqw(StringResolver.GetString(1490329982));
 
-        MainChannel.hmx().rqr().vla(StringResolver.GetString(1490296363));
-        AuxChannel.hmx().rqr().vla(StringResolver.GetString(1490296363));
-        DepthChannel.hmx().rqr().vla(StringResolver.GetString(1490312118));
-        NormalChannel.hmx().rqr().vla(StringResolver.GetString(1490312118));
-        ColorChannel.hmx().rqr().vla(StringResolver.GetString(1490333443));
-        GlowChannel.hmx().rqr().vla(StringResolver.GetString(1490333443));
-        MaskChannel.hmx().rqr().vla(StringResolver.GetString(1490333443));
+        MainChannel.GetGeographicPart().rqr().vla(StringResolver.GetString(1490296363));
+        AuxChannel.GetGeographicPart().rqr().vla(StringResolver.GetString(1490296363));
+        DepthChannel.GetGeographicPart().rqr().vla(StringResolver.GetString(1490312118));
+        NormalChannel.GetGeographicPart().rqr().vla(StringResolver.GetString(1490312118));
+        ColorChannel.GetGeographicPart().rqr().vla(StringResolver.GetString(1490333443));
+        GlowChannel.GetGeographicPart().rqr().vla(StringResolver.GetString(1490333443));
+        MaskChannel.GetGeographicPart().rqr().vla(StringResolver.GetString(1490333443));
     }
 }

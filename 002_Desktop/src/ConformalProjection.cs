@@ -75,8 +75,8 @@ internal sealed class ConformalProjection : ProjectionBase {
     /// and the projection rejects it with error 22.
     /// </summary>
     protected override void Initialize(ResourceHandle2 a) {
-        if (a.hnu().HasValue) {
-            originLatitude = a.hpm();
+        if (a.GetOptionalLatitudeOfTrueScale().HasValue) {
+            originLatitude = a.GetTrueScaleLatitudeRadians();
             originCosine = Math.Cos(originLatitude);
             if (originCosine < 1e-8) {
                 throw new ProjectionException(22);

@@ -55,22 +55,22 @@ internal sealed class ControlChannelSet : ReflectiveModel
 
 	public ControlChannelSet()
 	{
-		Channel01 = ResourceHandle2.hpv(StringResolver.GetString(1490477024), null, -1);
-		Channel02 = ResourceHandle2.hpv(StringResolver.GetString(1490454158), null, -1);
-		Channel03 = ResourceHandle2.hpv(StringResolver.GetString(1490279590), null, -1);
-		Channel04 = ResourceHandle2.hpv(StringResolver.GetString(1490279527), null, -1);
-		Channel05 = ResourceHandle2.hpv(StringResolver.GetString(1490280374), null, -1);
-		Channel06 = ResourceHandle2.hpv(StringResolver.GetString(1490280149), null, -1);
-		Channel07 = ResourceHandle2.hpv(StringResolver.GetString(1490279944), null, -1);
-		Channel08 = ResourceHandle2.hpv(StringResolver.GetString(1490278745), null, -1);
-		Channel09 = ResourceHandle2.hpv(StringResolver.GetString(1490278549), null, -1);
-		Channel10 = ResourceHandle2.hpv(StringResolver.GetString(1490278452), null, -1);
-		Channel11 = ResourceHandle2.hpv(StringResolver.GetString(1490279260), null, -1);
-		Channel12 = ResourceHandle2.hpv(StringResolver.GetString(1490279160), null, -1);
-		Channel13 = ResourceHandle2.hpv(StringResolver.GetString(1490278914), null, -1);
-		Channel14 = ResourceHandle2.hpv(StringResolver.GetString(1490273706), null, -1);
-		Channel15 = ResourceHandle2.hpv(StringResolver.GetString(1490273478), null, -1);
-		Channel16 = ResourceHandle2.hpv(StringResolver.GetString(1490273377), null, -1);
+		Channel01 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490477024), null, -1);
+		Channel02 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490454158), null, -1);
+		Channel03 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490279590), null, -1);
+		Channel04 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490279527), null, -1);
+		Channel05 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490280374), null, -1);
+		Channel06 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490280149), null, -1);
+		Channel07 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490279944), null, -1);
+		Channel08 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490278745), null, -1);
+		Channel09 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490278549), null, -1);
+		Channel10 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490278452), null, -1);
+		Channel11 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490279260), null, -1);
+		Channel12 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490279160), null, -1);
+		Channel13 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490278914), null, -1);
+		Channel14 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490273706), null, -1);
+		Channel15 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490273478), null, -1);
+		Channel16 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490273377), null, -1);
 
 		// The position in this array is the index into LabelIds, KindIds and FormatIds. Adding a
 		// channel means extending all three tables.
@@ -85,18 +85,18 @@ internal sealed class ControlChannelSet : ReflectiveModel
 		for (int i = 0; i < channels.Length; i++)
 		{
 			// Each channel is given its label from the matching LabelIds entry.
-			channels[i].hnn(StringResolver.GetString(LabelIds[i]));
+			channels[i].AssignName(StringResolver.GetString(LabelIds[i]));
 		}
 
 		for (int i = 0; i < channels.Length; i++)
 		{
-			// hmx() is called again on each pass instead of being cached.
-			channels[i].hmx().rqw(StringResolver.GetString(KindIds[i]));
+			// GetGeographicPart() is called again on each pass instead of being cached.
+			channels[i].GetGeographicPart().rqw(StringResolver.GetString(KindIds[i]));
 		}
 
 		for (int i = 0; i < channels.Length; i++)
 		{
-			channels[i].hmx().rqr().vla(StringResolver.GetString(FormatIds[i]));
+			channels[i].GetGeographicPart().rqr().vla(StringResolver.GetString(FormatIds[i]));
 		}
 	}
 }

@@ -7,25 +7,25 @@ internal sealed class DoubleChannelProcessor : NarrowStageFilter
 	}
 	
 	/// <summary>
-	/// Both hpa and hoy must have a value. If either is null, ProjectionException(99) is thrown and
+	/// Both GetShapeM and GetShapeN must have a value. If either is null, ProjectionException(99) is thrown and
 	/// neither qou nor qos runs.
 	/// </summary>
 	protected override void Initialize(ResourceHandle2 handle)
 	{
-		double? value = handle.hpa();
+		double? value = handle.GetShapeM();
 		
 		if (value.HasValue)
 		{
-			value = handle.hoy();
+			value = handle.GetShapeN();
 			
 			if (value.HasValue)
 			{
 				// Each value is read a second time here rather than reused from the check, so both
 				// reads must return the same value.
-				value = handle.hpa();
+				value = handle.GetShapeM();
 				SetShapeM(value.Value);
 				
-				value = handle.hoy();
+				value = handle.GetShapeN();
 				SetShapeN(value.Value);
 				
 				return;

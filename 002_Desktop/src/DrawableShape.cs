@@ -19,7 +19,7 @@ internal class DrawableShape : ProjectionBase
     protected override void Initialize(ResourceHandle2 handle)
     {
         double phi0 = GetLatitudeOfOrigin();
-        double phits = handle.hnu().HasValue ? handle.hpm() : HalfPi;
+        double phits = handle.GetOptionalLatitudeOfTrueScale().HasValue ? handle.GetTrueScaleLatitudeRadians() : HalfPi;
         if (Math.Abs(Math.Abs(phi0) - HalfPi) < Epsilon)
         {
             mode = phi0 < 0 ? Aspect.SouthPole : Aspect.NorthPole;

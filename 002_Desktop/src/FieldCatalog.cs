@@ -165,14 +165,14 @@ internal sealed class FieldCatalog : ReflectiveModel
     {
         // Each string id is resolved at construction time, so the catalog reflects the strings
         // available when it is built.
-        ResourceHandle2 column = ResourceHandle2.hpv(StringResolver.GetString(nameId), null, -1);
-        // The label is set on the column itself and again below on the object returned by hmx.
+        ResourceHandle2 column = ResourceHandle2.FromProj4String(StringResolver.GetString(nameId), null, -1);
+        // The label is set on the column itself and again below on the object returned by GetGeographicPart.
         // Both places must get the same label id.
-        column.hnn(StringResolver.GetString(labelId));
-        column.hmx().rqw(StringResolver.GetString(labelId));
+        column.AssignName(StringResolver.GetString(labelId));
+        column.GetGeographicPart().rqw(StringResolver.GetString(labelId));
         // The description is attached one level deeper than the label, on the object returned by
-        // hmx().rqr().
-        column.hmx().rqr().vla(StringResolver.GetString(descriptionId));
+        // GetGeographicPart().rqr().
+        column.GetGeographicPart().rqr().vla(StringResolver.GetString(descriptionId));
         return column;
     }
 }

@@ -78,10 +78,10 @@ internal static class GeoTransformMath
                           int startIndex,
                           int endIndex)
     {
-        double sourceUnit = source.hoa().iui();
+        double sourceUnit = source.GetUnit().iui();
         // For an earth-centred source, x,y are scaled by the source unit. They are then converted
         // with z into geodetic values on the source datum's reference, in place of ToGeographic.
-        if (source.hmz())
+        if (source.IsGeocentric())
         {
             if (z == null)
             {
@@ -95,7 +95,7 @@ internal static class GeoTransformMath
                     xy[i * 2 + 1] *= sourceUnit;
                 }
             }
-            GeodeticConverter fromEcef = new GeodeticConverter(source.hmx().rqr().GetReference());
+            GeodeticConverter fromEcef = new GeodeticConverter(source.GetGeographicPart().rqr().GetReference());
             fromEcef.EcefToGeodeticArray(xy, z, startIndex, endIndex);
         }
         else
@@ -105,7 +105,7 @@ internal static class GeoTransformMath
         // Points already marked +infinity keep that mark. The offset is added here and the
         // target's is subtracted after the datum step, so the datum step works on longitudes
         // measured from one common meridian.
-        double meridianShift = source.hmx().rqt().yxg() * source.hmx().rqx().GetRadians();
+        double meridianShift = source.GetGeographicPart().rqt().yxg() * source.GetGeographicPart().rqx().GetRadians();
         if (meridianShift != 0D)
         {
             for (int i = startIndex; i < endIndex; i++)
@@ -120,7 +120,7 @@ internal static class GeoTransformMath
         // only when IsSameAs reports the datums as different.
         if (datumShift == null)
         {
-            if (!source.hmx().rqr().IsSameAs(target.hmx().rqr()))
+            if (!source.GetGeographicPart().rqr().IsSameAs(target.GetGeographicPart().rqr()))
             {
                 ShiftDatum(source, target, xy, z, startIndex, endIndex);
             }
@@ -129,7 +129,7 @@ internal static class GeoTransformMath
         {
             datumShift.Interpolate(source, target, xy, z, startIndex, endIndex);
         }
-        meridianShift = target.hmx().rqt().yxg() * target.hmx().rqx().GetRadians();
+        meridianShift = target.GetGeographicPart().rqt().yxg() * target.GetGeographicPart().rqx().GetRadians();
         if (meridianShift != 0D)
         {
             for (int i = startIndex; i < endIndex; i++)
@@ -142,15 +142,15 @@ internal static class GeoTransformMath
         }
         // This check comes after xy has already been changed, so a throw here leaves the caller's
         // arrays partly converted.
-        if (target.hmz())
+        if (target.IsGeocentric())
         {
             if (z == null)
             {
                 throw new ProjectionException(45);
             }
-            GeodeticConverter toEcef = new GeodeticConverter(target.hmx().rqr().GetReference());
+            GeodeticConverter toEcef = new GeodeticConverter(target.GetGeographicPart().rqr().GetReference());
             toEcef.GeodeticToEcefArray(xy, z, startIndex, endIndex);
-            double inverseUnit = 1D / target.hoa().iui();
+            double inverseUnit = 1D / target.GetUnit().iui();
             if (inverseUnit != 1D)
             {
                 for (int i = startIndex; i < endIndex; i++)
@@ -182,25 +182,25 @@ internal static class GeoTransformMath
                            int startIndex,
                            int endIndex)
     {
-        double inverseUnit = 1D / target.hoa().iui();
+        double inverseUnit = 1D / target.GetUnit().iui();
         double inverseZFactor = 1D / zFactor;
-        bool adjustLatitude = target.hmv();
-        double centralMeridian = target.hpo();
+        bool adjustLatitude = target.UsesGeocentricLatitude();
+        double centralMeridian = target.GetCentralMeridian();
         // This is the reciprocal of the factor ToGeographic uses, so the two latitude adjustments
         // undo each other. Example: a uyo() of 0.0067 gives 1 / 0.9933.
-        double latitudeFactor = 1D / (1D - target.hmx().rqr().GetReference().uyo());
-        bool over = target.hnq();
+        double latitudeFactor = 1D / (1D - target.GetGeographicPart().rqr().GetReference().uyo());
+        bool over = target.SkipsLongitudeWrap();
         double falseEasting = 0D;
         double falseNorthing = 0D;
-        if (target.hmr().HasValue)
+        if (target.GetFalseEasting().HasValue)
         {
-            falseEasting = target.hmr().Value;
+            falseEasting = target.GetFalseEasting().Value;
         }
-        if (target.hmt().HasValue)
+        if (target.GetFalseNorthing().HasValue)
         {
-            falseNorthing = target.hmt().Value;
+            falseNorthing = target.GetFalseNorthing().Value;
         }
-        double semiMajorAxis = target.hmx().rqr().GetReference().uyv();
+        double semiMajorAxis = target.GetGeographicPart().rqr().GetReference().uyv();
         for (int i = startIndex; i < endIndex; i++)
         {
             double longitude = xy[2 * i];
@@ -233,7 +233,7 @@ internal static class GeoTransformMath
             }
         }
         // This step receives radians relative to the central meridian, before any scaling.
-        target.hny().__n65aa82dae14fb2a0a2328694(xy, startIndex, endIndex);
+        target.GetProjection().__n65aa82dae14fb2a0a2328694(xy, startIndex, endIndex);
         // With a factor of 1, z is never touched and may be null.
         if (zFactor == 1D)
         {
@@ -263,8 +263,8 @@ internal static class GeoTransformMath
     private static void ShiftDatum(ResourceHandle2 source, ResourceHandle2 target, double[] xy, double[] z, int startIndex, int endIndex)
     {
         GeoPoint wgs84 = new GeoPoint(Ellipsoids.WGS_1984);
-        SectionHeader sourceDatum = source.hmx().rqr();
-        SectionHeader targetDatum = target.hmx().rqr();
+        SectionHeader sourceDatum = source.GetGeographicPart().rqr();
+        SectionHeader targetDatum = target.GetGeographicPart().rqr();
         if (sourceDatum.GetKind() == ParamKind2.None || targetDatum.GetKind() == ParamKind2.None)
         {
             return;
@@ -293,7 +293,7 @@ internal static class GeoTransformMath
         // source grid runs first and the target grid (flag true) runs last.
         if (sourceDatum.GetKind() == ParamKind2.GridShift)
         {
-            GridShiftApplier.ydh(source.hmx().rqr().GetNames(), false, xy, startIndex, endIndex);
+            GridShiftApplier.ydh(source.GetGeographicPart().rqr().GetNames(), false, xy, startIndex, endIndex);
             sourceSemiMajor = wgs84.uyv();
             sourceEccentricity = wgs84.uyo();
         }
@@ -328,33 +328,33 @@ internal static class GeoTransformMath
         }
         if (targetDatum.GetKind() == ParamKind2.GridShift)
         {
-            GridShiftApplier.ydh(target.hmx().rqr().GetNames(), true, xy, startIndex, endIndex);
+            GridShiftApplier.ydh(target.GetGeographicPart().rqr().GetNames(), true, xy, startIndex, endIndex);
         }
     }
 
     /// <summary>
     /// Converts source values to geographic radians. It removes the false offsets, divides by the
-    /// semi-major axis, runs the hny() step and adds the central meridian.
+    /// semi-major axis, runs the GetProjection() step and adds the central meridian.
     /// </summary>
     private static void ToGeographic(ResourceHandle2 source, double[] xy, double[] z, double zFactor, int startIndex, int endIndex)
     {
-        // Here a null hoa() means a unit of 1.
+        // Here a null GetUnit() means a unit of 1.
         double unit = 1D;
-        if (source.hoa() != null)
+        if (source.GetUnit() != null)
         {
-            unit = source.hoa().iui();
+            unit = source.GetUnit().iui();
         }
-        double latitudeFactor = 1D - source.hmx().rqr().GetReference().uyo();
-        double inverseSemiMajor = 1D / source.hmx().rqr().GetReference().uyv();
+        double latitudeFactor = 1D - source.GetGeographicPart().rqr().GetReference().uyo();
+        double inverseSemiMajor = 1D / source.GetGeographicPart().rqr().GetReference().uyv();
         double falseEasting = 0D;
-        if (source.hmr().HasValue)
+        if (source.GetFalseEasting().HasValue)
         {
-            falseEasting = source.hmr().Value;
+            falseEasting = source.GetFalseEasting().Value;
         }
         double falseNorthing = 0D;
-        if (source.hmt().HasValue)
+        if (source.GetFalseNorthing().HasValue)
         {
-            falseNorthing = source.hmt().Value;
+            falseNorthing = source.GetFalseNorthing().Value;
         }
         if (zFactor == 1D)
         {
@@ -381,20 +381,20 @@ internal static class GeoTransformMath
                 }
             }
         }
-        if (source.hny() != null)
+        if (source.GetProjection() != null)
         {
-            source.hny().__n9f5af081a3a08bcb252115e0(xy, startIndex, endIndex);
+            source.GetProjection().__n9f5af081a3a08bcb252115e0(xy, startIndex, endIndex);
         }
         for (int i = startIndex; i < endIndex; i++)
         {
-            double centralMeridian = source.hpo();
+            double centralMeridian = source.GetCentralMeridian();
             xy[i * 2] += centralMeridian;
-            if (!source.hnq())
+            if (!source.SkipsLongitudeWrap())
             {
                 xy[i * 2] = NormalizeLongitude(xy[i * 2]);
             }
             // Latitudes within 1e-12 of a pole are left unchanged, since Tan is unbounded there.
-            if (source.hmv() && Math.Abs(Math.Abs(xy[i * 2 + 1]) - Math.PI / 2) > 1e-12)
+            if (source.UsesGeocentricLatitude() && Math.Abs(Math.Abs(xy[i * 2 + 1]) - Math.PI / 2) > 1e-12)
             {
                 xy[i * 2 + 1] = Math.Atan(latitudeFactor * Math.Tan(xy[i * 2 + 1]));
             }
@@ -427,8 +427,8 @@ internal static class GeoTransformMath
     /// </summary>
     private static void ApplyDatumParameters(ResourceHandle2 handle, double[] xy, double[] z, int startIndex, int endIndex)
     {
-        double[] parameters = handle.hmx().rqr().GetParameters();
-        if (handle.hmx().rqr().GetKind() == ParamKind2.ThreeParameter)
+        double[] parameters = handle.GetGeographicPart().rqr().GetParameters();
+        if (handle.GetGeographicPart().rqr().GetKind() == ParamKind2.ThreeParameter)
         {
             for (int i = startIndex; i < endIndex; i++)
             {
@@ -462,8 +462,8 @@ internal static class GeoTransformMath
     /// </summary>
     private static void RemoveDatumParameters(ResourceHandle2 handle, double[] xy, double[] z, int startIndex, int endIndex)
     {
-        double[] parameters = handle.hmx().rqr().GetParameters();
-        if (handle.hmx().rqr().GetKind() == ParamKind2.ThreeParameter)
+        double[] parameters = handle.GetGeographicPart().rqr().GetParameters();
+        if (handle.GetGeographicPart().rqr().GetKind() == ParamKind2.ThreeParameter)
         {
             for (int i = startIndex; i < endIndex; i++)
             {

@@ -34,10 +34,10 @@ internal sealed class GeodesicSolver2 : ProjectionBase
     protected override void Initialize(ResourceHandle2 handle)
     {
         double azimuth;
-        double lat1 = handle.hpm();
-        double lon1 = handle.hpk();
-        double lat2 = handle.hpn();
-        double lon2 = handle.hpl();
+        double lat1 = handle.GetTrueScaleLatitudeRadians();
+        double lon1 = handle.GetFirstPointLongitude();
+        double lat2 = handle.GetSecondPointLatitude();
+        double lon2 = handle.GetSecondPointLongitude();
         // Two identical reference points give zero distance and no axis, so setup is rejected with
         // code -25.
         if (lat1 == lat2 && lon1 == lon2)

@@ -156,17 +156,17 @@ internal sealed class HotineObliqueProjection : ProjectionBase
         tvc(Math.Sqrt(eccentricitySquared));
         // Parameters that are absent fall back to built-in values for the center latitude and for
         // the value passed to tvk.
-        double centerLatitude = ((!parameters.hng().HasValue) ? 0.863937979737193 : parameters.hpq());
+        double centerLatitude = ((!parameters.GetOptionalLatitudeOfOrigin().HasValue) ? 0.863937979737193 : parameters.GetLatitudeOfOriginRadians());
         tvi(centerLatitude);
-        tvk(parameters.hmp().HasValue ? parameters.hpo() : 0.4334234309119251);
+        tvk(parameters.GetOptionalCentralMeridian().HasValue ? parameters.GetCentralMeridian() : 0.4334234309119251);
         // A value of exactly 1.0 is treated as unset and replaced by 0.9999. An explicit 1.0 can
         // therefore never be used.
-        tvq((parameters.hns() != 1.0) ? parameters.hns() : 0.9999);
+        tvq((parameters.GetScaleFactorOrDefault() != 1.0) ? parameters.GetScaleFactorOrDefault() : 0.9999);
         // The axes are left as they are only when the flag is present and equal to 0. If it is
         // absent or nonzero, they are negated.
-        if (parameters.hok().HasValue)
+        if (parameters.GetCzechFlag().HasValue)
         {
-            if (parameters.hok().Value != 0)
+            if (parameters.GetCzechFlag().Value != 0)
             {
                 negateAxes = true;
             }

@@ -165,15 +165,15 @@ internal sealed class ObliqueMercatorProjection : ProjectionBase
     protected override void Setup(ResourceHandle2 parameters)
     {
         double f, d, cosPhi0, k, sinPhi0;
-        double toRadians = parameters.hmx().rqx().GetRadians();
+        double toRadians = parameters.GetGeographicPart().rqx().GetRadians();
 
-        // Rotation is applied when the hpc value is absent or zero; any nonzero value keeps raw
+        // Rotation is applied when the GetNoRotationFlag value is absent or zero; any nonzero value keeps raw
         // (u, v) output.
-        _applyRotation = !parameters.hpc().HasValue || parameters.hpc().Value == 0;
-        _centralLongitude = parameters.hni().Value * toRadians;
-        if (parameters.hog().HasValue)
+        _applyRotation = !parameters.GetNoRotationFlag().HasValue || parameters.GetNoRotationFlag().Value == 0;
+        _centralLongitude = parameters.GetOptionalLongitudeOfCenter().Value * toRadians;
+        if (parameters.GetOptionalAzimuth().HasValue)
         {
-            _alpha = parameters.hog().Value * toRadians;
+            _alpha = parameters.GetOptionalAzimuth().Value * toRadians;
         }
 
         // Alpha near 0 or plus or minus 90 degrees, or a tvh latitude near a pole, makes the setup
@@ -246,7 +246,7 @@ internal sealed class ObliqueMercatorProjection : ProjectionBase
         // shift is 0 and the stored value is the central longitude unchanged.
         tvk(_centralLongitude - Math.Asin(0.5 * (f - 1d / f) * Math.Tan(_gamma0)) / _b);
         // The shifted longitude from tvj is written back to the parameters after tvk has set it.
-        parameters.hpp(tvj());
+        parameters.SetCentralMeridianRadians(tvj());
         _sinGamma0 = Math.Sin(_gamma0);
         _cosGamma0 = Math.Cos(_gamma0);
         _sinRotation = Math.Sin(_alpha);

@@ -40,55 +40,55 @@ internal sealed class ParameterBlock : ReflectiveModel {
     public ParameterBlock() {
         // Each handle is created from its own resolved name, with null and -1 passed identically
         // for all eleven.
-        this.Control01 = ResourceHandle2.hpv(StringResolver.GetString(1490134787), null, -1);
-        this.Control02 = ResourceHandle2.hpv(StringResolver.GetString(1490134670), null, -1);
-        this.Control03 = ResourceHandle2.hpv(StringResolver.GetString(1490134650), null, -1);
-        this.Control04 = ResourceHandle2.hpv(StringResolver.GetString(1490133478), null, -1);
-        this.Control05 = ResourceHandle2.hpv(StringResolver.GetString(1490133330), null, -1);
-        this.Control06 = ResourceHandle2.hpv(StringResolver.GetString(1490133214), null, -1);
-        this.Control07 = ResourceHandle2.hpv(StringResolver.GetString(1490133068), null, -1);
-        this.Control08 = ResourceHandle2.hpv(StringResolver.GetString(1490133048), null, -1);
-        this.Control09 = ResourceHandle2.hpv(StringResolver.GetString(1490133950), null, -1);
-        this.Control10 = ResourceHandle2.hpv(StringResolver.GetString(1490133798), null, -1);
-        this.Control11 = ResourceHandle2.hpv(StringResolver.GetString(1490133652), null, -1);
+        this.Control01 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490134787), null, -1);
+        this.Control02 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490134670), null, -1);
+        this.Control03 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490134650), null, -1);
+        this.Control04 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490133478), null, -1);
+        this.Control05 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490133330), null, -1);
+        this.Control06 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490133214), null, -1);
+        this.Control07 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490133068), null, -1);
+        this.Control08 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490133048), null, -1);
+        this.Control09 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490133950), null, -1);
+        this.Control10 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490133798), null, -1);
+        this.Control11 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490133652), null, -1);
         // Labels are applied in a separate pass, one distinct resolved string per setting.
-        this.Control01.hnn(StringResolver.GetString(1490133504));
-        this.Control02.hnn(StringResolver.GetString(1490133563));
-        this.Control03.hnn(StringResolver.GetString(1490136534));
-        this.Control04.hnn(StringResolver.GetString(1490136561));
-        this.Control05.hnn(StringResolver.GetString(1490136492));
-        this.Control06.hnn(StringResolver.GetString(1490136384));
-        this.Control07.hnn(StringResolver.GetString(1490136442));
-        this.Control08.hnn(StringResolver.GetString(1490136366));
-        this.Control09.hnn(StringResolver.GetString(1490136257));
-        this.Control10.hnn(StringResolver.GetString(1490136199));
-        this.Control11.hnn(StringResolver.GetString(1490136224));
-        // Every setting receives the same resolved value through hmx(); changing one line without
+        this.Control01.AssignName(StringResolver.GetString(1490133504));
+        this.Control02.AssignName(StringResolver.GetString(1490133563));
+        this.Control03.AssignName(StringResolver.GetString(1490136534));
+        this.Control04.AssignName(StringResolver.GetString(1490136561));
+        this.Control05.AssignName(StringResolver.GetString(1490136492));
+        this.Control06.AssignName(StringResolver.GetString(1490136384));
+        this.Control07.AssignName(StringResolver.GetString(1490136442));
+        this.Control08.AssignName(StringResolver.GetString(1490136366));
+        this.Control09.AssignName(StringResolver.GetString(1490136257));
+        this.Control10.AssignName(StringResolver.GetString(1490136199));
+        this.Control11.AssignName(StringResolver.GetString(1490136224));
+        // Every setting receives the same resolved value through GetGeographicPart(); changing one line without
         // the others makes that setting differ from the rest.
-        this.Control01.hmx().rqw(StringResolver.GetString(1490305458));
-        this.Control02.hmx().rqw(StringResolver.GetString(1490305458));
-        this.Control03.hmx().rqw(StringResolver.GetString(1490305458));
-        this.Control04.hmx().rqw(StringResolver.GetString(1490305458));
-        this.Control05.hmx().rqw(StringResolver.GetString(1490305458));
-        this.Control06.hmx().rqw(StringResolver.GetString(1490305458));
-        this.Control07.hmx().rqw(StringResolver.GetString(1490305458));
-        this.Control08.hmx().rqw(StringResolver.GetString(1490305458));
-        this.Control09.hmx().rqw(StringResolver.GetString(1490305458));
-        this.Control10.hmx().rqw(StringResolver.GetString(1490305458));
-        this.Control11.hmx().rqw(StringResolver.GetString(1490305458));
+        this.Control01.GetGeographicPart().rqw(StringResolver.GetString(1490305458));
+        this.Control02.GetGeographicPart().rqw(StringResolver.GetString(1490305458));
+        this.Control03.GetGeographicPart().rqw(StringResolver.GetString(1490305458));
+        this.Control04.GetGeographicPart().rqw(StringResolver.GetString(1490305458));
+        this.Control05.GetGeographicPart().rqw(StringResolver.GetString(1490305458));
+        this.Control06.GetGeographicPart().rqw(StringResolver.GetString(1490305458));
+        this.Control07.GetGeographicPart().rqw(StringResolver.GetString(1490305458));
+        this.Control08.GetGeographicPart().rqw(StringResolver.GetString(1490305458));
+        this.Control09.GetGeographicPart().rqw(StringResolver.GetString(1490305458));
+        this.Control10.GetGeographicPart().rqw(StringResolver.GetString(1490305458));
+        this.Control11.GetGeographicPart().rqw(StringResolver.GetString(1490305458));
         // The second shared property goes one level deeper through rqr() and is again identical
-        // for all eleven, so these lines rely on hmx() returning an object whose rqr() result
+        // for all eleven, so these lines rely on GetGeographicPart() returning an object whose rqr() result
         // accepts vla().
-        this.Control01.hmx().rqr().vla(StringResolver.GetString(1490337401));
-        this.Control02.hmx().rqr().vla(StringResolver.GetString(1490337401));
-        this.Control03.hmx().rqr().vla(StringResolver.GetString(1490337401));
-        this.Control04.hmx().rqr().vla(StringResolver.GetString(1490337401));
-        this.Control05.hmx().rqr().vla(StringResolver.GetString(1490337401));
-        this.Control06.hmx().rqr().vla(StringResolver.GetString(1490337401));
-        this.Control07.hmx().rqr().vla(StringResolver.GetString(1490337401));
-        this.Control08.hmx().rqr().vla(StringResolver.GetString(1490337401));
-        this.Control09.hmx().rqr().vla(StringResolver.GetString(1490337401));
-        this.Control10.hmx().rqr().vla(StringResolver.GetString(1490337401));
-        this.Control11.hmx().rqr().vla(StringResolver.GetString(1490337401));
+        this.Control01.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337401));
+        this.Control02.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337401));
+        this.Control03.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337401));
+        this.Control04.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337401));
+        this.Control05.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337401));
+        this.Control06.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337401));
+        this.Control07.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337401));
+        this.Control08.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337401));
+        this.Control09.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337401));
+        this.Control10.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337401));
+        this.Control11.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337401));
     }
 }

@@ -26,23 +26,23 @@ internal sealed class ParameterSet : ReflectiveModel
 
     public ParameterSet()
     {
-        Parameter1 = ResourceHandle2.hpv(StringResolver.GetString(1490269583), null, -1);
-        Parameter2 = ResourceHandle2.hpv(StringResolver.GetString(1490269539), null, -1);
-        Parameter3 = ResourceHandle2.hpv(StringResolver.GetString(1490269399), null, -1);
-        Parameter4 = ResourceHandle2.hpv(StringResolver.GetString(1490269259), null, -1);
-        Parameter5 = ResourceHandle2.hpv(StringResolver.GetString(1490269247), null, -1);
-        Parameter6 = ResourceHandle2.hpv(StringResolver.GetString(1490270099), null, -1);
-        Parameter7 = ResourceHandle2.hpv(StringResolver.GetString(1490269959), null, -1);
-        Parameter8 = ResourceHandle2.hpv(StringResolver.GetString(1490269947), null, -1);
-        Parameter9 = ResourceHandle2.hpv(StringResolver.GetString(1490269807), null, -1);
-        Parameter10 = ResourceHandle2.hpv(StringResolver.GetString(1490268611), null, -1);
-        Parameter11 = ResourceHandle2.hpv(StringResolver.GetString(1490268599), null, -1);
-        Parameter12 = ResourceHandle2.hpv(StringResolver.GetString(1490268459), null, -1);
-        Parameter13 = ResourceHandle2.hpv(StringResolver.GetString(1490268319), null, -1);
-        Parameter14 = ResourceHandle2.hpv(StringResolver.GetString(1490268275), null, -1);
-        Parameter15 = ResourceHandle2.hpv(StringResolver.GetString(1490269159), null, -1);
-        Parameter16 = ResourceHandle2.hpv(StringResolver.GetString(1490269019), null, -1);
-        Parameter17 = ResourceHandle2.hpv(StringResolver.GetString(1490268879), null, -1);
-        Parameter18 = ResourceHandle2.hpv(StringResolver.GetString(1490268835), null, -1);
+        Parameter1 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490269583), null, -1);
+        Parameter2 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490269539), null, -1);
+        Parameter3 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490269399), null, -1);
+        Parameter4 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490269259), null, -1);
+        Parameter5 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490269247), null, -1);
+        Parameter6 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490270099), null, -1);
+        Parameter7 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490269959), null, -1);
+        Parameter8 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490269947), null, -1);
+        Parameter9 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490269807), null, -1);
+        Parameter10 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490268611), null, -1);
+        Parameter11 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490268599), null, -1);
+        Parameter12 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490268459), null, -1);
+        Parameter13 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490268319), null, -1);
+        Parameter14 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490268275), null, -1);
+        Parameter15 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490269159), null, -1);
+        Parameter16 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490269019), null, -1);
+        Parameter17 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490268879), null, -1);
+        Parameter18 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490268835), null, -1);
     }
 }

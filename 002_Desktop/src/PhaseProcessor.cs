@@ -12,7 +12,7 @@ internal sealed class PhaseProcessor : ProjectionBase
     /// The cosine is cached when the projection is updated so each point does not have to recompute
     /// it.
     /// </summary>
-    protected override void Initialize(ResourceHandle2 handle) => cosine = Math.Cos(handle.hpm());
+    protected override void Initialize(ResourceHandle2 handle) => cosine = Math.Cos(handle.GetTrueScaleLatitudeRadians());
 
     /// <summary>
     /// Coordinates are interleaved pairs, x at 2*i and y at 2*i+1. The y entries of the input array

@@ -10,8 +10,8 @@ internal sealed class PolarStereographicShape : DrawableShape
 
     protected override void Initialize(ResourceHandle2 handle)
     {
-        // handle.hnd() selects −π/2, otherwise +π/2.
-        tvi(handle.hnd() ? -Math.PI / 2.0 : Math.PI / 2.0);
+        // handle.IsSouth() selects −π/2, otherwise +π/2.
+        tvi(handle.IsSouth() ? -Math.PI / 2.0 : Math.PI / 2.0);
         // A zero tvf() aborts before the fixed constants and the base build run.
         if (tvf() == 0.0)
         {

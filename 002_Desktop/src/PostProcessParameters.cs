@@ -77,22 +77,22 @@ internal sealed class PostProcessParameters : ReflectiveModel
         // Three separate passes run in order: all labels, then all kinds, then all details.
         for (int i = 0; i < inputs.Length; i++)
         {
-            inputs[i].hnn(StringResolver.GetString(LabelIds[i]));
+            inputs[i].AssignName(StringResolver.GetString(LabelIds[i]));
         }
 
         for (int i = 0; i < inputs.Length; i++)
         {
-            inputs[i].hmx().rqw(StringResolver.GetString(KindIds[i]));
+            inputs[i].GetGeographicPart().rqw(StringResolver.GetString(KindIds[i]));
         }
 
         for (int i = 0; i < inputs.Length; i++)
         {
-            inputs[i].hmx().rqr().vla(StringResolver.GetString(DetailIds[i]));
+            inputs[i].GetGeographicPart().rqr().vla(StringResolver.GetString(DetailIds[i]));
         }
     }
 
     private static ResourceHandle2 CreateInput(int nameId)
     {
-        return ResourceHandle2.hpv(StringResolver.GetString(nameId), null, -1);
+        return ResourceHandle2.FromProj4String(StringResolver.GetString(nameId), null, -1);
     }
 }

@@ -66,17 +66,17 @@ internal abstract class ProjectionBase
     /// </summary>
     public void __n68f5b5ded1f491b9034d137c(ResourceHandle2 info)
     {
-        GeoPoint spheroid = info.hmx().rqr().GetReference();
+        GeoPoint spheroid = info.GetGeographicPart().rqr().GetReference();
         tuu(spheroid.uyv());
         tuw(1 / spheroid.uyv());
         tvg(spheroid.uyo());
         tvc(Math.Sqrt(spheroid.uyo()));
         UseCoreSolver(spheroid.uyo() != 0);
-        tvq(info.hns());
-        tvi(info.hpq());
-        tvk(info.hpo());
-        tvm(info.hmr() ?? 0);
-        tvo(info.hmt() ?? 0);
+        tvq(info.GetScaleFactorOrDefault());
+        tvi(info.GetLatitudeOfOriginRadians());
+        tvk(info.GetCentralMeridian());
+        tvm(info.GetFalseEasting() ?? 0);
+        tvo(info.GetFalseNorthing() ?? 0);
         Initialize(info);
     }
 

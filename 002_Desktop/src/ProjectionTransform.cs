@@ -71,9 +71,9 @@ internal sealed class ProjectionTransform : DualStepSolver {
 	protected override void Initialize(ResourceHandle2 parameters) {
 		double latitude = 0.0;
 		bool hasLatitude = false;
-		if (parameters.hnu() != null) {
+		if (parameters.GetOptionalLatitudeOfTrueScale() != null) {
 			hasLatitude = true;
-			latitude = parameters.hpm();
+			latitude = parameters.GetTrueScaleLatitudeRadians();
 			// Only the upper bound is checked, so latitudes of π/2 or more are rejected.
 			if (latitude >= 1.5707963267948966) {
 				throw new ProjectionException(-24);

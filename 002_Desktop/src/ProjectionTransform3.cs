@@ -30,7 +30,7 @@ internal sealed class ProjectionTransform3 : DualStepSolver {
     /// <inheritdoc />
     protected override void Initialize(ResourceHandle2 a)
     {
-        tvi(a.hpq());
+        tvi(a.GetLatitudeOfOriginRadians());
         // A tvh() within 1e-10 of a pole or of the equator snaps to the polar or equatorial
         // aspect, so exact sines and cosines are used.
         if (Math.Abs(Math.Abs(tvh()) - HalfPi) < Epsilon10)
@@ -56,12 +56,12 @@ internal sealed class ProjectionTransform3 : DualStepSolver {
         if (tvf() == 0.0)
             return;
         coefficients = MathUtil.BuildCoefficients(tvf());
-        // The Guam variant applies only when hom() holds true. It returns before the switch, so
+        // The Guam variant applies only when IsGuam() holds true. It returns before the switch, so
         // polarDistance, normalRadius, g and he stay unset.
-        if (a.hom().HasValue)
+        if (a.IsGuam().HasValue)
         {
             // "guam" request
-            if (a.hom().Value)
+            if (a.IsGuam().Value)
             {
                 guamOrigin = MathUtil.EvaluateTrigSeries(tvh(), sinPhi0, cosPhi0, coefficients);
                 isGuam = true;

@@ -42,7 +42,7 @@ internal sealed class ResourceHandle2
     }
 
     public static ResourceHandle2 FromDefinition(string definition, string authority, int code) => Create(definition, authority, code);
-    public static ResourceHandle2 hpv(string definition, string authority = null, int code = -1) => Create(definition, authority, code);
+    public static ResourceHandle2 FromProj4String(string definition, string authority = null, int code = -1) => Create(definition, authority, code);
     public static ResourceHandle2 CreateExtendedProperty(string definition, string authority, int code) => Create(definition, authority, code);
     public static ResourceHandle2 Parse(string definition, string authority, int code) => Create(definition, authority, code);
 
@@ -82,7 +82,7 @@ internal sealed class ResourceHandle2
         unit = ReadUnit();
         falseEasting = Number("x_0");
         falseNorthing = Number("y_0");
-        centralMeridian = ToRadians(hmp() ?? 0);
+        centralMeridian = ToRadians(GetOptionalCentralMeridian() ?? 0);
         geocentric = projection == "geocent";
         transform = null;
         if (!geocentric)
@@ -217,82 +217,82 @@ internal sealed class ResourceHandle2
 
     public string GetName() => name;
     public void SetName(string value) => name = value;
-    public void hnn(string value) => SetName(value);
+    public void AssignName(string value) => SetName(value);
     public string GetAuthority() => authority;
     public void SetAuthority(string value) => authority = value;
     public int GetCode() => code;
     public void SetCode(int value) => code = value;
 
     public ResourceRecord GetGeographicInfo() => geographicInfo;
-    public ResourceRecord hmx() => geographicInfo;
+    public ResourceRecord GetGeographicPart() => geographicInfo;
     public ResourceRecord GetGeographicSystem() => geographicInfo;
     public ResourceRecord GetCoordinateSystem() => geographicInfo;
 
     /// <summary>
     /// Linear unit of x, y (and of earth-centred coordinates).
     /// </summary>
-    public UnitConversion hoa() => unit;
+    public UnitConversion GetUnit() => unit;
 
     /// <summary>
     /// The projection, null for an earth-centred system.
     /// </summary>
-    public ProjectionBase hny() => transform;
+    public ProjectionBase GetProjection() => transform;
 
-    public bool hmz() => geocentric;
-    public bool hnq() => parameters.ContainsKey("over");
-    public bool hmv() => parameters.ContainsKey("geoc");
-    public bool hnd() => parameters.ContainsKey("south");
-    public int? hoe() => Flag("zone");
+    public bool IsGeocentric() => geocentric;
+    public bool SkipsLongitudeWrap() => parameters.ContainsKey("over");
+    public bool UsesGeocentricLatitude() => parameters.ContainsKey("geoc");
+    public bool IsSouth() => parameters.ContainsKey("south");
+    public int? GetZone() => Flag("zone");
     public ProjectionMode GetMode() => ProjectionMode.Default;
 
-    public double? hmr() => falseEasting;
-    public void hms(double value) => falseEasting = value;
-    public double? hmt() => falseNorthing;
-    public void hmu(double value) => falseNorthing = value;
+    public double? GetFalseEasting() => falseEasting;
+    public void SetFalseEasting(double value) => falseEasting = value;
+    public double? GetFalseNorthing() => falseNorthing;
+    public void SetFalseNorthing(double value) => falseNorthing = value;
 
     /// <summary>
     /// Central meridian in radians; projections that move it write it back here.
     /// </summary>
-    public double hpo() => centralMeridian;
-    public void hpp(double value) => centralMeridian = value;
-    public void SetCentralMeridian(double value) => hpp(value);
-    public double? hmp() => Number("lon_0");
+    public double GetCentralMeridian() => centralMeridian;
+    public void SetCentralMeridianRadians(double value) => centralMeridian = value;
+    public void SetCentralMeridian(double value) => SetCentralMeridianRadians(value);
+    public double? GetOptionalCentralMeridian() => Number("lon_0");
 
-    public double? hng() => Number("lat_0");
-    public double hpq() => ToRadians(hng() ?? 0);
-    public double GetLatitudeOfOrigin() => hpq();
+    public double? GetOptionalLatitudeOfOrigin() => Number("lat_0");
+    public double GetLatitudeOfOriginRadians() => ToRadians(GetOptionalLatitudeOfOrigin() ?? 0);
+    public double GetLatitudeOfOrigin() => GetLatitudeOfOriginRadians();
 
-    public double hns() => Number("k_0") ?? Number("k") ?? 1;
-    public double GetScaleFactor() => hns();
+    public double GetScaleFactorOrDefault() => Number("k_0") ?? Number("k") ?? 1;
+    public double GetScaleFactor() => GetScaleFactorOrDefault();
 
     /// <summary>
     /// Latitude of true scale in degrees; its radian form falls back on the first standard
     /// parallel, which is what the projections reading it for lat_1 (two-point, Winkel) take.
     /// </summary>
-    public double? hnu() => Number("lat_ts");
-    public double? GetLatitudeOfTrueScale() => hnu();
-    public double? GetStandardParallel() => hnu();
-    public double hpm() => ToRadians(hnu() ?? hoq() ?? 0);
-    public double GetLatitudeOfTrueScaleRadians() => hpm();
+    public double? GetOptionalLatitudeOfTrueScale() => Number("lat_ts");
+    public double? GetLatitudeOfTrueScale() => GetOptionalLatitudeOfTrueScale();
+    public double? GetStandardParallel() => GetOptionalLatitudeOfTrueScale();
+    public double GetTrueScaleLatitudeRadians() => ToRadians(GetOptionalLatitudeOfTrueScale() ?? GetOptionalStandardParallel1() ?? 0);
+    public double GetLatitudeOfTrueScaleRadians() => GetTrueScaleLatitudeRadians();
 
-    public double? hoq() => Number("lat_1");
-    public double GetStandardParallel1() => ToRadians(hoq() ?? 0);
+    public double? GetOptionalStandardParallel1() => Number("lat_1");
+    public double GetStandardParallel1() => ToRadians(GetOptionalStandardParallel1() ?? 0);
     public double GetLatitude1() => GetStandardParallel1();
     public double? GetOptionalStandardParallel2() => Number("lat_2");
     public double GetStandardParallel2() => ToRadians(GetOptionalStandardParallel2() ?? 0);
     public double GetLatitude2() => GetStandardParallel2();
-    public double hpn() => GetStandardParallel2();
+    public double GetSecondPointLatitude() => GetStandardParallel2();
     public double GetLongitude1() => ToRadians(Number("lon_1") ?? 0);
-    public double hpk() => GetLongitude1();
+    public double GetFirstPointLongitude() => GetLongitude1();
     public double GetLongitude2() => ToRadians(Number("lon_2") ?? 0);
-    public double hpl() => GetLongitude2();
+    public double GetSecondPointLongitude() => GetLongitude2();
 
     public double? GetAzimuth() => Number("alpha");
-    public double? hog() => GetAzimuth();
+    public double? GetOptionalAzimuth() => GetAzimuth();
     public double? GetLongitudeOfCenter() => Number("lonc");
-    public double? hni() => GetLongitudeOfCenter();
+    public double? GetOptionalLongitudeOfCenter() => GetLongitudeOfCenter();
     public int? GetNoRotation() => Flag("no_rot");
-    public int? hpc() => GetNoRotation();
+    public int? GetNoRotationFlag() => GetNoRotation();
     public int? GetUseAzimuthRotation() => Flag("rot_conv");
 
     /// <summary>
@@ -300,9 +300,9 @@ internal sealed class ResourceHandle2
     /// </summary>
     public int? GetOffsetAtCenter() => parameters.ContainsKey("no_uoff") ? (int?)null : 1;
 
-    public bool? hom() => parameters.ContainsKey("guam") ? true : (bool?)null;
-    public int? hok() => Flag("czech");
-    public double? hpa() => Number("m");
-    public double? hoy() => Number("n");
+    public bool? IsGuam() => parameters.ContainsKey("guam") ? true : (bool?)null;
+    public int? GetCzechFlag() => Flag("czech");
+    public double? GetShapeM() => Number("m");
+    public double? GetShapeN() => Number("n");
     public int? ReadOptionalInt() => Flag("ns");
 }

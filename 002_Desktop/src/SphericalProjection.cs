@@ -62,11 +62,11 @@ internal sealed class SphericalProjection : DualStepSolver {
 	}
 	protected override void Initialize(ResourceHandle2 pcs) {
 		double phi;
-		// Uses hnu() when it has a value, otherwise hoq(). If both are empty, .Value throws.
-		if (pcs.hnu().HasValue)
-			phi = AngleExtensions.ToRadians(pcs.hnu().Value);
+		// Uses GetOptionalLatitudeOfTrueScale() when it has a value, otherwise GetOptionalStandardParallel1(). If both are empty, .Value throws.
+		if (pcs.GetOptionalLatitudeOfTrueScale().HasValue)
+			phi = AngleExtensions.ToRadians(pcs.GetOptionalLatitudeOfTrueScale().Value);
 		else
-			phi = AngleExtensions.ToRadians(pcs.hoq().Value);
+			phi = AngleExtensions.ToRadians(pcs.GetOptionalStandardParallel1().Value);
 		double cosPhi;
 		tvq(cosPhi = System.Math.Cos(phi));
 		// A negative cos φ throws code −24.

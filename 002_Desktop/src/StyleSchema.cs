@@ -16,42 +16,42 @@ internal sealed class StyleSchema : ReflectiveModel
     {
         // Each entry is registered with a resolved name, no default value and -1 as its last
         // argument.
-        TitleProperty = ResourceHandle2.hpv(StringResolver.GetString(1490292089), null, -1);
-        SubtitleProperty = ResourceHandle2.hpv(StringResolver.GetString(1490291942), null, -1);
-        ValueProperty = ResourceHandle2.hpv(StringResolver.GetString(1490291795), null, -1);
-        UnitProperty = ResourceHandle2.hpv(StringResolver.GetString(1490292673), null, -1);
-        ColorProperty = ResourceHandle2.hpv(StringResolver.GetString(1490292558), null, -1);
-        WidthProperty = ResourceHandle2.hpv(StringResolver.GetString(1490292537), null, -1);
-        HeightProperty = ResourceHandle2.hpv(StringResolver.GetString(1490292391), null, -1);
+        TitleProperty = ResourceHandle2.FromProj4String(StringResolver.GetString(1490292089), null, -1);
+        SubtitleProperty = ResourceHandle2.FromProj4String(StringResolver.GetString(1490291942), null, -1);
+        ValueProperty = ResourceHandle2.FromProj4String(StringResolver.GetString(1490291795), null, -1);
+        UnitProperty = ResourceHandle2.FromProj4String(StringResolver.GetString(1490292673), null, -1);
+        ColorProperty = ResourceHandle2.FromProj4String(StringResolver.GetString(1490292558), null, -1);
+        WidthProperty = ResourceHandle2.FromProj4String(StringResolver.GetString(1490292537), null, -1);
+        HeightProperty = ResourceHandle2.FromProj4String(StringResolver.GetString(1490292391), null, -1);
 
-        // A second resolved string is then assigned to each entry through hnn.
-        TitleProperty.hnn(StringResolver.GetString(1490292242));
-        SubtitleProperty.hnn(StringResolver.GetString(1490291151));
-        ValueProperty.hnn(StringResolver.GetString(1490291174));
-        UnitProperty.hnn(StringResolver.GetString(1490291075));
-        ColorProperty.hnn(StringResolver.GetString(1490291130));
-        WidthProperty.hnn(StringResolver.GetString(1490291025));
-        HeightProperty.hnn(StringResolver.GetString(1490290958));
+        // A second resolved string is then assigned to each entry through AssignName.
+        TitleProperty.AssignName(StringResolver.GetString(1490292242));
+        SubtitleProperty.AssignName(StringResolver.GetString(1490291151));
+        ValueProperty.AssignName(StringResolver.GetString(1490291174));
+        UnitProperty.AssignName(StringResolver.GetString(1490291075));
+        ColorProperty.AssignName(StringResolver.GetString(1490291130));
+        WidthProperty.AssignName(StringResolver.GetString(1490291025));
+        HeightProperty.AssignName(StringResolver.GetString(1490290958));
 
-        // All seven entries get the same string through rqw on hmx, so they are configured
+        // All seven entries get the same string through rqw on GetGeographicPart, so they are configured
         // uniformly.
-        TitleProperty.hmx().rqw(StringResolver.GetString(1490295676));
-        SubtitleProperty.hmx().rqw(StringResolver.GetString(1490295676));
-        ValueProperty.hmx().rqw(StringResolver.GetString(1490295676));
-        UnitProperty.hmx().rqw(StringResolver.GetString(1490295676));
-        ColorProperty.hmx().rqw(StringResolver.GetString(1490295676));
-        WidthProperty.hmx().rqw(StringResolver.GetString(1490295676));
-        HeightProperty.hmx().rqw(StringResolver.GetString(1490295676));
+        TitleProperty.GetGeographicPart().rqw(StringResolver.GetString(1490295676));
+        SubtitleProperty.GetGeographicPart().rqw(StringResolver.GetString(1490295676));
+        ValueProperty.GetGeographicPart().rqw(StringResolver.GetString(1490295676));
+        UnitProperty.GetGeographicPart().rqw(StringResolver.GetString(1490295676));
+        ColorProperty.GetGeographicPart().rqw(StringResolver.GetString(1490295676));
+        WidthProperty.GetGeographicPart().rqw(StringResolver.GetString(1490295676));
+        HeightProperty.GetGeographicPart().rqw(StringResolver.GetString(1490295676));
 
         // Likewise each entry receives one shared string through rqr and vla; keep these lists in
         // step when adding a property.
-        TitleProperty.hmx().rqr().vla(StringResolver.GetString(1490337368));
-        SubtitleProperty.hmx().rqr().vla(StringResolver.GetString(1490337368));
-        ValueProperty.hmx().rqr().vla(StringResolver.GetString(1490337368));
-        UnitProperty.hmx().rqr().vla(StringResolver.GetString(1490337368));
-        ColorProperty.hmx().rqr().vla(StringResolver.GetString(1490337368));
-        WidthProperty.hmx().rqr().vla(StringResolver.GetString(1490337368));
-        HeightProperty.hmx().rqr().vla(StringResolver.GetString(1490337368));
+        TitleProperty.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337368));
+        SubtitleProperty.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337368));
+        ValueProperty.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337368));
+        UnitProperty.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337368));
+        ColorProperty.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337368));
+        WidthProperty.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337368));
+        HeightProperty.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337368));
     }
 }
 
@@ -65,7 +65,7 @@ internal sealed class LabelSchema : ReflectiveModel
 
     public LabelSchema()
     {
-        PrimaryProperty = ResourceHandle2.hpv(StringResolver.GetString(1490130560), null, -1);
-        SecondaryProperty = ResourceHandle2.hpv(StringResolver.GetString(1490130472), null, -1);
+        PrimaryProperty = ResourceHandle2.FromProj4String(StringResolver.GetString(1490130560), null, -1);
+        SecondaryProperty = ResourceHandle2.FromProj4String(StringResolver.GetString(1490130472), null, -1);
     }
 }

@@ -170,27 +170,27 @@ internal sealed class TerrainParameters : ReflectiveModel
         // pass.
         for (int i = 0; i < parameters.Length; i++)
         {
-            parameters[i].hnn(StringResolver.GetString(LabelIds[i]));
+            parameters[i].AssignName(StringResolver.GetString(LabelIds[i]));
         }
 
         foreach (ResourceHandle2 parameter in parameters)
         {
             // Every terrain parameter gets the same kind string, unlike post-processing where it
             // varies per input.
-            parameter.hmx().rqw(StringResolver.GetString(1490326271));
+            parameter.GetGeographicPart().rqw(StringResolver.GetString(1490326271));
         }
 
         foreach (ResourceHandle2 parameter in parameters)
         {
-            parameter.hmx().rqr().vla(StringResolver.GetString(1490329175));
+            parameter.GetGeographicPart().rqr().vla(StringResolver.GetString(1490329175));
         }
     }
 
     /// <summary>
-    /// Passes null and -1 for the other two arguments of hpv, the same as CreateInput.
+    /// Passes null and -1 for the other two arguments of FromProj4String, the same as CreateInput.
     /// </summary>
     private static ResourceHandle2 CreateParameter(int nameId)
     {
-        return ResourceHandle2.hpv(StringResolver.GetString(nameId), null, -1);
+        return ResourceHandle2.FromProj4String(StringResolver.GetString(nameId), null, -1);
     }
 }

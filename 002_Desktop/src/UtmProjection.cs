@@ -3,16 +3,16 @@ internal sealed class UtmProjection : ComponentBase {
 		tvy(StringResolver.GetString(1490171613));
 	}
 	protected override void Initialize(ResourceHandle2 pcs) {
-		// Sets a false northing of 10000000 m when hnd() is true (the southern-hemisphere UTM
+		// Sets a false northing of 10000000 m when IsSouth() is true (the southern-hemisphere UTM
 		// convention), otherwise 0. False easting is 500000 m.
-		tvo(pcs.hnd()==true ? 10000000 : 0);
-		pcs.hmu(tvn());
+		tvo(pcs.IsSouth()==true ? 10000000 : 0);
+		pcs.SetFalseNorthing(tvn());
 		tvm(500000);
-		pcs.hms(tvl());
-		int? zoneNo = pcs.hoe();
+		pcs.SetFalseEasting(tvl());
+		int? zoneNo = pcs.GetZone();
 		int zone;
 		if (zoneNo.HasValue) {
-			zoneNo = pcs.hoe();
+			zoneNo = pcs.GetZone();
 			zone = zoneNo.Value;
 			// Only zones 1..60 are accepted, and they are made 0-based. Anything else throws code
 			// 35.
@@ -30,7 +30,7 @@ internal sealed class UtmProjection : ComponentBase {
 		}
 		// Central meridian is (zone+0.5)·6° − 180°. Index 30 gives 3°.
 		tvk((zone + 0.5) * System.Math.PI / 30.000000 - System.Math.PI);
-		pcs.hpp(tvj());
+		pcs.SetCentralMeridianRadians(tvj());
 		tvq(0.9996);
 		tvi(0.000000);
 		base.Initialize(pcs);

@@ -23,11 +23,11 @@ internal sealed class WarpedTransform : ProjectionBase {
         this.__n978826d366502e3cb71d3fd1(StringResolver.GetString(1490171475));
     }
     /// <summary>
-    /// Runs once per parameter change; the angle from hpm() must be in radians, as Math.Cos
+    /// Runs once per parameter change; the angle from GetTrueScaleLatitudeRadians() must be in radians, as Math.Cos
     /// expects.
     /// </summary>
     protected override void Initialize(ResourceHandle2 parameter) {
-        this.referenceCosine = System.Math.Cos(parameter.hpm());
+        this.referenceCosine = System.Math.Cos(parameter.GetTrueScaleLatitudeRadians());
     }
     /// <summary>
     /// Coordinates are interleaved x,y pairs; point i uses slots 2i and 2i+1, so both arrays need
