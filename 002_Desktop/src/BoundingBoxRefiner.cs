@@ -62,7 +62,7 @@ public sealed class BoundingBoxRefiner
     /// </summary>
     public BoundingBox2 Compute(Containers scene, avj.avo items)
     {
-        int count = scene.ilm();
+        int count = scene.GetItemCount();
         if (count == 0)
         {
             return null;
@@ -76,7 +76,7 @@ public sealed class BoundingBoxRefiner
             ConstantData constants = new ConstantData { scale = 2000 };
             context.UpdateSubresource(ref constants, m_computerBufferScaleConstant);
             context.CSSetConstantBuffer(0, m_computerBufferScaleConstant);
-            context.CSSetShaderResources(0, new[] { scene.ill(), scene.ilo(), items.sue });
+            context.CSSetShaderResources(0, new[] { scene.GetBoundsView(), scene.GetPlacementView(), items.sue });
             context.CSSetUnorderedAccessView(0, boxView);
             context.CSSetShader(m_computer.GetShader(BoundingBoxKernel.CS_ComputeConservativeRoughBoundingBox));
             context.Dispatch((count + 63) / 64, 1, 1);

@@ -437,7 +437,7 @@ internal sealed partial class ClashDetector
         int chunksTotalCount = chunkedOffsets.Count;
         try
         {
-            dispatchState.Params = new ShaderParams { VertexCount = preset.ilz() };
+            dispatchState.Params = new ShaderParams { VertexCount = preset.GetVertexCount() };
             dispatchState.ParamsBuffer = GraphicsDevice.Device11.CreateBuffer(Marshal.SizeOf(dispatchState.Params), BindFlags.ConstantBuffer);
             try
             {
@@ -449,10 +449,10 @@ internal sealed partial class ClashDetector
                     {
                         PassState passState = new PassState();
                         passState.Frame = dispatchState;
-                        GraphicsDevice.Context11.CSSetShaderResource(0, preset.ill());
-                        GraphicsDevice.Context11.CSSetShaderResource(1, preset.ilr());
-                        GraphicsDevice.Context11.CSSetShaderResource(2, preset.ils());
-                        GraphicsDevice.Context11.CSSetShaderResource(3, preset.ilo());
+                        GraphicsDevice.Context11.CSSetShaderResource(0, preset.GetBoundsView());
+                        GraphicsDevice.Context11.CSSetShaderResource(1, preset.GetIdView());
+                        GraphicsDevice.Context11.CSSetShaderResource(2, preset.GetSlotView());
+                        GraphicsDevice.Context11.CSSetShaderResource(3, preset.GetPlacementView());
                         GraphicsDevice.Context11.CSSetShaderResource(5, geometryBuffers.IndexView);
                         GraphicsDevice.Context11.CSSetShaderResource(6, geometryBuffers.PairView);
                         GraphicsDevice.Context11.CSSetShaderResource(7, geometryBuffers.FloatView);
@@ -523,7 +523,7 @@ internal sealed partial class ClashDetector
                                     passContext.State.Frame.Params.PairFirst = passContext.State.PairBase;
                                     passContext.State.Frame.Params.PairEnd = num5;
                                     passContext.State.Frame.Params.Mode = 0;
-                                    passContext.State.Frame.Params.PairStride = preset.ilm();
+                                    passContext.State.Frame.Params.PairStride = preset.GetItemCount();
                                     passContext.State.Frame.Params.Enabled = 1;
                                     passContext.State.Frame.Params.TotalPairs = meshletBuffers.PairCount;
                                     int num10 = MaxDispatchGroups / 32;
@@ -714,7 +714,7 @@ internal sealed partial class ClashDetector
             try
             {
                 ShaderParams shaderParams = default(ShaderParams);
-                shaderParams.VertexCount = preset.ilz();
+                shaderParams.VertexCount = preset.GetVertexCount();
                 paramsHolder.Params = shaderParams;
                 bufferHolder.Buffer = GraphicsDevice.Device11.CreateBuffer(Marshal.SizeOf(paramsHolder.Params), BindFlags.ConstantBuffer);
                 try
@@ -730,10 +730,10 @@ internal sealed partial class ClashDetector
                             ProgressTracker.Update(boxDispatcher.GetOffset);
                             GraphicsDevice.Context11.ClearUnorderedAccessView(meshletBuffers.OutputViewA, new Int4(0, 0, 0, 0));
                             GraphicsDevice.Context11.ClearUnorderedAccessView(meshletBuffers.OutputViewB, new Int4(0, 0, 0, 0));
-                            GraphicsDevice.Context11.CSSetShaderResource(0, preset.ill());
-                            GraphicsDevice.Context11.CSSetShaderResource(1, preset.ilr());
-                            GraphicsDevice.Context11.CSSetShaderResource(2, preset.ils());
-                            GraphicsDevice.Context11.CSSetShaderResource(3, preset.ilo());
+                            GraphicsDevice.Context11.CSSetShaderResource(0, preset.GetBoundsView());
+                            GraphicsDevice.Context11.CSSetShaderResource(1, preset.GetIdView());
+                            GraphicsDevice.Context11.CSSetShaderResource(2, preset.GetSlotView());
+                            GraphicsDevice.Context11.CSSetShaderResource(3, preset.GetPlacementView());
                             GraphicsDevice.Context11.CSSetShaderResource(5, geometryBuffers.IndexView);
                             GraphicsDevice.Context11.CSSetShaderResource(6, geometryBuffers.PairView);
                             GraphicsDevice.Context11.CSSetShaderResource(7, geometryBuffers.FloatView);
@@ -743,7 +743,7 @@ internal sealed partial class ClashDetector
                             Vector3 offsetVector = transformMatrix - meshListIndices.xqf;
                             paramsHolder.Params.Transform = new Vector4((float)offsetVector.X, (float)offsetVector.Y, (float)offsetVector.Z, 1f);
                             paramsHolder.Params.Tolerance = (float)clearance;
-                            paramsHolder.Params.PairStride = preset.ilm();
+                            paramsHolder.Params.PairStride = preset.GetItemCount();
                             paramsHolder.Params.Enabled = 0;
                             GraphicsDevice.Context11.CSSetShader(Kernels.oxo(ShaderKind.CSDefaultBoxSetter));
                             int num3 = meshListIndices.xqc.Length;
@@ -756,7 +756,7 @@ internal sealed partial class ClashDetector
                                 GraphicsDevice.Context11.Dispatch(num4, 1, 1);
                             }
                             GraphicsDevice.WaitForGpuIdle();
-                            boxDispatcher.GroupCount = (preset.ilm() + 63) / 64;
+                            boxDispatcher.GroupCount = (preset.GetItemCount() + 63) / 64;
                             int pairCapacity = num;
                             paramsHolder.Params.TotalPairs = pairCapacity;
                             GraphicsDevice.Context11.CSSetUnorderedAccessView(6, meshletBuffers.ExtraView, -1);

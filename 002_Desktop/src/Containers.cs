@@ -55,10 +55,10 @@ public sealed class Containers : IDisposable
 		public readonly List<Leaf> Leaves = new List<Leaf>();
 	}
 
-	/// <summary>The stamp of the item buffers (ipd), new each time they are built.</summary>
+	/// <summary>The stamp of the item buffers (Stamp), new each time they are built.</summary>
 	public sealed class Header
 	{
-		public uint ipd;
+		public uint Stamp;
 	}
 
 	private readonly Node root = new Node();
@@ -87,7 +87,7 @@ public sealed class Containers : IDisposable
 
 	private ID3D11ShaderResourceView slotView;
 
-	/// <summary>upload: builds the item buffers now rather than on the first iml.</summary>
+	/// <summary>upload: builds the item buffers now rather than on the first UploadChanges.</summary>
 	public static Containers Create(List<Triangle> triangles, bool upload)
 	{
 		Containers containers = new Containers();
@@ -129,44 +129,44 @@ public sealed class Containers : IDisposable
 		buffersDirty = true;
 	}
 
-	public ID3D11ShaderResourceView ill() => Buffers().boundsView;
+	public ID3D11ShaderResourceView GetBoundsView() => Buffers().boundsView;
 
-	public ID3D11ShaderResourceView ilo() => Buffers().placementView;
+	public ID3D11ShaderResourceView GetPlacementView() => Buffers().placementView;
 
-	public ID3D11ShaderResourceView ilr() => Buffers().idView;
+	public ID3D11ShaderResourceView GetIdView() => Buffers().idView;
 
-	public ID3D11ShaderResourceView ils() => Buffers().slotView;
+	public ID3D11ShaderResourceView GetSlotView() => Buffers().slotView;
 
-	public ID3D11Buffer ilk() => boundsBuffer;
+	public ID3D11Buffer GetBoundsBuffer() => boundsBuffer;
 
-	public ID3D11Buffer iln() => placementBuffer;
+	public ID3D11Buffer GetPlacementBuffer() => placementBuffer;
 
-	public ID3D11Buffer ilp() => idBuffer;
+	public ID3D11Buffer GetIdBuffer() => idBuffer;
 
-	public ID3D11Buffer ilq() => slotBuffer;
+	public ID3D11Buffer GetSlotBuffer() => slotBuffer;
 
-	public Header ilc() => header;
+	public Header GetHeader() => header;
 
 	/// <summary>Number of items.</summary>
-	public int ilm() => root.Leaves.Count;
+	public int GetItemCount() => root.Leaves.Count;
 
 	/// <summary>Number of opaque items; they come first, the see-through ones after them.</summary>
-	public int ilt() => root.Leaves.Count;
+	public int GetOpaqueItemCount() => root.Leaves.Count;
 
 	/// <summary>Number of see-through items.</summary>
-	public int ilv() => ilm() - ilt();
+	public int GetTransparentItemCount() => GetItemCount() - GetOpaqueItemCount();
 
 	/// <summary>Whether the scene needs the order-independent transparency shaders.</summary>
-	public bool imc() => ilv() != 0;
+	public bool NeedsTransparencyShaders() => GetTransparentItemCount() != 0;
 
 	/// <summary>Number of triangles of the scene.</summary>
-	public int ily() => 0;
+	public int GetTriangleCount() => 0;
 
 	/// <summary>Number of vertices of the scene (the clash kernels' bound).</summary>
-	public int ilz() => 0;
+	public int GetVertexCount() => 0;
 
 	/// <summary>Uploads the changes since the last call; onChanged runs when the buffers were built anew.</summary>
-	public void iml(Action onChanged)
+	public void UploadChanges(Action onChanged)
 	{
 		if (buffersDirty)
 		{
@@ -176,7 +176,7 @@ public sealed class Containers : IDisposable
 	}
 
 	/// <summary>Whether tiles moved since the last call.</summary>
-	public bool imm()
+	public bool ConsumeMoved()
 	{
 		bool result = moved;
 		moved = false;
@@ -184,7 +184,7 @@ public sealed class Containers : IDisposable
 	}
 
 	/// <summary>Whether tiles were added since the last call.</summary>
-	public bool imn()
+	public bool ConsumeAdded()
 	{
 		bool result = added;
 		added = false;
@@ -222,7 +222,7 @@ public sealed class Containers : IDisposable
 		CreateView(placement, Format.R32G32B32A32_Float, count, out placementBuffer, out placementView);
 		CreateView(ids, Format.R32G32B32A32_UInt, count, out idBuffer, out idView);
 		CreateView(slots, Format.R32_UInt, count, out slotBuffer, out slotView);
-		header.ipd++;
+		header.Stamp++;
 		buffersDirty = false;
 	}
 

@@ -40,10 +40,10 @@ public sealed partial class GpuPairSelector : IDisposable
 		constants = new ConstantData()
 			{
 			Region = new TaskCuller.IndexBlock(localBuckets.Offsets),
-			ElementCount = containers.ilm(),
+			ElementCount = containers.GetItemCount(),
 			Threshold = sphere.Center,
 			Tolerance = sphere.Radius,
-			Flags = containers.ily(),
+			Flags = containers.GetTriangleCount(),
 			};
 		GraphicsDevice.Context11.UpdateSubresource(ref constants, constantBuffer);
 		GraphicsDevice.Context11.CSSetConstantBuffer(0, constantBuffer);
@@ -102,12 +102,12 @@ public sealed partial class GpuPairSelector : IDisposable
 		// not added to.
 		context.ClearUnorderedAccessView(buckets.ItemUav, Int4.Zero);
 		context.ClearUnorderedAccessView(buckets.CountUav, Int4.Zero);
-		context.CSSetShaderResources(0, new ID3D11ShaderResourceView[] { containers.ill(), containers.ilo(), overlay.ShaderView });
+		context.CSSetShaderResources(0, new ID3D11ShaderResourceView[] { containers.GetBoundsView(), containers.GetPlacementView(), overlay.ShaderView });
 		GraphicsDevice.Context11.CSSetUnorderedAccessViews(0, new[] { buckets.ItemUav, buckets.CountUav });
 		GraphicsDevice.Context11.CSSetShader(shaders.oxo(CS.CS_TaskShader));
 		// One thread group covers 512 elements, rounded up: 1000 elements give (1000 + 511) / 512
 		// = 2 groups; zero elements dispatch zero groups.
-		GraphicsDevice.Context11.Dispatch((containers.ilm() + 511) / 512, 1, 1);
+		GraphicsDevice.Context11.Dispatch((containers.GetItemCount() + 511) / 512, 1, 1);
 		GraphicsDevice.Context11.CSUnsetShaderResources(0, 3);
 		GraphicsDevice.Context11.CSUnsetUnorderedAccessViews(0, 2, -1);
 		}
@@ -131,7 +131,7 @@ public sealed partial class GpuPairSelector : IDisposable
 				Matrix4x4 inverseTranspose = Matrix4x4.Transpose(inverse);
 				GraphicsDevice.Context11.CSSetShaderResources(0,
 					new ID3D11ShaderResourceView[]
-						{containers.ill(), containers.ilo(), containers.ilr(), containers.ils()});
+						{containers.GetBoundsView(), containers.GetPlacementView(), containers.GetIdView(), containers.GetSlotView()});
 				// The same bindings and callback serve both passes, so opaque and transparent
 				// results go into one list in that order.
 				cutlineGenerator.PrepareDispatch(buckets.CountUav);

@@ -31,8 +31,8 @@ public sealed class FilterStage
     {
         ID3D11DeviceContext context = GraphicsDevice.Context11;
         context.CSSetShader(this.shaders.GetComputeShader(FilterKind.CS_FilterInstances));
-        context.CSSetShaderResources(0, new ID3D11ShaderResourceView[] { scene.ill(), scene.ilo(), scene.ilr(), scene.ils(), overlay });
-        context.Dispatch((scene.ilm() + 63) / 64, 1, 1);
+        context.CSSetShaderResources(0, new ID3D11ShaderResourceView[] { scene.GetBoundsView(), scene.GetPlacementView(), scene.GetIdView(), scene.GetSlotView(), overlay });
+        context.Dispatch((scene.GetItemCount() + 63) / 64, 1, 1);
         context.CSUnsetShaderResources(0, 5);
     }
 

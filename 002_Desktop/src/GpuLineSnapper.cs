@@ -229,7 +229,7 @@ public sealed partial class GpuLineSnapper
             Origin = cursor.ToFloatVector(),
             Radius = (float)snapDistMeters,
             PointCount = points.suc,
-            SegmentCount = containers.ilm()
+            SegmentCount = containers.GetItemCount()
         };
 
         using (ID3D11Buffer cb = D3D11BufferExtensions.CreateBuffer(GraphicsDevice.Device11, snapConstants, BindFlags.ConstantBuffer))
@@ -241,7 +241,7 @@ public sealed partial class GpuLineSnapper
             context.CSSetConstantBuffer(0, cb);
 
             context.CSSetShader(m_EqpResourceStore1.oxo(ComputeShaderKind.CS_PreTaskShader));
-            context.CSSetShaderResources(0, new ID3D11ShaderResourceView[] { containers.ill(), containers.ilo(), containers.ilr(), containers.ils(), points.sue });
+            context.CSSetShaderResources(0, new ID3D11ShaderResourceView[] { containers.GetBoundsView(), containers.GetPlacementView(), containers.GetIdView(), containers.GetSlotView(), points.sue });
             context.CSSetUnorderedAccessViews(0, new ID3D11UnorderedAccessView[] { snapBuffers.dispatchArgsView, state.Input.pzw() });
             // One thread per point in groups of 64, rounded up; 100 points gives (100 + 63) / 64 =
             // 2 groups.

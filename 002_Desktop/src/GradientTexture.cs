@@ -23,12 +23,12 @@ public sealed class GradientTexture
 
 	public bool IsDirty()
 	{
-		return meshlets != null && meshlets.ilm() != itemCount;
+		return meshlets != null && meshlets.GetItemCount() != itemCount;
 	}
 
 	public void Invalidate()
 	{
-		itemCount = meshlets?.ilm() ?? 0;
+		itemCount = meshlets?.GetItemCount() ?? 0;
 	}
 
 	public void Release()

@@ -92,13 +92,13 @@ public sealed class HeightmapRenderer : IDisposable
             context.OMSetRenderTargets(view, depth);
             context.RSSetViewport(0f, 0f, size.Width, size.Height);
             context.VSSetConstantBuffer(0, constantBuffer);
-            context.VSSetShaderResources(0, new[] { scene.ill(), scene.ilo(), colors, counts, buckets.ItemSrv });
+            context.VSSetShaderResources(0, new[] { scene.GetBoundsView(), scene.GetPlacementView(), colors, counts, buckets.ItemSrv });
             context.VSSetShader(shaders.GetVertexShader(VertexShader.VSHeightmap));
             context.PSSetShader(shaders.GetPixelShader(PixelShader.PSHeightmap));
             context.IASetInputLayout(null);
             context.IASetPrimitiveTopology(PrimitiveTopology.TriangleList);
             // Each item is drawn as its box: 12 triangles, the vertex id picks item and corner.
-            context.Draw(scene.ilm() * 36, 0);
+            context.Draw(scene.GetItemCount() * 36, 0);
             context.VSUnsetShaderResources(0, 5);
             context.VSUnsetConstantBuffer(0);
             context.OMSetRenderTargets((ID3D11RenderTargetView)null, null);

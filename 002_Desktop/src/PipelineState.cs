@@ -81,11 +81,11 @@ public sealed class PipelineState : IDisposable
         GpuBufferSet2 set = new GpuBufferSet2();
         try
         {
-            Constants constants = new Constants { Element = index, ItemCount = containers.ilm() };
+            Constants constants = new Constants { Element = index, ItemCount = containers.GetItemCount() };
             set.Resize(constants.ItemCount);
             context.UpdateSubresource(ref constants, constantBuffer);
             context.CSSetConstantBuffer(0, constantBuffer);
-            context.CSSetShaderResources(0, new[] { containers.ill(), containers.ilo(), containers.ilr(), containers.ils() });
+            context.CSSetShaderResources(0, new[] { containers.GetBoundsView(), containers.GetPlacementView(), containers.GetIdView(), containers.GetSlotView() });
             context.CSSetUnorderedAccessViews(0, new[] { set.GetPositionUav(), set.GetIndexUav() });
             context.CSSetShader(shaders.GetShader(Kernel.CS_SelectElement));
             context.Dispatch((constants.ItemCount + 63) / 64, 1, 1);

@@ -87,7 +87,7 @@ public sealed class Renderer : IDisposable
 	public void yzf(Containers scene)
 	{
 		ResourceHelper.qba(ref yyy);
-		yyy = new PickingTarget(Math.Max(1, scene.ilm()));
+		yyy = new PickingTarget(Math.Max(1, scene.GetItemCount()));
 	}
 
 	/// <summary>Writes the draw arguments of the tracker's windows.</summary>

@@ -25,10 +25,10 @@ public sealed partial class TaskCuller
 		int[] counts = new int[Enum.GetValues(typeof(PassKind)).Length * 6];
 		for (int i = 0; i < counts.Length; i++)
 		{
-			counts[i] = scene.ilm();
+			counts[i] = scene.GetItemCount();
 		}
-		Buckets = new BucketBuffers(counts, scene.ilm());
-		numFragments = scene.ilt();
-		numTransparentObjects = scene.ilv();
+		Buckets = new BucketBuffers(counts, scene.GetItemCount());
+		numFragments = scene.GetOpaqueItemCount();
+		numTransparentObjects = scene.GetTransparentItemCount();
 	}
 }

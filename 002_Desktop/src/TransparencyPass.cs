@@ -91,9 +91,9 @@ public sealed class TransparencyPass
 
 	public void Configure(Containers scene)
 	{
-		itemCount = (uint)scene.ilm();
+		itemCount = (uint)scene.GetItemCount();
 		ReleaseStatusBuffer();
-		StatusBuffer = new OcclusionBuffer(Math.Max(1, scene.ilm()));
+		StatusBuffer = new OcclusionBuffer(Math.Max(1, scene.GetItemCount()));
 	}
 
 	public void ReleaseStatusBuffer()

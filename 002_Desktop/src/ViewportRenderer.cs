@@ -145,7 +145,7 @@ public sealed class ViewportRenderer : IRenderable2
 
     public Containers GetScene()
     {
-        this.containers?.iml(this.UpdateMemoryUsage);
+        this.containers?.UploadChanges(this.UpdateMemoryUsage);
         return this.containers;
     }
 
@@ -195,14 +195,14 @@ public sealed class ViewportRenderer : IRenderable2
         var any = false;
         if (level >= 1)
         {
-            var tmp = any | (this.containers?.imm() ?? false);
+            var tmp = any | (this.containers?.ConsumeMoved() ?? false);
             any |= tmp;
             complete = complete || tmp;
         }
 
         if (level >= 2)
         {
-            var tmp = any | (this.containers?.imn() ?? false);
+            var tmp = any | (this.containers?.ConsumeAdded() ?? false);
             any |= tmp;
             complete = complete || tmp;
         }
@@ -242,7 +242,7 @@ public sealed class ViewportRenderer : IRenderable2
 
     public bool IsActive()
     {
-        return this.containers != null && this.containers.ilm() > 0;
+        return this.containers != null && this.containers.GetItemCount() > 0;
     }
 
     public bool HasPendingPasses(ViewRenderer.RenderableState state)
@@ -290,7 +290,7 @@ public sealed class ViewportRenderer : IRenderable2
                 ShaderBundle cb = new()
                 {
                     Device = this.containers,
-                    FjShaders = this.renderStates.GetShaderSet(this.containers.imc()),
+                    FjShaders = this.renderStates.GetShaderSet(this.containers.NeedsTransparencyShaders()),
                     GsShaders = this.indirectDraw.Shaders,
                     AilShaders = this.cutlineGenerator.Shaders,
                     BleShaders = this.renderer.yyw,
@@ -313,7 +313,7 @@ public sealed class ViewportRenderer : IRenderable2
 
         var flags = new TransparencyPass.FrameFlags
         {
-            ResetRequested = Desktop.Settings.Instance.GhostHidden && this.containers.ilv() != 0,
+            ResetRequested = Desktop.Settings.Instance.GhostHidden && this.containers.GetTransparentItemCount() != 0,
             IsRenderable = Desktop.Settings.Instance.Splatting,
         };
         var frame = this.transparencyPass.BeginFrame(renderMode, state.isInitialized, flags);
@@ -364,13 +364,13 @@ public sealed class ViewportRenderer : IRenderable2
         ShaderBundle cb = new()
         {
             Device = this.containers,
-            FjShaders = this.renderStates.GetShaderSet(this.containers.imc()),
+            FjShaders = this.renderStates.GetShaderSet(this.containers.NeedsTransparencyShaders()),
             GsShaders = this.indirectDraw.Shaders,
             AilShaders = this.cutlineGenerator.Shaders,
             BleShaders = this.renderer.yyw,
         };
 
-        this.containers?.iml(this.UpdateMemoryUsage);
+        this.containers?.UploadChanges(this.UpdateMemoryUsage);
 
         // Resolved inline rather than through ResolveSettings, which would skip the resolve when
         // buffers are null.
@@ -381,8 +381,8 @@ public sealed class ViewportRenderer : IRenderable2
         }
 
         D3D11.ID3D11DeviceContext ctx = GraphicsDevice.Context11;
-        ctx.CSSetShaderResources(0, new D3D11.ID3D11ShaderResourceView[] { this.containers.ill(), this.containers.ilo(), this.containers.ilr(), this.containers.ils(), this.overlayBuffer.ShaderView });
-        ctx.VSSetShaderResources(0, new D3D11.ID3D11ShaderResourceView[] { this.containers.ill(), this.containers.ilo(), this.containers.ilr(), this.containers.ils(), this.overlayBuffer.ShaderView });
+        ctx.CSSetShaderResources(0, new D3D11.ID3D11ShaderResourceView[] { this.containers.GetBoundsView(), this.containers.GetPlacementView(), this.containers.GetIdView(), this.containers.GetSlotView(), this.overlayBuffer.ShaderView });
+        ctx.VSSetShaderResources(0, new D3D11.ID3D11ShaderResourceView[] { this.containers.GetBoundsView(), this.containers.GetPlacementView(), this.containers.GetIdView(), this.containers.GetSlotView(), this.overlayBuffer.ShaderView });
 
         this.renderStates.ApplyDrawStates(renderMode.IsRemoved());
         this.pickStack.yar()?.Detach(cb);
@@ -448,10 +448,10 @@ public sealed class ViewportRenderer : IRenderable2
                 this.DrawTransparent(cb);
             }
 
-            // Tracker indices are last-item indices. With ilt() items as the opaque range, the
-            // opaque index is ilt()-1 and the transparent index is ilm()-1.
-            this.transparencyPass.OpaqueTracker.RenderRight(cb.BleShaders, this.renderer, this.containers.ilt() - 1, this.ResolveSettings());
-            this.transparencyPass.TransparentTracker.RenderRight(cb.BleShaders, this.renderer, this.containers.ilm() - 1, this.ResolveSettings());
+            // Tracker indices are last-item indices. With GetOpaqueItemCount() items as the opaque range, the
+            // opaque index is GetOpaqueItemCount()-1 and the transparent index is GetItemCount()-1.
+            this.transparencyPass.OpaqueTracker.RenderRight(cb.BleShaders, this.renderer, this.containers.GetOpaqueItemCount() - 1, this.ResolveSettings());
+            this.transparencyPass.TransparentTracker.RenderRight(cb.BleShaders, this.renderer, this.containers.GetItemCount() - 1, this.ResolveSettings());
         }
 
         ctx.VSUnsetShaderResources(0, 5);
@@ -469,7 +469,7 @@ public sealed class ViewportRenderer : IRenderable2
         var separate = kind == TaskCuller.PassKind.Overlay | secondary;
 
         this.drawStage.pzk(this.culler.Buckets);
-        this.renderStates.BindShadersAndConstants(separate, secondary, this.ResolveSettings(), clipped, cb.FjShaders, this.resourceCounter.GetPrimary(), this.containers.ily(), this.containers.ilc().ipd);
+        this.renderStates.BindShadersAndConstants(separate, secondary, this.ResolveSettings(), clipped, cb.FjShaders, this.resourceCounter.GetPrimary(), this.containers.GetTriangleCount(), this.containers.GetHeader().Stamp);
 
         // Six is the number of bucket ranges per pass kind that GetRange serves.
         for (var j = 0; j < 6; j++)
@@ -503,8 +503,8 @@ public sealed class ViewportRenderer : IRenderable2
         settings.MaxDistance = this.transparencyPass.OpaqueQueryLayer.GetSecondaryAngle();
         settings.ItemLimit = (int)this.transparencyPass.GetVisibilityState();
 
-        // Opaque items occupy the range [0, ilt()); transparent items follow in [ilt(), ilm()).
-        this.culler.Cull(settings, new Vortice.Mathematics.Int2(0, this.containers.ilt()), this.ResolveSettings(), mipChain, this.transparencyPass.StatusBuffer, this.transparencyPass.OpaqueQueryLayer.frameTimer, Desktop.Settings.Instance.Splatting && this.pickStack.yaq(), this.renderer.yyy, this.transparencyPass.OpaqueTracker.Upload, this.buffers, this.stats, this.drawStage.pze);
+        // Opaque items occupy the range [0, GetOpaqueItemCount()); transparent items follow in [GetOpaqueItemCount(), GetItemCount()).
+        this.culler.Cull(settings, new Vortice.Mathematics.Int2(0, this.containers.GetOpaqueItemCount()), this.ResolveSettings(), mipChain, this.transparencyPass.StatusBuffer, this.transparencyPass.OpaqueQueryLayer.frameTimer, Desktop.Settings.Instance.Splatting && this.pickStack.yaq(), this.renderer.yyy, this.transparencyPass.OpaqueTracker.Upload, this.buffers, this.stats, this.drawStage.pze);
     }
 
     private void DrawOpaque(bool removed, ShaderBundle cb)
@@ -514,7 +514,7 @@ public sealed class ViewportRenderer : IRenderable2
 
         if (!removed)
         {
-            this.indirectDraw.DrawIndirect(this.culler.Buckets, this.ResolveSettings(), false, this.containers.ily(), cb.GsShaders);
+            this.indirectDraw.DrawIndirect(this.culler.Buckets, this.ResolveSettings(), false, this.containers.GetTriangleCount(), cb.GsShaders);
             this.renderStates.ApplyRasterState();
         }
 
@@ -555,8 +555,8 @@ public sealed class ViewportRenderer : IRenderable2
         settings.ItemLimit = (int)this.transparencyPass.GetVisibilityState();
 
         this.culler.Cull(settings,
-            new Vortice.Mathematics.Int2(this.containers.ilt(),
-                this.containers.ilm()),
+            new Vortice.Mathematics.Int2(this.containers.GetOpaqueItemCount(),
+                this.containers.GetItemCount()),
             this.ResolveSettings(), mipChain, this.transparencyPass.StatusBuffer,
             this.transparencyPass.TransparentQueryLayer.frameTimer,
             Desktop.Settings.Instance.Splatting
@@ -633,7 +633,7 @@ public sealed class ViewportRenderer : IRenderable2
 
         if (this.containers != null)
         {
-            this.containers.iml(this.UpdateMemoryUsage);
+            this.containers.UploadChanges(this.UpdateMemoryUsage);
         }
 
         var rs = this.picker.lrr(this.containers, this.pickStack.yar(), this.drawStage.pze.qaa(12), this.overlayBuffer.ShaderView, pairs, firstOption, secondOption, thirdOption);
@@ -651,7 +651,7 @@ public sealed class ViewportRenderer : IRenderable2
 
         if (this.containers != null)
         {
-            this.containers.iml(this.UpdateMemoryUsage);
+            this.containers.UploadChanges(this.UpdateMemoryUsage);
         }
 
         var rs = this.picker.lrs(this.containers, this.pickStack.yar(), this.drawStage.pze.qaa(12), this.overlayBuffer.ShaderView, cutterClipped, planeClipped, option);
@@ -700,10 +700,10 @@ public sealed class ViewportRenderer : IRenderable2
 
         long[] rs =
         [
-            SizeOf(this.containers?.ilk()),
-            (uint)(this.containers != null ? (int)BufferExtensions.GetByteWidth(this.containers.iln()) : 0),
-            SizeOf(this.containers?.ilp()),
-            SizeOf(this.containers?.ilq()),
+            SizeOf(this.containers?.GetBoundsBuffer()),
+            (uint)(this.containers != null ? (int)BufferExtensions.GetByteWidth(this.containers.GetPlacementBuffer()) : 0),
+            SizeOf(this.containers?.GetIdBuffer()),
+            SizeOf(this.containers?.GetSlotBuffer()),
             SizeOf(this.culler?.Buckets?.ItemBuffer),
             SizeOf(this.culler?.Buckets?.CountBuffer),
             SizeOf(this.renderer?.yyy?.yzp),

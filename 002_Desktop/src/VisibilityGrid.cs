@@ -23,7 +23,7 @@ public sealed class VisibilityGrid
         _shaders = CreateShaderLibrary();
         _constantBuffer = D3D11BufferExtensions.CreateBuffer(GraphicsDevice.Device11, default(SplatConstants), BindFlags.ConstantBuffer);
 
-        if (containers == null || containers.ilm() == 0)
+        if (containers == null || containers.GetItemCount() == 0)
         {
             _gridInfo.MaxBounds = new Vector34(-1f, -1f, -1f);
             _gridInfo.MinBounds = new Vector34(1f, 1f, 1f);
@@ -114,7 +114,7 @@ public sealed class VisibilityGrid
             GraphicsDevice.Context11.ClearUnorderedAccessView(targetView, Vortice.Mathematics.Int4.Zero);
             GraphicsDevice.Context11.ClearRenderTargetView(renderTargetView, new Vortice.Mathematics.Color4(0, 0, 0, 0));
             GraphicsDevice.Context11.CSSetShader(_shaders.GetShader(ComputeShaderKind.CS_TaskSplatShader));
-            GraphicsDevice.Context11.CSSetShaderResources(0, new ID3D11ShaderResourceView[] { containers.ill() });
+            GraphicsDevice.Context11.CSSetShaderResources(0, new ID3D11ShaderResourceView[] { containers.GetBoundsView() });
             GraphicsDevice.Context11.CSSetUnorderedAccessViews(0, new ID3D11UnorderedAccessView[] { targetView, countView });
             GraphicsDevice.Context11.CSSetConstantBuffer(0, _constantBuffer);
 
@@ -123,11 +123,11 @@ public sealed class VisibilityGrid
             constants.MaxCorner = _gridInfo.MaxBounds.XZ;
             // Field order and the 32-byte size must match the shader's constant buffer layout.
             constants.Resolution = new Extent(_gridInfo.BaseSize.Width, _gridInfo.BaseSize.Height);
-            constants.ItemCount = containers.ilm();
+            constants.ItemCount = containers.GetItemCount();
             GraphicsDevice.Context11.UpdateSubresource(ref constants, _constantBuffer);
 
             // One thread group covers up to 512 items; rounding up means 513 items need 2 groups.
-            GraphicsDevice.Context11.Dispatch((containers.ilm() + 511) / 512, 1, 1);
+            GraphicsDevice.Context11.Dispatch((containers.GetItemCount() + 511) / 512, 1, 1);
             GraphicsDevice.Context11.CSUnsetConstantBuffer(0);
             GraphicsDevice.Context11.CSUnsetShaderResources(0, 1);
             // Unbinding frees the count buffer and target for use as shader inputs in the
@@ -179,13 +179,13 @@ public sealed class VisibilityGrid
             BindFlags = BindFlags.ShaderResource | BindFlags.UnorderedAccess,
             CPUAccessFlags = CpuAccessFlags.None,
             MiscFlags = ResourceOptionFlags.BufferStructured,
-            ByteWidth = containers.ilm() * 4,
+            ByteWidth = containers.GetItemCount() * 4,
             StructureByteStride = 4
         };
 
         using (ID3D11Buffer countBuffer = GraphicsDevice.Device11.CreateBuffer(countDescription))
         using (ID3D11ShaderResourceView countShaderView = GraphicsDevice.Device11.CreateShaderResourceView(countBuffer))
-        using (ID3D11UnorderedAccessView countAccessView = GraphicsDevice.Device11.CreateUnorderedAccessView(countBuffer, new UnorderedAccessViewDescription(countBuffer, Format.Unknown, 0, containers.ilm(), BufferUnorderedAccessViewFlags.None)))
+        using (ID3D11UnorderedAccessView countAccessView = GraphicsDevice.Device11.CreateUnorderedAccessView(countBuffer, new UnorderedAccessViewDescription(countBuffer, Format.Unknown, 0, containers.GetItemCount(), BufferUnorderedAccessViewFlags.None)))
         using (ID3D11Texture2D depthTexture = GraphicsDevice.Device11.CreateTexture2D(depthTextureDescription))
         using (ID3D11DepthStencilView depthView = GraphicsDevice.Device11.CreateDepthStencilView(depthTexture, depthViewDescription))
         {
@@ -199,7 +199,7 @@ public sealed class VisibilityGrid
     private HeightmapRenderer.RenderTarget RenderDepth(Containers containers, HeightmapRenderer renderer, ID3D11DepthStencilView depthView, Size textureSize, CameraBuffer camera, BoundingBox2 bounds, TaskCuller.BucketBuffers buckets, ID3D11ShaderResourceView countView)
     {
         ColorOverlayState overlay = new ColorOverlayState();
-        int count = containers.ilm();
+        int count = containers.GetItemCount();
         overlay.Resize(count);
 
         ColorOverlayState.ShaderBuffer colorBuffer = null;

@@ -113,13 +113,13 @@ public sealed class abi : IDisposable
 		using (ID3D11UnorderedAccessView countView = GraphicsDevice.Device11.CreateUnorderedAccessView(countBuffer, new UnorderedAccessViewDescription(countBuffer, Format.R32_UInt, 0, 1, BufferUnorderedAccessViewFlags.None)))
 		{
 			context.ClearUnorderedAccessView(countView, new Vortice.Mathematics.Int4(0));
-			int[] constants = new int[] { records.Count, scene.ilm(), flags, instances.ItemSize };
+			int[] constants = new int[] { records.Count, scene.GetItemCount(), flags, instances.ItemSize };
 			context.UpdateSubresource(constants, constantBuffer);
 			context.CSSetConstantBuffer(0, constantBuffer);
-			context.CSSetShaderResources(0, new ID3D11ShaderResourceView[] { scene.ill(), scene.ilo(), scene.ilr(), scene.ils(), overlay, instances.Srv, rayView });
+			context.CSSetShaderResources(0, new ID3D11ShaderResourceView[] { scene.GetBoundsView(), scene.GetPlacementView(), scene.GetIdView(), scene.GetSlotView(), overlay, instances.Srv, rayView });
 			context.CSSetUnorderedAccessViews(0, new ID3D11UnorderedAccessView[] { hitView, countView });
 			context.CSSetShader(kernels.GetComputeShader(CS.CSPickRays));
-			context.Dispatch((scene.ilm() + 63) / 64, records.Count, 1);
+			context.Dispatch((scene.GetItemCount() + 63) / 64, records.Count, 1);
 			context.CSUnsetUnorderedAccessViews(0, 2);
 			context.CSUnsetShaderResources(0, 7);
 			context.CSUnsetConstantBuffer(0);

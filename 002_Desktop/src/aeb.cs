@@ -5,6 +5,6 @@ public sealed class aeb
 {
 	public uint[] mii(Containers scene)
 	{
-		return Enumerable.Repeat(1u, scene.ilm()).ToArray();
+		return Enumerable.Repeat(1u, scene.GetItemCount()).ToArray();
 	}
 }

@@ -46,13 +46,13 @@ public sealed class avj
 
 	public avo stl(Containers scene, ID3D11ShaderResourceView overlay)
 	{
-		avo states = new avo(scene.ilm());
+		avo states = new avo(scene.GetItemCount());
 		ID3D11DeviceContext context = GraphicsDevice.Context11;
 		context.ClearUnorderedAccessView(states.Uav, new Vortice.Mathematics.Int4(0));
 		context.CSSetShader(shaders.GetComputeShader(Kernel.CSItemState));
-		context.CSSetShaderResources(0, new ID3D11ShaderResourceView[] { scene.ill(), scene.ilo(), scene.ilr(), scene.ils(), overlay });
+		context.CSSetShaderResources(0, new ID3D11ShaderResourceView[] { scene.GetBoundsView(), scene.GetPlacementView(), scene.GetIdView(), scene.GetSlotView(), overlay });
 		context.CSSetUnorderedAccessView(0, states.Uav);
-		context.Dispatch((scene.ilm() + 63) / 64, 1, 1);
+		context.Dispatch((scene.GetItemCount() + 63) / 64, 1, 1);
 		context.CSUnsetUnorderedAccessView(0);
 		context.CSUnsetShaderResources(0, 5);
 		return states;

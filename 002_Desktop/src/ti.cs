@@ -79,7 +79,7 @@ public sealed class ShaderDebugPass : IRenderPass, IDisposable {
     /// <summary>
     /// Resources are keyed on the state's device and key, so call this before Detach.
     /// </summary>
-    public void Attach(ShaderBundle state) { EnsureResources(state.FjShaders, state.GsShaders, state.Device.ilc().ipd); }
+    public void Attach(ShaderBundle state) { EnsureResources(state.FjShaders, state.GsShaders, state.Device.GetHeader().Stamp); }
     public void Detach(ShaderBundle state) {
         // The state's shader libraries are replaced with the debug-wrapped ones built in
         // EnsureResources.
@@ -177,18 +177,18 @@ public sealed partial class MeshletBuilder {
     public void BuildMeshlets(Containers containers, int count, ref MeshletInfo[] results) {
         CreateBindings(count, out var bindings);
 
-        bindings.constants.MeshletCount = containers.ilm();
-        bindings.constants.TotalPolys = containers.ily();
+        bindings.constants.MeshletCount = containers.GetItemCount();
+        bindings.constants.TotalPolys = containers.GetTriangleCount();
         GraphicsDevice.Context11.UpdateSubresource(bindings.constants, bindings.constantBuffer);
 
         GraphicsDevice.Context11.CSSetShader(shaders.oxo(ComputeKernel.CSComputeAreaAndPolyCountMeshlets));
-        GraphicsDevice.Context11.CSSetShaderResource(0, containers.ill());
-        GraphicsDevice.Context11.CSSetShaderResource(1, containers.ilr());
-        GraphicsDevice.Context11.CSSetShaderResource(2, containers.ils());
-        GraphicsDevice.Context11.CSSetShaderResource(3, containers.ilo());
+        GraphicsDevice.Context11.CSSetShaderResource(0, containers.GetBoundsView());
+        GraphicsDevice.Context11.CSSetShaderResource(1, containers.GetIdView());
+        GraphicsDevice.Context11.CSSetShaderResource(2, containers.GetSlotView());
+        GraphicsDevice.Context11.CSSetShaderResource(3, containers.GetPlacementView());
         // Groups are rounded up to cover every meshlet at 512 per group. For example, 1000
         // meshlets give 2 groups and 512 give 1.
-        GraphicsDevice.Context11.Dispatch((containers.ilm() + 511) / 512, 1, 1);
+        GraphicsDevice.Context11.Dispatch((containers.GetItemCount() + 511) / 512, 1, 1);
         // Results are read back while the UAVs are still bound and before the resources are
         // released below.
         yup(bindings, count, ref results);

@@ -22,9 +22,9 @@ public sealed class wa
 		ShaderHelper.UpdateConstantBuffer(context, constantBuffer, clip.ComputeClip(true, Matrix4x4.Identity()).Item1);
 		context.CSSetConstantBuffer(0, constantBuffer);
 		context.CSSetShader(shaders.GetComputeShader(Kernel.CSClipItems));
-		context.CSSetShaderResources(0, new ID3D11ShaderResourceView[] { scene.ill(), scene.ilo(), scene.ilr(), scene.ils(), overlay.ShaderView });
+		context.CSSetShaderResources(0, new ID3D11ShaderResourceView[] { scene.GetBoundsView(), scene.GetPlacementView(), scene.GetIdView(), scene.GetSlotView(), overlay.ShaderView });
 		context.CSSetUnorderedAccessView(0, states.Uav);
-		context.Dispatch((scene.ilm() + 63) / 64, 1, 1);
+		context.Dispatch((scene.GetItemCount() + 63) / 64, 1, 1);
 		context.CSUnsetUnorderedAccessView(0);
 		context.CSUnsetShaderResources(0, 5);
 		context.CSUnsetConstantBuffer(0);

@@ -213,7 +213,7 @@ public class ComputeTests : IDisposable
         var refiner = new BoundingBoxRefiner();
         var tile = new Containers.Triangle("t", new Vector34(1, 2, 3), 0, null);
         using (var scene = Containers.Create(new List<Containers.Triangle> { tile }, true))
-        using (var items = new avj.avo(scene.ilm()))
+        using (var items = new avj.avo(scene.GetItemCount()))
         {
             // Both passes run and the box comes back still inverted: no bounds.
             Assert.Null(refiner.Compute(scene, items));
