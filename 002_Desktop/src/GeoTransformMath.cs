@@ -78,7 +78,7 @@ internal static class GeoTransformMath
                           int startIndex,
                           int endIndex)
     {
-        double sourceUnit = source.GetUnit().iui();
+        double sourceUnit = source.GetUnit().GetMetersPerUnit();
         // For an earth-centred source, x,y are scaled by the source unit. They are then converted
         // with z into geodetic values on the source datum's reference, in place of ToGeographic.
         if (source.IsGeocentric())
@@ -150,7 +150,7 @@ internal static class GeoTransformMath
             }
             GeodeticConverter toEcef = new GeodeticConverter(target.GetGeographicPart().rqr().GetReference());
             toEcef.GeodeticToEcefArray(xy, z, startIndex, endIndex);
-            double inverseUnit = 1D / target.GetUnit().iui();
+            double inverseUnit = 1D / target.GetUnit().GetMetersPerUnit();
             if (inverseUnit != 1D)
             {
                 for (int i = startIndex; i < endIndex; i++)
@@ -182,7 +182,7 @@ internal static class GeoTransformMath
                            int startIndex,
                            int endIndex)
     {
-        double inverseUnit = 1D / target.GetUnit().iui();
+        double inverseUnit = 1D / target.GetUnit().GetMetersPerUnit();
         double inverseZFactor = 1D / zFactor;
         bool adjustLatitude = target.UsesGeocentricLatitude();
         double centralMeridian = target.GetCentralMeridian();
@@ -241,7 +241,7 @@ internal static class GeoTransformMath
             {
                 // Values from the projection step are in units of the semi-major axis. Example:
                 // 0.01 with an axis of 6378137, no offset and a unit of 1 gives 63781.37. A
-                // +infinity mark survives this step while uyv() and iui() are positive.
+                // +infinity mark survives this step while uyv() and GetMetersPerUnit() are positive.
                 xy[2 * i] = inverseUnit * (semiMajorAxis * xy[2 * i] + falseEasting);
                 xy[2 * i + 1] = inverseUnit * (semiMajorAxis * xy[2 * i + 1] + falseNorthing);
             }
@@ -342,7 +342,7 @@ internal static class GeoTransformMath
         double unit = 1D;
         if (source.GetUnit() != null)
         {
-            unit = source.GetUnit().iui();
+            unit = source.GetUnit().GetMetersPerUnit();
         }
         double latitudeFactor = 1D - source.GetGeographicPart().rqr().GetReference().uyo();
         double inverseSemiMajor = 1D / source.GetGeographicPart().rqr().GetReference().uyv();

@@ -30,7 +30,7 @@ internal sealed class UnitConversion : RandomizableObject, ILocatable
         return Scale;
     }
 
-    public double iui() => GetFactor();
+    public double GetMetersPerUnit() => GetFactor();
 
     public void SetFactor(double a)
     {
