@@ -31,7 +31,7 @@ public sealed class CandidateQueue
     {
         lock (waiting)
         {
-            return waiting.Count(tile => tile.Handle.izo());
+            return waiting.Count(tile => tile.Handle.IsBuilt());
         }
     }
 
@@ -40,7 +40,7 @@ public sealed class CandidateQueue
     {
         lock (waiting)
         {
-            return waiting.Count(tile => !tile.Handle.izo());
+            return waiting.Count(tile => !tile.Handle.IsBuilt());
         }
     }
 
@@ -49,7 +49,7 @@ public sealed class CandidateQueue
     {
         lock (waiting)
         {
-            TileLoader.TileEntry next = waiting.OrderBy(tile => tile.Handle.izo()).ThenBy(tile => positions[tile].Distance(loader.Offset)).FirstOrDefault();
+            TileLoader.TileEntry next = waiting.OrderBy(tile => tile.Handle.IsBuilt()).ThenBy(tile => positions[tile].Distance(loader.Offset)).FirstOrDefault();
             waiting.Remove(next);
             return next;
         }

@@ -25,32 +25,32 @@ public sealed class MeshBuilder
     }
 
     /// <summary>The bundle has been built.</summary>
-    public bool izo()
+    public bool IsBuilt()
     {
         return record != null;
     }
 
     /// <summary>The bundle is built and still fresh.</summary>
-    public bool izp()
+    public bool IsFresh()
     {
         return record != null && record.Expires > DateTime.UtcNow;
     }
 
     /// <summary>The bundle was built from contents of this hash.</summary>
-    public bool izq(long hash)
+    public bool WasBuiltFrom(long hash)
     {
         return record != null && record.Hash == hash;
     }
 
     /// <summary>The unchanged bundle stays fresh for as long as it did after its build.</summary>
-    public void izs()
+    public void Renew()
     {
         record.Expires = DateTime.UtcNow + record.MaxAge;
         Save();
     }
 
     /// <summary>Records a new build: its freshness, content hash and attributions.</summary>
-    public void izr(TimeSpan maxAge, long hash, List<string> attributions)
+    public void RecordBuild(TimeSpan maxAge, long hash, List<string> attributions)
     {
         record = new Record { MaxAge = maxAge, Expires = DateTime.UtcNow + maxAge, Hash = hash, Attributions = attributions };
         Save();

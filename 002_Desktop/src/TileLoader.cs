@@ -393,7 +393,7 @@ public sealed class TileLoader : System.IDisposable {
 
         public void ComputeCost()
         {
-            if (!Handle.izo())
+            if (!Handle.IsBuilt())
             {
                 throw new System.Exception(StringResolver.GetString(1490390569));
             }

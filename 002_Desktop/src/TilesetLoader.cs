@@ -43,7 +43,7 @@ public sealed class TilesetLoader
 
     public void ProcessRequest(TileLoader.TileEntry entry)
     {
-        if (entry.Handle.izp())
+        if (entry.Handle.IsFresh())
             return;
 
         Vector2D position = entry.Position;
@@ -61,9 +61,9 @@ public sealed class TilesetLoader
             tileHash = tileHash ^ (tileHash * 117 + tc.uri.GetHashCode());
         }
 
-        if (entry.Handle.izq(tileHash))
+        if (entry.Handle.WasBuiltFrom(tileHash))
         {
-            entry.Handle.izs();
+            entry.Handle.Renew();
             return;
         }
 
@@ -76,7 +76,7 @@ public sealed class TilesetLoader
         writer.Save(entry.Key);
 
         // Respond to query
-        entry.Handle.izr(cacheTime, tileHash, failedUris);
+        entry.Handle.RecordBuild(cacheTime, tileHash, failedUris);
     }
 
     public List<TileContent> CollectContents(Vector3 referencePoint, Vector2D g)
