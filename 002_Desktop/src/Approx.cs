@@ -6,5 +6,5 @@ using System;
 /// </summary>
 internal static class Approx
 {
-    public static bool izz(double value) => Math.Abs(value) < 1E-12;
+    public static bool IsZero(double value) => Math.Abs(value) < 1E-12;
 }

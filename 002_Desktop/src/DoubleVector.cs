@@ -60,7 +60,7 @@ public struct DoubleVector
     }
     public static bool operator ==(DoubleVector a, DoubleVector b)
     {
-        if (Approx.izz(a.X - b.X) && Approx.izz(a.Y - b.Y))
+        if (Approx.IsZero(a.X - b.X) && Approx.IsZero(a.Y - b.Y))
         {
             return true;
         }
@@ -68,7 +68,7 @@ public struct DoubleVector
     }
     public static bool operator !=(DoubleVector a, DoubleVector b)
     {
-        if (Approx.izz(a.X - b.X) && Approx.izz(a.Y - b.Y))
+        if (Approx.IsZero(a.X - b.X) && Approx.IsZero(a.Y - b.Y))
         {
             return false;
         }
