@@ -204,7 +204,7 @@ using System.Runtime.CompilerServices;
       // pairs step i of each.
       double startInterval = (double)startLatitude.ksn();
       _latitudeCurve = new CurveParameters(startInterval, endLatitude.ksn(), GetDivisions());
-      _longitudeCurve = new CurveParameters(_startValue.GetLon().jce(), _endValue.GetLon().jce(), GetDivisions());
+      _longitudeCurve = new CurveParameters(_startValue.GetLon().ToDegrees(), _endValue.GetLon().ToDegrees(), GetDivisions());
       for (int i = 0; i < GetDivisions(); i++)
       {
         _points[i] = new Coordinate2D(new Longitude(_longitudeCurve[i]), new Latitude(_latitudeCurve[i]));

@@ -40,7 +40,7 @@ internal struct LineSegment : IFormattable
     /// </summary>
     public Coordinate2D Midpoint()
     {
-        var longitude = _start.GetLon().jdg(_end.GetLon().jce()).jdj(0.5);
+        var longitude = _start.GetLon().AddDegrees(_end.GetLon().ToDegrees()).Scale(0.5);
         var latitude = _start.GetLat().ktq(_end.GetLat().ksn()).ktt(0.5);
         return new Coordinate2D(longitude, latitude);
     }
@@ -60,9 +60,9 @@ internal struct LineSegment : IFormattable
 
         var direction = _end.hjx(_start);
         double numerator = (point.GetLat().ksn() - _start.GetLat().ksn()) * direction.GetLat().ksn()
-            + (point.GetLon().jce() - _start.GetLon().jce()) * direction.GetLon().jce();
+            + (point.GetLon().ToDegrees() - _start.GetLon().ToDegrees()) * direction.GetLon().ToDegrees();
         double denominator = direction.GetLat().ksn() * direction.GetLat().ksn()
-            + direction.GetLon().jce() * direction.GetLon().jce();
+            + direction.GetLon().ToDegrees() * direction.GetLon().ToDegrees();
         // t is the projection parameter: 0 at start, 1 at end, e.g. a point level with the
         // midpoint gives 0.5.
         double t = numerator / denominator;
@@ -77,7 +77,7 @@ internal struct LineSegment : IFormattable
             return point.hjq(_end);
         }
 
-        var longitude = new Longitude((1d - t) * _start.GetLon().jce() + t * _end.GetLon().jce());
+        var longitude = new Longitude((1d - t) * _start.GetLon().ToDegrees() + t * _end.GetLon().ToDegrees());
         var latitude = new Latitude((1d - t) * _start.GetLat().ksn() + t * _end.GetLat().ksn());
         return point.hjq(new Coordinate2D(longitude, latitude));
     }

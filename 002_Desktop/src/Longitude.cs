@@ -33,17 +33,17 @@ internal struct Longitude : IFormattable, IEquatable<Longitude>
     public double GetValue() => degrees;
 
     public double GetDegrees() => degrees;
-    public double jce() => degrees;
+    public double ToDegrees() => degrees;
 
     public double ToRadians() => degrees * Math.PI / 180;
 
     public Longitude Add(double value) => new Longitude(degrees + value);
-    public Longitude jdg(double value) => Add(value);
+    public Longitude AddDegrees(double value) => Add(value);
 
     public Longitude Subtract(double value) => new Longitude(degrees - value);
 
     public Longitude Multiply(double value) => new Longitude(degrees * value);
-    public Longitude jdj(double value) => Multiply(value);
+    public Longitude Scale(double value) => Multiply(value);
 
     public Longitude Divide(double value) => new Longitude(degrees / value);
 

@@ -33,7 +33,7 @@ internal sealed partial class RollingAverage : CoderFactory
         for (index = 0; index < count; index++)
         {
             latitudeSum += _positions[index].GetLatitude().ksn();
-            longitudeSum += _positions[index].GetLongitude().jce();
+            longitudeSum += _positions[index].GetLongitude().ToDegrees();
             altitudeSum += _positions[index].GetHeight().ozm().ozb();
         }
         _average = new GeoPoint2(new Latitude(latitudeSum / count), new Longitude(longitudeSum / count), Altitude.pam(altitudeSum / count));
