@@ -693,7 +693,7 @@ public sealed class ViewportRenderer : IRenderable2
     /// </summary>
     public void UpdateMemoryUsage()
     {
-        if (!vu.jdv())
+        if (!vu.IsMemoryLimited())
         {
             return;
         }
@@ -710,7 +710,7 @@ public sealed class ViewportRenderer : IRenderable2
             SizeOf(this.buffers?.sud),
         ];
 
-        vu.jdy((int)(((long)this.pixelCount * this.sampleCount * 24 / 1024 / 1024) + (rs.Sum() / 1024 / 1024) + (this.resourceCounter?.TotalLength() ?? 0)));
+        vu.SetEstimatedMegabytes((int)(((long)this.pixelCount * this.sampleCount * 24 / 1024 / 1024) + (rs.Sum() / 1024 / 1024) + (this.resourceCounter?.TotalLength() ?? 0)));
     }
 
     private static long SizeOf(D3D11.ID3D11Buffer buffer)

@@ -7,7 +7,7 @@ internal static class vu
 	/// <summary>The last estimate in megabytes.</summary>
 	public static int EstimatedMegabytes;
 
-	public static bool jdv() => Desktop.Settings.Instance.LimitRenderingToMemory;
+	public static bool IsMemoryLimited() => Desktop.Settings.Instance.LimitRenderingToMemory;
 
-	public static void jdy(int megabytes) => EstimatedMegabytes = megabytes;
+	public static void SetEstimatedMegabytes(int megabytes) => EstimatedMegabytes = megabytes;
 }
