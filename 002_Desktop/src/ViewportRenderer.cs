@@ -90,7 +90,7 @@ public sealed class ViewportRenderer : IRenderable2
     {
         if (this.clipDirty && this.containers != null && this.buffers != null)
         {
-            this.clipResolver.jev(this.containers, this.buffers, this.overlayBuffer, this.clipVolume);
+            this.clipResolver.ClassifyItems(this.containers, this.buffers, this.overlayBuffer, this.clipVolume);
             this.clipDirty = false;
         }
 
@@ -376,7 +376,7 @@ public sealed class ViewportRenderer : IRenderable2
         // buffers are null.
         if (this.clipDirty)
         {
-            this.clipResolver.jev(this.containers, this.buffers, this.overlayBuffer, this.clipVolume);
+            this.clipResolver.ClassifyItems(this.containers, this.buffers, this.overlayBuffer, this.clipVolume);
             this.clipDirty = false;
         }
 

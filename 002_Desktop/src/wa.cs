@@ -16,7 +16,7 @@ public sealed class wa
 
 	private readonly ID3D11Buffer constantBuffer = ShaderHelper.CreateConstantBuffer<PathBuilder>(GraphicsDevice.Device11);
 
-	public void jev(Containers scene, avj.avo states, ColorOverlayState.ShaderBuffer overlay, ClipVolume clip)
+	public void ClassifyItems(Containers scene, avj.avo states, ColorOverlayState.ShaderBuffer overlay, ClipVolume clip)
 	{
 		ID3D11DeviceContext context = GraphicsDevice.Context11;
 		ShaderHelper.UpdateConstantBuffer(context, constantBuffer, clip.ComputeClip(true, Matrix4x4.Identity()).Item1);
