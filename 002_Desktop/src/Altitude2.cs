@@ -10,7 +10,7 @@ internal struct Altitude2
 
     public static readonly Altitude2 Empty = new Altitude2(0);
     public static readonly Altitude2 Default = Empty;
-    public static readonly Altitude2 jgb = Empty;
+    public static readonly Altitude2 North = Empty;
 
     public Altitude2(double degrees)
     {
@@ -21,7 +21,7 @@ internal struct Altitude2
     public static Altitude2 jhu(string text, CultureInfo culture) => Parse(text, culture);
 
     public double GetValue() => degrees;
-    public double jgv() => degrees;
+    public double GetDegrees() => degrees;
 
     public string ToString(string format, IFormatProvider formatProvider) => degrees.ToString(format, formatProvider);
 

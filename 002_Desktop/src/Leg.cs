@@ -34,7 +34,7 @@ internal sealed class Leg : EventPayload, IAltitudeProvider, GroupReply, IDistan
         {
             var value = double.Parse(tags[2], drr);
             reference = GetAltitude();
-            SetDistance(new Latitude(value - reference.jgv()));
+            SetDistance(new Latitude(value - reference.GetDegrees()));
         }
         else
             SetDistance(Latitude.ksm);

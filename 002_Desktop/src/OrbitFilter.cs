@@ -116,7 +116,7 @@ internal struct OrbitFilter
 
     public void Update(DilutionOfPrecision _plane, GeoPoint2 _viewPort)
     {
-        Update(Altitude.pam(baseRadius), _plane, _plane, Altitude2.jgb, Clock.bnt, _viewPort);
+        Update(Altitude.pam(baseRadius), _plane, _plane, Altitude2.North, Clock.bnt, _viewPort);
     }
 
     public void Update(

@@ -214,7 +214,7 @@ internal abstract class PollingBufferStream : Stream
 
         this.rate = Clock.bpb((this.random.NextDouble() * (this.maxRate - this.minRate)) + this.minRate);
         this.heading = new Altitude2((this.random.NextDouble() * this.headingSpread) + (this.baseHeading - (this.headingSpread * 0.5))).jhf();
-        this.baseHeading = this.heading.jgv();
+        this.baseHeading = this.heading.GetDegrees();
     }
     /// <summary>
     /// Sets dirty, so random motion begins on the next update when no waypoints exist. The fourth
@@ -226,8 +226,8 @@ internal abstract class PollingBufferStream : Stream
         this.random = rnd;
         this.minRate = minskew.bom().boa();
         this.maxRate = maxskew.bom().boa();
-        this.baseHeading = minloc.jhf().jgv();
-        this.headingSpread = maxloc.jhf().jgv();
+        this.baseHeading = minloc.jhf().GetDegrees();
+        this.headingSpread = maxloc.jhf().GetDegrees();
     }
     public string GetName() { return this.name; }
     public override string ToString() { return this.name; }
