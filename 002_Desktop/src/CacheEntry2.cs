@@ -9,7 +9,7 @@ public sealed class CacheEntry2
     private readonly object gate = new object();
 
     /// <summary>Runs the action as a loader takes the entry up.</summary>
-    public void koi(Action action)
+    public void Acquire(Action action)
     {
         lock (gate)
         {
@@ -18,7 +18,7 @@ public sealed class CacheEntry2
     }
 
     /// <summary>Runs the action as a loader hands its presenter back.</summary>
-    public void koj(Action action)
+    public void Release(Action action)
     {
         lock (gate)
         {

@@ -56,7 +56,7 @@ public sealed class PointCloudLoader : IDisposable
         {
             sharedCaches[this.cacheKey] = new CacheEntry2();
         }
-        sharedCaches[this.cacheKey].koi(() => { });
+        sharedCaches[this.cacheKey].Acquire(() => { });
         this.chunkSize = chunkSize;
         this.ForEachNode(delegate (CacheEntry node)
         {
@@ -200,7 +200,7 @@ public sealed class PointCloudLoader : IDisposable
         {
             return;
         }
-        sharedCaches[this.cacheKey].koj(delegate
+        sharedCaches[this.cacheKey].Release(delegate
         {
             this.GetPresenter().Dispose();
         });
@@ -228,7 +228,7 @@ public sealed class PointCloudLoader : IDisposable
         // shared entry.
         if (!this.IsReady())
         {
-            sharedCaches[this.cacheKey].koj(delegate
+            sharedCaches[this.cacheKey].Release(delegate
             {
                 this.GetPresenter().Dispose();
             });
