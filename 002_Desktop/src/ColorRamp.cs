@@ -202,8 +202,8 @@ using System.Runtime.CompilerServices;
       Latitude endLatitude = _endValue.GetLat();
       // Latitude and longitude are interpolated separately over the same number of steps. Point i
       // pairs step i of each.
-      double startInterval = (double)startLatitude.ksn();
-      _latitudeCurve = new CurveParameters(startInterval, endLatitude.ksn(), GetDivisions());
+      double startInterval = (double)startLatitude.ToDegrees();
+      _latitudeCurve = new CurveParameters(startInterval, endLatitude.ToDegrees(), GetDivisions());
       _longitudeCurve = new CurveParameters(_startValue.GetLon().ToDegrees(), _endValue.GetLon().ToDegrees(), GetDivisions());
       for (int i = 0; i < GetDivisions(); i++)
       {

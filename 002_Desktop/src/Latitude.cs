@@ -9,7 +9,7 @@ internal struct Latitude : IFormattable, IEquatable<Latitude>
     private readonly double degrees;
 
     public static readonly Latitude Zero = new Latitude(0);
-    public static readonly Latitude ksm = Zero;
+    public static readonly Latitude Default = Zero;
 
     public Latitude(double degrees)
     {
@@ -34,17 +34,17 @@ internal struct Latitude : IFormattable, IEquatable<Latitude>
     public double GetValue() => degrees;
 
     public double GetDegrees() => degrees;
-    public double ksn() => degrees;
+    public double ToDegrees() => degrees;
 
     public double ToRadians() => degrees * Math.PI / 180;
 
     public Latitude Add(double value) => new Latitude(degrees + value);
-    public Latitude ktq(double value) => Add(value);
+    public Latitude Plus(double value) => Add(value);
 
     public Latitude Subtract(double value) => new Latitude(degrees - value);
 
     public Latitude Multiply(double value) => new Latitude(degrees * value);
-    public Latitude ktt(double value) => Multiply(value);
+    public Latitude Times(double value) => Multiply(value);
 
     public Latitude Divide(double value) => new Latitude(degrees / value);
 

@@ -37,7 +37,7 @@ internal sealed class Leg : EventPayload, IAltitudeProvider, GroupReply, IDistan
             SetDistance(new Latitude(value - reference.GetDegrees()));
         }
         else
-            SetDistance(Latitude.ksm);
+            SetDistance(Latitude.Default);
 
         SetSpeed(ReadSpeed(4, SpeedUnit.Knots));
         // A missing or zero knots value falls back to field 6 in km/h, but only if that field is

@@ -41,7 +41,7 @@ internal struct LineSegment : IFormattable
     public Coordinate2D Midpoint()
     {
         var longitude = _start.GetLon().AddDegrees(_end.GetLon().ToDegrees()).Scale(0.5);
-        var latitude = _start.GetLat().ktq(_end.GetLat().ksn()).ktt(0.5);
+        var latitude = _start.GetLat().Plus(_end.GetLat().ToDegrees()).Times(0.5);
         return new Coordinate2D(longitude, latitude);
     }
 
@@ -59,9 +59,9 @@ internal struct LineSegment : IFormattable
         }
 
         var direction = _end.hjx(_start);
-        double numerator = (point.GetLat().ksn() - _start.GetLat().ksn()) * direction.GetLat().ksn()
+        double numerator = (point.GetLat().ToDegrees() - _start.GetLat().ToDegrees()) * direction.GetLat().ToDegrees()
             + (point.GetLon().ToDegrees() - _start.GetLon().ToDegrees()) * direction.GetLon().ToDegrees();
-        double denominator = direction.GetLat().ksn() * direction.GetLat().ksn()
+        double denominator = direction.GetLat().ToDegrees() * direction.GetLat().ToDegrees()
             + direction.GetLon().ToDegrees() * direction.GetLon().ToDegrees();
         // t is the projection parameter: 0 at start, 1 at end, e.g. a point level with the
         // midpoint gives 0.5.
@@ -78,7 +78,7 @@ internal struct LineSegment : IFormattable
         }
 
         var longitude = new Longitude((1d - t) * _start.GetLon().ToDegrees() + t * _end.GetLon().ToDegrees());
-        var latitude = new Latitude((1d - t) * _start.GetLat().ksn() + t * _end.GetLat().ksn());
+        var latitude = new Latitude((1d - t) * _start.GetLat().ToDegrees() + t * _end.GetLat().ToDegrees());
         return point.hjq(new Coordinate2D(longitude, latitude));
     }
 

@@ -32,7 +32,7 @@ internal sealed partial class RollingAverage : CoderFactory
         count = _positions.Count;
         for (index = 0; index < count; index++)
         {
-            latitudeSum += _positions[index].GetLatitude().ksn();
+            latitudeSum += _positions[index].GetLatitude().ToDegrees();
             longitudeSum += _positions[index].GetLongitude().ToDegrees();
             altitudeSum += _positions[index].GetHeight().ozm().ozb();
         }
