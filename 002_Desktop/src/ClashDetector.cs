@@ -114,9 +114,9 @@ internal sealed partial class ClashDetector
             for (int i = 0; i < array.Length; i++)
             {
                 Node node = array[i];
-                array2[i * 3] = node.kzp + 1;
-                array2[i * 3 + 1] = node.kzq;
-                array2[i * 3 + 2] = node.kzr;
+                array2[i * 3] = node.PairIndex + 1;
+                array2[i * 3 + 1] = node.FirstTriangleA;
+                array2[i * 3 + 2] = node.FirstTriangleB;
             }
             if (array.Length != 0)
             {
@@ -131,7 +131,7 @@ internal sealed partial class ClashDetector
             List<Node> list = new List<Node>();
             for (int j = 0; j < _indices.Count; j++)
             {
-                int _k = _indices[j].kzp;
+                int _k = _indices[j].PairIndex;
                 if (!indicesRemoved[j] && dictionary.TryGetValue(_k - offset / 2, out var value) && value == 0)
                 {
                     list.Add(_indices[j]);
@@ -183,7 +183,7 @@ internal sealed partial class ClashDetector
         for (int i = 0; i < _indices.Count; i++)
         {
             token.ThrowIfCancellationRequested();
-            int num2 = _indices[i].kzp - _levelArraySize / 2;
+            int num2 = _indices[i].PairIndex - _levelArraySize / 2;
             bool flag = indicesResults[num2] > 0;
             if (flag)
             {
@@ -191,8 +191,8 @@ internal sealed partial class ClashDetector
             }
             long num3 = indicesCount[num2 * 2];
             long num4 = indicesCount[num2 * 2 + 1];
-            int num5 = _indices[i].kzq;
-            int num6 = _indices[i].kzr;
+            int num5 = _indices[i].FirstTriangleA;
+            int num6 = _indices[i].FirstTriangleB;
             List<Node> list = new List<Node>();
             for (int j = num5; (long)j < num3; j += _allocSizeSmall)
             {
@@ -204,9 +204,9 @@ internal sealed partial class ClashDetector
                 {
                     list.Add(new Node
                     {
-                        kzp = _indices[i].kzp,
-                        kzq = j,
-                        kzr = k
+                        PairIndex = _indices[i].PairIndex,
+                        FirstTriangleA = j,
+                        FirstTriangleB = k
                     });
                     if (list.Count <= limitedNumberOfTrisToRun)
                     {
@@ -264,9 +264,9 @@ internal sealed partial class ClashDetector
                     {
                         containers[num3].Add(new Node
                         {
-                            kzp = i,
-                            kzq = j,
-                            kzr = k
+                            PairIndex = i,
+                            FirstTriangleA = j,
+                            FirstTriangleB = k
                         });
                         if (containers[num3].Count >= indicesCountOnLevel)
                         {
@@ -277,9 +277,9 @@ internal sealed partial class ClashDetector
                 }
                 heads.Add(new Node
                 {
-                    kzp = i,
-                    kzq = 0,
-                    kzr = 0
+                    PairIndex = i,
+                    FirstTriangleA = 0,
+                    FirstTriangleB = 0
                 });
             }
             else if (num > _allocSizeBig)
@@ -290,9 +290,9 @@ internal sealed partial class ClashDetector
                     {
                         containers[num3].Add(new Node
                         {
-                            kzp = i,
-                            kzq = l,
-                            kzr = m
+                            PairIndex = i,
+                            FirstTriangleA = l,
+                            FirstTriangleB = m
                         });
                         if (containers[num3].Count >= indicesCountOnLevel)
                         {
@@ -310,9 +310,9 @@ internal sealed partial class ClashDetector
                     {
                         indexBuffs[num2].Add(new Node
                         {
-                            kzp = i,
-                            kzq = n,
-                            kzr = num8
+                            PairIndex = i,
+                            FirstTriangleA = n,
+                            FirstTriangleB = num8
                         });
                         if (indexBuffs[num2].Count >= indicesCountOnLevel)
                         {

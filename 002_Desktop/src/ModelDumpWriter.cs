@@ -102,8 +102,8 @@ static class ModelDumpWriter
                         // Indices at or past bo.Length are dropped so that bo[bb] below stays in
                         // range. The HashSet keeps each index once even when several nodes share
                         // it.
-                        if (bb.kzp < bo.Length)
-                            bbs.Add(bb.kzp);
+                        if (bb.PairIndex < bo.Length)
+                            bbs.Add(bb.PairIndex);
                     }
                 }
                 var bbsL = bbs.ToList();

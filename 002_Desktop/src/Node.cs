@@ -1,9 +1,9 @@
 /// <summary>
-/// One unit of clash work: pair kzp, and the first triangles kzq and kzr of the two meshes' blocks.
+/// One unit of clash work: pair PairIndex, and the first triangles FirstTriangleA and FirstTriangleB of the two meshes' blocks.
 /// </summary>
 internal struct Node
 {
-    public int kzp;
-    public int kzq;
-    public int kzr;
+    public int PairIndex;
+    public int FirstTriangleA;
+    public int FirstTriangleB;
 }

@@ -24,11 +24,11 @@ public class ClashTests : IDisposable
         // Triangle counts of four pairs: small, empty, big, giant.
         detector.SplitIntoTiles(0, 8, 1000, new[] { 8, 16, 0, 5, 40, 64, 300, 300 }, out var small, out var big, out var heads);
 
-        Assert.Equal(new[] { (0, 0, 0), (0, 0, 8) }, small[0].Select(n => (n.kzp, n.kzq, n.kzr)));
+        Assert.Equal(new[] { (0, 0, 0), (0, 0, 8) }, small[0].Select(n => (n.PairIndex, n.FirstTriangleA, n.FirstTriangleB)));
         // The big pair in 32-triangle blocks, then the first 10 by 10 blocks of the giant one.
         Assert.Equal(4 + 100, big[0].Count);
-        Assert.Equal((2, 32, 32), (big[0][3].kzp, big[0][3].kzq, big[0][3].kzr));
-        Assert.Equal(3, Assert.Single(heads).kzp);
+        Assert.Equal((2, 32, 32), (big[0][3].PairIndex, big[0][3].FirstTriangleA, big[0][3].FirstTriangleB));
+        Assert.Equal(3, Assert.Single(heads).PairIndex);
 
         var offsets = detector.SliceRange(0, 2, 3, new List<int[]> { new[] { 1, 3 }, new[] { 2, 5 }, new[] { 4, 4 } }, out int end);
         Assert.Equal(new[] { 1, 3, 5, 8 }, offsets);
@@ -47,7 +47,7 @@ public class ClashTests : IDisposable
             context.UpdateSubresource(new[] { 1, 0, 0 }, workspace.OutputViewF.Resource);
             Assert.Equal(new[] { 8, 16, 40, 64 }, workspace.ReadTriangleCounts());
 
-            var pairs = new List<Node> { new Node { kzp = 0 }, new Node { kzp = 1 }, new Node { kzp = 2, kzq = 8 } };
+            var pairs = new List<Node> { new Node { PairIndex = 0 }, new Node { PairIndex = 1 }, new Node { PairIndex = 2, FirstTriangleA = 8 } };
             Assert.Equal(new[] { 1, 2, 0 }, detector.DispatchCandidatePairs(pairs, workspace, 0, second => { }));
 
             var results = new int[3];
