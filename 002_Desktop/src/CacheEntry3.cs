@@ -1,12 +1,12 @@
 /// <summary>
-/// One cluster of a clash bundle manifest: lai its origin, laj the index of its first box, lak its
-/// box count (low 24 bits), lal the archive holding its boxes and lam the archive's key.
+/// One cluster of a clash bundle manifest: lai its origin, FirstBoxIndex the index of its first box, BoxCount its
+/// box count (low 24 bits), ArchivePath the archive holding its boxes and ArchiveKey the archive's key.
 /// </summary>
 public struct CacheEntry3
 {
     public Vector3 lai;
-    public int laj;
-    public int lak;
-    public string lal;
-    public string lam;
+    public int FirstBoxIndex;
+    public int BoxCount;
+    public string ArchivePath;
+    public string ArchiveKey;
 }

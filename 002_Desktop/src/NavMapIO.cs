@@ -87,7 +87,7 @@ internal sealed class NavMapIO
     {
         // Find the largest cluster end and total data size
         int index;
-        byte[] buffer = new byte[Math.Max(entries.Max(box => box.laj + box.lak + 1) * 7, header.PointCount) * 4];
+        byte[] buffer = new byte[Math.Max(entries.Max(box => box.FirstBoxIndex + box.BoxCount + 1) * 7, header.PointCount) * 4];
         origins = new List<Vector3>();
 
         // Parser variables
@@ -99,7 +99,7 @@ internal sealed class NavMapIO
         for (index = 0; index < entries.Count; index++)
         {
             origins.Add(entries[index].lai - header.Origin); // relative origin
-            archivePath = entries[index].lal; // archive filepath
+            archivePath = entries[index].ArchivePath; // archive filepath
             if (archivePath.Contains(StringResolver.GetString(1490415827)))
             {
                 manifestStream = new MemoryStream();
@@ -119,7 +119,7 @@ internal sealed class NavMapIO
 
                 dataStream.Seek(0, SeekOrigin.Begin);
                 dataStream.Read(buffer, offset * 4, count * 4);
-                offset = (index == entries.Count - 1 ? 0 : entries[index + 1].laj * 7);
+                offset = (index == entries.Count - 1 ? 0 : entries[index + 1].FirstBoxIndex * 7);
             }
         }
         float[] points;
@@ -153,10 +153,10 @@ internal sealed class NavMapIO
         {
             CacheEntry3 entry = new CacheEntry3();
             entry.lai = Vector3.Parse(clusterElement.Attribute(StringResolver.GetString(1490415985)).Value);
-            entry.laj = int.Parse(clusterElement.Attribute(StringResolver.GetString(1490415638)).Value);
-            entry.lak = int.Parse(clusterElement.Attribute(StringResolver.GetString(1490415655)).Value);
-            entry.lal = clusterElement.Attribute(StringResolver.GetString(1490415675)).Value;
-            entry.lam = clusterElement.Attribute(StringResolver.GetString(1490416591)).Value;
+            entry.FirstBoxIndex = int.Parse(clusterElement.Attribute(StringResolver.GetString(1490415638)).Value);
+            entry.BoxCount = int.Parse(clusterElement.Attribute(StringResolver.GetString(1490415655)).Value);
+            entry.ArchivePath = clusterElement.Attribute(StringResolver.GetString(1490415675)).Value;
+            entry.ArchiveKey = clusterElement.Attribute(StringResolver.GetString(1490416591)).Value;
             entries.Add(entry);
         }
         result.Items = entries;
@@ -261,17 +261,17 @@ internal sealed class NavMapIO
 
             Vector34 offset = cluster.lai.ToFloatVector() - bundle.Origin.ToFloatVector();
 
-            string archivePath = bundle.Items[clusterIndex].lal;
+            string archivePath = bundle.Items[clusterIndex].ArchivePath;
 
             string directory = archivePath.Substring(0, archivePath.LastIndexOf(StringResolver.GetString(1490416596)));
 
-            ArchiveAccess.ExtractEntry(bundle.Items[clusterIndex].lal, Path.Combine(directory, StringResolver.GetString(1490416620)), StringResolver.GetString(1490415848), default(ArchiveContext));
+            ArchiveAccess.ExtractEntry(bundle.Items[clusterIndex].ArchivePath, Path.Combine(directory, StringResolver.GetString(1490416620)), StringResolver.GetString(1490415848), default(ArchiveContext));
             XElement pointElement = XDocument.Load(Path.Combine(directory, StringResolver.GetString(1490416620))).Element(StringResolver.GetString(1490415936));
 
             int count = int.Parse(pointElement.Attribute(StringResolver.GetString(1490415876)).Value);
             string entryName = pointElement.Element(StringResolver.GetString(1490415932)).Attribute(StringResolver.GetString(1490415823)).Value;
             MemoryStream dataStream = new MemoryStream();
-            ArchiveAccess.ExtractEntryToStream(bundle.Items[clusterIndex].lal, dataStream, entryName, default(ArchiveContext));
+            ArchiveAccess.ExtractEntryToStream(bundle.Items[clusterIndex].ArchivePath, dataStream, entryName, default(ArchiveContext));
 
             // Parse point cloud info from byte array
             byte[] bytes;
@@ -282,7 +282,7 @@ internal sealed class NavMapIO
             values = new float[count];
             Buffer.BlockCopy(bytes, 0, values, 0, count * 4);
 
-            total += (bundle.Items[clusterIndex].lak & 0xFFFFFF) + 64;
+            total += (bundle.Items[clusterIndex].BoxCount & 0xFFFFFF) + 64;
             int sampleCount = count / 7;
             int padding = Math.Max(total - previousTotal - sampleCount, 0);
 
@@ -420,7 +420,7 @@ internal sealed class NavMapIO
             for (int originIndex = 0; originIndex < origins.Count; originIndex++)
             {
                 origin = origins[originIndex];
-                if ((originIndex == origins.Count - 1) || node < entries[originIndex + 1].laj)
+                if ((originIndex == origins.Count - 1) || node < entries[originIndex + 1].FirstBoxIndex)
                 { break; }
             }
 

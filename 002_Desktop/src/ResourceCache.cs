@@ -34,7 +34,7 @@ internal static class ResourceCache
             Name = workingDirectory,
             Label = Settings.Context.Handle,
             Origin = origin,
-            Items = tiles.OrderBy(tile => tile.Level).Select(tile => new CacheEntry3 { lai = tile.Position, laj = tile.Level, lak = tile.Id, lal = tile.GetSecondaryKey(), lam = tile.BaseKey }).ToList(),
+            Items = tiles.OrderBy(tile => tile.Level).Select(tile => new CacheEntry3 { lai = tile.Position, FirstBoxIndex = tile.Level, BoxCount = tile.Id, ArchivePath = tile.GetSecondaryKey(), ArchiveKey = tile.BaseKey }).ToList(),
         };
         BoundingBox2 bounds = new BoundingBox2();
         foreach (RotatedBox box in NavMapIO.BuildSamples(bundle).Where(box => box != null))
@@ -56,10 +56,10 @@ internal static class ResourceCache
             new XAttribute(StringResolver.GetString(1490415980), bundle.Resolution.ToString(System.Globalization.CultureInfo.InvariantCulture)),
             bundle.Items.Select(item => new XElement(StringResolver.GetString(1490415618),
                 new XAttribute(StringResolver.GetString(1490415985), item.lai.ToString()),
-                new XAttribute(StringResolver.GetString(1490415638), item.laj),
-                new XAttribute(StringResolver.GetString(1490415655), item.lak),
-                new XAttribute(StringResolver.GetString(1490415675), item.lal),
-                new XAttribute(StringResolver.GetString(1490416591), item.lam))));
+                new XAttribute(StringResolver.GetString(1490415638), item.FirstBoxIndex),
+                new XAttribute(StringResolver.GetString(1490415655), item.BoxCount),
+                new XAttribute(StringResolver.GetString(1490415675), item.ArchivePath),
+                new XAttribute(StringResolver.GetString(1490416591), item.ArchiveKey))));
         Directory.CreateDirectory(writer.DataDirectory);
         root.Save(BundlePath(writer));
         SaveIndex(new List<string> { BundlePath(writer) });
@@ -91,7 +91,7 @@ internal static class ResourceCache
         {
             return false;
         }
-        HashSet<string> packages = new HashSet<string>(NavMapIO.ReadManifest(BundlePath(writer)).Items.Select(item => item.lal));
+        HashSet<string> packages = new HashSet<string>(NavMapIO.ReadManifest(BundlePath(writer)).Items.Select(item => item.ArchivePath));
         if (!packages.SetEquals(tiles.Select(tile => tile.GetSecondaryKey())))
         {
             return false;
