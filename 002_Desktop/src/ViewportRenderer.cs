@@ -122,7 +122,7 @@ public sealed class ViewportRenderer : IRenderable2
         // because they take its shader view.
         ColorOverlayState.EnsureBuffer(ref this.overlayBuffer, 1);
         this.buffers = this.bufferFactory.stl(scene, this.overlayBuffer.ShaderView);
-        ColorOverlayState.SetEnabledFlags(this.flagSource.mii(scene));
+        ColorOverlayState.SetEnabledFlags(this.flagSource.GetEnabledFlags(scene));
 
         this.UpdateMemoryUsage();
     }
