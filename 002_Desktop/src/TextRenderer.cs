@@ -23,7 +23,7 @@ public sealed class TextRenderer : IDisposable
     public TextRenderer(string fontName)
     {
 
-        textMeasurer = ConfigHelper.mim(fontName);
+        textMeasurer = ConfigHelper.CreateTextMeasurer(fontName);
         // Builds one texture per atlas page, but drawing and texture coordinates only ever use the
         // first page.
         textures = textMeasurer.GetSegments().Select(page => new TextureLoader(ConfigHelper.OpenResourceStream(page.GetPath()), true, 1, false)).ToArray();

@@ -10,7 +10,7 @@ static class ConfigHelper
     /// resources not in the tree, so a font has no glyphs and one blank atlas page: text gets its
     /// frames and no characters.
     /// </summary>
-    public static TextMeasurer mim(string fontName)
+    public static TextMeasurer CreateTextMeasurer(string fontName)
     {
         TextMeasurer measurer = new TextMeasurer();
         measurer.SetGlyphs(new Dictionary<char, Token>());
