@@ -6,7 +6,7 @@ using WinDX.DXUtils;
 
 /// <summary>
 /// Distances from the tessellated pieces of one element (their vertices) to the triangles of the
-/// other element, within a search distance: mlt finds the closest pair of points, mlu each piece
+/// other element, within a search distance: mlt finds the closest pair of points, ComputeVertexDistances each piece
 /// vertex's distance.
 /// </summary>
 public sealed class ProjectionState : IDisposable
@@ -101,7 +101,7 @@ public sealed class ProjectionState : IDisposable
     /// Each piece vertex's distance to the other element, one buffer per piece (float bits); a
     /// vertex farther than maxDistance keeps the buffer's start value.
     /// </summary>
-    public Collection<UintGpuBuffer> mlu(Collection<GpuBufferSet> pieces, GpuBufferSet2 other, double maxDistance, RenderSession.CancelableTimeout cancel)
+    public Collection<UintGpuBuffer> ComputeVertexDistances(Collection<GpuBufferSet> pieces, GpuBufferSet2 other, double maxDistance, RenderSession.CancelableTimeout cancel)
     {
         Collection<UintGpuBuffer> distances = new Collection<UintGpuBuffer>();
         try

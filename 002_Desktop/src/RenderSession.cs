@@ -140,8 +140,8 @@ public sealed class RenderSession : IDisposable
         {
             pair = pipeline.qkq(containers, first, second, cancel);
             tessellation = tessellator.TessellatePair(pair, 0.1f, maxDistance, cancel);
-            primaryDeviation = projection.mlu(tessellation.PrimaryIndex, pair.Second, maxDistance, cancel);
-            secondaryDeviation = projection.mlu(tessellation.SecondaryIndex, pair.First, maxDistance, cancel);
+            primaryDeviation = projection.ComputeVertexDistances(tessellation.PrimaryIndex, pair.Second, maxDistance, cancel);
+            secondaryDeviation = projection.ComputeVertexDistances(tessellation.SecondaryIndex, pair.First, maxDistance, cancel);
             double deviation = shaderProgram.GetMaxDistance(primaryDeviation.Concat(secondaryDeviation), cancel.Options);
             if (settings != null)
             {

@@ -69,6 +69,6 @@ public class CompareTests : IDisposable
         Assert.Throws<OperationCanceledException>(() => pipeline.qkq(scene, 0, 1, elapsed));
         Assert.Throws<OperationCanceledException>(() => tessellator.TessellateSide(pair.First, 0.1f, pair.Second.material, elapsed));
         Assert.Throws<OperationCanceledException>(() => projection.mlt(pieces, pair.Second, 1.0, elapsed));
-        Assert.Throws<OperationCanceledException>(() => projection.mlu(pieces, pair.Second, 1.0, elapsed));
+        Assert.Throws<OperationCanceledException>(() => projection.ComputeVertexDistances(pieces, pair.Second, 1.0, elapsed));
     }
 }
