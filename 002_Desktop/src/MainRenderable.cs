@@ -11,10 +11,10 @@ using Vortice.Direct3D11;
 public sealed class MainRenderable : IRenderable2
 {
 	/// <summary>Shows the grid (and lets rays hit it).</summary>
-	public static bool nom = true;
+	public static bool ShowGrid = true;
 
 	/// <summary>Size of a grid cell in metres.</summary>
-	public static int nol = 1;
+	public static int CellSize = 1;
 
 	/// <summary>Number of cells from the origin to each edge of the grid.</summary>
 	private const int HalfCells = 50;
@@ -43,13 +43,13 @@ public sealed class MainRenderable : IRenderable2
 	/// <summary>The grid is drawn in the first call of a frame; the foreground call only marks it finished.</summary>
 	public void RenderFrame(bool foreground, ID3D11Texture2D target, ID3D11RenderTargetView targetView, RenderTargetSet renderTargets, ViewRenderer.RenderableState state)
 	{
-		if (foreground || state.isInitialized || !nom)
+		if (foreground || state.isInitialized || !ShowGrid)
 		{
 			state.isInitialized = true;
 			state.isQueued = true;
 			return;
 		}
-		if (gridCellSize != nol)
+		if (gridCellSize != CellSize)
 		{
 			BuildLines();
 		}
@@ -61,7 +61,7 @@ public sealed class MainRenderable : IRenderable2
 
 	private void BuildLines()
 	{
-		gridCellSize = nol;
+		gridCellSize = CellSize;
 		float extent = HalfCells * gridCellSize;
 		lines.ClearVertices();
 		for (int i = -HalfCells; i <= HalfCells; i++)
@@ -95,7 +95,7 @@ public sealed class MainRenderable : IRenderable2
 
 	public bool IsActive()
 	{
-		return nom;
+		return ShowGrid;
 	}
 
 	/// <summary>
@@ -105,11 +105,11 @@ public sealed class MainRenderable : IRenderable2
 	public List<HitInfo> HitTest(List<(Vector3, Vector3)> rays, bool doubleSided, bool allHits, bool singleRay)
 	{
 		List<HitInfo> hits = new List<HitInfo>();
-		if (!nom)
+		if (!ShowGrid)
 		{
 			return hits;
 		}
-		double extent = HalfCells * nol;
+		double extent = HalfCells * CellSize;
 		for (int i = 0; i < rays.Count; i++)
 		{
 			(Vector3 start, Vector3 end) = rays[i];

@@ -75,8 +75,8 @@ public sealed class SettingsForm : Form
         outsider.Controls.Add(CreateCheckBox("Show debug lines", Desktop.Commands.Commands.ShowDebugSelectionBoxes, v => Desktop.Commands.Commands.ShowDebugSelectionBoxes = v));
         outsider.Controls.Add(CreateCheckBox(StringResolver.GetString(1490393175), ViewportRenderer.DebugEnabled, v => ViewportRenderer.DebugEnabled = v));
         outsider.Controls.Add(CreateCheckBox("Limit Video Memory", settings.LimitRenderingToMemory, v => settings.LimitRenderingToMemory = v));
-        outsider.Controls.Add(CreateCheckBox(StringResolver.GetString(1490393098), MainRenderable.nom, v => MainRenderable.nom = v));
-        outsider.Controls.Add(CreateNumberBox(StringResolver.GetString(1490393111), MainRenderable.nol, v => MainRenderable.nol = (int)v));
+        outsider.Controls.Add(CreateCheckBox(StringResolver.GetString(1490393098), MainRenderable.ShowGrid, v => MainRenderable.ShowGrid = v));
+        outsider.Controls.Add(CreateNumberBox(StringResolver.GetString(1490393111), MainRenderable.CellSize, v => MainRenderable.CellSize = (int)v));
         // Ticked means the default (zero) shading mode and unticked means mode 1; any other
         // current mode shows as unticked.
         outsider.Controls.Add(CreateCheckBox(StringResolver.GetString(1490393126), CloudRenderer.shadingMode == default(ShadingType), v => CloudRenderer.shadingMode = v ? default(ShadingType) : (ShadingType)1));
