@@ -47,9 +47,9 @@ internal sealed partial class ClashDetector
             int count = _primaryBuffer.Description.ByteWidth / 4;
             return new ContactMap
             {
-                nxd = GraphicsDevice.Context11.ReadBuffer<int>(_primaryBuffer, count),
-                nxe = GraphicsDevice.Context11.ReadBuffer<float>(_secondaryBuffer, count * 6),
-                nxf = GraphicsDevice.Context11.ReadBuffer<uint>(_extraBuffer, 2 + capacity * 2),
+                ContactCounts = GraphicsDevice.Context11.ReadBuffer<int>(_primaryBuffer, count),
+                ContactBoxes = GraphicsDevice.Context11.ReadBuffer<float>(_secondaryBuffer, count * 6),
+                PairList = GraphicsDevice.Context11.ReadBuffer<uint>(_extraBuffer, 2 + capacity * 2),
             };
         }
     }

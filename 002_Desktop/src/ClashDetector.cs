@@ -789,7 +789,7 @@ internal sealed partial class ClashDetector
                                 GraphicsDevice.Context11.Flush();
                             }
                             ContactMap contactMap = meshletBuffers.ReadContactMap(pairCapacity);
-                            if (contactMap.nxd.Any((int _k) => _k == -1))
+                            if (contactMap.ContactCounts.Any((int _k) => _k == -1))
                             {
                                 throw new BuildException(StringResolver.GetString(1490419242));
                             }

@@ -279,7 +279,7 @@ internal sealed class CsrGraph {
 	}
 
 	/// <summary>
-	/// contacts.nxd and contacts.nxe are indexed by edge slot, with six floats per edge (min xyz,
+	/// contacts.ContactCounts and contacts.ContactBoxes are indexed by edge slot, with six floats per edge (min xyz,
 	/// then max xyz). Every edge must also be stored in reverse, or the second pass throws
 	/// KeyNotFoundException.
 	/// </summary>
@@ -321,8 +321,8 @@ internal sealed class CsrGraph {
 			int k = rowStart;
 			while (k < rowEnd) {
 				int neighbor = source.xqc[k];
-				int contactCount = contacts.nxd[k];
-				BoundingBox2 box = new BoundingBox2(new Vector3(contacts.nxe[k * 6], contacts.nxe[k * 6 + 1], contacts.nxe[k * 6 + 2]), new Vector3(contacts.nxe[k * 6 + 3], contacts.nxe[k * 6 + 4], contacts.nxe[k * 6 + 5]));
+				int contactCount = contacts.ContactCounts[k];
+				BoundingBox2 box = new BoundingBox2(new Vector3(contacts.ContactBoxes[k * 6], contacts.ContactBoxes[k * 6 + 1], contacts.ContactBoxes[k * 6 + 2]), new Vector3(contacts.ContactBoxes[k * 6 + 3], contacts.ContactBoxes[k * 6 + 4], contacts.ContactBoxes[k * 6 + 5]));
 				System.Tuple<int, int> key = new System.Tuple<int, int>(node, neighbor);
 				System.Tuple<int, int> reverseKey = new System.Tuple<int, int>(neighbor, node);
 				// Add throws on a duplicate neighbour within a row.
@@ -418,7 +418,7 @@ internal sealed class CsrGraph {
 			IntIndices = pairCounts,
 			IntOffsets = edgeSlots,
 			FloatValues = bounds,
-			UintValues = contacts.nxf
+			UintValues = contacts.PairList
 		};
 		pairCount = pairs;
 		return bundle;

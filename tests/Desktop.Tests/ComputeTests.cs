@@ -86,9 +86,9 @@ public class ComputeTests : IDisposable
         // Slots 0: 0->2, 1: 1->2, 2: 2->0, 3: 2->1; 1->2 has no contacts, so 1-2 is not mutual.
         var contacts = new ContactMap
         {
-            nxd = new[] { 3, 0, 4, 2 },
-            nxe = Enumerable.Range(0, 24).Select(i => (float)i).ToArray(),
-            nxf = new uint[] { 1, 0, 0 },
+            ContactCounts = new[] { 3, 0, 4, 2 },
+            ContactBoxes = Enumerable.Range(0, 24).Select(i => (float)i).ToArray(),
+            PairList = new uint[] { 1, 0, 0 },
         };
         var bundle = CsrGraph.ExtractPairs(graph, contacts, 20, out long product, out int pairs, out AdjacencyGraph remaining);
 
