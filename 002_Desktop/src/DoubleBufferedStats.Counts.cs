@@ -8,7 +8,7 @@ public sealed partial class DoubleBufferedStats
     /// and the first draw arguments of the draw stage (64, 96). The largest figures are kept; with
     /// an overlay they are shown.
     /// </summary>
-    private void owv(DebugOverlay overlay)
+    private void ReadLaggedCounts(DebugOverlay overlay)
     {
         int[] values = new int[32];
         using (Vortice.DataStream stream = DeviceContextExtensions.MapBufferForRead(GraphicsDevice.Context11, _time_Buffer_Lagged))

@@ -93,15 +93,15 @@ public sealed partial class DoubleBufferedStats
         if (!IsReady())
             return;
 
-        owv(overlay);
+        ReadLaggedCounts(overlay);
     }
     public void ReportStatistics(DebugOverlay overlay)
     {
         if (!IsReady())
             return;
 
-        // owv is called with null here, while ReportUsage passes the overlay.
-        owv(null);
+        // ReadLaggedCounts is called with null here, while ReportUsage passes the overlay.
+        ReadLaggedCounts(null);
         overlay.FrameStats.Add(StringResolver.GetString(1490371580) + _draw_Count.ToString() + StringResolver.GetString(1490371467) + _PSSetSamplers_All_Count.ToString() + StringResolver.GetString(1490371457) + _cs_SetShader_Count.ToString() + StringResolver.GetString(1490371467) + _cs_SetSamplers_Count.ToString());
         overlay.FrameStats.Add(FormatCounts(_testALLTime_frequenceMAX, _testALLTime_PSSetSamplers_All_Duree_MAX, _testALLTime_harmonicMAX, _testALLTime_cs_SetSamplers_Duree_MAX));
         overlay.FrameStats.Add(StringResolver.GetString(1490371472) + GraphicsDevice.GetCurrentUsage().ToString() + StringResolver.GetString(1490412803) + GraphicsDevice.GetAvailableMemory().ToString() + StringResolver.GetString(1490371504));
