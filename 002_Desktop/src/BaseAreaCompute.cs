@@ -59,7 +59,7 @@ internal sealed class BaseAreaCompute
 		GraphicsDevice.Context11.CSSetShaderResources(0, new []{cache.inb(), buildingMapAtlasTex, terrainMapAtlasTex});
 		GraphicsDevice.Context11.CSSetUnorderedAccessViews(0, new []{tilesUAV, newIdInputUAV});
 
-		GraphicsDevice.Context11.CSSetShader(csProgram.oxo(ComputeKernel.CS_CalculateBaseArea));
+		GraphicsDevice.Context11.CSSetShader(csProgram.GetComputeShaderByKind(ComputeKernel.CS_CalculateBaseArea));
 		int groupX = 512, groupY = 512;
 		// Each batch dispatches 512 x 512 groups. For example, 300000 cells give
 		// CeilDivide(300000, 512) = 586, and CeilDivide(586, 512) = 2 batches.
@@ -73,7 +73,7 @@ internal sealed class BaseAreaCompute
 			GraphicsDevice.Context11.Flush();
 		}
 		// Runs after every batch of the first kernel, with the same bindings still set.
-		GraphicsDevice.Context11.CSSetShader(csProgram.oxo(ComputeKernel.CS_WriteRelativeArea));
+		GraphicsDevice.Context11.CSSetShader(csProgram.GetComputeShaderByKind(ComputeKernel.CS_WriteRelativeArea));
 		GraphicsDevice.Context11.Dispatch(CeilDivide(cache.ipk(), 512), 1, 1);
 		
 		// Dispose of intermediates

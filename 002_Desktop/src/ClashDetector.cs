@@ -529,7 +529,7 @@ internal sealed partial class ClashDetector
                                     int num10 = MaxDispatchGroups / 32;
                                     int num11 = (meshletBuffers.PairCount + num10 - 1) / num10;
                                     GraphicsDevice.WaitForGpuIdle();
-                                    GraphicsDevice.Context11.CSSetShader(Kernels.oxo(ShaderKind.CSMeshletOBBIntersection));
+                                    GraphicsDevice.Context11.CSSetShader(Kernels.GetComputeShaderByKind(ShaderKind.CSMeshletOBBIntersection));
                                     for (int j = 0; j < num11; j++)
                                     {
                                         passContext.State.Frame.Params.Offset = j * num10;
@@ -558,7 +558,7 @@ internal sealed partial class ClashDetector
                                     }
                                     passContext.OnProgress = obj;
                                     passContext.HitCount = 0;
-                                    GraphicsDevice.Context11.CSSetShader(Kernels.oxo(mass ? ShaderKind.CSTriangleTriangleClearanceDetectionLow : ShaderKind.CSTriangleTriangleClashDetectionLow));
+                                    GraphicsDevice.Context11.CSSetShader(Kernels.GetComputeShaderByKind(mass ? ShaderKind.CSTriangleTriangleClearanceDetectionLow : ShaderKind.CSTriangleTriangleClashDetectionLow));
                                     MergeMaxResults(indexBuffs, num9, passContext.DetectFirstPass, token, ref indicesResults);
                                     token.ThrowIfCancellationRequested();
                                     if (limited)
@@ -567,7 +567,7 @@ internal sealed partial class ClashDetector
                                     }
                                     passContext.HitCount = indicesResults.Where((int _k) => _k > 0).Count();
                                     passContext.State.Frame.OnCountChanged(passContext.State.HitBase + passContext.HitCount);
-                                    GraphicsDevice.Context11.CSSetShader(Kernels.oxo(mass ? ShaderKind.CSTriangleTriangleClearanceDetectionHigh : ShaderKind.CSTriangleTriangleClashDetectionHigh));
+                                    GraphicsDevice.Context11.CSSetShader(Kernels.GetComputeShaderByKind(mass ? ShaderKind.CSTriangleTriangleClearanceDetectionHigh : ShaderKind.CSTriangleTriangleClashDetectionHigh));
                                     MergeMaxResults(containers, num9, passContext.DetectSecondPass, token, ref indicesResults);
                                     token.ThrowIfCancellationRequested();
                                     if (limited)
@@ -745,7 +745,7 @@ internal sealed partial class ClashDetector
                             paramsHolder.Params.Tolerance = (float)clearance;
                             paramsHolder.Params.PairStride = preset.GetItemCount();
                             paramsHolder.Params.Enabled = 0;
-                            GraphicsDevice.Context11.CSSetShader(Kernels.oxo(ShaderKind.CSDefaultBoxSetter));
+                            GraphicsDevice.Context11.CSSetShader(Kernels.GetComputeShaderByKind(ShaderKind.CSDefaultBoxSetter));
                             int num3 = meshListIndices.xqc.Length;
                             paramsHolder.Params.Count = num3;
                             int num4 = (MaxDispatchGroups + 127) / 128;
@@ -760,7 +760,7 @@ internal sealed partial class ClashDetector
                             int pairCapacity = num;
                             paramsHolder.Params.TotalPairs = pairCapacity;
                             GraphicsDevice.Context11.CSSetUnorderedAccessView(6, meshletBuffers.ExtraView, -1);
-                            GraphicsDevice.Context11.CSSetShader(Kernels.oxo(ShaderKind.CSMeshletOBBIntersectionPrepass));
+                            GraphicsDevice.Context11.CSSetShader(Kernels.GetComputeShaderByKind(ShaderKind.CSMeshletOBBIntersectionPrepass));
                             boxDispatcher.DispatchBoxes(ref detectorHandle, ref paramsHolder, ref bufferHolder);
                             int num5 = (int)meshletBuffers.ReadPairCount();
                             if (num5 > pairCapacity)
@@ -779,7 +779,7 @@ internal sealed partial class ClashDetector
                             pairCapacity = num5;
                             int num6 = MaxDispatchGroups / 32;
                             int num7 = (pairCapacity + num6 - 1) / num6;
-                            GraphicsDevice.Context11.CSSetShader(Kernels.oxo(ShaderKind.CSMeshletOBBIntersection));
+                            GraphicsDevice.Context11.CSSetShader(Kernels.GetComputeShaderByKind(ShaderKind.CSMeshletOBBIntersection));
                             for (int j = 0; j < num7; j++)
                             {
                                 paramsHolder.Params.Offset = j * num6;

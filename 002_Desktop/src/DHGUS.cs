@@ -104,7 +104,7 @@ public sealed partial class GpuPairSelector : IDisposable
 		context.ClearUnorderedAccessView(buckets.CountUav, Int4.Zero);
 		context.CSSetShaderResources(0, new ID3D11ShaderResourceView[] { containers.GetBoundsView(), containers.GetPlacementView(), overlay.ShaderView });
 		GraphicsDevice.Context11.CSSetUnorderedAccessViews(0, new[] { buckets.ItemUav, buckets.CountUav });
-		GraphicsDevice.Context11.CSSetShader(shaders.oxo(CS.CS_TaskShader));
+		GraphicsDevice.Context11.CSSetShader(shaders.GetComputeShaderByKind(CS.CS_TaskShader));
 		// One thread group covers 512 elements, rounded up: 1000 elements give (1000 + 511) / 512
 		// = 2 groups; zero elements dispatch zero groups.
 		GraphicsDevice.Context11.Dispatch((containers.GetItemCount() + 511) / 512, 1, 1);

@@ -240,7 +240,7 @@ public sealed partial class GpuLineSnapper
 
             context.CSSetConstantBuffer(0, cb);
 
-            context.CSSetShader(m_EqpResourceStore1.oxo(ComputeShaderKind.CS_PreTaskShader));
+            context.CSSetShader(m_EqpResourceStore1.GetComputeShaderByKind(ComputeShaderKind.CS_PreTaskShader));
             context.CSSetShaderResources(0, new ID3D11ShaderResourceView[] { containers.GetBoundsView(), containers.GetPlacementView(), containers.GetIdView(), containers.GetSlotView(), points.sue });
             context.CSSetUnorderedAccessViews(0, new ID3D11UnorderedAccessView[] { snapBuffers.dispatchArgsView, state.Input.pzw() });
             // One thread per point in groups of 64, rounded up; 100 points gives (100 + 63) / 64 =
@@ -256,7 +256,7 @@ public sealed partial class GpuLineSnapper
             // counts from an earlier snap.
             context.ClearUnorderedAccessView(buckets.CountUav, new Int4(0));
 
-            context.CSSetShader(m_EqpResourceStore1.oxo(ComputeShaderKind.CS_TaskShader));
+            context.CSSetShader(m_EqpResourceStore1.GetComputeShaderByKind(ComputeShaderKind.CS_TaskShader));
             context.CSSetShaderResource(4, state.Input.pzv());
             context.CSSetUnorderedAccessViews(0, new ID3D11UnorderedAccessView[] { buckets.CountUav, buckets.ItemUav });
             // The group count comes from the argument buffer the first pass just wrote, so the CPU

@@ -131,8 +131,8 @@ public sealed class SceneRenderer
         // assumed to still hold them from an earlier call.
         if (init)
         {
-            context.VSSetShader(axisShader.oxm(VertexShaderKind.Default2));
-            context.PSSetShader(axisShader.oxn(PixelShaderKind.Default2));
+            context.VSSetShader(axisShader.GetVertexShaderByKind(VertexShaderKind.Default2));
+            context.PSSetShader(axisShader.GetPixelShaderByKind(PixelShaderKind.Default2));
             context.VSSetConstantBuffer(0, axisConstantBuffer);
             context.PSSetConstantBuffer(0, axisConstantBuffer);
 
@@ -151,7 +151,7 @@ public sealed class SceneRenderer
 
         context.UpdateSubresource<ConstantData>(ref cb, axisConstantBuffer);
 
-        batch.Draw(axisShader.oxl(VertexShaderKind.Default2), context);
+        batch.Draw(axisShader.GetInputSignatureByKind(VertexShaderKind.Default2), context);
     }
 
     public void RenderOverlays(ID3D11DeviceContext context, ID3D11ShaderResourceView depthTexture, CameraBuffer viewProjectMatrix, bool wireframe, IEnumerable<(
@@ -179,7 +179,7 @@ public sealed class SceneRenderer
             {
                 vsType = VertexShaderKind.VSPosOnly;
             }
-            context.VSSetShader(axisShader.oxm(vsType));
+            context.VSSetShader(axisShader.GetVertexShaderByKind(vsType));
 
             cb.View = transform;
             cb.World = transform * viewProjectMatrix;
@@ -191,20 +191,20 @@ public sealed class SceneRenderer
             if (depthMode == Desktop.Commands.OverlayDepthMode.Ignore || depthTexture == null)
             {
                 context.PSSetShaderResource(0, depthTexture);
-                context.PSSetShader(axisShader.oxn(PixelShaderKind.Default2));
+                context.PSSetShader(axisShader.GetPixelShaderByKind(PixelShaderKind.Default2));
             }
             else
             {
                 context.PSSetShaderResource(0, depthTexture);
                 // A multisampled depth view needs its own shader variant to be read.
-                context.PSSetShader(axisShader.oxn(depthTexture.Description.ViewDimension == Vortice.Direct3D.ShaderResourceViewDimension.Texture2DMultisampled ? PixelShaderKind.PSDepth_MS : PixelShaderKind.PSDepth));
+                context.PSSetShader(axisShader.GetPixelShaderByKind(depthTexture.Description.ViewDimension == Vortice.Direct3D.ShaderResourceViewDimension.Texture2DMultisampled ? PixelShaderKind.PSDepth_MS : PixelShaderKind.PSDepth));
 
                 // Less gives +1 and every other mode gives -1; DepthSign is left unchanged on the
                 // default branch.
                 cb.DepthSign = depthMode == Desktop.Commands.OverlayDepthMode.Less ? 1.0f : -1.0f;
             }                
             context.UpdateSubresource<ConstantData>(ref cb, axisConstantBuffer);
-            objectData.Draw(axisShader.oxl(vsType), context);
+            objectData.Draw(axisShader.GetInputSignatureByKind(vsType), context);
         }
         // Unbind the depth view so it can be bound as a depth target again later.
         context.PSSetShaderResource(0, null);

@@ -277,13 +277,13 @@ public sealed class ShaderLibrary<T0, T1, T2> where T0 : System.Enum, System.ICo
     public Vortice.Direct3D11.ID3D11PixelShader GetPixelShader(T1 inKind) => this.PixelShaders[inKind.ToInt32(null)];
     public Vortice.Direct3D11.ID3D11ComputeShader GetComputeShader(T2 inKind) => this.ComputeShaders[inKind.ToInt32(null)];
     public ShaderInputSignature GetInputSignature(T0 inKind) => this.InputSignatures[inKind.ToInt32(null)];
-    public Vortice.Direct3D11.ID3D11VertexShader oxm(T0 inKind) => GetVertexShader(inKind);
-    public Vortice.Direct3D11.ID3D11PixelShader oxn(T1 inKind) => GetPixelShader(inKind);
-    public Vortice.Direct3D11.ID3D11ComputeShader oxo(T2 inKind) => GetComputeShader(inKind);
+    public Vortice.Direct3D11.ID3D11VertexShader GetVertexShaderByKind(T0 inKind) => GetVertexShader(inKind);
+    public Vortice.Direct3D11.ID3D11PixelShader GetPixelShaderByKind(T1 inKind) => GetPixelShader(inKind);
+    public Vortice.Direct3D11.ID3D11ComputeShader GetComputeShaderByKind(T2 inKind) => GetComputeShader(inKind);
     public Vortice.Direct3D11.ID3D11ComputeShader GetShader(T2 inKind) => GetComputeShader(inKind);
-    public ShaderInputSignature oxl(T0 inKind) => GetInputSignature(inKind);
+    public ShaderInputSignature GetInputSignatureByKind(T0 inKind) => GetInputSignature(inKind);
     public ShaderInputSignature GetVertexSignature(T0 inKind) => GetInputSignature(inKind);
-    public ShaderInputSignature[] oxb => this.InputSignatures;
+    public ShaderInputSignature[] AllInputSignatures => this.InputSignatures;
 
     /// <summary>
     /// This class provides helper implementation to resolve included files from inside assemblies.

@@ -117,18 +117,18 @@ public sealed class TextRenderer : IDisposable
         };
         ShaderCollection obj = ShaderCollection.GetInstance();
         ShaderHelper.UpdateConstantBuffer(iD3D11DeviceContext, obj.FrameConstantBuffer, frameConstants);
-        iD3D11DeviceContext.VSSetShader(obj.Shaders.oxm(ShaderCollection.VertexStage.VSText));
-        iD3D11DeviceContext.PSSetShader(obj.Shaders.oxn(ShaderCollection.PixelStage.PSText));
+        iD3D11DeviceContext.VSSetShader(obj.Shaders.GetVertexShaderByKind(ShaderCollection.VertexStage.VSText));
+        iD3D11DeviceContext.PSSetShader(obj.Shaders.GetPixelShaderByKind(ShaderCollection.PixelStage.PSText));
         iD3D11DeviceContext.PSSetConstantBuffer(0, obj.FrameConstantBuffer);
         iD3D11DeviceContext.PSSetShaderResource(0, textures[0].GetShaderResourceView());
         iD3D11DeviceContext.PSSetSampler(0, samplerState);
         textBatch.SetTopology(BufferKind.TriangleList);
-        textBatch.Draw(obj.Shaders.oxb[2], iD3D11DeviceContext);
+        textBatch.Draw(obj.Shaders.AllInputSignatures[2], iD3D11DeviceContext);
         // The outline batch is drawn after the text batch with the outline pixel shader, so
         // outlines land on top of any frame.
-        iD3D11DeviceContext.PSSetShader(obj.Shaders.oxn(ShaderCollection.PixelStage.PSTextOutline));
+        iD3D11DeviceContext.PSSetShader(obj.Shaders.GetPixelShaderByKind(ShaderCollection.PixelStage.PSTextOutline));
         outlineBatch.SetTopology(BufferKind.TriangleList);
-        outlineBatch.Draw(obj.Shaders.oxb[2], iD3D11DeviceContext);
+        outlineBatch.Draw(obj.Shaders.AllInputSignatures[2], iD3D11DeviceContext);
 
     }
 

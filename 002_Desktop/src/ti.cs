@@ -181,7 +181,7 @@ public sealed partial class MeshletBuilder {
         bindings.constants.TotalPolys = containers.GetTriangleCount();
         GraphicsDevice.Context11.UpdateSubresource(bindings.constants, bindings.constantBuffer);
 
-        GraphicsDevice.Context11.CSSetShader(shaders.oxo(ComputeKernel.CSComputeAreaAndPolyCountMeshlets));
+        GraphicsDevice.Context11.CSSetShader(shaders.GetComputeShaderByKind(ComputeKernel.CSComputeAreaAndPolyCountMeshlets));
         GraphicsDevice.Context11.CSSetShaderResource(0, containers.GetBoundsView());
         GraphicsDevice.Context11.CSSetShaderResource(1, containers.GetIdView());
         GraphicsDevice.Context11.CSSetShaderResource(2, containers.GetSlotView());
