@@ -50,7 +50,7 @@ internal struct Altitude : IFormattable, IEquatable<Altitude>
 
     public double GetValue() => value;
     public double Value() => value;
-    public double ozb() => value;
+    public double ToDouble() => value;
     public DistanceUnit GetUnit() => unit;
 
     public bool IsDefined() => !double.IsNaN(value);
@@ -75,13 +75,13 @@ internal struct Altitude : IFormattable, IEquatable<Altitude>
     public Altitude ToUnit(DistanceUnit target) => target == unit ? this : new Altitude(value * MetersPer(unit) / MetersPer(target), target);
 
     public Altitude ToMeters() => ToUnit(DistanceUnit.Meters);
-    public Altitude ozm() => ToMeters();
+    public Altitude InMeters() => ToMeters();
 
     /// <summary>
     /// Metres where the current region is metric, feet elsewhere.
     /// </summary>
     public Altitude ToLocalUnit() => ToUnit(RegionInfo.CurrentRegion.IsMetric ? DistanceUnit.Meters : DistanceUnit.Feet);
-    public Altitude ozt() => ToLocalUnit();
+    public Altitude InLocalUnit() => ToLocalUnit();
 
     public Altitude Add(Altitude other) => new Altitude(value + other.ToUnit(unit).value, unit);
     public Altitude Subtract(Altitude other) => new Altitude(value - other.ToUnit(unit).value, unit);

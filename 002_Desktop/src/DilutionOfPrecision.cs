@@ -101,11 +101,11 @@ internal struct DilutionOfPrecision : IFormattable, IComparable<DilutionOfPrecis
     public Altitude GetDistance()
     {
         //Retrieve the value.
-        var TempValue = UnitsOfMeasure.ozm();
+        var TempValue = UnitsOfMeasure.InMeters();
         //Multiply the units of measure by this value.
-        TempValue = Altitude.pam(TempValue.ozb() * Value);
+        TempValue = Altitude.pam(TempValue.ToDouble() * Value);
         //Return the temp value.
-        return TempValue.ozt();
+        return TempValue.InLocalUnit();
     }
     #endregion
 
@@ -221,7 +221,7 @@ internal struct DilutionOfPrecision : IFormattable, IComparable<DilutionOfPrecis
     {
         #region Parameters Check
         // Zero or negative units are refused, so GetDistance keeps the sign of the DOP value.
-        if (value.ozb() <= 0)
+        if (value.ToDouble() <= 0)
         {
             throw new ArgumentOutOfRangeException(StringResolver.GetString(1490353063), StringResolver.GetString(1490352963));
         }

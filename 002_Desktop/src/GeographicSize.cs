@@ -48,11 +48,11 @@ internal struct GeographicSize : IFormattable, IEquatable<GeographicSize>
         // A zero longitude yields Infinity or NaN, because the division runs in double before
         // narrowing to float.
         Altitude current = latitude;
-        current = current.ozm();
-        double numerator = current.ozb();
+        current = current.InMeters();
+        double numerator = current.ToDouble();
         current = longitude;
-        current = current.ozm();
-        return Convert.ToSingle(numerator / current.ozb());
+        current = current.InMeters();
+        return Convert.ToSingle(numerator / current.ToDouble());
     }
 
     public Altitude GetLatitude()
@@ -91,13 +91,13 @@ internal struct GeographicSize : IFormattable, IEquatable<GeographicSize>
 
     public GeographicSize WithScaleAt(Altitude first, Altitude second)
     {
-        return WithScale(Convert.ToSingle(first.paa(second).ozb()));
+        return WithScale(Convert.ToSingle(first.paa(second).ToDouble()));
     }
 
     /// <summary>
     /// An exactly equal ratio returns this unchanged. Otherwise only one component changes:
     /// latitude when the requested ratio is above the current one, longitude when it is below. The
-    /// other component takes its ozm() form rather than the stored value.
+    /// other component takes its InMeters() form rather than the stored value.
     /// </summary>
     public GeographicSize WithScale(float ratio)
     {
@@ -109,9 +109,9 @@ internal struct GeographicSize : IFormattable, IEquatable<GeographicSize>
             return this;
         }
         Altitude temp = latitude;
-        Altitude latitudeValue = temp.ozm();
+        Altitude latitudeValue = temp.InMeters();
         temp = longitude;
-        Altitude longitudeValue = temp.ozm();
+        Altitude longitudeValue = temp.InMeters();
         if ((double)ratio > (double)current)
         {
             temp = longitudeValue.ozz((double)ratio);

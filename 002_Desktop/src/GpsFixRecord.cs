@@ -53,8 +53,8 @@ internal sealed class GpsFixRecord : EventPayload, IRecordSerializer, IRecordFor
         text.Append(',');
         text.Append(satellites.ToString(drr)); text.Append(',');
         text.Append(dilution.GetValue().ToString(drr)); text.Append(',');
-        text.Append(altitude.ozm().ozb().ToString(drr)); text.Append(StringResolver.GetString(1490343854));
-        text.Append(separation.ozm().ozb().ToString(drr)); text.Append(StringResolver.GetString(1490343854));
+        text.Append(altitude.InMeters().ToDouble().ToString(drr)); text.Append(StringResolver.GetString(1490343854));
+        text.Append(separation.InMeters().ToDouble().ToString(drr)); text.Append(StringResolver.GetString(1490343854));
         // TimeSpan.MinValue means no correction age, and station -1 means no station. Both leave
         // their field empty.
         if (!correctionAge.Equals(TimeSpan.MinValue))

@@ -27,7 +27,7 @@ internal struct OrbitFilter
         // zero.
         double _nearPlaneValue =
             _nearPlane.oze() ?
-            DilutionOfPrecision.GetDefaultUnit().ozb() : _nearPlane.ozb();
+            DilutionOfPrecision.GetDefaultUnit().ToDouble() : _nearPlane.ToDouble();
 
         baseRadius = _nearPlaneValue;
         scaleX = _left.IsZero() ? DilutionOfPrecision.Good.GetValue() : _left.GetValue();
@@ -130,12 +130,12 @@ internal struct OrbitFilter
         // restarts the filter instead of blending.
         if (position.cdm()) { Reset(_viewPort); return; }
 
-        double _width_at_1 = _left.GetValue() * _up.GetValue() * _nearPlane.ozb();
+        double _width_at_1 = _left.GetValue() * _up.GetValue() * _nearPlane.ToDouble();
 
         // A zero, NaN or infinite product of the scales and near plane would make the points
         // matrix unusable, so it is rejected before any field changes.
         if (_width_at_1 == .0 || Double.IsNaN(_width_at_1) || Double.IsInfinity(_width_at_1)) { throw new ArgumentException(StringResolver.GetString(1490345760)); }
-        baseRadius = _nearPlane.ozb();
+        baseRadius = _nearPlane.ToDouble();
         scaleX = _left.GetValue();
         scaleY = _up.GetValue();
         double _width = (baseRadius) * (scaleX),
@@ -154,16 +154,16 @@ internal struct OrbitFilter
             _axisOrder.bot(elapsed), category);
         Vector32 _clientComponents = _clientViewport.ToCartesian();
         Vector32 _clientDifference = new Vector32(
-            Altitude.pam((_clientComponents.GetX().ozb()) - (velocity.GetX().ozb())),
-            Altitude.pam((_clientComponents.GetY().ozb()) - (velocity.GetY().ozb())),
-            Altitude.pam((_clientComponents.GetZ().ozb()) - (velocity.GetZ().ozb()))
+            Altitude.pam((_clientComponents.GetX().ToDouble()) - (velocity.GetX().ToDouble())),
+            Altitude.pam((_clientComponents.GetY().ToDouble()) - (velocity.GetY().ToDouble())),
+            Altitude.pam((_clientComponents.GetZ().ToDouble()) - (velocity.GetZ().ToDouble()))
         );
         // Absolute drift per axis becomes the diagonal noise added to the compensation below.
         rotationPerturbation = new Matrix3
         (
-            System.Math.Abs(_clientDifference.GetX().ozb()), 0, 0,
-            0, System.Math.Abs(_clientDifference.GetY().ozb()), 0,
-            0, 0, System.Math.Abs(_clientDifference.GetZ().ozb())
+            System.Math.Abs(_clientDifference.GetX().ToDouble()), 0, 0,
+            0, System.Math.Abs(_clientDifference.GetY().ToDouble()), 0,
+            0, 0, System.Math.Abs(_clientDifference.GetZ().ToDouble())
         );
         velocity = _viewPort.ToCartesian(category);
         // Predict step: position is carried forward by positionPerturbation plus the transformed
@@ -171,9 +171,9 @@ internal struct OrbitFilter
         Vector32 _rotation = (positionPerturbation.Transform(position));
         Vector32 _translation = (translationPerturbation.Transform(translation));
         position = new Vector32(
-            Altitude.pam(_rotation.GetX().ozb() + _translation.GetX().ozb()),
-            Altitude.pam(_rotation.GetY().ozb() + _translation.GetY().ozb()),
-            Altitude.pam(_rotation.GetZ().ozb() + _translation.GetZ().ozb())
+            Altitude.pam(_rotation.GetX().ToDouble() + _translation.GetX().ToDouble()),
+            Altitude.pam(_rotation.GetY().ToDouble() + _translation.GetY().ToDouble()),
+            Altitude.pam(_rotation.GetZ().ToDouble() + _translation.GetZ().ToDouble())
         );
         // Compensation is propagated through the same matrix and widened by the drift noise, so
         // prediction must come before correction.
@@ -184,18 +184,18 @@ internal struct OrbitFilter
         Vector32 _rotationalDifference = scalePerturbation.Transform(position);
         Vector32 _componentsRotationalDifference = new Vector32
         (
-            Altitude.pam(velocity.GetX().ozb() - _rotationalDifference.GetX().ozb()),
-            Altitude.pam(velocity.GetY().ozb() - _rotationalDifference.GetY().ozb()),
-            Altitude.pam(velocity.GetZ().ozb() - _rotationalDifference.GetZ().ozb())
+            Altitude.pam(velocity.GetX().ToDouble() - _rotationalDifference.GetX().ToDouble()),
+            Altitude.pam(velocity.GetY().ToDouble() - _rotationalDifference.GetY().ToDouble()),
+            Altitude.pam(velocity.GetZ().ToDouble() - _rotationalDifference.GetZ().ToDouble())
         );
         // Correction: the gap between the new reading and the predicted one, scaled by the gain,
         // is added to position.
         Vector32 _scaleCompensationRotation = _resultingScaleCompensation.Transform(_componentsRotationalDifference);
         position = new Vector32
         (
-            Altitude.pam(position.GetX().ozb() + _scaleCompensationRotation.GetX().ozb()),
-            Altitude.pam(position.GetY().ozb() + _scaleCompensationRotation.GetY().ozb()),
-            Altitude.pam(position.GetZ().ozb() + _scaleCompensationRotation.GetZ().ozb())
+            Altitude.pam(position.GetX().ToDouble() + _scaleCompensationRotation.GetX().ToDouble()),
+            Altitude.pam(position.GetY().ToDouble() + _scaleCompensationRotation.GetY().ToDouble()),
+            Altitude.pam(position.GetZ().ToDouble() + _scaleCompensationRotation.GetZ().ToDouble())
         );
         // Compensation shrinks by the part the reading explained.
         scaleCompensation -= _resultingScaleCompensation * scalePerturbation * scaleCompensation;

@@ -166,14 +166,14 @@ internal abstract class PollingBufferStream : Stream
             return;
         }
         Altitude dist = this.currentState.hjq(this.nextState);
-        dist = dist.ozm();
-        double tHash = dist.ozb();
+        dist = dist.InMeters();
+        double tHash = dist.ToDouble();
         dist = rate.bot(this.GetInterval());
-        dist = dist.ozm();
+        dist = dist.InMeters();
         // If the point is within one interval's travel of the target, it snaps onto the target
         // instead of overshooting. The index then wraps to 0, so the waypoint list repeats in a
         // loop.
-        if (tHash < dist.ozb())
+        if (tHash < dist.ToDouble())
         {
             this.currentState = this.nextState;
             this.stateIndex++;

@@ -34,7 +34,7 @@ internal sealed partial class RollingAverage : CoderFactory
         {
             latitudeSum += _positions[index].GetLatitude().ToDegrees();
             longitudeSum += _positions[index].GetLongitude().ToDegrees();
-            altitudeSum += _positions[index].GetHeight().ozm().ozb();
+            altitudeSum += _positions[index].GetHeight().InMeters().ToDouble();
         }
         _average = new GeoPoint2(new Latitude(latitudeSum / count), new Longitude(longitudeSum / count), Altitude.pam(altitudeSum / count));
     }

@@ -202,8 +202,8 @@ class SimulationLoop : PollingBufferStream
     protected virtual Altitude RandomDisplacement(DilutionOfPrecision value)
     {
         Altitude distance = value.GetDistance();
-        distance = distance.ozm();
-        return Altitude.pam(distance.ozb() * (GetRandom().NextDouble() - 0.5));
+        distance = distance.InMeters();
+        return Altitude.pam(distance.ToDouble() * (GetRandom().NextDouble() - 0.5));
     }
 
     /// <summary>

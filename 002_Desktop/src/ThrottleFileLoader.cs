@@ -21,7 +21,7 @@ internal sealed class ThrottleFileLoader : SimulationLoop
         Coordinate2D current = GetCurrentState(); var altitude = current.hjq(GetNextState());
         // A positive value is raised by 1% before the rate is set, so playback runs slightly ahead
         // of the recorded pace.
-        if (altitude.ozb() > 0) { altitude = new Altitude(altitude.ozb() * 1.01, altitude.ozc()); SetRate(altitude.ozu(GetInterval())); }
+        if (altitude.ToDouble() > 0) { altitude = new Altitude(altitude.ToDouble() * 1.01, altitude.ozc()); SetRate(altitude.ozu(GetInterval())); }
         base.UpdateState();
     }
     private void LoadStates(string path, bool reverse)
