@@ -10,7 +10,7 @@ public sealed partial class GpuLineSnapper
         /// </summary>
         internal void ssf(ID3D11Buffer drawArgs)
         {
-            ID3D11Buffer vertices = Input.pzu();
+            ID3D11Buffer vertices = Input.GetBuffer();
             int count = System.Math.Min(GraphicsDevice.Context11.ReadBuffer<int>(drawArgs, 1)[0], vertices.Description.ByteWidth / 16) / 2 * 2;
             Vector4[] ends = GraphicsDevice.Context11.ReadBuffer<Vector4>(vertices, count);
             for (int i = 0; i < count; i += 2)

@@ -233,7 +233,7 @@ public sealed partial class GpuLineSnapper
         };
 
         using (ID3D11Buffer cb = D3D11BufferExtensions.CreateBuffer(GraphicsDevice.Device11, snapConstants, BindFlags.ConstantBuffer))
-        using (CutlineGenerator.CutlineBinding binding = cutlineGenerator.CreateBufferBinding(state.Input.pzu(), Format.R32G32B32A32_Float))
+        using (CutlineGenerator.CutlineBinding binding = cutlineGenerator.CreateBufferBinding(state.Input.GetBuffer(), Format.R32G32B32A32_Float))
         using (SnapBuffers snapBuffers = new SnapBuffers())
         {
             ID3D11DeviceContext context = GraphicsDevice.Context11;
@@ -242,7 +242,7 @@ public sealed partial class GpuLineSnapper
 
             context.CSSetShader(m_EqpResourceStore1.GetComputeShaderByKind(ComputeShaderKind.CS_PreTaskShader));
             context.CSSetShaderResources(0, new ID3D11ShaderResourceView[] { containers.GetBoundsView(), containers.GetPlacementView(), containers.GetIdView(), containers.GetSlotView(), points.sue });
-            context.CSSetUnorderedAccessViews(0, new ID3D11UnorderedAccessView[] { snapBuffers.dispatchArgsView, state.Input.pzw() });
+            context.CSSetUnorderedAccessViews(0, new ID3D11UnorderedAccessView[] { snapBuffers.dispatchArgsView, state.Input.GetUnorderedView() });
             // One thread per point in groups of 64, rounded up; 100 points gives (100 + 63) / 64 =
             // 2 groups.
             context.Dispatch((points.suc + 63) / 64, 1, 1);

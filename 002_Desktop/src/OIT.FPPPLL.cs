@@ -148,7 +148,7 @@ public sealed partial class TaskCuller : IDisposable
 		context.CSSetConstantBuffer(0, cb);
 		context.CSSetSampler(0, mipChain.GetSampler());
 		context.CSSetShaderResources(5, new ID3D11ShaderResourceView[] { mipChain.GetResourceView(), depth.sue });
-		context.CSSetUnorderedAccessViews(0, new ID3D11UnorderedAccessView[] { instances.pzw(), dispatchIndirect.ArgsUav, null, histogram.histogramView });
+		context.CSSetUnorderedAccessViews(0, new ID3D11UnorderedAccessView[] { instances.GetUnorderedView(), dispatchIndirect.ArgsUav, null, histogram.histogramView });
 		context.CSSetShader(csShader.GetShader(UsePreTaskShader ? ShaderKind.CS_PreTaskShader : ShaderKind.CS_NoopPreTaskShader));
 		// Tiles are 64 items wide and the count covers both partial end tiles. For example, range
 		// (0, 200) gives 200/64 - 0 + 1 = 4 tiles, and each thread group covers 64 tiles, so (4 +

@@ -115,7 +115,7 @@ public sealed class ViewportRenderer : IRenderable2
         this.containers = scene;
         this.transparencyPass.Configure(scene);
         this.culler.SizeBuckets(scene);
-        this.drawStage.pzg(this.culler.Buckets.MaxItems);
+        this.drawStage.CreateInstanceData(this.culler.Buckets.MaxItems);
         this.cutlineBinding = null;
         this.renderer.yzf(scene);
         // An overlay buffer of at least one element must exist before the scene buffers are built,
@@ -178,7 +178,7 @@ public sealed class ViewportRenderer : IRenderable2
 
         this.transparencyPass.ReleaseStatusBuffer();
         this.culler.ReleaseBuckets();
-        this.drawStage.pzf();
+        this.drawStage.ReleaseInstanceData();
     }
 
     /// <summary>
@@ -191,7 +191,7 @@ public sealed class ViewportRenderer : IRenderable2
     {
         ResourceHelper.qba(ref this.cutlineBinding);
 
-        var complete = (this?.drawStage?.pze?.pzz()) ?? false;
+        var complete = (this?.drawStage?.pze?.ConsumeWritten()) ?? false;
         var any = false;
         if (level >= 1)
         {
@@ -407,7 +407,7 @@ public sealed class ViewportRenderer : IRenderable2
 
             if (!this.transparencyPass.OpaqueQueryLayer.IsBlocked())
             {
-                this.drawStage.pzj(this.culler.Buckets.CountUav, this.culler.CountMode, this.stats, false);
+                this.drawStage.WriteDrawArgs(this.culler.Buckets.CountUav, this.culler.CountMode, this.stats, false);
                 this.indirectDraw.DispatchDrawCommands(this.culler.Buckets.CountUav);
                 // Cutline dispatch is prepared only when clipping planes exist; otherwise
                 // DrawOpaque never consumes it.
@@ -443,7 +443,7 @@ public sealed class ViewportRenderer : IRenderable2
 
             if (!this.transparencyPass.TransparentQueryLayer.IsBlocked())
             {
-                this.drawStage.pzj(this.culler.Buckets.CountUav, this.culler.CountMode, this.stats, true);
+                this.drawStage.WriteDrawArgs(this.culler.Buckets.CountUav, this.culler.CountMode, this.stats, true);
                 this.indirectDraw.DispatchDrawCommands(this.culler.Buckets.CountUav);
                 this.DrawTransparent(cb);
             }
@@ -468,7 +468,7 @@ public sealed class ViewportRenderer : IRenderable2
     {
         var separate = kind == TaskCuller.PassKind.Overlay | secondary;
 
-        this.drawStage.pzk(this.culler.Buckets);
+        this.drawStage.BindVertexResources(this.culler.Buckets);
         this.renderStates.BindShadersAndConstants(separate, secondary, this.ResolveSettings(), clipped, cb.FjShaders, this.resourceCounter.GetPrimary(), this.containers.GetTriangleCount(), this.containers.GetHeader().Stamp);
 
         // Six is the number of bucket ranges per pass kind that GetRange serves.
@@ -482,15 +482,15 @@ public sealed class ViewportRenderer : IRenderable2
 
             for (var i = 0; i < this.culler.CountMode; i++)
             {
-                var argsBuffer = this.drawStage.pzl(range, i);
+                var argsBuffer = this.drawStage.GetIndexBuffer(range, i);
                 if (argsBuffer != null)
                 {
-                    this.renderStates.DrawIndirectIndexed(this.drawStage.pzm(), aoi.pzn(range.Key, i), argsBuffer);
+                    this.renderStates.DrawIndirectIndexed(this.drawStage.GetArgsBuffer(), aoi.GetArgsOffset(range.Key, i), argsBuffer);
                 }
             }
         }
 
-        this.drawStage.pzo();
+        this.drawStage.UnbindVertexResources();
     }
 
     private void CullOpaque(TransparencyPass.FrameState frame, MipChain mipChain)
@@ -530,10 +530,10 @@ public sealed class ViewportRenderer : IRenderable2
 
             // The binding is recreated when the draw stage's output resource changes, for example
             // after a resize, so cutlines never write to a stale texture.
-            if (this.cutlineBinding == null || this.cutlineBinding.OutputView.Resource != this.drawStage.pze.pzu())
+            if (this.cutlineBinding == null || this.cutlineBinding.OutputView.Resource != this.drawStage.pze.GetBuffer())
             {
                 ResourceHelper.qba(ref this.cutlineBinding);
-                this.cutlineBinding = this.cutlineGenerator.CreateBufferBinding(this.drawStage.pze.pzu(), Vortice.DXGI.Format.R16G16B16A16_Float);
+                this.cutlineBinding = this.cutlineGenerator.CreateBufferBinding(this.drawStage.pze.GetBuffer(), Vortice.DXGI.Format.R16G16B16A16_Float);
             }
 
             // Cutlines are rendered for the masked, opaque and overlay buckets in this order, all
@@ -636,7 +636,7 @@ public sealed class ViewportRenderer : IRenderable2
             this.containers.UploadChanges(this.UpdateMemoryUsage);
         }
 
-        var rs = this.picker.lrr(this.containers, this.pickStack.yar(), this.drawStage.pze.qaa(12), this.overlayBuffer.ShaderView, pairs, firstOption, secondOption, thirdOption);
+        var rs = this.picker.lrr(this.containers, this.pickStack.yar(), this.drawStage.pze.AsBucketView(12), this.overlayBuffer.ShaderView, pairs, firstOption, secondOption, thirdOption);
         return rs;
     }
 
@@ -654,7 +654,7 @@ public sealed class ViewportRenderer : IRenderable2
             this.containers.UploadChanges(this.UpdateMemoryUsage);
         }
 
-        var rs = this.picker.lrs(this.containers, this.pickStack.yar(), this.drawStage.pze.qaa(12), this.overlayBuffer.ShaderView, cutterClipped, planeClipped, option);
+        var rs = this.picker.lrs(this.containers, this.pickStack.yar(), this.drawStage.pze.AsBucketView(12), this.overlayBuffer.ShaderView, cutterClipped, planeClipped, option);
         return rs;
     }
 

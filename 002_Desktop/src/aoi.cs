@@ -5,7 +5,7 @@ using WinDX.DXUtils;
 
 /// <summary>
 /// The viewport's draw stage: turns the bucket counts the culler wrote into the indirect draw
-/// arguments of every bucket and count mode (one 20-byte record per scan key and mode, pzn), and
+/// arguments of every bucket and count mode (one 20-byte record per scan key and mode, GetArgsOffset), and
 /// keeps the per-item instance data the culler writes (pze).
 /// </summary>
 public sealed class aoi : IDisposable
@@ -31,14 +31,14 @@ public sealed class aoi : IDisposable
 			unorderedView = GraphicsDevice.Device11.CreateUnorderedAccessView(buffer, new UnorderedAccessViewDescription(buffer, Format.R32_UInt, 0, elementCount, BufferUnorderedAccessViewFlags.None));
 		}
 
-		public ID3D11Buffer pzu() => buffer;
+		public ID3D11Buffer GetBuffer() => buffer;
 
 		public ID3D11ShaderResourceView pzv() => view;
 
-		public ID3D11UnorderedAccessView pzw() => unorderedView;
+		public ID3D11UnorderedAccessView GetUnorderedView() => unorderedView;
 
 		/// <summary>Whether draw arguments were made from it since the last call.</summary>
-		public bool pzz()
+		public bool ConsumeWritten()
 		{
 			bool result = written;
 			written = false;
@@ -48,7 +48,7 @@ public sealed class aoi : IDisposable
 		internal void MarkWritten() => written = true;
 
 		/// <summary>The instance data seen as items of itemSize uints.</summary>
-		public TaskCuller.BucketView qaa(int itemSize) => new TaskCuller.BucketView(elementCount, itemSize, view, unorderedView);
+		public TaskCuller.BucketView AsBucketView(int itemSize) => new TaskCuller.BucketView(elementCount, itemSize, view, unorderedView);
 
 		public void Dispose()
 		{
@@ -95,26 +95,26 @@ public sealed class aoi : IDisposable
 	}
 
 	/// <summary>Makes the instance data for up to maxItems items.</summary>
-	public void pzg(int maxItems)
+	public void CreateInstanceData(int maxItems)
 	{
-		pzf();
+		ReleaseInstanceData();
 		pze = new aoj(maxItems);
 	}
 
-	public void pzf()
+	public void ReleaseInstanceData()
 	{
 		ResourceHelper.qba(ref pze);
 	}
 
 	/// <summary>Writes the draw arguments from the bucket counts (transparent: the see-through pass).</summary>
-	public void pzj(ID3D11UnorderedAccessView counts, int countMode, DoubleBufferedStats stats, bool transparent)
+	public void WriteDrawArgs(ID3D11UnorderedAccessView counts, int countMode, DoubleBufferedStats stats, bool transparent)
 	{
 		ID3D11DeviceContext context = GraphicsDevice.Context11;
 		int[] constants = new int[] { countMode, transparent ? 1 : 0, ItemSize, 0 };
 		context.UpdateSubresource(constants, constantBuffer);
 		context.CSSetConstantBuffer(0, constantBuffer);
 		context.CSSetShader(shaders.GetComputeShader(Kernel.CSBucketDrawArgs));
-		context.CSSetUnorderedAccessViews(0, new ID3D11UnorderedAccessView[] { counts, argsView, pze.pzw() });
+		context.CSSetUnorderedAccessViews(0, new ID3D11UnorderedAccessView[] { counts, argsView, pze.GetUnorderedView() });
 		context.Dispatch((ArgsRecords + 63) / 64, 1, 1);
 		context.CSUnsetUnorderedAccessViews(0, 3);
 		context.CSUnsetConstantBuffer(0);
@@ -127,28 +127,28 @@ public sealed class aoi : IDisposable
 	}
 
 	/// <summary>Binds the bucket items and the instance data for the vertex shaders.</summary>
-	public void pzk(TaskCuller.BucketBuffers buckets)
+	public void BindVertexResources(TaskCuller.BucketBuffers buckets)
 	{
 		GraphicsDevice.Context11.VSSetShaderResource(6, buckets.ItemSrv);
 		GraphicsDevice.Context11.VSSetShaderResource(7, pze.pzv());
 	}
 
 	/// <summary>The index buffer of count mode mode, or null for a mode that draws nothing.</summary>
-	public ID3D11Buffer pzl(TaskCuller.ScanRange range, int mode) => mode == 0 ? indexBuffer : null;
+	public ID3D11Buffer GetIndexBuffer(TaskCuller.ScanRange range, int mode) => mode == 0 ? indexBuffer : null;
 
-	public ID3D11Buffer pzm() => argsBuffer;
+	public ID3D11Buffer GetArgsBuffer() => argsBuffer;
 
 	/// <summary>Byte offset of the draw arguments of a scan key and count mode.</summary>
-	public static int pzn(int key, int mode) => (key * 2 + mode) * 20;
+	public static int GetArgsOffset(int key, int mode) => (key * 2 + mode) * 20;
 
-	public void pzo()
+	public void UnbindVertexResources()
 	{
 		GraphicsDevice.Context11.VSUnsetShaderResources(6, 2);
 	}
 
 	public void Dispose()
 	{
-		pzf();
+		ReleaseInstanceData();
 		argsView.Dispose();
 		argsBuffer.Dispose();
 		constantBuffer.Dispose();
