@@ -116,16 +116,16 @@ internal struct SharedHandle
 /// </summary>
 internal abstract class StreamBase
 {
-    protected Stream qai;
+    protected Stream baseStream;
 
     protected StreamBase(Stream stream)
     {
-        qai = stream;
+        baseStream = stream;
     }
 
     public void Seek(long offset, uint origin, IntPtr newPosition)
     {
-        long position = qai.Seek(offset, (SeekOrigin)origin);
+        long position = baseStream.Seek(offset, (SeekOrigin)origin);
         if (newPosition != IntPtr.Zero)
             Marshal.WriteInt64(newPosition, position);
     }

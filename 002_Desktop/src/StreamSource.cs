@@ -8,8 +8,8 @@ internal sealed class StreamSource : StreamBase, IDisposable, IByteReader, IStre
 
     public void Dispose()
     {
-        if (this.qai != null) this.qai.Dispose();
-        this.qai = null;
+        if (this.baseStream != null) this.baseStream.Dispose();
+        this.baseStream = null;
     }
 
     /// <summary>
@@ -17,7 +17,7 @@ internal sealed class StreamSource : StreamBase, IDisposable, IByteReader, IStre
     /// </summary>
     public uint ReadBytes(byte[] buf, uint sz)
     {
-        var i = this.qai.Read(buf, 0, (int)sz);
+        var i = this.baseStream.Read(buf, 0, (int)sz);
         return (uint)i;
     }
 }
