@@ -58,13 +58,13 @@ public sealed class PipelineState : IDisposable
     }
 
     /// <summary>Both elements' sets; what was built is released when a later step fails.</summary>
-    public DisposablePair qkq(Containers containers, int first, int second, RenderSession.CancelableTimeout cancel)
+    public DisposablePair ExtractElementPair(Containers containers, int first, int second, RenderSession.CancelableTimeout cancel)
     {
         DisposablePair pair = new DisposablePair();
         try
         {
-            pair.First = qkp(containers, first, cancel);
-            pair.Second = qkp(containers, second, cancel);
+            pair.First = ExtractElement(containers, first, cancel);
+            pair.Second = ExtractElement(containers, second, cancel);
             return pair;
         }
         catch
@@ -74,7 +74,7 @@ public sealed class PipelineState : IDisposable
         }
     }
 
-    public GpuBufferSet2 qkp(Containers containers, int index, RenderSession.CancelableTimeout cancel)
+    public GpuBufferSet2 ExtractElement(Containers containers, int index, RenderSession.CancelableTimeout cancel)
     {
         cancel.ThrowIfCancelled();
         ID3D11DeviceContext context = GraphicsDevice.Context11;

@@ -70,7 +70,7 @@ public sealed class RenderSession : IDisposable
         RenderSession.CancelableTimeout cancel = new RenderSession.CancelableTimeout(timeout);
         try
         {
-            using DisposablePair pair = pipeline.qkq(containers, first, second, cancel);
+            using DisposablePair pair = pipeline.ExtractElementPair(containers, first, second, cancel);
             (double, double) estimate = computeBuffer.oub(pair.First, pair.Second, cancel.Options);
             // The sampling step is a tenth of the coarse estimate, but never below 0.1. For
             // example, an estimate of 0.5 gives a step of 0.1, and an estimate of 3 gives 0.3.
@@ -118,7 +118,7 @@ public sealed class RenderSession : IDisposable
         EnsureResources();
         // The one-second limit is fixed and cannot be set by the caller.
         RenderSession.CancelableTimeout cancel = new RenderSession.CancelableTimeout(TimeSpan.FromSeconds(1.0));
-        using GpuBufferSet2 buffers = pipeline.qkp(containers, index, cancel);
+        using GpuBufferSet2 buffers = pipeline.ExtractElement(containers, index, cancel);
         BoundingBox2 bounds = buffers.material;
         return tessellator.TessellateSide(buffers, step, bounds, cancel);
     }
@@ -138,7 +138,7 @@ public sealed class RenderSession : IDisposable
         Collection<UintGpuBuffer> primaryDeviation = null, secondaryDeviation = null;
         try
         {
-            pair = pipeline.qkq(containers, first, second, cancel);
+            pair = pipeline.ExtractElementPair(containers, first, second, cancel);
             tessellation = tessellator.TessellatePair(pair, 0.1f, maxDistance, cancel);
             primaryDeviation = projection.ComputeVertexDistances(tessellation.PrimaryIndex, pair.Second, maxDistance, cancel);
             secondaryDeviation = projection.ComputeVertexDistances(tessellation.SecondaryIndex, pair.First, maxDistance, cancel);

@@ -63,10 +63,10 @@ public class CompareTests : IDisposable
         using var pipeline = new PipelineState();
         using var tessellator = new GpuTessellator();
         using var projection = new ProjectionState();
-        using var pair = pipeline.qkq(scene, 0, 1, live);
+        using var pair = pipeline.ExtractElementPair(scene, 0, 1, live);
         using var pieces = tessellator.TessellateSide(pair.First, 0.1f, pair.Second.material, live);
 
-        Assert.Throws<OperationCanceledException>(() => pipeline.qkq(scene, 0, 1, elapsed));
+        Assert.Throws<OperationCanceledException>(() => pipeline.ExtractElementPair(scene, 0, 1, elapsed));
         Assert.Throws<OperationCanceledException>(() => tessellator.TessellateSide(pair.First, 0.1f, pair.Second.material, elapsed));
         Assert.Throws<OperationCanceledException>(() => projection.mlt(pieces, pair.Second, 1.0, elapsed));
         Assert.Throws<OperationCanceledException>(() => projection.ComputeVertexDistances(pieces, pair.Second, 1.0, elapsed));
