@@ -7,7 +7,7 @@ internal sealed class MappedTexture : System.IDisposable
 	public int RowPitch;
 	public Vortice.DataStream Data;
 
-	public int qkw => RowPitch;
+	public int Pitch => RowPitch;
 	public Vortice.DataStream qkx => Data;
 	public Vortice.DataStream Stream => Data;
 

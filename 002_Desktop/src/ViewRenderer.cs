@@ -677,11 +677,11 @@ public sealed class ViewRenderer
 		MappedTexture mapped = DeviceContextExtensions.MapTexture(GraphicsDevice.Context11, stagingTexture);
 		try
 		{
-			// The mapped row pitch (qkw) can exceed width * 4, so each row is read from its own
+			// The mapped row pitch (Pitch) can exceed width * 4, so each row is read from its own
 			// offset instead of in one block.
 			for (int row = 0; row < height; row++)
 			{
-				((System.IO.Stream)mapped.qkx).Seek(mapped.qkw * row, System.IO.SeekOrigin.Begin);
+				((System.IO.Stream)mapped.qkx).Seek(mapped.Pitch * row, System.IO.SeekOrigin.Begin);
 				((System.IO.Stream)mapped.qkx).Read(array, width * 4 * row, width * 4);
 			}
 		}
