@@ -34,7 +34,7 @@ internal sealed class Heap<T> where T : class
     }
 
     /// <summary>Orders the items inserted so far; later inserts keep the order as they come.</summary>
-    public void qui()
+    public void Heapify()
     {
         for (int i = size / 2; i >= 1; i--)
         {
@@ -86,7 +86,7 @@ internal sealed class Heap<T> where T : class
     }
 
     /// <summary>The first item, left in place; null when empty.</summary>
-    public T qul()
+    public T Peek()
     {
         return size == 0 ? null : items[nodes[1]];
     }

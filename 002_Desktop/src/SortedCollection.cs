@@ -113,7 +113,7 @@ internal sealed class SortedCollection<T0> where T0 : class
         capacity = count;
         sorted = true;
         // After sorting, every Add goes to the heap.
-        heap.qui();
+        heap.Heapify();
     }
 
     public Handle2 Add(T0 item)
@@ -142,7 +142,7 @@ internal sealed class SortedCollection<T0> where T0 : class
         T0 retval = items[order[count - 1]];
         if (!heap.quf())
         {
-            T0 cand = heap.qul();
+            T0 cand = heap.Peek();
             if (comparison(cand, retval))
                 return heap.quk();
         }
@@ -155,12 +155,12 @@ internal sealed class SortedCollection<T0> where T0 : class
     public T0 PeekMax()
     {
         if (count == 0)
-            return heap.qul();
+            return heap.Peek();
 
         T0 retval = items[order[count - 1]];
         if (!heap.quf())
         {
-            T0 cand = heap.qul();
+            T0 cand = heap.Peek();
             if (comparison(cand, retval))
                 return cand;
         }
