@@ -33,20 +33,20 @@ internal sealed class ChannelBindings : ReflectiveModel
 
         // The channels share settings in three groups: Main with Aux, Depth with Normal, and
         // Color, Glow and Mask. A new channel must match its group in both blocks.
-        MainChannel.GetGeographicPart().rqw(StringResolver.GetString(1490296172));
-        AuxChannel.GetGeographicPart().rqw(StringResolver.GetString(1490296172));
-        DepthChannel.GetGeographicPart().rqw(StringResolver.GetString(1490312470));
-        NormalChannel.GetGeographicPart().rqw(StringResolver.GetString(1490312470));
-        ColorChannel.GetGeographicPart().rqw(StringResolver.GetString(1490329982));
-        GlowChannel.GetGeographicPart().rqw(StringResolver.GetString(1490329982));
-        MaskChannel.GetGeographicPart().rqw(StringResolver.GetString(1490329982));
+        MainChannel.GetGeographicPart().SetSystemName(StringResolver.GetString(1490296172));
+        AuxChannel.GetGeographicPart().SetSystemName(StringResolver.GetString(1490296172));
+        DepthChannel.GetGeographicPart().SetSystemName(StringResolver.GetString(1490312470));
+        NormalChannel.GetGeographicPart().SetSystemName(StringResolver.GetString(1490312470));
+        ColorChannel.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329982));
+        GlowChannel.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329982));
+        MaskChannel.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329982));
 
-        MainChannel.GetGeographicPart().rqr().vla(StringResolver.GetString(1490296363));
-        AuxChannel.GetGeographicPart().rqr().vla(StringResolver.GetString(1490296363));
-        DepthChannel.GetGeographicPart().rqr().vla(StringResolver.GetString(1490312118));
-        NormalChannel.GetGeographicPart().rqr().vla(StringResolver.GetString(1490312118));
-        ColorChannel.GetGeographicPart().rqr().vla(StringResolver.GetString(1490333443));
-        GlowChannel.GetGeographicPart().rqr().vla(StringResolver.GetString(1490333443));
-        MaskChannel.GetGeographicPart().rqr().vla(StringResolver.GetString(1490333443));
+        MainChannel.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490296363));
+        AuxChannel.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490296363));
+        DepthChannel.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490312118));
+        NormalChannel.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490312118));
+        ColorChannel.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490333443));
+        GlowChannel.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490333443));
+        MaskChannel.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490333443));
     }
 }

@@ -91,12 +91,12 @@ internal sealed class ControlChannelSet : ReflectiveModel
 		for (int i = 0; i < channels.Length; i++)
 		{
 			// GetGeographicPart() is called again on each pass instead of being cached.
-			channels[i].GetGeographicPart().rqw(StringResolver.GetString(KindIds[i]));
+			channels[i].GetGeographicPart().SetSystemName(StringResolver.GetString(KindIds[i]));
 		}
 
 		for (int i = 0; i < channels.Length; i++)
 		{
-			channels[i].GetGeographicPart().rqr().vla(StringResolver.GetString(FormatIds[i]));
+			channels[i].GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(FormatIds[i]));
 		}
 	}
 }

@@ -169,10 +169,10 @@ internal sealed class FieldCatalog : ReflectiveModel
         // The label is set on the column itself and again below on the object returned by GetGeographicPart.
         // Both places must get the same label id.
         column.AssignName(StringResolver.GetString(labelId));
-        column.GetGeographicPart().rqw(StringResolver.GetString(labelId));
+        column.GetGeographicPart().SetSystemName(StringResolver.GetString(labelId));
         // The description is attached one level deeper than the label, on the object returned by
-        // GetGeographicPart().rqr().
-        column.GetGeographicPart().rqr().vla(StringResolver.GetString(descriptionId));
+        // GetGeographicPart().GetGeodeticDatum().
+        column.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(descriptionId));
         return column;
     }
 }

@@ -95,7 +95,7 @@ internal static class GeoTransformMath
                     xy[i * 2 + 1] *= sourceUnit;
                 }
             }
-            GeodeticConverter fromEcef = new GeodeticConverter(source.GetGeographicPart().rqr().GetReference());
+            GeodeticConverter fromEcef = new GeodeticConverter(source.GetGeographicPart().GetGeodeticDatum().GetReference());
             fromEcef.EcefToGeodeticArray(xy, z, startIndex, endIndex);
         }
         else
@@ -105,7 +105,7 @@ internal static class GeoTransformMath
         // Points already marked +infinity keep that mark. The offset is added here and the
         // target's is subtracted after the datum step, so the datum step works on longitudes
         // measured from one common meridian.
-        double meridianShift = source.GetGeographicPart().rqt().yxg() * source.GetGeographicPart().rqx().GetRadians();
+        double meridianShift = source.GetGeographicPart().GetPrimeMeridian().yxg() * source.GetGeographicPart().GetAngleUnit().GetRadians();
         if (meridianShift != 0D)
         {
             for (int i = startIndex; i < endIndex; i++)
@@ -120,7 +120,7 @@ internal static class GeoTransformMath
         // only when IsSameAs reports the datums as different.
         if (datumShift == null)
         {
-            if (!source.GetGeographicPart().rqr().IsSameAs(target.GetGeographicPart().rqr()))
+            if (!source.GetGeographicPart().GetGeodeticDatum().IsSameAs(target.GetGeographicPart().GetGeodeticDatum()))
             {
                 ShiftDatum(source, target, xy, z, startIndex, endIndex);
             }
@@ -129,7 +129,7 @@ internal static class GeoTransformMath
         {
             datumShift.Interpolate(source, target, xy, z, startIndex, endIndex);
         }
-        meridianShift = target.GetGeographicPart().rqt().yxg() * target.GetGeographicPart().rqx().GetRadians();
+        meridianShift = target.GetGeographicPart().GetPrimeMeridian().yxg() * target.GetGeographicPart().GetAngleUnit().GetRadians();
         if (meridianShift != 0D)
         {
             for (int i = startIndex; i < endIndex; i++)
@@ -148,7 +148,7 @@ internal static class GeoTransformMath
             {
                 throw new ProjectionException(45);
             }
-            GeodeticConverter toEcef = new GeodeticConverter(target.GetGeographicPart().rqr().GetReference());
+            GeodeticConverter toEcef = new GeodeticConverter(target.GetGeographicPart().GetGeodeticDatum().GetReference());
             toEcef.GeodeticToEcefArray(xy, z, startIndex, endIndex);
             double inverseUnit = 1D / target.GetUnit().GetMetersPerUnit();
             if (inverseUnit != 1D)
@@ -188,7 +188,7 @@ internal static class GeoTransformMath
         double centralMeridian = target.GetCentralMeridian();
         // This is the reciprocal of the factor ToGeographic uses, so the two latitude adjustments
         // undo each other. Example: a uyo() of 0.0067 gives 1 / 0.9933.
-        double latitudeFactor = 1D / (1D - target.GetGeographicPart().rqr().GetReference().uyo());
+        double latitudeFactor = 1D / (1D - target.GetGeographicPart().GetGeodeticDatum().GetReference().uyo());
         bool over = target.SkipsLongitudeWrap();
         double falseEasting = 0D;
         double falseNorthing = 0D;
@@ -200,7 +200,7 @@ internal static class GeoTransformMath
         {
             falseNorthing = target.GetFalseNorthing().Value;
         }
-        double semiMajorAxis = target.GetGeographicPart().rqr().GetReference().uyv();
+        double semiMajorAxis = target.GetGeographicPart().GetGeodeticDatum().GetReference().uyv();
         for (int i = startIndex; i < endIndex; i++)
         {
             double longitude = xy[2 * i];
@@ -263,8 +263,8 @@ internal static class GeoTransformMath
     private static void ShiftDatum(ResourceHandle2 source, ResourceHandle2 target, double[] xy, double[] z, int startIndex, int endIndex)
     {
         GeoPoint wgs84 = new GeoPoint(Ellipsoids.WGS_1984);
-        SectionHeader sourceDatum = source.GetGeographicPart().rqr();
-        SectionHeader targetDatum = target.GetGeographicPart().rqr();
+        SectionHeader sourceDatum = source.GetGeographicPart().GetGeodeticDatum();
+        SectionHeader targetDatum = target.GetGeographicPart().GetGeodeticDatum();
         if (sourceDatum.GetKind() == ParamKind2.None || targetDatum.GetKind() == ParamKind2.None)
         {
             return;
@@ -293,7 +293,7 @@ internal static class GeoTransformMath
         // source grid runs first and the target grid (flag true) runs last.
         if (sourceDatum.GetKind() == ParamKind2.GridShift)
         {
-            GridShiftApplier.ydh(source.GetGeographicPart().rqr().GetNames(), false, xy, startIndex, endIndex);
+            GridShiftApplier.ydh(source.GetGeographicPart().GetGeodeticDatum().GetNames(), false, xy, startIndex, endIndex);
             sourceSemiMajor = wgs84.uyv();
             sourceEccentricity = wgs84.uyo();
         }
@@ -328,7 +328,7 @@ internal static class GeoTransformMath
         }
         if (targetDatum.GetKind() == ParamKind2.GridShift)
         {
-            GridShiftApplier.ydh(target.GetGeographicPart().rqr().GetNames(), true, xy, startIndex, endIndex);
+            GridShiftApplier.ydh(target.GetGeographicPart().GetGeodeticDatum().GetNames(), true, xy, startIndex, endIndex);
         }
     }
 
@@ -344,8 +344,8 @@ internal static class GeoTransformMath
         {
             unit = source.GetUnit().GetMetersPerUnit();
         }
-        double latitudeFactor = 1D - source.GetGeographicPart().rqr().GetReference().uyo();
-        double inverseSemiMajor = 1D / source.GetGeographicPart().rqr().GetReference().uyv();
+        double latitudeFactor = 1D - source.GetGeographicPart().GetGeodeticDatum().GetReference().uyo();
+        double inverseSemiMajor = 1D / source.GetGeographicPart().GetGeodeticDatum().GetReference().uyv();
         double falseEasting = 0D;
         if (source.GetFalseEasting().HasValue)
         {
@@ -427,8 +427,8 @@ internal static class GeoTransformMath
     /// </summary>
     private static void ApplyDatumParameters(ResourceHandle2 handle, double[] xy, double[] z, int startIndex, int endIndex)
     {
-        double[] parameters = handle.GetGeographicPart().rqr().GetParameters();
-        if (handle.GetGeographicPart().rqr().GetKind() == ParamKind2.ThreeParameter)
+        double[] parameters = handle.GetGeographicPart().GetGeodeticDatum().GetParameters();
+        if (handle.GetGeographicPart().GetGeodeticDatum().GetKind() == ParamKind2.ThreeParameter)
         {
             for (int i = startIndex; i < endIndex; i++)
             {
@@ -462,8 +462,8 @@ internal static class GeoTransformMath
     /// </summary>
     private static void RemoveDatumParameters(ResourceHandle2 handle, double[] xy, double[] z, int startIndex, int endIndex)
     {
-        double[] parameters = handle.GetGeographicPart().rqr().GetParameters();
-        if (handle.GetGeographicPart().rqr().GetKind() == ParamKind2.ThreeParameter)
+        double[] parameters = handle.GetGeographicPart().GetGeodeticDatum().GetParameters();
+        if (handle.GetGeographicPart().GetGeodeticDatum().GetKind() == ParamKind2.ThreeParameter)
         {
             for (int i = startIndex; i < endIndex; i++)
             {

@@ -165,7 +165,7 @@ internal sealed class ObliqueMercatorProjection : ProjectionBase
     protected override void Setup(ResourceHandle2 parameters)
     {
         double f, d, cosPhi0, k, sinPhi0;
-        double toRadians = parameters.GetGeographicPart().rqx().GetRadians();
+        double toRadians = parameters.GetGeographicPart().GetAngleUnit().GetRadians();
 
         // Rotation is applied when the GetNoRotationFlag value is absent or zero; any nonzero value keeps raw
         // (u, v) output.

@@ -65,30 +65,30 @@ internal sealed class ParameterBlock : ReflectiveModel {
         this.Control11.AssignName(StringResolver.GetString(1490136224));
         // Every setting receives the same resolved value through GetGeographicPart(); changing one line without
         // the others makes that setting differ from the rest.
-        this.Control01.GetGeographicPart().rqw(StringResolver.GetString(1490305458));
-        this.Control02.GetGeographicPart().rqw(StringResolver.GetString(1490305458));
-        this.Control03.GetGeographicPart().rqw(StringResolver.GetString(1490305458));
-        this.Control04.GetGeographicPart().rqw(StringResolver.GetString(1490305458));
-        this.Control05.GetGeographicPart().rqw(StringResolver.GetString(1490305458));
-        this.Control06.GetGeographicPart().rqw(StringResolver.GetString(1490305458));
-        this.Control07.GetGeographicPart().rqw(StringResolver.GetString(1490305458));
-        this.Control08.GetGeographicPart().rqw(StringResolver.GetString(1490305458));
-        this.Control09.GetGeographicPart().rqw(StringResolver.GetString(1490305458));
-        this.Control10.GetGeographicPart().rqw(StringResolver.GetString(1490305458));
-        this.Control11.GetGeographicPart().rqw(StringResolver.GetString(1490305458));
-        // The second shared property goes one level deeper through rqr() and is again identical
-        // for all eleven, so these lines rely on GetGeographicPart() returning an object whose rqr() result
+        this.Control01.GetGeographicPart().SetSystemName(StringResolver.GetString(1490305458));
+        this.Control02.GetGeographicPart().SetSystemName(StringResolver.GetString(1490305458));
+        this.Control03.GetGeographicPart().SetSystemName(StringResolver.GetString(1490305458));
+        this.Control04.GetGeographicPart().SetSystemName(StringResolver.GetString(1490305458));
+        this.Control05.GetGeographicPart().SetSystemName(StringResolver.GetString(1490305458));
+        this.Control06.GetGeographicPart().SetSystemName(StringResolver.GetString(1490305458));
+        this.Control07.GetGeographicPart().SetSystemName(StringResolver.GetString(1490305458));
+        this.Control08.GetGeographicPart().SetSystemName(StringResolver.GetString(1490305458));
+        this.Control09.GetGeographicPart().SetSystemName(StringResolver.GetString(1490305458));
+        this.Control10.GetGeographicPart().SetSystemName(StringResolver.GetString(1490305458));
+        this.Control11.GetGeographicPart().SetSystemName(StringResolver.GetString(1490305458));
+        // The second shared property goes one level deeper through GetGeodeticDatum() and is again identical
+        // for all eleven, so these lines rely on GetGeographicPart() returning an object whose GetGeodeticDatum() result
         // accepts vla().
-        this.Control01.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337401));
-        this.Control02.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337401));
-        this.Control03.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337401));
-        this.Control04.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337401));
-        this.Control05.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337401));
-        this.Control06.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337401));
-        this.Control07.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337401));
-        this.Control08.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337401));
-        this.Control09.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337401));
-        this.Control10.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337401));
-        this.Control11.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337401));
+        this.Control01.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
+        this.Control02.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
+        this.Control03.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
+        this.Control04.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
+        this.Control05.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
+        this.Control06.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
+        this.Control07.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
+        this.Control08.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
+        this.Control09.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
+        this.Control10.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
+        this.Control11.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
     }
 }

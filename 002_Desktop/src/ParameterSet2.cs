@@ -54,38 +54,38 @@ internal sealed class ParameterSet2 : ReflectiveModel {
 		// FalseEasting through ScaleFactor share one id here. Zone, Hemisphere and ProjectionName
 		// through Tolerance share a second. Datum and Ellipsoid share a third. A new parameter
 		// should join the matching group.
-		FalseEasting.GetGeographicPart().rqw(StringResolver.GetString(1490305424));
-		FalseNorthing.GetGeographicPart().rqw(StringResolver.GetString(1490305424));
-		CentralMeridian.GetGeographicPart().rqw(StringResolver.GetString(1490305424));
-		LatitudeOrigin.GetGeographicPart().rqw(StringResolver.GetString(1490305424));
-		ScaleFactor.GetGeographicPart().rqw(StringResolver.GetString(1490305424));
-		Zone.GetGeographicPart().rqw(StringResolver.GetString(1490305458));
-		Hemisphere.GetGeographicPart().rqw(StringResolver.GetString(1490305458));
-		Datum.GetGeographicPart().rqw(StringResolver.GetString(1490305523));
-		Ellipsoid.GetGeographicPart().rqw(StringResolver.GetString(1490305523));
-		ProjectionName.GetGeographicPart().rqw(StringResolver.GetString(1490305458));
-		Units.GetGeographicPart().rqw(StringResolver.GetString(1490305458));
-		Epoch.GetGeographicPart().rqw(StringResolver.GetString(1490305458));
-		Precision.GetGeographicPart().rqw(StringResolver.GetString(1490305458));
-		Extent.GetGeographicPart().rqw(StringResolver.GetString(1490305458));
-		Tolerance.GetGeographicPart().rqw(StringResolver.GetString(1490305458));
+		FalseEasting.GetGeographicPart().SetSystemName(StringResolver.GetString(1490305424));
+		FalseNorthing.GetGeographicPart().SetSystemName(StringResolver.GetString(1490305424));
+		CentralMeridian.GetGeographicPart().SetSystemName(StringResolver.GetString(1490305424));
+		LatitudeOrigin.GetGeographicPart().SetSystemName(StringResolver.GetString(1490305424));
+		ScaleFactor.GetGeographicPart().SetSystemName(StringResolver.GetString(1490305424));
+		Zone.GetGeographicPart().SetSystemName(StringResolver.GetString(1490305458));
+		Hemisphere.GetGeographicPart().SetSystemName(StringResolver.GetString(1490305458));
+		Datum.GetGeographicPart().SetSystemName(StringResolver.GetString(1490305523));
+		Ellipsoid.GetGeographicPart().SetSystemName(StringResolver.GetString(1490305523));
+		ProjectionName.GetGeographicPart().SetSystemName(StringResolver.GetString(1490305458));
+		Units.GetGeographicPart().SetSystemName(StringResolver.GetString(1490305458));
+		Epoch.GetGeographicPart().SetSystemName(StringResolver.GetString(1490305458));
+		Precision.GetGeographicPart().SetSystemName(StringResolver.GetString(1490305458));
+		Extent.GetGeographicPart().SetSystemName(StringResolver.GetString(1490305458));
+		Tolerance.GetGeographicPart().SetSystemName(StringResolver.GetString(1490305458));
 
 		// The grouping mirrors the block above. Keep both blocks consistent when adding or moving
 		// a parameter.
-		FalseEasting.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337309));
-		FalseNorthing.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337309));
-		CentralMeridian.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337309));
-		LatitudeOrigin.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337309));
-		ScaleFactor.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337309));
-		Zone.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337401));
-		Hemisphere.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337401));
-		Datum.GetGeographicPart().rqr().vla(StringResolver.GetString(1490479878));
-		Ellipsoid.GetGeographicPart().rqr().vla(StringResolver.GetString(1490479878));
-		ProjectionName.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337401));
-		Units.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337401));
-		Epoch.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337401));
-		Precision.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337401));
-		Extent.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337401));
-		Tolerance.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337401));
+		FalseEasting.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337309));
+		FalseNorthing.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337309));
+		CentralMeridian.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337309));
+		LatitudeOrigin.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337309));
+		ScaleFactor.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337309));
+		Zone.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
+		Hemisphere.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
+		Datum.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490479878));
+		Ellipsoid.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490479878));
+		ProjectionName.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
+		Units.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
+		Epoch.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
+		Precision.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
+		Extent.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
+		Tolerance.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
 	}
 }

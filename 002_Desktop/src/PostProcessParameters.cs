@@ -82,12 +82,12 @@ internal sealed class PostProcessParameters : ReflectiveModel
 
         for (int i = 0; i < inputs.Length; i++)
         {
-            inputs[i].GetGeographicPart().rqw(StringResolver.GetString(KindIds[i]));
+            inputs[i].GetGeographicPart().SetSystemName(StringResolver.GetString(KindIds[i]));
         }
 
         for (int i = 0; i < inputs.Length; i++)
         {
-            inputs[i].GetGeographicPart().rqr().vla(StringResolver.GetString(DetailIds[i]));
+            inputs[i].GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(DetailIds[i]));
         }
     }
 

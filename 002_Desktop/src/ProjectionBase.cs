@@ -66,7 +66,7 @@ internal abstract class ProjectionBase
     /// </summary>
     public void __n68f5b5ded1f491b9034d137c(ResourceHandle2 info)
     {
-        GeoPoint spheroid = info.GetGeographicPart().rqr().GetReference();
+        GeoPoint spheroid = info.GetGeographicPart().GetGeodeticDatum().GetReference();
         tuu(spheroid.uyv());
         tuw(1 / spheroid.uyv());
         tvg(spheroid.uyo());

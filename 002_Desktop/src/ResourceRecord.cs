@@ -23,12 +23,12 @@ internal sealed class ResourceRecord : RandomizableObject, ILocatable
         return this.header;
     }
 
-    public SectionHeader rqr() => GetHeader();
+    public SectionHeader GetGeodeticDatum() => GetHeader();
     public SectionHeader GetDatum() => GetHeader();
-    public MeridianLocation rqt() => GetBody();
-    public SectionFooter rqx() => GetFooter();
+    public MeridianLocation GetPrimeMeridian() => GetBody();
+    public SectionFooter GetAngleUnit() => GetFooter();
     public SectionFooter GetAngularUnit() => GetFooter();
-    public void rqw(string value) => SetName(value);
+    public void SetSystemName(string value) => SetName(value);
 
     public void SetHeader(SectionHeader value)
     {

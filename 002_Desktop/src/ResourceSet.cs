@@ -1,6 +1,6 @@
 /// <summary>
-/// Holds 45 handles that are each set up in four passes in the constructor: create, AssignName, GetGeographicPart().rqw,
-/// then GetGeographicPart().rqr().vla.
+/// Holds 45 handles that are each set up in four passes in the constructor: create, AssignName, GetGeographicPart().SetSystemName,
+/// then GetGeographicPart().GetGeodeticDatum().vla.
 /// </summary>
 internal sealed class ResourceSet : ReflectiveModel
 {
@@ -33,7 +33,7 @@ internal sealed class ResourceSet : ReflectiveModel
 	
 	/// <summary>
 	/// Resource22 to Resource32 are created from the same string ids as Resource02 to Resource12.
-	/// They differ only in their AssignName ids and in the rqw and vla ids of their group.
+	/// They differ only in their AssignName ids and in the SetSystemName and vla ids of their group.
 	/// </summary>
 	public readonly ResourceHandle2 Resource22;
 	public readonly ResourceHandle2 Resource23;
@@ -107,7 +107,7 @@ internal sealed class ResourceSet : ReflectiveModel
 		Resource31 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490438590), null, -1);
 		Resource32 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490438524), null, -1);
 		
-		// Resource33 and Resource34 have their own creation ids but share the rqw and vla ids of
+		// Resource33 and Resource34 have their own creation ids but share the SetSystemName and vla ids of
 		// the Resource35 to Resource45 group.
 		Resource33 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490433306), null, -1);
 		Resource34 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490433242), null, -1);
@@ -180,112 +180,112 @@ internal sealed class ResourceSet : ReflectiveModel
 		
 		Resource45.AssignName(StringResolver.GetString(1490435284));
 		
-		// The rqw id is shared within a group: one id for Resource01 to Resource21, another for
+		// The SetSystemName id is shared within a group: one id for Resource01 to Resource21, another for
 		// Resource22 to Resource32, and a third for Resource33 to Resource45.
-		Resource01.GetGeographicPart().rqw(StringResolver.GetString(1490329112));
-		Resource02.GetGeographicPart().rqw(StringResolver.GetString(1490329112));
-		Resource03.GetGeographicPart().rqw(StringResolver.GetString(1490329112));
-		Resource04.GetGeographicPart().rqw(StringResolver.GetString(1490329112));
-		Resource05.GetGeographicPart().rqw(StringResolver.GetString(1490329112));
-		Resource06.GetGeographicPart().rqw(StringResolver.GetString(1490329112));
-		Resource07.GetGeographicPart().rqw(StringResolver.GetString(1490329112));
-		Resource08.GetGeographicPart().rqw(StringResolver.GetString(1490329112));
-		Resource09.GetGeographicPart().rqw(StringResolver.GetString(1490329112));
-		Resource10.GetGeographicPart().rqw(StringResolver.GetString(1490329112));
-		Resource11.GetGeographicPart().rqw(StringResolver.GetString(1490329112));
-		Resource12.GetGeographicPart().rqw(StringResolver.GetString(1490329112));
-		Resource13.GetGeographicPart().rqw(StringResolver.GetString(1490329112));
-		Resource14.GetGeographicPart().rqw(StringResolver.GetString(1490329112));
-		Resource15.GetGeographicPart().rqw(StringResolver.GetString(1490329112));
+		Resource01.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329112));
+		Resource02.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329112));
+		Resource03.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329112));
+		Resource04.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329112));
+		Resource05.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329112));
+		Resource06.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329112));
+		Resource07.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329112));
+		Resource08.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329112));
+		Resource09.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329112));
+		Resource10.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329112));
+		Resource11.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329112));
+		Resource12.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329112));
+		Resource13.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329112));
+		Resource14.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329112));
+		Resource15.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329112));
 		
-		Resource16.GetGeographicPart().rqw(StringResolver.GetString(1490329112));
-		Resource17.GetGeographicPart().rqw(StringResolver.GetString(1490329112));
-		Resource18.GetGeographicPart().rqw(StringResolver.GetString(1490329112));
-		Resource19.GetGeographicPart().rqw(StringResolver.GetString(1490329112));
-		Resource20.GetGeographicPart().rqw(StringResolver.GetString(1490329112));
-		Resource21.GetGeographicPart().rqw(StringResolver.GetString(1490329112));
+		Resource16.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329112));
+		Resource17.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329112));
+		Resource18.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329112));
+		Resource19.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329112));
+		Resource20.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329112));
+		Resource21.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329112));
 		
-		// This is the only group whose rqw id differs from both neighbours. Moving a handle in or
-		// out of Resource22 to Resource32 changes its rqw and vla ids together.
-		Resource22.GetGeographicPart().rqw(StringResolver.GetString(1490329150));
-		Resource23.GetGeographicPart().rqw(StringResolver.GetString(1490329150));
-		Resource24.GetGeographicPart().rqw(StringResolver.GetString(1490329150));
-		Resource25.GetGeographicPart().rqw(StringResolver.GetString(1490329150));
-		Resource26.GetGeographicPart().rqw(StringResolver.GetString(1490329150));
-		Resource27.GetGeographicPart().rqw(StringResolver.GetString(1490329150));
-		Resource28.GetGeographicPart().rqw(StringResolver.GetString(1490329150));
-		Resource29.GetGeographicPart().rqw(StringResolver.GetString(1490329150));
-		Resource30.GetGeographicPart().rqw(StringResolver.GetString(1490329150));
-		Resource31.GetGeographicPart().rqw(StringResolver.GetString(1490329150));
-		Resource32.GetGeographicPart().rqw(StringResolver.GetString(1490329150));
+		// This is the only group whose SetSystemName id differs from both neighbours. Moving a handle in or
+		// out of Resource22 to Resource32 changes its SetSystemName and vla ids together.
+		Resource22.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329150));
+		Resource23.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329150));
+		Resource24.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329150));
+		Resource25.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329150));
+		Resource26.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329150));
+		Resource27.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329150));
+		Resource28.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329150));
+		Resource29.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329150));
+		Resource30.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329150));
+		Resource31.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329150));
+		Resource32.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329150));
 		
-		Resource33.GetGeographicPart().rqw(StringResolver.GetString(1490328037));
-		Resource34.GetGeographicPart().rqw(StringResolver.GetString(1490328037));
+		Resource33.GetGeographicPart().SetSystemName(StringResolver.GetString(1490328037));
+		Resource34.GetGeographicPart().SetSystemName(StringResolver.GetString(1490328037));
 		
-		Resource35.GetGeographicPart().rqw(StringResolver.GetString(1490328037));
-		Resource36.GetGeographicPart().rqw(StringResolver.GetString(1490328037));
-		Resource37.GetGeographicPart().rqw(StringResolver.GetString(1490328037));
-		Resource38.GetGeographicPart().rqw(StringResolver.GetString(1490328037));
-		Resource39.GetGeographicPart().rqw(StringResolver.GetString(1490328037));
-		Resource40.GetGeographicPart().rqw(StringResolver.GetString(1490328037));
-		Resource41.GetGeographicPart().rqw(StringResolver.GetString(1490328037));
-		Resource42.GetGeographicPart().rqw(StringResolver.GetString(1490328037));
-		Resource43.GetGeographicPart().rqw(StringResolver.GetString(1490328037));
-		Resource44.GetGeographicPart().rqw(StringResolver.GetString(1490328037));
+		Resource35.GetGeographicPart().SetSystemName(StringResolver.GetString(1490328037));
+		Resource36.GetGeographicPart().SetSystemName(StringResolver.GetString(1490328037));
+		Resource37.GetGeographicPart().SetSystemName(StringResolver.GetString(1490328037));
+		Resource38.GetGeographicPart().SetSystemName(StringResolver.GetString(1490328037));
+		Resource39.GetGeographicPart().SetSystemName(StringResolver.GetString(1490328037));
+		Resource40.GetGeographicPart().SetSystemName(StringResolver.GetString(1490328037));
+		Resource41.GetGeographicPart().SetSystemName(StringResolver.GetString(1490328037));
+		Resource42.GetGeographicPart().SetSystemName(StringResolver.GetString(1490328037));
+		Resource43.GetGeographicPart().SetSystemName(StringResolver.GetString(1490328037));
+		Resource44.GetGeographicPart().SetSystemName(StringResolver.GetString(1490328037));
 		
-		Resource45.GetGeographicPart().rqw(StringResolver.GetString(1490328037));
+		Resource45.GetGeographicPart().SetSystemName(StringResolver.GetString(1490328037));
 		
-		// The vla ids follow the same three groups as rqw. Each call goes through GetGeographicPart().rqr() on
-		// the same handle as the matching rqw line.
-		Resource01.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327971));
-		Resource02.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327971));
-		Resource03.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327971));
-		Resource04.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327971));
-		Resource05.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327971));
-		Resource06.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327971));
-		Resource07.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327971));
-		Resource08.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327971));
-		Resource09.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327971));
-		Resource10.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327971));
-		Resource11.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327971));
-		Resource12.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327971));
-		Resource13.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327971));
-		Resource14.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327971));
-		Resource15.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327971));
+		// The vla ids follow the same three groups as SetSystemName. Each call goes through GetGeographicPart().GetGeodeticDatum() on
+		// the same handle as the matching SetSystemName line.
+		Resource01.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
+		Resource02.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
+		Resource03.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
+		Resource04.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
+		Resource05.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
+		Resource06.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
+		Resource07.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
+		Resource08.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
+		Resource09.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
+		Resource10.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
+		Resource11.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
+		Resource12.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
+		Resource13.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
+		Resource14.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
+		Resource15.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
 		
-		Resource16.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327971));
-		Resource17.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327971));
-		Resource18.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327971));
-		Resource19.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327971));
-		Resource20.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327971));
-		Resource21.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327971));
+		Resource16.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
+		Resource17.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
+		Resource18.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
+		Resource19.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
+		Resource20.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
+		Resource21.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
 		
-		Resource22.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327883));
-		Resource23.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327883));
-		Resource24.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327883));
-		Resource25.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327883));
-		Resource26.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327883));
-		Resource27.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327883));
-		Resource28.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327883));
-		Resource29.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327883));
-		Resource30.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327883));
-		Resource31.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327883));
-		Resource32.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327883));
+		Resource22.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327883));
+		Resource23.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327883));
+		Resource24.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327883));
+		Resource25.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327883));
+		Resource26.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327883));
+		Resource27.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327883));
+		Resource28.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327883));
+		Resource29.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327883));
+		Resource30.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327883));
+		Resource31.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327883));
+		Resource32.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327883));
 		
-		Resource33.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327926));
-		Resource34.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327926));
+		Resource33.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327926));
+		Resource34.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327926));
 		
-		Resource35.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327926));
-		Resource36.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327926));
-		Resource37.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327926));
-		Resource38.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327926));
-		Resource39.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327926));
-		Resource40.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327926));
-		Resource41.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327926));
-		Resource42.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327926));
-		Resource43.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327926));
-		Resource44.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327926));
+		Resource35.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327926));
+		Resource36.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327926));
+		Resource37.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327926));
+		Resource38.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327926));
+		Resource39.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327926));
+		Resource40.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327926));
+		Resource41.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327926));
+		Resource42.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327926));
+		Resource43.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327926));
+		Resource44.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327926));
 		
-		Resource45.GetGeographicPart().rqr().vla(StringResolver.GetString(1490327926));
+		Resource45.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327926));
 	}
 }

@@ -428,18 +428,18 @@ internal sealed class ResourceTable : ReflectiveModel
             // GetGeographicPart() is called again for each entry, both in this loop and in the next one. Nothing
             // here holds on to its result, so each loop works with whatever GetGeographicPart() returns at the
             // moment it is called.
-            entry.GetGeographicPart().rqw(StringResolver.GetString(1490305424));
+            entry.GetGeographicPart().SetSystemName(StringResolver.GetString(1490305424));
         }
 
-        // Applies the second shared setting through rqr() on each entry's GetGeographicPart() result. This also
+        // Applies the second shared setting through GetGeodeticDatum() on each entry's GetGeographicPart() result. This also
         // uses one fixed id for every entry, so all 123 entries get the same value.
         foreach (ResourceHandle2 entry in entries)
         {
-            // The chain GetGeographicPart().rqr().vla(...) dereferences each intermediate result. If any link in
+            // The chain GetGeographicPart().GetGeodeticDatum().vla(...) dereferences each intermediate result. If any link in
             // that chain returned null, this loop would throw partway through. Entries later in
             // the array would then not get this setting, even though the earlier loop already
             // reached all of them.
-            entry.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337309));
+            entry.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337309));
         }
     }
 }

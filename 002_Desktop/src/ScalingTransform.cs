@@ -32,7 +32,7 @@ internal sealed class ScalingTransform : ProjectionBase
 
     protected override void Initialize(ResourceHandle2 parameters)
     {
-        this.factor = parameters.GetGeographicPart().rqx().GetRadians();
+        this.factor = parameters.GetGeographicPart().GetAngleUnit().GetRadians();
         // The reciprocal is cached so Forward multiplies instead of dividing for every coordinate.
         this.inverseFactor = 1d / this.factor;
     }

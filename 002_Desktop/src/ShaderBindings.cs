@@ -33,7 +33,7 @@ internal sealed class ShaderBindings : ReflectiveModel
 
     /// <summary>
     /// The fields are readonly, so every setup step has to happen here. Each slot goes through four
-    /// passes in this order: creation with FromProj4String, then AssignName, then GetGeographicPart().rqw, then GetGeographicPart().rqr().vla.
+    /// passes in this order: creation with FromProj4String, then AssignName, then GetGeographicPart().SetSystemName, then GetGeographicPart().GetGeodeticDatum().vla.
     /// Every slot is created before any slot is configured.
     /// </summary>
     public ShaderBindings()
@@ -92,57 +92,57 @@ internal sealed class ShaderBindings : ReflectiveModel
         this.ParameterSlot25.AssignName(StringResolver.GetString(1490153476));
         // The slots share arguments in groups here: 01 to 06, 07 to 09, 10 to 14, and 15 to 25.
         // Each group gets one value.
-        this.ParameterSlot01.GetGeographicPart().rqw(StringResolver.GetString(1490325813));
-        this.ParameterSlot02.GetGeographicPart().rqw(StringResolver.GetString(1490325813));
-        this.ParameterSlot04.GetGeographicPart().rqw(StringResolver.GetString(1490325813));
-        this.ParameterSlot05.GetGeographicPart().rqw(StringResolver.GetString(1490325813));
-        this.ParameterSlot03.GetGeographicPart().rqw(StringResolver.GetString(1490325813));
-        this.ParameterSlot06.GetGeographicPart().rqw(StringResolver.GetString(1490325813));
-        this.ParameterSlot07.GetGeographicPart().rqw(StringResolver.GetString(1490325724));
-        this.ParameterSlot08.GetGeographicPart().rqw(StringResolver.GetString(1490325724));
-        this.ParameterSlot09.GetGeographicPart().rqw(StringResolver.GetString(1490325724));
-        this.ParameterSlot10.GetGeographicPart().rqw(StringResolver.GetString(1490325731));
-        this.ParameterSlot11.GetGeographicPart().rqw(StringResolver.GetString(1490325731));
-        this.ParameterSlot12.GetGeographicPart().rqw(StringResolver.GetString(1490325731));
-        this.ParameterSlot13.GetGeographicPart().rqw(StringResolver.GetString(1490325731));
-        this.ParameterSlot14.GetGeographicPart().rqw(StringResolver.GetString(1490325731));
-        this.ParameterSlot15.GetGeographicPart().rqw(StringResolver.GetString(1490325642));
-        this.ParameterSlot17.GetGeographicPart().rqw(StringResolver.GetString(1490325642));
-        this.ParameterSlot18.GetGeographicPart().rqw(StringResolver.GetString(1490325642));
-        this.ParameterSlot16.GetGeographicPart().rqw(StringResolver.GetString(1490325642));
-        this.ParameterSlot19.GetGeographicPart().rqw(StringResolver.GetString(1490325642));
-        this.ParameterSlot20.GetGeographicPart().rqw(StringResolver.GetString(1490325642));
-        this.ParameterSlot21.GetGeographicPart().rqw(StringResolver.GetString(1490325642));
-        this.ParameterSlot22.GetGeographicPart().rqw(StringResolver.GetString(1490325642));
-        this.ParameterSlot23.GetGeographicPart().rqw(StringResolver.GetString(1490325642));
-        this.ParameterSlot24.GetGeographicPart().rqw(StringResolver.GetString(1490325642));
-        this.ParameterSlot25.GetGeographicPart().rqw(StringResolver.GetString(1490325642));
+        this.ParameterSlot01.GetGeographicPart().SetSystemName(StringResolver.GetString(1490325813));
+        this.ParameterSlot02.GetGeographicPart().SetSystemName(StringResolver.GetString(1490325813));
+        this.ParameterSlot04.GetGeographicPart().SetSystemName(StringResolver.GetString(1490325813));
+        this.ParameterSlot05.GetGeographicPart().SetSystemName(StringResolver.GetString(1490325813));
+        this.ParameterSlot03.GetGeographicPart().SetSystemName(StringResolver.GetString(1490325813));
+        this.ParameterSlot06.GetGeographicPart().SetSystemName(StringResolver.GetString(1490325813));
+        this.ParameterSlot07.GetGeographicPart().SetSystemName(StringResolver.GetString(1490325724));
+        this.ParameterSlot08.GetGeographicPart().SetSystemName(StringResolver.GetString(1490325724));
+        this.ParameterSlot09.GetGeographicPart().SetSystemName(StringResolver.GetString(1490325724));
+        this.ParameterSlot10.GetGeographicPart().SetSystemName(StringResolver.GetString(1490325731));
+        this.ParameterSlot11.GetGeographicPart().SetSystemName(StringResolver.GetString(1490325731));
+        this.ParameterSlot12.GetGeographicPart().SetSystemName(StringResolver.GetString(1490325731));
+        this.ParameterSlot13.GetGeographicPart().SetSystemName(StringResolver.GetString(1490325731));
+        this.ParameterSlot14.GetGeographicPart().SetSystemName(StringResolver.GetString(1490325731));
+        this.ParameterSlot15.GetGeographicPart().SetSystemName(StringResolver.GetString(1490325642));
+        this.ParameterSlot17.GetGeographicPart().SetSystemName(StringResolver.GetString(1490325642));
+        this.ParameterSlot18.GetGeographicPart().SetSystemName(StringResolver.GetString(1490325642));
+        this.ParameterSlot16.GetGeographicPart().SetSystemName(StringResolver.GetString(1490325642));
+        this.ParameterSlot19.GetGeographicPart().SetSystemName(StringResolver.GetString(1490325642));
+        this.ParameterSlot20.GetGeographicPart().SetSystemName(StringResolver.GetString(1490325642));
+        this.ParameterSlot21.GetGeographicPart().SetSystemName(StringResolver.GetString(1490325642));
+        this.ParameterSlot22.GetGeographicPart().SetSystemName(StringResolver.GetString(1490325642));
+        this.ParameterSlot23.GetGeographicPart().SetSystemName(StringResolver.GetString(1490325642));
+        this.ParameterSlot24.GetGeographicPart().SetSystemName(StringResolver.GetString(1490325642));
+        this.ParameterSlot25.GetGeographicPart().SetSystemName(StringResolver.GetString(1490325642));
         // Uses the same grouping as the previous pass (01 to 06, 07 to 09, 10 to 14, 15 to 25).
         // Moving a slot to another group means changing it in both passes.
-        this.ParameterSlot01.GetGeographicPart().rqr().vla(StringResolver.GetString(1490328584));
-        this.ParameterSlot02.GetGeographicPart().rqr().vla(StringResolver.GetString(1490328584));
-        this.ParameterSlot04.GetGeographicPart().rqr().vla(StringResolver.GetString(1490328584));
-        this.ParameterSlot05.GetGeographicPart().rqr().vla(StringResolver.GetString(1490328584));
-        this.ParameterSlot03.GetGeographicPart().rqr().vla(StringResolver.GetString(1490328584));
-        this.ParameterSlot06.GetGeographicPart().rqr().vla(StringResolver.GetString(1490328584));
-        this.ParameterSlot07.GetGeographicPart().rqr().vla(StringResolver.GetString(1490328593));
-        this.ParameterSlot08.GetGeographicPart().rqr().vla(StringResolver.GetString(1490328593));
-        this.ParameterSlot09.GetGeographicPart().rqr().vla(StringResolver.GetString(1490328593));
-        this.ParameterSlot10.GetGeographicPart().rqr().vla(StringResolver.GetString(1490328634));
-        this.ParameterSlot11.GetGeographicPart().rqr().vla(StringResolver.GetString(1490328634));
-        this.ParameterSlot12.GetGeographicPart().rqr().vla(StringResolver.GetString(1490328634));
-        this.ParameterSlot13.GetGeographicPart().rqr().vla(StringResolver.GetString(1490328634));
-        this.ParameterSlot14.GetGeographicPart().rqr().vla(StringResolver.GetString(1490328634));
-        this.ParameterSlot15.GetGeographicPart().rqr().vla(StringResolver.GetString(1490329539));
-        this.ParameterSlot17.GetGeographicPart().rqr().vla(StringResolver.GetString(1490329539));
-        this.ParameterSlot18.GetGeographicPart().rqr().vla(StringResolver.GetString(1490329539));
-        this.ParameterSlot16.GetGeographicPart().rqr().vla(StringResolver.GetString(1490329539));
-        this.ParameterSlot19.GetGeographicPart().rqr().vla(StringResolver.GetString(1490329539));
-        this.ParameterSlot20.GetGeographicPart().rqr().vla(StringResolver.GetString(1490329539));
-        this.ParameterSlot21.GetGeographicPart().rqr().vla(StringResolver.GetString(1490329539));
-        this.ParameterSlot22.GetGeographicPart().rqr().vla(StringResolver.GetString(1490329539));
-        this.ParameterSlot23.GetGeographicPart().rqr().vla(StringResolver.GetString(1490329539));
-        this.ParameterSlot24.GetGeographicPart().rqr().vla(StringResolver.GetString(1490329539));
-        this.ParameterSlot25.GetGeographicPart().rqr().vla(StringResolver.GetString(1490329539));
+        this.ParameterSlot01.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490328584));
+        this.ParameterSlot02.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490328584));
+        this.ParameterSlot04.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490328584));
+        this.ParameterSlot05.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490328584));
+        this.ParameterSlot03.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490328584));
+        this.ParameterSlot06.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490328584));
+        this.ParameterSlot07.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490328593));
+        this.ParameterSlot08.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490328593));
+        this.ParameterSlot09.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490328593));
+        this.ParameterSlot10.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490328634));
+        this.ParameterSlot11.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490328634));
+        this.ParameterSlot12.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490328634));
+        this.ParameterSlot13.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490328634));
+        this.ParameterSlot14.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490328634));
+        this.ParameterSlot15.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490329539));
+        this.ParameterSlot17.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490329539));
+        this.ParameterSlot18.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490329539));
+        this.ParameterSlot16.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490329539));
+        this.ParameterSlot19.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490329539));
+        this.ParameterSlot20.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490329539));
+        this.ParameterSlot21.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490329539));
+        this.ParameterSlot22.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490329539));
+        this.ParameterSlot23.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490329539));
+        this.ParameterSlot24.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490329539));
+        this.ParameterSlot25.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490329539));
     }
 }

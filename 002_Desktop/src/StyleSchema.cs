@@ -33,25 +33,25 @@ internal sealed class StyleSchema : ReflectiveModel
         WidthProperty.AssignName(StringResolver.GetString(1490291025));
         HeightProperty.AssignName(StringResolver.GetString(1490290958));
 
-        // All seven entries get the same string through rqw on GetGeographicPart, so they are configured
+        // All seven entries get the same string through SetSystemName on GetGeographicPart, so they are configured
         // uniformly.
-        TitleProperty.GetGeographicPart().rqw(StringResolver.GetString(1490295676));
-        SubtitleProperty.GetGeographicPart().rqw(StringResolver.GetString(1490295676));
-        ValueProperty.GetGeographicPart().rqw(StringResolver.GetString(1490295676));
-        UnitProperty.GetGeographicPart().rqw(StringResolver.GetString(1490295676));
-        ColorProperty.GetGeographicPart().rqw(StringResolver.GetString(1490295676));
-        WidthProperty.GetGeographicPart().rqw(StringResolver.GetString(1490295676));
-        HeightProperty.GetGeographicPart().rqw(StringResolver.GetString(1490295676));
+        TitleProperty.GetGeographicPart().SetSystemName(StringResolver.GetString(1490295676));
+        SubtitleProperty.GetGeographicPart().SetSystemName(StringResolver.GetString(1490295676));
+        ValueProperty.GetGeographicPart().SetSystemName(StringResolver.GetString(1490295676));
+        UnitProperty.GetGeographicPart().SetSystemName(StringResolver.GetString(1490295676));
+        ColorProperty.GetGeographicPart().SetSystemName(StringResolver.GetString(1490295676));
+        WidthProperty.GetGeographicPart().SetSystemName(StringResolver.GetString(1490295676));
+        HeightProperty.GetGeographicPart().SetSystemName(StringResolver.GetString(1490295676));
 
-        // Likewise each entry receives one shared string through rqr and vla; keep these lists in
+        // Likewise each entry receives one shared string through GetGeodeticDatum and vla; keep these lists in
         // step when adding a property.
-        TitleProperty.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337368));
-        SubtitleProperty.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337368));
-        ValueProperty.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337368));
-        UnitProperty.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337368));
-        ColorProperty.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337368));
-        WidthProperty.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337368));
-        HeightProperty.GetGeographicPart().rqr().vla(StringResolver.GetString(1490337368));
+        TitleProperty.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
+        SubtitleProperty.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
+        ValueProperty.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
+        UnitProperty.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
+        ColorProperty.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
+        WidthProperty.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
+        HeightProperty.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
     }
 }
 

@@ -177,12 +177,12 @@ internal sealed class TerrainParameters : ReflectiveModel
         {
             // Every terrain parameter gets the same kind string, unlike post-processing where it
             // varies per input.
-            parameter.GetGeographicPart().rqw(StringResolver.GetString(1490326271));
+            parameter.GetGeographicPart().SetSystemName(StringResolver.GetString(1490326271));
         }
 
         foreach (ResourceHandle2 parameter in parameters)
         {
-            parameter.GetGeographicPart().rqr().vla(StringResolver.GetString(1490329175));
+            parameter.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490329175));
         }
     }
 

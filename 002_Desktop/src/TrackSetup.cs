@@ -11,11 +11,11 @@ internal sealed class TrackSetup : ReflectiveModel {
 		this.primaryTrack.AssignName(StringResolver.GetString(1490130718));
 		this.secondaryTrack.AssignName(StringResolver.GetString(1490130738));
 		this.tertiaryTrack.AssignName(StringResolver.GetString(1490130668));
-		this.primaryTrack.GetGeographicPart().rqw(StringResolver.GetString(1490299435));
-		this.secondaryTrack.GetGeographicPart().rqw(StringResolver.GetString(1490299435));
-		this.tertiaryTrack.GetGeographicPart().rqw(StringResolver.GetString(1490299435));
-		this.primaryTrack.GetGeographicPart().rqr().vla(StringResolver.GetString(1490293786));
-		this.secondaryTrack.GetGeographicPart().rqr().vla(StringResolver.GetString(1490293786));
-		this.tertiaryTrack.GetGeographicPart().rqr().vla(StringResolver.GetString(1490293786));
+		this.primaryTrack.GetGeographicPart().SetSystemName(StringResolver.GetString(1490299435));
+		this.secondaryTrack.GetGeographicPart().SetSystemName(StringResolver.GetString(1490299435));
+		this.tertiaryTrack.GetGeographicPart().SetSystemName(StringResolver.GetString(1490299435));
+		this.primaryTrack.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490293786));
+		this.secondaryTrack.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490293786));
+		this.tertiaryTrack.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490293786));
 	}
 }
