@@ -95,7 +95,7 @@ internal sealed class ArrayLine : EventPayload, IRecordSet
 			if (array[offset].Length != 0)
 			{
 				int zip = int.Parse(array[offset], Culture);
-				Elevation elevation = ((num <= offset + 1 || array[offset + 1].Length == 0) ? Elevation.rrc : Elevation.rsh(array[offset + 1], Culture));
+				Elevation elevation = ((num <= offset + 1 || array[offset + 1].Length == 0) ? Elevation.Default : Elevation.rsh(array[offset + 1], Culture));
 				Altitude2 altitude = ((num <= offset + 2 || array[offset + 2].Length == 0) ? Altitude2.North : Altitude2.jhu(array[offset + 2], Culture));
 				Range range = ((num <= offset + 3 || array[offset + 3].Length == 0) ? Range.Minimum : Range.Parse(array[offset + 3], Culture));
 				GetItems().Add(new Filter2(zip, altitude, elevation, range, false));

@@ -9,7 +9,7 @@ internal struct Elevation
     private readonly double degrees;
 
     public static readonly Elevation Empty = new Elevation(0);
-    public static readonly Elevation rrc = Empty;
+    public static readonly Elevation Default = Empty;
 
     public Elevation(double degrees)
     {
