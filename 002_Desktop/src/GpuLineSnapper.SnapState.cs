@@ -8,7 +8,7 @@ public sealed partial class GpuLineSnapper
         /// Takes in the segments one bucket's cutline pass wrote into the input's vertex buffer
         /// (the vertex count is the first draw argument, two four-float vertices a segment).
         /// </summary>
-        internal void ssf(ID3D11Buffer drawArgs)
+        internal void CollectCandidates(ID3D11Buffer drawArgs)
         {
             ID3D11Buffer vertices = Input.GetBuffer();
             int count = System.Math.Min(GraphicsDevice.Context11.ReadBuffer<int>(drawArgs, 1)[0], vertices.Description.ByteWidth / 16) / 2 * 2;

@@ -272,9 +272,9 @@ public sealed partial class GpuLineSnapper
 
             cutlineGenerator.PrepareDispatch(buckets.CountUav);
             // The three passes all feed the same candidate list through the same callback.
-            cutlineGenerator.GenerateCutlines(buckets, TaskCuller.PassKind.Opaque, clipVolume, binding, new CutlineGenerator.ResultCallback(state.ssf), RenderSettings.GetView(), RenderSettings.GetClipNormalMatrix());
-            cutlineGenerator.GenerateCutlines(buckets, TaskCuller.PassKind.Transparent, clipVolume, binding, new CutlineGenerator.ResultCallback(state.ssf), RenderSettings.GetView(), RenderSettings.GetClipNormalMatrix());
-            cutlineGenerator.GenerateCutlines(buckets, TaskCuller.PassKind.Overlay, clipVolume, binding, new CutlineGenerator.ResultCallback(state.ssf), RenderSettings.GetView(), RenderSettings.GetClipNormalMatrix());
+            cutlineGenerator.GenerateCutlines(buckets, TaskCuller.PassKind.Opaque, clipVolume, binding, new CutlineGenerator.ResultCallback(state.CollectCandidates), RenderSettings.GetView(), RenderSettings.GetClipNormalMatrix());
+            cutlineGenerator.GenerateCutlines(buckets, TaskCuller.PassKind.Transparent, clipVolume, binding, new CutlineGenerator.ResultCallback(state.CollectCandidates), RenderSettings.GetView(), RenderSettings.GetClipNormalMatrix());
+            cutlineGenerator.GenerateCutlines(buckets, TaskCuller.PassKind.Overlay, clipVolume, binding, new CutlineGenerator.ResultCallback(state.CollectCandidates), RenderSettings.GetView(), RenderSettings.GetClipNormalMatrix());
 
             // Unbinds all five resource slots set for the first pass.
             context.CSUnsetShaderResources(0, 5);
