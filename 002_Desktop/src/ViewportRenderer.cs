@@ -121,7 +121,7 @@ public sealed class ViewportRenderer : IRenderable2
         // An overlay buffer of at least one element must exist before the scene buffers are built,
         // because they take its shader view.
         ColorOverlayState.EnsureBuffer(ref this.overlayBuffer, 1);
-        this.buffers = this.bufferFactory.stl(scene, this.overlayBuffer.ShaderView);
+        this.buffers = this.bufferFactory.BuildItemStates(scene, this.overlayBuffer.ShaderView);
         ColorOverlayState.SetEnabledFlags(this.flagSource.GetEnabledFlags(scene));
 
         this.UpdateMemoryUsage();
@@ -682,7 +682,7 @@ public sealed class ViewportRenderer : IRenderable2
         {
             this.filterStage.ywt(this.containers, this.overlayBuffer.ShaderView);
             this.buffers?.Dispose();
-            this.buffers = this.bufferFactory.stl(this.containers, this.overlayBuffer.ShaderView);
+            this.buffers = this.bufferFactory.BuildItemStates(this.containers, this.overlayBuffer.ShaderView);
         }
     }
 
@@ -707,7 +707,7 @@ public sealed class ViewportRenderer : IRenderable2
             SizeOf(this.culler?.Buckets?.ItemBuffer),
             SizeOf(this.culler?.Buckets?.CountBuffer),
             SizeOf(this.renderer?.yyy?.yzp),
-            SizeOf(this.buffers?.sud),
+            SizeOf(this.buffers?.Buffer),
         ];
 
         vu.SetEstimatedMegabytes((int)(((long)this.pixelCount * this.sampleCount * 24 / 1024 / 1024) + (rs.Sum() / 1024 / 1024) + (this.resourceCounter?.TotalLength() ?? 0)));

@@ -9,12 +9,12 @@ using WinDX.DXUtils;
 /// </summary>
 public sealed class avj
 {
-	/// <summary>The item states: suc items, in sud, seen through sue (and written through Uav).</summary>
+	/// <summary>The item states: suc items, in Buffer, seen through sue (and written through Uav).</summary>
 	public sealed class avo : IDisposable
 	{
 		public readonly int suc;
 
-		public readonly ID3D11Buffer sud;
+		public readonly ID3D11Buffer Buffer;
 
 		public readonly ID3D11ShaderResourceView sue;
 
@@ -24,16 +24,16 @@ public sealed class avj
 		{
 			suc = count;
 			int elements = Math.Max(1, count);
-			sud = GraphicsDevice.Device11.CreateBuffer(elements * 4, BindFlags.ShaderResource | BindFlags.UnorderedAccess);
-			sue = GraphicsDevice.Device11.CreateShaderResourceView(sud, new ShaderResourceViewDescription(sud, Format.R32_UInt, 0, elements, BufferExtendedShaderResourceViewFlags.None));
-			Uav = GraphicsDevice.Device11.CreateUnorderedAccessView(sud, new UnorderedAccessViewDescription(sud, Format.R32_UInt, 0, elements, BufferUnorderedAccessViewFlags.None));
+			Buffer = GraphicsDevice.Device11.CreateBuffer(elements * 4, BindFlags.ShaderResource | BindFlags.UnorderedAccess);
+			sue = GraphicsDevice.Device11.CreateShaderResourceView(Buffer, new ShaderResourceViewDescription(Buffer, Format.R32_UInt, 0, elements, BufferExtendedShaderResourceViewFlags.None));
+			Uav = GraphicsDevice.Device11.CreateUnorderedAccessView(Buffer, new UnorderedAccessViewDescription(Buffer, Format.R32_UInt, 0, elements, BufferUnorderedAccessViewFlags.None));
 		}
 
 		public void Dispose()
 		{
 			Uav.Dispose();
 			sue.Dispose();
-			sud.Dispose();
+			Buffer.Dispose();
 		}
 	}
 
@@ -44,7 +44,7 @@ public sealed class avj
 
 	private readonly ShaderLibrary<EmptyEnum, EmptyEnum, Kernel> shaders = new ShaderLibrary<EmptyEnum, EmptyEnum, Kernel>(GraphicsDevice.Device11, "ViewportRenderer.hlsl", "Shaders", StringResolver.GetString(1490419578));
 
-	public avo stl(Containers scene, ID3D11ShaderResourceView overlay)
+	public avo BuildItemStates(Containers scene, ID3D11ShaderResourceView overlay)
 	{
 		avo states = new avo(scene.GetItemCount());
 		ID3D11DeviceContext context = GraphicsDevice.Context11;
