@@ -5,7 +5,7 @@ internal static partial class MeshOps
         /// <summary>
         /// Two new halves, each the other's twin, both knowing the pair.
         /// </summary>
-        internal static EdgePair tqc(NodeAllocator allocator)
+        internal static EdgePair Create(NodeAllocator allocator)
         {
             EdgePair pair;
             pair.first = allocator.__nce56902a32f9d09931a28a44<HalfEdge>();
@@ -22,7 +22,7 @@ internal static partial class MeshOps
     /// A new vertex, put before next in the vertex ring, becomes the origin of every edge in
     /// edge's rotation.
     /// </summary>
-    public static void toc(NodeAllocator allocator, HalfEdge edge, Face next)
+    public static void AddFace(NodeAllocator allocator, HalfEdge edge, Face next)
     {
         Face face = allocator.__nce56902a32f9d09931a28a44<Face>();
         Face prior = next.prevFace;
@@ -44,7 +44,7 @@ internal static partial class MeshOps
     /// A new loop, put before next in the loop ring and marked as next is, becomes the loop of
     /// every edge around edge's loop.
     /// </summary>
-    public static void tod(NodeAllocator allocator, HalfEdge edge, Loop next)
+    public static void AddLoop(NodeAllocator allocator, HalfEdge edge, Loop next)
     {
         Loop loop = allocator.__nce56902a32f9d09931a28a44<Loop>();
         Loop prior = next.prev;

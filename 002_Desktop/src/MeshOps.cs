@@ -256,7 +256,7 @@ internal static partial class MeshOps
 	/// </summary>
 	public static HalfEdge AddEdge(NodeAllocator allocator, HalfEdge edge)
 	{
-		EdgePair pair = EdgePair.tqc(allocator);
+		EdgePair pair = EdgePair.Create(allocator);
 		HalfEdge result = pair.first;
 		HalfEdge other = pair.last;
 		HalfEdge.Unlink(ref edge);

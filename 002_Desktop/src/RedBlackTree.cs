@@ -16,7 +16,7 @@ internal sealed class RedBlackTree : IPoolItem<RedBlackTree>
         LeafSentinel.nextFace = LeafSentinel.prevFace = LeafSentinel;
         HeaderNode = allocator.__nce56902a32f9d09931a28a44<MeshOps.Loop>();
         HeaderNode.next = HeaderNode.prev = HeaderNode;
-        MeshOps.EdgePair pair = MeshOps.EdgePair.tqc(allocator);
+        MeshOps.EdgePair pair = MeshOps.EdgePair.Create(allocator);
         RootNode = pair.first;
         NullNode = pair.last;
         RootNode.next = RootNode;
@@ -68,9 +68,9 @@ internal sealed class RedBlackTree : IPoolItem<RedBlackTree>
     /// </summary>
     public MeshOps.HalfEdge AllocateNode(NodeAllocator allocator) {
         MeshOps.HalfEdge edge = MeshOps.AddEdge(allocator, RootNode);
-        MeshOps.toc(allocator, edge, LeafSentinel);
-        MeshOps.toc(allocator, edge.twin, LeafSentinel);
-        MeshOps.tod(allocator, edge, HeaderNode);
+        MeshOps.AddFace(allocator, edge, LeafSentinel);
+        MeshOps.AddFace(allocator, edge.twin, LeafSentinel);
+        MeshOps.AddLoop(allocator, edge, HeaderNode);
         return edge;
     }
 
@@ -104,12 +104,12 @@ internal sealed class RedBlackTree : IPoolItem<RedBlackTree>
 
         if (!faceDeleted)
         {
-            MeshOps.toc(allocator, source, target.face);
+            MeshOps.AddFace(allocator, source, target.face);
             target.face.edge = target;
         }
         if (!loopDeleted)
         {
-            MeshOps.tod(allocator, source, target.loop);
+            MeshOps.AddLoop(allocator, source, target.loop);
             target.loop.edge = target;
         }
     }
@@ -139,7 +139,7 @@ internal sealed class RedBlackTree : IPoolItem<RedBlackTree>
             MeshOps.SwapEdgeLinks(edge, edge.GetTwinPrev());
             if (!loopDeleted)
             {
-                MeshOps.tod(allocator, edge, edge.loop);
+                MeshOps.AddLoop(allocator, edge, edge.loop);
             }
         }
 
@@ -167,7 +167,7 @@ internal sealed class RedBlackTree : IPoolItem<RedBlackTree>
 
         MeshOps.SwapEdgeLinks(edge, origin.previous);
         edge.face = origin.GetFace();
-        MeshOps.toc(allocator, twin, edge.face);
+        MeshOps.AddFace(allocator, twin, edge.face);
         edge.loop = twin.loop = origin.loop;
 
         return edge;
@@ -218,7 +218,7 @@ internal sealed class RedBlackTree : IPoolItem<RedBlackTree>
 
         if (!loopDeleted)
         {
-            MeshOps.tod(allocator, edge, origin.loop);
+            MeshOps.AddLoop(allocator, edge, origin.loop);
         }
 
         return edge;
