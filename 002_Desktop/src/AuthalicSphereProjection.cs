@@ -17,7 +17,7 @@ internal sealed class AuthalicSphereProjection : ProjectionBase
 
 	public AuthalicSphereProjection()
 	{
-		tvy(StringResolver.GetString(1490171603));
+		SetProjectionName(StringResolver.GetString(1490171603));
 		__n978826d366502e3cb71d3fd1(StringResolver.GetString(1490171623));
 	}
 

@@ -10,7 +10,7 @@ internal sealed class AzimuthalInverseProjection : ProjectionBase
       /// </summary>
       public AzimuthalInverseProjection()
       {
-            tvy(StringResolver.GetString(1490177801));
+            SetProjectionName(StringResolver.GetString(1490177801));
             __n978826d366502e3cb71d3fd1(StringResolver.GetString(1490177820));
       }
 

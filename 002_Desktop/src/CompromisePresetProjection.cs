@@ -5,7 +5,7 @@ internal sealed class CompromisePresetProjection : ShapeBase
 	/// </summary>
 	public CompromisePresetProjection()
 	{
-		tvy(StringResolver.GetString(1490171540));
+		SetProjectionName(StringResolver.GetString(1490171540));
 		__n978826d366502e3cb71d3fd1(StringResolver.GetString(1490171561));
 	}
 

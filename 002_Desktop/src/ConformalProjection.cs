@@ -10,7 +10,7 @@ internal sealed class ConformalProjection : ProjectionBase {
     private double originTangent;
 
     public ConformalProjection() {
-        tvy(StringResolver.GetString(1490176589));
+        SetProjectionName(StringResolver.GetString(1490176589));
         __n978826d366502e3cb71d3fd1(StringResolver.GetString(1490176577));
     }
 

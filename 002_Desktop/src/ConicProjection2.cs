@@ -14,7 +14,7 @@ internal sealed class ConicProjection2 : ProjectionBase
 
     public ConicProjection2()
     {
-        tvy(StringResolver.GetString(1490177574));
+        SetProjectionName(StringResolver.GetString(1490177574));
         __n978826d366502e3cb71d3fd1(StringResolver.GetString(1490171011));
         SetAliases(new[] { StringResolver.GetString(1490177593) });
     }
@@ -36,7 +36,7 @@ internal sealed class ConicProjection2 : ProjectionBase
             cosc = Math.Cos(lon);
             // Scale factor of the oblique stereographic; the denominator goes to zero at the point
             // opposite the origin.
-            double k = tvp() * twoR / (1 + sinPhi0 * sdsin + cosPhi0 * cdsin * cosc);
+            double k = ScaleFactor() * twoR / (1 + sinPhi0 * sdsin + cosPhi0 * cdsin * cosc);
 
             output[i0] = k * cdsin * Math.Sin(lon);
             output[i1] = k * (cosPhi0 * sdsin - sinPhi0 * cdsin * cosc);
@@ -51,8 +51,8 @@ internal sealed class ConicProjection2 : ProjectionBase
             int i1 = i * 2 + 1, i0 = i * 2;
             // Input is divided in place, so callers get their coordinates back changed by the
             // scale.
-            input[i0] /= tvp();
-            input[i1] /= tvp();
+            input[i0] /= ScaleFactor();
+            input[i1] /= ScaleFactor();
             double rh;
             // At zero radius the point is the projection origin and the formulas would divide by
             // zero, so latitude phi0 and longitude 0 are used.
@@ -77,7 +77,7 @@ internal sealed class ConicProjection2 : ProjectionBase
     {
         double R = 0;
         // The conformal helper fills phi0 and R, which the trigonometric fields are derived from.
-        conformal = new ConformalProjection2(tvb(), tvh(), ref phi0, ref R);
+        conformal = new ConformalProjection2(EccentricityValue(), GetOriginLatitude(), ref phi0, ref R);
         sinPhi0 = Math.Sin(phi0);
         cosPhi0 = Math.Cos(phi0);
         twoR = 2 * R;

@@ -12,7 +12,7 @@ internal class CylindricalProjection : ProjectionBase
 
     public CylindricalProjection()
     {
-        this.tvy(StringResolver.GetString(1490170898));
+        this.SetProjectionName(StringResolver.GetString(1490170898));
         this.__n978826d366502e3cb71d3fd1(StringResolver.GetString(1490170916));
     }
 

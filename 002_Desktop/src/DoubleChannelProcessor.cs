@@ -2,7 +2,7 @@ internal sealed class DoubleChannelProcessor : NarrowStageFilter
 {
 	public DoubleChannelProcessor() : base()
 	{
-		tvy(StringResolver.GetString(1490176150));
+		SetProjectionName(StringResolver.GetString(1490176150));
 		__n978826d366502e3cb71d3fd1(StringResolver.GetString(1490176168));
 	}
 	

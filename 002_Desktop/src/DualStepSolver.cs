@@ -1,12 +1,12 @@
 /// <summary>
-/// Dispatches each direction to a core or fallback path depending on tvd(). All four hooks do
+/// Dispatches each direction to a core or fallback path depending on UsesEllipsoid(). All four hooks do
 /// nothing by default, so target is left untouched unless a subclass overrides them.
 /// </summary>
 internal class DualStepSolver : ProjectionBase
 {
     protected override void __n201dec5cc520f7ae5f2d306f(double[] source, double[] target, int start, int count)
     {
-        if (tvd())
+        if (UsesEllipsoid())
             ApplyForwardCore(source, target, start, count);
         else
             ApplyForwardFallback(source, target, start, count);
@@ -22,7 +22,7 @@ internal class DualStepSolver : ProjectionBase
 
     protected override void __n609acedf15e80798adca4bca(double[] source, double[] target, int start, int count)
     {
-        if (tvd())
+        if (UsesEllipsoid())
             ApplyInverseCore(source, target, start, count);
         else
             ApplyInverseFallback(source, target, start, count);

@@ -20,7 +20,7 @@ internal sealed class EllipticalMercatorProjection : ProjectionBase
       /// </summary>
       public EllipticalMercatorProjection()
       {
-            tvy(StringResolver.GetString(1490171831));
+            SetProjectionName(StringResolver.GetString(1490171831));
             __n978826d366502e3cb71d3fd1(StringResolver.GetString(1490171722));
       }
 
@@ -30,22 +30,22 @@ internal sealed class EllipticalMercatorProjection : ProjectionBase
       /// </summary>
       protected override void Initialize(ResourceHandle2 handle)
       {
-            halfEccentricity = 0.5 * tvb();
-            double t = System.Math.Cos(tvh());
+            halfEccentricity = 0.5 * EccentricityValue();
+            double t = System.Math.Cos(GetOriginLatitude());
             t *= t;
             // exponent is the scaling from ellipsoid to conformal sphere; with zero eccentricity
             // the added term vanishes and exponent is 1.
-            exponent = System.Math.Sqrt(1 + tvf() * t * t * tuz());
-            t = System.Math.Sin(tvh());
+            exponent = System.Math.Sqrt(1 + EccentricitySquaredValue() * t * t * ReciprocalOneMinusEccentricitySquared());
+            t = System.Math.Sin(GetOriginLatitude());
             double ts;
             // sinChi0 is assigned inside the argument, and ts keeps the conformal latitude of the
             // origin for offsetK below.
             cosChi0 = System.Math.Cos(ts = MathUtil.SafeArcSin(sinChi0 = t / exponent));
-            t *= tvb();
+            t *= EccentricityValue();
             // offsetK makes the conformal latitude at the projection origin match the origin
             // latitude.
-            offsetK = System.Math.Log(System.Math.Tan(Math.PI / 4.0 + 0.5 * ts)) - exponent * (System.Math.Log(System.Math.Tan(Math.PI / 4.0 + 0.5 * tvh())) - halfEccentricity * System.Math.Log((1.0 + t) / (1.0 - t)));
-            scale = tvp() * System.Math.Sqrt(tux()) / (1.0 - t * t);
+            offsetK = System.Math.Log(System.Math.Tan(Math.PI / 4.0 + 0.5 * ts)) - exponent * (System.Math.Log(System.Math.Tan(Math.PI / 4.0 + 0.5 * GetOriginLatitude())) - halfEccentricity * System.Math.Log((1.0 + t) / (1.0 - t)));
+            scale = ScaleFactor() * System.Math.Sqrt(GetOneMinusEccentricitySquared()) / (1.0 - t * t);
       }
 
       /// <summary>
@@ -68,7 +68,7 @@ internal sealed class EllipticalMercatorProjection : ProjectionBase
 
                   int iX = i * 2;
                   int iY = i * 2 + 1;
-                  double sinphi = tvb() * System.Math.Sin(xy[iLambda]);
+                  double sinphi = EccentricityValue() * System.Math.Sin(xy[iLambda]);
                   // Converts the geodetic latitude to a conformal latitude using exponent,
                   // halfEccentricity and offsetK.
                   double ts = 2.0 * System.Math.Atan(System.Math.Exp(exponent * (System.Math.Log(System.Math.Tan(Math.PI / 4.0 + 0.5 * xy[iLambda])) - halfEccentricity * System.Math.Log((1.0 + sinphi) / (1.0 - sinphi))) + offsetK)) - Math.PI / 2.0;
@@ -120,8 +120,8 @@ internal sealed class EllipticalMercatorProjection : ProjectionBase
                         // removes delta and stops once |delta| < 1e-10.
                         for (j = PJ_TOL_MAXITER; j > 0; j--)
                         {
-                              double sinphi = tvb() * System.Math.Sin(z);
-                              double delta = (lastz + System.Math.Log(System.Math.Tan(Math.PI / 4.0 + 0.5 * z)) - halfEccentricity * System.Math.Log((1.0 + sinphi) / (1.0 - sinphi))) * (1.0 - sinphi * sinphi) * System.Math.Cos(z) * tuz();
+                              double sinphi = EccentricityValue() * System.Math.Sin(z);
+                              double delta = (lastz + System.Math.Log(System.Math.Tan(Math.PI / 4.0 + 0.5 * z)) - halfEccentricity * System.Math.Log((1.0 + sinphi) / (1.0 - sinphi))) * (1.0 - sinphi * sinphi) * System.Math.Cos(z) * ReciprocalOneMinusEccentricitySquared();
                               z -= delta;
                               if (System.Math.Abs(delta) < TOL)
                                     break;

@@ -4,7 +4,7 @@ internal sealed class EqualAreaProjection : ProjectionBase
 	{
 	public EqualAreaProjection()
 		{
-		tvy(StringResolver.GetString(1490176484));
+		SetProjectionName(StringResolver.GetString(1490176484));
 		__n978826d366502e3cb71d3fd1(StringResolver.GetString(1490176505));
 		}
 	/// <summary>

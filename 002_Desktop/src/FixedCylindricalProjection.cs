@@ -2,7 +2,7 @@ internal sealed class FixedCylindricalProjection : CylindricalProjection
 {
     public FixedCylindricalProjection()
     {
-        tvy(StringResolver.GetString(1490176306));
+        SetProjectionName(StringResolver.GetString(1490176306));
         __n978826d366502e3cb71d3fd1(StringResolver.GetString(1490176199));
     }
 

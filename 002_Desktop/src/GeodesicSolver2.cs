@@ -27,7 +27,7 @@ internal sealed class GeodesicSolver2 : ProjectionBase
 
     public GeodesicSolver2()
     {
-        tvy(StringResolver.GetString(1490171763));
+        SetProjectionName(StringResolver.GetString(1490171763));
         __n978826d366502e3cb71d3fd1(StringResolver.GetString(1490171655));
     }
 
@@ -45,7 +45,7 @@ internal sealed class GeodesicSolver2 : ProjectionBase
             throw new ProjectionException(-25);
         }
         // The central longitude is the wrapped midpoint of the two reference longitudes.
-        tvk(MathUtil.WrapAngle(0.5 * (lon1 + lon2)));
+        AssignCentralMeridian(MathUtil.WrapAngle(0.5 * (lon1 + lon2)));
         deltaLon = MathUtil.WrapAngle(lon2 - lon1);
         cosLat1 = Math.Cos(lat1);
         cosLat2 = Math.Cos(lat2);

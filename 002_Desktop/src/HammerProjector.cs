@@ -2,7 +2,7 @@ internal sealed class HammerProjector : ProjectionBase
 {
     public HammerProjector()
     {
-        tvy(StringResolver.GetString(1490170894));
+        SetProjectionName(StringResolver.GetString(1490170894));
         __n978826d366502e3cb71d3fd1(StringResolver.GetString(1490170882));
     }
 

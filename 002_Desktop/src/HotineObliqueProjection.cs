@@ -6,7 +6,7 @@ internal sealed class HotineObliqueProjection : ProjectionBase
 
     public HotineObliqueProjection()
     {
-        tvy(StringResolver.GetString(1490176894));
+        SetProjectionName(StringResolver.GetString(1490176894));
         __n978826d366502e3cb71d3fd1(StringResolver.GetString(1490180356));
     }
 
@@ -35,13 +35,13 @@ internal sealed class HotineObliqueProjection : ProjectionBase
             yIndex = i * 2 + 1;
             // The projection constants below depend only on the configured parameters, so they
             // come out the same for every point in the loop.
-            latitudeOrigin = tvh();
+            latitudeOrigin = GetOriginLatitude();
             eccentricity = Math.Sqrt(0.006674372230614);
             alpha = Math.Sqrt(1.0 + 0.006674372230614 * Math.Pow(Math.Cos(latitudeOrigin), 4.0) / 0.993325627769386);
             double u0 = Math.Asin(Math.Sin(latitudeOrigin) / alpha);
             double factor = Math.Pow((1.0 + eccentricity * Math.Sin(latitudeOrigin)) / (1.0 - eccentricity * Math.Sin(latitudeOrigin)), alpha * eccentricity / 2.0);
             double k = Math.Tan(u0 / 2.0 + Math.PI / 4.0) / Math.Pow(Math.Tan(latitudeOrigin / 2.0 + Math.PI / 4.0), alpha) * factor;
-            double scale = tvp();
+            double scale = ScaleFactor();
             double radiusRatio = Math.Sqrt(0.993325627769386) / (1.0 - 0.006674372230614 * Math.Pow(Math.Sin(latitudeOrigin), 2.0));
             n = Math.Sin(1.3700834628155504);
             double rho0 = scale * radiusRatio / Math.Tan(1.3700834628155504);
@@ -90,7 +90,7 @@ internal sealed class HotineObliqueProjection : ProjectionBase
             int lonIndex = i * 2;
             xIndex = i * 2;
             yIndex = i * 2 + 1;
-            latitudeOrigin = tvh();
+            latitudeOrigin = GetOriginLatitude();
             eccentricity = Math.Sqrt(0.006674372230614);
             alpha = Math.Sqrt(1.0 + 0.006674372230614 * Math.Pow(Math.Cos(latitudeOrigin), 4.0) / 0.993325627769386);
             double u0 = Math.Asin(Math.Sin(latitudeOrigin) / alpha);
@@ -99,7 +99,7 @@ internal sealed class HotineObliqueProjection : ProjectionBase
             double d;
             int converged;
             double k = Math.Tan(u0 / 2.0 + Math.PI / 4.0) / Math.Pow(Math.Tan(latitudeOrigin / 2.0 + Math.PI / 4.0), alpha) * factor;
-            double scale = tvp();
+            double scale = ScaleFactor();
             double radiusRatio = Math.Sqrt(0.993325627769386) / (1.0 - 0.006674372230614 * Math.Pow(Math.Sin(latitudeOrigin), 2.0));
             double n = Math.Sin(1.3700834628155504);
             double rho0 = scale * radiusRatio / Math.Tan(1.3700834628155504);
@@ -121,9 +121,9 @@ internal sealed class HotineObliqueProjection : ProjectionBase
             s = 2.0 * (Math.Atan(Math.Pow(rho0 / rho, 1.0 / n) * Math.Tan(1.470439894805223)) - Math.PI / 4.0);
             u = Math.Asin(Math.Cos(0.5286277629901559) * Math.Sin(s) - Math.Sin(0.5286277629901559) * Math.Cos(s) * Math.Cos(d));
             double deltaV = Math.Asin(Math.Cos(s) * Math.Sin(d) / Math.Cos(u));
-            // tvj() is added here and subtracted again after the loop, so the stored longitude
+            // GetCentralMeridian() is added here and subtracted again after the loop, so the stored longitude
             // ends up as -deltaV / alpha.
-            target[lonIndex] = tvj() - deltaV / alpha;
+            target[lonIndex] = GetCentralMeridian() - deltaV / alpha;
             latitude = u;
             converged = 0;
             // Fixed-point iteration for latitude, starting from the sphere latitude u. It repeats
@@ -138,7 +138,7 @@ internal sealed class HotineObliqueProjection : ProjectionBase
                 latitude = target[latIndex];
             }
             while (converged == 0);
-            target[lonIndex] -= tvj();
+            target[lonIndex] -= GetCentralMeridian();
         }
     }
 
@@ -148,20 +148,20 @@ internal sealed class HotineObliqueProjection : ProjectionBase
     protected override void Initialize(ResourceHandle2 parameters)
     {
         double eccentricitySquared = default(double);
-        tuu(6377397.155);
+        SetSemiMajorAxis(6377397.155);
         double squaredEccentricity = 0.006674372230614;
         double besselEccentricitySquared = 0.006674372230614;
         eccentricitySquared = besselEccentricitySquared;
-        tvg(squaredEccentricity);
-        tvc(Math.Sqrt(eccentricitySquared));
+        SetEccentricitySquared(squaredEccentricity);
+        SetEccentricity(Math.Sqrt(eccentricitySquared));
         // Parameters that are absent fall back to built-in values for the center latitude and for
-        // the value passed to tvk.
+        // the value passed to AssignCentralMeridian.
         double centerLatitude = ((!parameters.GetOptionalLatitudeOfOrigin().HasValue) ? 0.863937979737193 : parameters.GetLatitudeOfOriginRadians());
-        tvi(centerLatitude);
-        tvk(parameters.GetOptionalCentralMeridian().HasValue ? parameters.GetCentralMeridian() : 0.4334234309119251);
+        SetLatitudeOfOrigin(centerLatitude);
+        AssignCentralMeridian(parameters.GetOptionalCentralMeridian().HasValue ? parameters.GetCentralMeridian() : 0.4334234309119251);
         // A value of exactly 1.0 is treated as unset and replaced by 0.9999. An explicit 1.0 can
         // therefore never be used.
-        tvq((parameters.GetScaleFactorOrDefault() != 1.0) ? parameters.GetScaleFactorOrDefault() : 0.9999);
+        AssignScaleFactor((parameters.GetScaleFactorOrDefault() != 1.0) ? parameters.GetScaleFactorOrDefault() : 0.9999);
         // The axes are left as they are only when the flag is present and equal to 0. If it is
         // absent or nonzero, they are negated.
         if (parameters.GetCzechFlag().HasValue)

@@ -2,7 +2,7 @@ using System;
 
 /// <summary>
 /// Oblique Mercator projection with a spherical branch and an ellipsoidal branch chosen in Setup
-/// from tvf.
+/// from EccentricitySquaredValue.
 /// </summary>
 internal sealed class ObliqueMercatorProjection : ProjectionBase
 {
@@ -23,7 +23,7 @@ internal sealed class ObliqueMercatorProjection : ProjectionBase
 
     public ObliqueMercatorProjection()
     {
-        tvy(StringResolver.GetString(1490176968));
+        SetProjectionName(StringResolver.GetString(1490176968));
         __n978826d366502e3cb71d3fd1(StringResolver.GetString(1490176911));
     }
 
@@ -50,7 +50,7 @@ internal sealed class ObliqueMercatorProjection : ProjectionBase
             else
             {
                 double q = _e / (_isEllipsoidal
-                    ? Math.Pow(MathUtil.zbr(input[yIndex], Math.Sin(input[yIndex]), tvb()), _b)
+                    ? Math.Pow(MathUtil.zbr(input[yIndex], Math.Sin(input[yIndex]), EccentricityValue()), _b)
                     : HalfColatitudeTangent(input[yIndex]));
                 double halfDifference = 0.5 * (q - 1d / q);
                 s = 2d * (halfDifference * _sinGamma0 - sinBLambda * _cosGamma0) / (q + 1d / q);
@@ -138,7 +138,7 @@ internal sealed class ObliqueMercatorProjection : ProjectionBase
                 output[yIndex] = _e / Math.Sqrt((1d + up) / (1d - up));
                 if (_isEllipsoidal)
                 {
-                    output[yIndex] = MathUtil.zbt(Math.Pow(output[yIndex], 1d / _b), tvb());
+                    output[yIndex] = MathUtil.zbt(Math.Pow(output[yIndex], 1d / _b), EccentricityValue());
                     // zbt returning double.MaxValue is treated as a failure signal; the point
                     // becomes NaN and the longitude step below is skipped.
                     if (output[yIndex] == double.MaxValue)
@@ -176,32 +176,32 @@ internal sealed class ObliqueMercatorProjection : ProjectionBase
             _alpha = parameters.GetOptionalAzimuth().Value * toRadians;
         }
 
-        // Alpha near 0 or plus or minus 90 degrees, or a tvh latitude near a pole, makes the setup
+        // Alpha near 0 or plus or minus 90 degrees, or a GetOriginLatitude latitude near a pole, makes the setup
         // degenerate, so these cases throw ProjectionException 32 before any division.
-        if (Math.Abs(_alpha) < 1e-07 || Math.Abs(Math.Abs(tvh()) - HalfPi) <= 1e-07 || Math.Abs(Math.Abs(_alpha) - HalfPi) <= 1e-07)
+        if (Math.Abs(_alpha) < 1e-07 || Math.Abs(Math.Abs(GetOriginLatitude()) - HalfPi) <= 1e-07 || Math.Abs(Math.Abs(_alpha) - HalfPi) <= 1e-07)
         {
             throw new ProjectionException(32);
         }
 
-        _isEllipsoidal = tvf() > 0d;
-        k = _isEllipsoidal ? Math.Sqrt(tux()) : 1d;
+        _isEllipsoidal = EccentricitySquaredValue() > 0d;
+        k = _isEllipsoidal ? Math.Sqrt(GetOneMinusEccentricitySquared()) : 1d;
 
-        if (Math.Abs(tvh()) > 1e-10)
+        if (Math.Abs(GetOriginLatitude()) > 1e-10)
         {
-            sinPhi0 = Math.Sin(tvh());
-            cosPhi0 = Math.Cos(tvh());
+            sinPhi0 = Math.Sin(GetOriginLatitude());
+            cosPhi0 = Math.Cos(GetOriginLatitude());
             if (_isEllipsoidal)
             {
-                double con = 1d - tvf() * sinPhi0 * sinPhi0;
+                double con = 1d - EccentricitySquaredValue() * sinPhi0 * sinPhi0;
                 _b = cosPhi0 * cosPhi0;
-                _b = Math.Sqrt(1d + tvf() * _b * _b / tux());
-                _a = _b * tvp() * k / con;
+                _b = Math.Sqrt(1d + EccentricitySquaredValue() * _b * _b / GetOneMinusEccentricitySquared());
+                _a = _b * ScaleFactor() * k / con;
                 d = _b * k / (cosPhi0 * Math.Sqrt(con));
             }
             else
             {
                 _b = 1d;
-                _a = tvp();
+                _a = ScaleFactor();
                 d = 1d / cosPhi0;
             }
 
@@ -214,9 +214,9 @@ internal sealed class ObliqueMercatorProjection : ProjectionBase
             else
             {
                 f = Math.Sqrt(f);
-                // f takes the sign of the tvh latitude so the southern hemisphere uses the
+                // f takes the sign of the GetOriginLatitude latitude so the southern hemisphere uses the
                 // mirrored branch.
-                if (tvh() < 0d)
+                if (GetOriginLatitude() < 0d)
                 {
                     f = -f;
                 }
@@ -225,28 +225,28 @@ internal sealed class ObliqueMercatorProjection : ProjectionBase
             _e = f = f + d;
             if (_isEllipsoidal)
             {
-                _e *= Math.Pow(MathUtil.zbr(tvh(), sinPhi0, tvb()), _b);
+                _e *= Math.Pow(MathUtil.zbr(GetOriginLatitude(), sinPhi0, EccentricityValue()), _b);
             }
             else
             {
-                _e *= HalfColatitudeTangent(tvh());
+                _e *= HalfColatitudeTangent(GetOriginLatitude());
             }
         }
         else
         {
-            // With tvh at zero, d, f and E all reduce to 1; for example gamma0 then equals
+            // With GetOriginLatitude at zero, d, f and E all reduce to 1; for example gamma0 then equals
             // asin(sin(alpha)), which is alpha itself.
             _b = 1d / k;
-            _a = tvp();
+            _a = ScaleFactor();
             _e = d = f = 1d;
         }
 
         _gamma0 = Math.Asin(Math.Sin(_alpha) / d);
         // The central longitude is shifted by asin(0.5*(f-1/f)*tan(gamma0))/B; with f = 1 the
         // shift is 0 and the stored value is the central longitude unchanged.
-        tvk(_centralLongitude - Math.Asin(0.5 * (f - 1d / f) * Math.Tan(_gamma0)) / _b);
-        // The shifted longitude from tvj is written back to the parameters after tvk has set it.
-        parameters.SetCentralMeridianRadians(tvj());
+        AssignCentralMeridian(_centralLongitude - Math.Asin(0.5 * (f - 1d / f) * Math.Tan(_gamma0)) / _b);
+        // The shifted longitude from GetCentralMeridian is written back to the parameters after AssignCentralMeridian has set it.
+        parameters.SetCentralMeridianRadians(GetCentralMeridian());
         _sinGamma0 = Math.Sin(_gamma0);
         _cosGamma0 = Math.Cos(_gamma0);
         _sinRotation = Math.Sin(_alpha);

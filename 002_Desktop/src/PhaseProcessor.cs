@@ -5,7 +5,7 @@ internal sealed class PhaseProcessor : ProjectionBase
     private double cosine;
     public PhaseProcessor()
     {
-        tvy(StringResolver.GetString(1490171492));
+        SetProjectionName(StringResolver.GetString(1490171492));
         __n978826d366502e3cb71d3fd1(StringResolver.GetString(1490171512));
     }
     /// <summary>

@@ -14,7 +14,7 @@ internal sealed class ProjectionAdapter : ProjectionBase
 
     public ProjectionAdapter()
     {
-        tvy(StringResolver.GetString(1490177574));
+        SetProjectionName(StringResolver.GetString(1490177574));
         __n978826d366502e3cb71d3fd1(StringResolver.GetString(1490177593));
     }
 
@@ -34,14 +34,14 @@ internal sealed class ProjectionAdapter : ProjectionBase
             double cosLongitude = Math.Cos(longitude);
             // The point antipodal to the origin makes the denominator zero and gives an infinite
             // scale.
-            double scale = tvp() * doubleRadius / (1d + sinOrigin * sinLatitude + cosOrigin * cosLatitude * cosLongitude);
+            double scale = ScaleFactor() * doubleRadius / (1d + sinOrigin * sinLatitude + cosOrigin * cosLatitude * cosLongitude);
             target[x] = scale * cosLatitude * Math.Sin(longitude);
             target[y] = scale * (cosOrigin * sinLatitude - sinOrigin * cosLatitude * cosLongitude);
         }
     }
 
     /// <summary>
-    /// Divides the source coordinates by tvp() in place, so the caller's array is changed.
+    /// Divides the source coordinates by ScaleFactor() in place, so the caller's array is changed.
     /// </summary>
     protected override void __n609acedf15e80798adca4bca(double[] source, double[] target, int start, int count)
     {
@@ -49,8 +49,8 @@ internal sealed class ProjectionAdapter : ProjectionBase
         {
             int x = i * 2;
             int y = i * 2 + 1;
-            source[x] /= tvp();
-            source[y] /= tvp();
+            source[x] /= ScaleFactor();
+            source[y] /= ScaleFactor();
             double rho = MathUtil.Hypotenuse(source[x], source[y]);
             // A zero distance is the projection centre, which maps back to the origin latitude and
             // zero longitude.
@@ -78,7 +78,7 @@ internal sealed class ProjectionAdapter : ProjectionBase
     protected override void Initialize(ResourceHandle2 parameters)
     {
         double radius = 0d;
-        conformal = new ConformalProjection2(tvb(), tvh(), ref originLatitude, ref radius);
+        conformal = new ConformalProjection2(EccentricityValue(), GetOriginLatitude(), ref originLatitude, ref radius);
         sinOrigin = Math.Sin(originLatitude);
         cosOrigin = Math.Cos(originLatitude);
         doubleRadius = 2d * radius;

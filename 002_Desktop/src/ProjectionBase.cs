@@ -67,16 +67,16 @@ internal abstract class ProjectionBase
     public void __n68f5b5ded1f491b9034d137c(ResourceHandle2 info)
     {
         GeoPoint spheroid = info.GetGeographicPart().GetGeodeticDatum().GetReference();
-        tuu(spheroid.uyv());
-        tuw(1 / spheroid.uyv());
-        tvg(spheroid.uyo());
-        tvc(Math.Sqrt(spheroid.uyo()));
+        SetSemiMajorAxis(spheroid.uyv());
+        SetInverseSemiMajorAxis(1 / spheroid.uyv());
+        SetEccentricitySquared(spheroid.uyo());
+        SetEccentricity(Math.Sqrt(spheroid.uyo()));
         UseCoreSolver(spheroid.uyo() != 0);
-        tvq(info.GetScaleFactorOrDefault());
-        tvi(info.GetLatitudeOfOriginRadians());
-        tvk(info.GetCentralMeridian());
-        tvm(info.GetFalseEasting() ?? 0);
-        tvo(info.GetFalseNorthing() ?? 0);
+        AssignScaleFactor(info.GetScaleFactorOrDefault());
+        SetLatitudeOfOrigin(info.GetLatitudeOfOriginRadians());
+        AssignCentralMeridian(info.GetCentralMeridian());
+        SetFalseEasting(info.GetFalseEasting() ?? 0);
+        SetFalseNorthing(info.GetFalseNorthing() ?? 0);
         Initialize(info);
     }
 
@@ -98,7 +98,7 @@ internal abstract class ProjectionBase
 
     public string GetName() => name;
     public void SetName(string value) => name = value;
-    protected void tvy(string value) => SetName(value);
+    protected void SetProjectionName(string value) => SetName(value);
     protected void SetFreeParams(string value) => SetName(value);
 
     public string GetProj4Name() => proj4Name;
@@ -113,50 +113,50 @@ internal abstract class ProjectionBase
     protected void SetAliases(string[] value) => aliases = value;
 
     public double GetEccentricity() => eccentricity;
-    protected double tvb() => eccentricity;
+    protected double EccentricityValue() => eccentricity;
     protected double Eccentricity() => eccentricity;
-    protected void tvc(double value) => eccentricity = value;
+    protected void SetEccentricity(double value) => eccentricity = value;
 
     public double GetEccentricitySquared() => eccentricitySquared;
-    protected double tvf() => eccentricitySquared;
+    protected double EccentricitySquaredValue() => eccentricitySquared;
     protected double EccentricitySquared() => eccentricitySquared;
-    protected void tvg(double value) => eccentricitySquared = value;
+    protected void SetEccentricitySquared(double value) => eccentricitySquared = value;
 
     protected double OneMinusEccentricitySquared() => 1 - eccentricitySquared;
-    protected double tux() => OneMinusEccentricitySquared();
-    protected double tuz() => 1 / OneMinusEccentricitySquared();
+    protected double GetOneMinusEccentricitySquared() => OneMinusEccentricitySquared();
+    protected double ReciprocalOneMinusEccentricitySquared() => 1 / OneMinusEccentricitySquared();
 
     public double GetSemiMajorAxis() => semiMajorAxis;
     protected double GetRadius() => semiMajorAxis;
-    protected void tuu(double value) => semiMajorAxis = value;
-    protected void tuw(double value) => inverseSemiMajorAxis = value;
+    protected void SetSemiMajorAxis(double value) => semiMajorAxis = value;
+    protected void SetInverseSemiMajorAxis(double value) => inverseSemiMajorAxis = value;
 
     public double GetScaleFactor() => scaleFactor;
-    protected double tvp() => scaleFactor;
+    protected double ScaleFactor() => scaleFactor;
     protected double ScaledSemiMajorAxis() => scaleFactor;
     protected void SetScaleFactor(double value) => scaleFactor = value;
-    protected void tvq(double value) => SetScaleFactor(value);
+    protected void AssignScaleFactor(double value) => SetScaleFactor(value);
 
     public double GetLatitudeOfOrigin() => latitudeOfOrigin;
-    protected double tvh() => latitudeOfOrigin;
+    protected double GetOriginLatitude() => latitudeOfOrigin;
     protected double LatitudeOfOrigin() => latitudeOfOrigin;
     protected double OriginLatitude() => latitudeOfOrigin;
     protected double CentralLatitude() => latitudeOfOrigin;
     protected double GetOriginOffset() => latitudeOfOrigin;
-    protected void tvi(double value) => latitudeOfOrigin = value;
+    protected void SetLatitudeOfOrigin(double value) => latitudeOfOrigin = value;
 
     public double CentralMeridian() => centralMeridian;
-    protected double tvj() => centralMeridian;
+    protected double GetCentralMeridian() => centralMeridian;
     protected void SetCentralMeridian(double value) => centralMeridian = value;
-    protected void tvk(double value) => SetCentralMeridian(value);
+    protected void AssignCentralMeridian(double value) => SetCentralMeridian(value);
 
-    protected double tvl() => falseEasting;
-    protected void tvm(double value) => falseEasting = value;
-    protected double tvn() => falseNorthing;
-    protected void tvo(double value) => falseNorthing = value;
+    protected double GetFalseEasting() => falseEasting;
+    protected void SetFalseEasting(double value) => falseEasting = value;
+    protected double GetFalseNorthing() => falseNorthing;
+    protected void SetFalseNorthing(double value) => falseNorthing = value;
 
     public bool IsElliptical() => elliptical;
-    protected bool tvd() => elliptical;
+    protected bool UsesEllipsoid() => elliptical;
     protected bool IsEllipsoid() => elliptical;
     protected bool IsEllipsoidal() => elliptical;
     protected void UseCoreSolver(bool value) => elliptical = value;

@@ -1,6 +1,6 @@
 internal sealed class ProjectionTransform : DualStepSolver {
 	public ProjectionTransform() {
-		base.tvy(StringResolver.GetString(1490176543));
+		base.SetProjectionName(StringResolver.GetString(1490176543));
 		this.__n978826d366502e3cb71d3fd1(StringResolver.GetString(1490176532));
 	}
 
@@ -15,9 +15,9 @@ internal sealed class ProjectionTransform : DualStepSolver {
 				target[outX] = double.NaN;
 				target[outY] = double.NaN;
 			} else {
-				target[outX] = base.tvp() * source[lonIndex];
-				// Ellipsoidal path: y = -k·ln(zbr(...)), with the scale taken from tvp().
-				target[outY] = -base.tvp() * System.Math.Log(MathUtil.ComputeIsometricTerm(source[latIndex], System.Math.Sin(source[latIndex]), base.tvb()));
+				target[outX] = base.ScaleFactor() * source[lonIndex];
+				// Ellipsoidal path: y = -k·ln(zbr(...)), with the scale taken from ScaleFactor().
+				target[outY] = -base.ScaleFactor() * System.Math.Log(MathUtil.ComputeIsometricTerm(source[latIndex], System.Math.Sin(source[latIndex]), base.EccentricityValue()));
 			}
 		}
 	}
@@ -32,9 +32,9 @@ internal sealed class ProjectionTransform : DualStepSolver {
 				target[outX] = double.NaN;
 				target[outY] = double.NaN;
 			} else {
-				target[outX] = base.tvp() * source[lonIndex];
+				target[outX] = base.ScaleFactor() * source[lonIndex];
 				// Spherical path: y = k·ln(tan(π/4 + φ/2)); at φ = 0, y = 0.
-				target[outY] = base.tvp() * System.Math.Log(System.Math.Tan(0.78539816339744828 + 0.5 * source[latIndex]));
+				target[outY] = base.ScaleFactor() * System.Math.Log(System.Math.Tan(0.78539816339744828 + 0.5 * source[latIndex]));
 			}
 		}
 	}
@@ -47,11 +47,11 @@ internal sealed class ProjectionTransform : DualStepSolver {
 			int yIndex = i * 2 + 1;
 			// zbt returning double.MaxValue signals that it failed to converge, so both outputs
 			// become NaN.
-			if ((target[outLat] = MathUtil.InverseIsometricLatitude(System.Math.Exp(-source[yIndex] / base.tvp()), base.tvb())) == 1.7976931348623157E+308) {
+			if ((target[outLat] = MathUtil.InverseIsometricLatitude(System.Math.Exp(-source[yIndex] / base.ScaleFactor()), base.EccentricityValue())) == 1.7976931348623157E+308) {
 				target[outLon] = double.NaN;
 				target[outLat] = double.NaN;
 			} else {
-				target[outLon] = source[xIndex] / base.tvp();
+				target[outLon] = source[xIndex] / base.ScaleFactor();
 			}
 		}
 	}
@@ -63,8 +63,8 @@ internal sealed class ProjectionTransform : DualStepSolver {
 			int xIndex = i * 2;
 			int yIndex = i * 2 + 1;
 			// Spherical inverse: φ = π/2 − 2·atan(e^(−y/k)).
-			target[outLat] = 1.5707963267948966 - 2.0 * System.Math.Atan(System.Math.Exp(-source[yIndex] / base.tvp()));
-			target[outLon] = source[xIndex] / base.tvp();
+			target[outLat] = 1.5707963267948966 - 2.0 * System.Math.Atan(System.Math.Exp(-source[yIndex] / base.ScaleFactor()));
+			target[outLon] = source[xIndex] / base.ScaleFactor();
 		}
 	}
 
@@ -79,14 +79,14 @@ internal sealed class ProjectionTransform : DualStepSolver {
 				throw new ProjectionException(-24);
 			}
 		}
-		if (base.tvd()) {
+		if (base.UsesEllipsoid()) {
 			if (hasLatitude) {
-				// When the latitude is missing, the scale factor from tvq is left unchanged.
-				base.tvq(MathUtil.ComputeRadiusOfCurvature(System.Math.Sin(latitude), System.Math.Cos(latitude), base.tvf()));
+				// When the latitude is missing, the scale factor from AssignScaleFactor is left unchanged.
+				base.AssignScaleFactor(MathUtil.ComputeRadiusOfCurvature(System.Math.Sin(latitude), System.Math.Cos(latitude), base.EccentricitySquaredValue()));
 				return;
 			}
 		} else if (hasLatitude) {
-			base.tvq(System.Math.Cos(latitude));
+			base.AssignScaleFactor(System.Math.Cos(latitude));
 		}
 	}
 }

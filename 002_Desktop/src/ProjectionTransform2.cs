@@ -10,7 +10,7 @@ internal sealed class ProjectionTransform2 : ProjectionBase
 
     public ProjectionTransform2()
     {
-        tvy(StringResolver.GetString(1490171159));
+        SetProjectionName(StringResolver.GetString(1490171159));
         __n978826d366502e3cb71d3fd1(StringResolver.GetString(1490171180));
         complexCoefficients = new double[6][]
         {
@@ -29,17 +29,17 @@ internal sealed class ProjectionTransform2 : ProjectionBase
     {
         double radius = 6378388.0;
         double scale = 1.0;
-        tuu(radius);
-        tuw(scale / radius);
-        tvk(3.01941960595019);
-        tvi(-0.7155849933176751);
-        tvm(2.51E+06);
-        tvo(6.02315E+06);
+        SetSemiMajorAxis(radius);
+        SetInverseSemiMajorAxis(scale / radius);
+        AssignCentralMeridian(3.01941960595019);
+        SetLatitudeOfOrigin(-0.7155849933176751);
+        SetFalseEasting(2.51E+06);
+        SetFalseNorthing(6.02315E+06);
     }
 
     /// <summary>
     /// Lon sits at even and lat at odd indexes of each pair. The input lat slot is overwritten with
-    /// the scaled offset from tvh(), so xy does not keep its values.
+    /// the scaled offset from GetOriginLatitude(), so xy does not keep its values.
     /// </summary>
     protected override void __n201dec5cc520f7ae5f2d306f(double[] xy, double[] uv, int offset, int points)
     {
@@ -48,7 +48,7 @@ internal sealed class ProjectionTransform2 : ProjectionBase
             int latIndex = i * 2 + 1;
             int lonIndex = i * 2;
             double[] z = new double[2];
-            xy[latIndex] = (xy[latIndex] - tvh()) * 2.0626480624709638;
+            xy[latIndex] = (xy[latIndex] - GetOriginLatitude()) * 2.0626480624709638;
             // Horner evaluation of the degree-9 isometric series. The multiply that follows
             // removes any constant term, so a zero offset maps to zero.
             z[0] = isometricCoefficients[9];
@@ -106,8 +106,8 @@ internal sealed class ProjectionTransform2 : ProjectionBase
                     uv[latIndex] = latitudeCoefficients[k] + z[0] * uv[latIndex];
                 }
                 // 0.484813681109536 is the reciprocal of the forward factor 2.0626480624709638, so
-                // this undoes the forward scaling before tvh() is added back.
-                uv[latIndex] = tvh() + z[0] * uv[latIndex] * 0.484813681109536;
+                // this undoes the forward scaling before GetOriginLatitude() is added back.
+                uv[latIndex] = GetOriginLatitude() + z[0] * uv[latIndex] * 0.484813681109536;
             }
             else
             {

@@ -23,23 +23,23 @@ internal sealed class ProjectionTransform3 : DualStepSolver {
     /// <inheritdoc />
     public ProjectionTransform3()
     {
-        tvy("La Condamine");
+        SetProjectionName("La Condamine");
         __n978826d366502e3cb71d3fd1("Cassini");
     }
 
     /// <inheritdoc />
     protected override void Initialize(ResourceHandle2 a)
     {
-        tvi(a.GetLatitudeOfOriginRadians());
-        // A tvh() within 1e-10 of a pole or of the equator snaps to the polar or equatorial
+        SetLatitudeOfOrigin(a.GetLatitudeOfOriginRadians());
+        // A GetOriginLatitude() within 1e-10 of a pole or of the equator snaps to the polar or equatorial
         // aspect, so exact sines and cosines are used.
-        if (Math.Abs(Math.Abs(tvh()) - HalfPi) < Epsilon10)
+        if (Math.Abs(Math.Abs(GetOriginLatitude()) - HalfPi) < Epsilon10)
         {
-            mode = tvh() < 0 ? ProjectionBase.Aspect.R : ProjectionBase.Aspect.L;
-            sinPhi0 = tvh() < 0 ? -1 : 1;
+            mode = GetOriginLatitude() < 0 ? ProjectionBase.Aspect.R : ProjectionBase.Aspect.L;
+            sinPhi0 = GetOriginLatitude() < 0 ? -1 : 1;
             cosPhi0 = 0.0;
         }
-        else if (Math.Abs(tvh()) < Epsilon10)
+        else if (Math.Abs(GetOriginLatitude()) < Epsilon10)
         {
             mode = ProjectionBase.Aspect.EQUIT;
             sinPhi0 = 0.0;
@@ -48,14 +48,14 @@ internal sealed class ProjectionTransform3 : DualStepSolver {
         else
         {
             mode = ProjectionBase.Aspect.OBLIQ;
-            sinPhi0 = Math.Sin(tvh());
-            cosPhi0 = Math.Cos(tvh());
+            sinPhi0 = Math.Sin(GetOriginLatitude());
+            cosPhi0 = Math.Cos(GetOriginLatitude());
         }
-        // With tvf() equal to zero, coefficients, isGuam and the distance terms below keep their
+        // With EccentricitySquaredValue() equal to zero, coefficients, isGuam and the distance terms below keep their
         // default values.
-        if (tvf() == 0.0)
+        if (EccentricitySquaredValue() == 0.0)
             return;
-        coefficients = MathUtil.BuildCoefficients(tvf());
+        coefficients = MathUtil.BuildCoefficients(EccentricitySquaredValue());
         // The Guam variant applies only when IsGuam() holds true. It returns before the switch, so
         // polarDistance, normalRadius, g and he stay unset.
         if (a.IsGuam().HasValue)
@@ -63,7 +63,7 @@ internal sealed class ProjectionTransform3 : DualStepSolver {
             // "guam" request
             if (a.IsGuam().Value)
             {
-                guamOrigin = MathUtil.EvaluateTrigSeries(tvh(), sinPhi0, cosPhi0, coefficients);
+                guamOrigin = MathUtil.EvaluateTrigSeries(GetOriginLatitude(), sinPhi0, cosPhi0, coefficients);
                 isGuam = true;
                 return;
             }
@@ -86,12 +86,12 @@ internal sealed class ProjectionTransform3 : DualStepSolver {
             case ProjectionBase.Aspect.EQUIT:
             case ProjectionBase.Aspect.OBLIQ:
             {
-                // normalRadius is 1/sqrt(1 - tvf()·sin²φ0). With tvf() = 0.0067 and φ0 = 45°, it
+                // normalRadius is 1/sqrt(1 - EccentricitySquaredValue()·sin²φ0). With EccentricitySquaredValue() = 0.0067 and φ0 = 45°, it
                 // is about 1.0017.
-                normalRadius = 1 / Math.Sqrt(1 - tvf() * sinPhi0 * sinPhi0);
-                // he first takes tvb()/sqrt(tux()), and g is set from that value before he is
+                normalRadius = 1 / Math.Sqrt(1 - EccentricitySquaredValue() * sinPhi0 * sinPhi0);
+                // he first takes EccentricityValue()/sqrt(GetOneMinusEccentricitySquared()), and g is set from that value before he is
                 // scaled by cosPhi0. This order gives g and he different factors.
-                g = sinPhi0 * (he = tvb() / Math.Sqrt(tux()));
+                g = sinPhi0 * (he = EccentricityValue() / Math.Sqrt(GetOneMinusEccentricitySquared()));
                 he *= cosPhi0;
                 break;
             }
@@ -211,11 +211,11 @@ internal sealed class ProjectionTransform3 : DualStepSolver {
                 case ProjectionBase.Aspect.OBLIQ:
                 {
                     // The centre point is set to 0,0 directly, skipping the series.
-                    if (Math.Abs(lp[i1]) < Epsilon10 && Math.Abs(lp[i2] - tvh()) < Epsilon10)
+                    if (Math.Abs(lp[i1]) < Epsilon10 && Math.Abs(lp[i2] - GetOriginLatitude()) < Epsilon10)
                         xy[i1] = xy[i2] = 0.0;
                     else
                     {
-                        t = Math.Atan2(tux() * sinphi + tvf() * normalRadius * sinPhi0 * Math.Sqrt(1 - tvf() * sinphi * sinphi), cosphi);
+                        t = Math.Atan2(GetOneMinusEccentricitySquared() * sinphi + EccentricitySquaredValue() * normalRadius * sinPhi0 * Math.Sqrt(1 - EccentricitySquaredValue() * sinphi * sinphi), cosphi);
                         ct = Math.Cos(t);
                         st = Math.Sin(t);
 
@@ -257,7 +257,7 @@ internal sealed class ProjectionTransform3 : DualStepSolver {
             sinphi = Math.Sin(lp[i1]);
             cosphi = Math.Cos(lp[i1]);
             // t has the same form as normalRadius, but at the point's own latitude.
-            t = 1 / Math.Sqrt(1 - tvf() * sinphi * sinphi);
+            t = 1 / Math.Sqrt(1 - EccentricitySquaredValue() * sinphi * sinphi);
             xy[i2] = lp[i2] * cosphi * t;
             // Northing is measured from guamOrigin, so the latitude of origin on the central
             // meridian maps to y = 0.
@@ -294,8 +294,8 @@ internal sealed class ProjectionTransform3 : DualStepSolver {
             }
             else if (rho < Epsilon10)
             {
-                // Points within 1e-10 of the centre return latitude tvh() and longitude 0.
-                lp[i1] = tvh();
+                // Points within 1e-10 of the centre return latitude GetOriginLatitude() and longitude 0.
+                lp[i1] = GetOriginLatitude();
                 lp[i2] = 0.0;
                 continue;
             }
@@ -353,10 +353,10 @@ internal sealed class ProjectionTransform3 : DualStepSolver {
             i1 = i * 2;
             i2 = i * 2 + 1;
             c = MathUtil.Hypotenuse(xy[i1], xy[i2]);
-            // Distances under 1e-10 return the origin: latitude tvh() and longitude 0.
+            // Distances under 1e-10 return the origin: latitude GetOriginLatitude() and longitude 0.
             if (c < Epsilon10)
             {
-                lp[i2] = tvh();
+                lp[i2] = GetOriginLatitude();
                 lp[i1] = 0.0;
                 continue;
             }
@@ -366,7 +366,7 @@ internal sealed class ProjectionTransform3 : DualStepSolver {
                 az = Math.Atan2(xy[i1], xy[i2]);
                 cosAz = Math.Cos(az);
                 t = cosPhi0 * cosAz;
-                b = tvf() * t / tux();
+                b = EccentricitySquaredValue() * t / GetOneMinusEccentricitySquared();
                 a = -b * t;
                 b *= 3 * (1 - a) * sinPhi0;
                 d = c / normalRadius;
@@ -379,13 +379,13 @@ internal sealed class ProjectionTransform3 : DualStepSolver {
                 else if (Math.Abs(t - HalfPi) < 0.0)
                     lp[i2] = HalfPi;
                 else
-                    lp[i2] = Math.Atan((1 - tvf() * f * sinPhi0 / Math.Sin(psi)) * Math.Tan(psi) / tux());
+                    lp[i2] = Math.Atan((1 - EccentricitySquaredValue() * f * sinPhi0 / Math.Sin(psi)) * Math.Tan(psi) / GetOneMinusEccentricitySquared());
             }
             else
             {
                 // The north aspect measures c down from polarDistance, and the south aspect
                 // measures it up from there.
-                lp[i2] = MathUtil.EvaluateClenshawSeries(mode == ProjectionBase.Aspect.L ? polarDistance - c : polarDistance + c, tvf(), coefficients);
+                lp[i2] = MathUtil.EvaluateClenshawSeries(mode == ProjectionBase.Aspect.L ? polarDistance - c : polarDistance + c, EccentricitySquaredValue(), coefficients);
                 lp[i1] = Math.Atan2(xy[i1], mode == ProjectionBase.Aspect.L ? -xy[i2] : xy[i2]);
             }
         }
@@ -408,13 +408,13 @@ internal sealed class ProjectionTransform3 : DualStepSolver {
             t = 0.0;
             q = 0.5 * xy[i1] * xy[i1];
 
-            lp[i2] = tvh();
-            // There are always exactly three passes starting from tvh(), with no convergence test.
+            lp[i2] = GetOriginLatitude();
+            // There are always exactly three passes starting from GetOriginLatitude(), with no convergence test.
             // t keeps the square-root factor from the last pass for the longitude.
             for (j = 0; j < 3; j++)
             {
-                t = tvb() * Math.Sin(lp[i2]);
-                lp[i2] = MathUtil.EvaluateClenshawSeries(guamOrigin + xy[i2] - q * Math.Tan(lp[i2]) * (t = Math.Sqrt(1 - t * t)), tvf(), coefficients);
+                t = EccentricityValue() * Math.Sin(lp[i2]);
+                lp[i2] = MathUtil.EvaluateClenshawSeries(guamOrigin + xy[i2] - q * Math.Tan(lp[i2]) * (t = Math.Sqrt(1 - t * t)), EccentricitySquaredValue(), coefficients);
             }
 
             lp[i1] = xy[i1] * t / Math.Cos(lp[i2]);

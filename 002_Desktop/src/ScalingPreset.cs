@@ -1,6 +1,6 @@
 internal sealed class ScalingPreset : CylindricalProjection {
     public ScalingPreset() {
-        this.tvy(StringResolver.GetString(1490176954));
+        this.SetProjectionName(StringResolver.GetString(1490176954));
         this.__n978826d366502e3cb71d3fd1(StringResolver.GetString(1490176847));
     }
     

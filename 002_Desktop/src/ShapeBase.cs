@@ -13,7 +13,7 @@ internal class ShapeBase : ProjectionBase
 	/// </summary>
 	public ShapeBase()
 	{
-		tvy(StringResolver.GetString(1490171250));
+		SetProjectionName(StringResolver.GetString(1490171250));
 		__n978826d366502e3cb71d3fd1(StringResolver.GetString(1490171143));
 	}
 
@@ -107,7 +107,7 @@ internal class ShapeBase : ProjectionBase
 	protected void InitializeParams(double latitude)
 	{
 		double doubled = latitude + latitude;
-		tvg(0d);
+		SetEccentricitySquared(0d);
 		double sine = Math.Sin(latitude);
 		// Example: latitude π/2 gives doubled = π, sine = 1, radius = √2, so A ≈ 0.9003, B ≈
 		// 1.4142, C = π.

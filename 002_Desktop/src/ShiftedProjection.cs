@@ -1,6 +1,6 @@
 internal sealed class ShiftedProjection : ProjectionBase {
 	public ShiftedProjection() {
-		base.tvy(StringResolver.GetString(1490176012));
+		base.SetProjectionName(StringResolver.GetString(1490176012));
 		this.__n978826d366502e3cb71d3fd1(StringResolver.GetString(1490176000));
 	}
 

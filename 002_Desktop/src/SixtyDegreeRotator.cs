@@ -2,7 +2,7 @@ using System;
 
 internal sealed class SixtyDegreeRotator : ShapeBase {
   public SixtyDegreeRotator() {
-    tvy(StringResolver.GetString(1490171535));
+    SetProjectionName(StringResolver.GetString(1490171535));
     __n978826d366502e3cb71d3fd1(StringResolver.GetString(1490171524));
   }
 

@@ -4,7 +4,7 @@ internal sealed class SphericalProjection : DualStepSolver {
 
 	public SphericalProjection() {
 		__n978826d366502e3cb71d3fd1(StringResolver.GetString(1490177549));
-		tvy(StringResolver.GetString(1490177552));
+		SetProjectionName(StringResolver.GetString(1490177552));
 	}
 	/// <summary>
 	/// Coordinates are interleaved pairs: index 2·ll holds x or longitude, and 2·ll+1 holds y or
@@ -16,8 +16,8 @@ internal sealed class SphericalProjection : DualStepSolver {
 			int j = 2 * ll;
 			var ii = 2 * ll;
 			var jj = 2 * ll + 1;
-			dst[ii] = tvp() * src[j];
-			dst[jj] = 0.5 * MathUtil.AuthalicQ(System.Math.Sin(src[i]), tvb(), tux()) / tvp();
+			dst[ii] = ScaleFactor() * src[j];
+			dst[jj] = 0.5 * MathUtil.AuthalicQ(System.Math.Sin(src[i]), EccentricityValue(), GetOneMinusEccentricitySquared()) / ScaleFactor();
 		}
 	}
 	protected override void ApplyForwardFallback(double[] src, double[] dst, int offset, int count) {
@@ -27,9 +27,9 @@ internal sealed class SphericalProjection : DualStepSolver {
 
 			var ii = 2 * ll;
 			var jj = 2 * ll + 1;
-			dst[ii] = tvp() * src[j];
-			// Spherical form: y = sin φ / tvp().
-			dst[jj] = System.Math.Sin(src[i]) / tvp();
+			dst[ii] = ScaleFactor() * src[j];
+			// Spherical form: y = sin φ / ScaleFactor().
+			dst[jj] = System.Math.Sin(src[i]) / ScaleFactor();
 		}
 	}
 	protected override void ApplyInverseCore(double[] src, double[] dst, int offset, int count) {
@@ -39,8 +39,8 @@ internal sealed class SphericalProjection : DualStepSolver {
 
 			var ii = 2 * ll;
 			var jj = 2 * ll + 1;
-			dst[i] = MathUtil.EvaluateSineSeries(System.Math.Asin(2.0 * src[jj] * tvp() / authalicQ), seriesCoefficients);
-			dst[j] = src[ii] / tvp();
+			dst[i] = MathUtil.EvaluateSineSeries(System.Math.Asin(2.0 * src[jj] * ScaleFactor() / authalicQ), seriesCoefficients);
+			dst[j] = src[ii] / ScaleFactor();
 		}
 	}
 	protected override void ApplyInverseFallback(double[] src, double[] dst, int offset, int count) {
@@ -50,12 +50,12 @@ internal sealed class SphericalProjection : DualStepSolver {
 			double t;
 			// Scales the source y in place. Values beyond 1 by more than 1e-10 yield NaN for both
 			// outputs. Values within the tolerance clamp to ±π/2.
-			if ((t = System.Math.Abs(src[jj] *= tvp())) - 1e-10 <= 1.0) {
+			if ((t = System.Math.Abs(src[jj] *= ScaleFactor())) - 1e-10 <= 1.0) {
 				if (t >= 1.0)
 					dst[i] = src[jj] < 0.0 ? -0.5 * System.Math.PI : 0.5 * System.Math.PI;
 				else
 					dst[i] = System.Math.Asin(src[jj]);
-				dst[ii] = src[j] / tvp();
+				dst[ii] = src[j] / ScaleFactor();
 			} else
 				dst[ii] = dst[i] = double.NaN;
 		}
@@ -68,18 +68,18 @@ internal sealed class SphericalProjection : DualStepSolver {
 		else
 			phi = AngleExtensions.ToRadians(pcs.GetOptionalStandardParallel1().Value);
 		double cosPhi;
-		tvq(cosPhi = System.Math.Cos(phi));
+		AssignScaleFactor(cosPhi = System.Math.Cos(phi));
 		// A negative cos φ throws code −24.
 		if (cosPhi < 0)
 			throw new ProjectionException(-24);
-		// When tvd() is false, tvq stays cos φ and no series or authalic values are computed.
-		if (!tvd())
+		// When UsesEllipsoid() is false, AssignScaleFactor stays cos φ and no series or authalic values are computed.
+		if (!UsesEllipsoid())
 			return;
 		double t = System.Math.Sin(phi);
-		// Replaces tvq with tvp()/sqrt(1 − tvf()·sin²φ).
-		tvq(tvp()/System.Math.Sqrt(1.0 - tvf()*t*t));
-		tvc(System.Math.Sqrt(tvf()));
-		seriesCoefficients = MathUtil.ComputeSeriesCoefficients(tvf());
-		authalicQ = MathUtil.AuthalicQ(1.0, tvb(), tux());
+		// Replaces AssignScaleFactor with ScaleFactor()/sqrt(1 − EccentricitySquaredValue()·sin²φ).
+		AssignScaleFactor(ScaleFactor()/System.Math.Sqrt(1.0 - EccentricitySquaredValue()*t*t));
+		SetEccentricity(System.Math.Sqrt(EccentricitySquaredValue()));
+		seriesCoefficients = MathUtil.ComputeSeriesCoefficients(EccentricitySquaredValue());
+		authalicQ = MathUtil.AuthalicQ(1.0, EccentricityValue(), GetOneMinusEccentricitySquared());
 	}
 }

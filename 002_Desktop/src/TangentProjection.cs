@@ -9,7 +9,7 @@ internal sealed class TangentProjection : ProjectionBase
   /// </summary>
   public TangentProjection()
   {
-    this.tvy(StringResolver.GetString(1490176217));
+    this.SetProjectionName(StringResolver.GetString(1490176217));
     this.__n978826d366502e3cb71d3fd1(StringResolver.GetString(1490176238));
   }
 

@@ -19,7 +19,7 @@ internal sealed class WarpedTransform : ProjectionBase {
     /// </summary>
     private double referenceCosine;
     public WarpedTransform() {
-        this.tvy(StringResolver.GetString(1490171487));
+        this.SetProjectionName(StringResolver.GetString(1490171487));
         this.__n978826d366502e3cb71d3fd1(StringResolver.GetString(1490171475));
     }
     /// <summary>
