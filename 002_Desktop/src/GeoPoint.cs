@@ -56,10 +56,10 @@ internal sealed class GeoPoint
     public void SetName(string value) => name = value;
 
     public double GetSemiMajorAxis() => semiMajorAxis;
-    public double uyv() => semiMajorAxis;
+    public double SemiMajorAxis() => semiMajorAxis;
 
     public double GetSemiMinorAxis() => semiMinorAxis;
-    public double uyx() => semiMinorAxis;
+    public double SemiMinorAxis() => semiMinorAxis;
 
     /// <summary>
     /// e² = (a² − b²) / a².
@@ -76,7 +76,7 @@ internal sealed class GeoPoint
     /// <summary>
     /// The name as Describe appends it after the datum kind.
     /// </summary>
-    public string uym() => "_" + name;
+    public string GetNameSuffix() => "_" + name;
 
     public string BuildSignature()
     {

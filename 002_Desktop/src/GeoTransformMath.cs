@@ -200,7 +200,7 @@ internal static class GeoTransformMath
         {
             falseNorthing = target.GetFalseNorthing().Value;
         }
-        double semiMajorAxis = target.GetGeographicPart().GetGeodeticDatum().GetReference().uyv();
+        double semiMajorAxis = target.GetGeographicPart().GetGeodeticDatum().GetReference().SemiMajorAxis();
         for (int i = startIndex; i < endIndex; i++)
         {
             double longitude = xy[2 * i];
@@ -241,7 +241,7 @@ internal static class GeoTransformMath
             {
                 // Values from the projection step are in units of the semi-major axis. Example:
                 // 0.01 with an axis of 6378137, no offset and a unit of 1 gives 63781.37. A
-                // +infinity mark survives this step while uyv() and GetMetersPerUnit() are positive.
+                // +infinity mark survives this step while SemiMajorAxis() and GetMetersPerUnit() are positive.
                 xy[2 * i] = inverseUnit * (semiMajorAxis * xy[2 * i] + falseEasting);
                 xy[2 * i + 1] = inverseUnit * (semiMajorAxis * xy[2 * i + 1] + falseNorthing);
             }
@@ -274,14 +274,14 @@ internal static class GeoTransformMath
             return;
         }
         if (sourceDatum.GetKind() == targetDatum.GetKind()
-            && sourceDatum.GetReference().uyv() == targetDatum.GetReference().uyv()
+            && sourceDatum.GetReference().SemiMajorAxis() == targetDatum.GetReference().SemiMajorAxis()
             && Math.Abs(sourceDatum.GetReference().uyo() - targetDatum.GetReference().uyo()) < 5e-11)
         {
             return;
         }
-        double sourceSemiMajor = sourceDatum.GetReference().uyv();
+        double sourceSemiMajor = sourceDatum.GetReference().SemiMajorAxis();
         double sourceEccentricity = sourceDatum.GetReference().uyo();
-        double targetSemiMajor = targetDatum.GetReference().uyv();
+        double targetSemiMajor = targetDatum.GetReference().SemiMajorAxis();
         double targetEccentricity = targetDatum.GetReference().uyo();
         // Scratch heights, one slot per x,y pair. The caller's z stays null and the heights
         // computed here are dropped.
@@ -294,12 +294,12 @@ internal static class GeoTransformMath
         if (sourceDatum.GetKind() == ParamKind2.GridShift)
         {
             GridShiftApplier.ydh(source.GetGeographicPart().GetGeodeticDatum().GetNames(), false, xy, startIndex, endIndex);
-            sourceSemiMajor = wgs84.uyv();
+            sourceSemiMajor = wgs84.SemiMajorAxis();
             sourceEccentricity = wgs84.uyo();
         }
         if (targetDatum.GetKind() == ParamKind2.GridShift)
         {
-            targetSemiMajor = wgs84.uyv();
+            targetSemiMajor = wgs84.SemiMajorAxis();
             targetEccentricity = wgs84.uyo();
         }
         // The earth-centred round trip runs only when the ellipsoids differ or either side has
@@ -345,7 +345,7 @@ internal static class GeoTransformMath
             unit = source.GetUnit().GetMetersPerUnit();
         }
         double latitudeFactor = 1D - source.GetGeographicPart().GetGeodeticDatum().GetReference().uyo();
-        double inverseSemiMajor = 1D / source.GetGeographicPart().GetGeodeticDatum().GetReference().uyv();
+        double inverseSemiMajor = 1D / source.GetGeographicPart().GetGeodeticDatum().GetReference().SemiMajorAxis();
         double falseEasting = 0D;
         if (source.GetFalseEasting().HasValue)
         {

@@ -67,8 +67,8 @@ internal abstract class ProjectionBase
     public void __n68f5b5ded1f491b9034d137c(ResourceHandle2 info)
     {
         GeoPoint spheroid = info.GetGeographicPart().GetGeodeticDatum().GetReference();
-        SetSemiMajorAxis(spheroid.uyv());
-        SetInverseSemiMajorAxis(1 / spheroid.uyv());
+        SetSemiMajorAxis(spheroid.SemiMajorAxis());
+        SetInverseSemiMajorAxis(1 / spheroid.SemiMajorAxis());
         SetEccentricitySquared(spheroid.uyo());
         SetEccentricity(Math.Sqrt(spheroid.uyo()));
         UseCoreSolver(spheroid.uyo() != 0);

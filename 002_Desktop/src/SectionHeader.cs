@@ -39,7 +39,7 @@ internal sealed partial class SectionHeader : RandomizableObject, ILocatable
 
     /// <summary>
     /// A key listed in GetKeyText takes precedence, and the reference text is then not appended.
-    /// Otherwise the kind text is followed by GetReference().uym(). Unspecified and Identity add no
+    /// Otherwise the kind text is followed by GetReference().GetNameSuffix(). Unspecified and Identity add no
     /// text of their own.
     /// </summary>
     public string Describe()
@@ -92,7 +92,7 @@ internal sealed partial class SectionHeader : RandomizableObject, ILocatable
                     throw new ArgumentOutOfRangeException("kind");
                 }
             }
-            return text + GetReference().uym();
+            return text + GetReference().GetNameSuffix();
         }
         return string.Format("(procedure_{0})", GetKeyText());
     }
@@ -111,11 +111,11 @@ internal sealed partial class SectionHeader : RandomizableObject, ILocatable
         {
             return true;
         }
-        if (reference.uyv() != other.GetReference().uyv())
+        if (reference.SemiMajorAxis() != other.GetReference().SemiMajorAxis())
         {
             return false;
         }
-        if (reference.uyx() != other.GetReference().uyx())
+        if (reference.SemiMinorAxis() != other.GetReference().SemiMinorAxis())
         {
             return false;
         }
