@@ -13,13 +13,13 @@ internal static class AppState
     public static bool IsClosing;
 
     // Turns off the custom frame handling and host resizes; nothing sets it in this build.
-    public static bool veq;
+    public static bool DisableCustomFrame;
 
     // Private browsing: the visit history records nothing; nothing sets it in this build.
     public static bool IsPrivate;
 
     // Index of the display adapter the Direct3D device is created on (0: the first).
-    public static int vel;
+    public static int AdapterIndex;
     // Start flags carried in each diagnostics report; nothing sets them in this build.
     public static bool StartupOption1, StartupOption2, StartupOption3;
 
@@ -30,7 +30,7 @@ internal static class AppState
     }
 
     // Ends the program once an installed update has been started in its place.
-    public static void vez()
+    public static void ExitAfterUpdate()
     {
         Application.Exit();
     }

@@ -285,7 +285,7 @@ public abstract class AppUpdater
                         // Fixed pauses of 2000 ms before and 500 ms after this call, without
                         // blocking the thread.
                         await Task.Delay(2000);
-                        AppState.vez();
+                        AppState.ExitAfterUpdate();
                         await Task.Delay(500);
 
                         return new UpdateResult();

@@ -114,7 +114,7 @@ public class CustomFrameForm : Form
 
 	protected override unsafe void WndProc(ref Message m)
 	{
-		if (AppState.veq)
+		if (AppState.DisableCustomFrame)
 		{
 			base.WndProc(ref m);
 			return;

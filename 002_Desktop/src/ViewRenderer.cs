@@ -238,7 +238,7 @@ public sealed class ViewRenderer
 		{
 			try
 			{
-				device = new GraphicsDevice(AppState.vel, message => System.Windows.Forms.MessageBox.Show(message), DeviceCreationFlags.None, null, null, ShouldUseD3D11On12);
+				device = new GraphicsDevice(AppState.AdapterIndex, message => System.Windows.Forms.MessageBox.Show(message), DeviceCreationFlags.None, null, null, ShouldUseD3D11On12);
 				if (onCreated != null)
 				{
 					onCreated(false);
@@ -275,8 +275,8 @@ public sealed class ViewRenderer
 
 	public void OnHostResized(object sender, EventArgs eventArgs)
 	{
-		// Resize events are ignored while AppState.veq is set.
-		if (AppState.veq)
+		// Resize events are ignored while AppState.DisableCustomFrame is set.
+		if (AppState.DisableCustomFrame)
 		{
 			return;
 		}
@@ -522,8 +522,8 @@ public sealed class ViewRenderer
 			}
 			catch (Exception)
 			{
-				// When AppState.veq is set, a failed resize skips this frame instead of throwing.
-				if (AppState.veq)
+				// When AppState.DisableCustomFrame is set, a failed resize skips this frame instead of throwing.
+				if (AppState.DisableCustomFrame)
 				{
 					return;
 				}
