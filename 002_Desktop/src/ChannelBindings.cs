@@ -41,12 +41,12 @@ internal sealed class ChannelBindings : ReflectiveModel
         GlowChannel.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329982));
         MaskChannel.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329982));
 
-        MainChannel.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490296363));
-        AuxChannel.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490296363));
-        DepthChannel.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490312118));
-        NormalChannel.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490312118));
-        ColorChannel.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490333443));
-        GlowChannel.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490333443));
-        MaskChannel.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490333443));
+        MainChannel.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490296363));
+        AuxChannel.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490296363));
+        DepthChannel.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490312118));
+        NormalChannel.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490312118));
+        ColorChannel.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490333443));
+        GlowChannel.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490333443));
+        MaskChannel.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490333443));
     }
 }

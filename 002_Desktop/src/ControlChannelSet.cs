@@ -96,7 +96,7 @@ internal sealed class ControlChannelSet : ReflectiveModel
 
 		for (int i = 0; i < channels.Length; i++)
 		{
-			channels[i].GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(FormatIds[i]));
+			channels[i].GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(FormatIds[i]));
 		}
 	}
 }

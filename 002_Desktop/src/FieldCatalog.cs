@@ -172,7 +172,7 @@ internal sealed class FieldCatalog : ReflectiveModel
         column.GetGeographicPart().SetSystemName(StringResolver.GetString(labelId));
         // The description is attached one level deeper than the label, on the object returned by
         // GetGeographicPart().GetGeodeticDatum().
-        column.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(descriptionId));
+        column.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(descriptionId));
         return column;
     }
 }

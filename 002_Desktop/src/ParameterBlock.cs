@@ -78,17 +78,17 @@ internal sealed class ParameterBlock : ReflectiveModel {
         this.Control11.GetGeographicPart().SetSystemName(StringResolver.GetString(1490305458));
         // The second shared property goes one level deeper through GetGeodeticDatum() and is again identical
         // for all eleven, so these lines rely on GetGeographicPart() returning an object whose GetGeodeticDatum() result
-        // accepts vla().
-        this.Control01.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
-        this.Control02.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
-        this.Control03.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
-        this.Control04.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
-        this.Control05.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
-        this.Control06.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
-        this.Control07.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
-        this.Control08.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
-        this.Control09.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
-        this.Control10.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
-        this.Control11.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
+        // accepts SetDatumName().
+        this.Control01.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337401));
+        this.Control02.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337401));
+        this.Control03.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337401));
+        this.Control04.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337401));
+        this.Control05.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337401));
+        this.Control06.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337401));
+        this.Control07.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337401));
+        this.Control08.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337401));
+        this.Control09.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337401));
+        this.Control10.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337401));
+        this.Control11.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337401));
     }
 }

@@ -72,20 +72,20 @@ internal sealed class ParameterSet2 : ReflectiveModel {
 
 		// The grouping mirrors the block above. Keep both blocks consistent when adding or moving
 		// a parameter.
-		FalseEasting.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337309));
-		FalseNorthing.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337309));
-		CentralMeridian.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337309));
-		LatitudeOrigin.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337309));
-		ScaleFactor.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337309));
-		Zone.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
-		Hemisphere.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
-		Datum.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490479878));
-		Ellipsoid.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490479878));
-		ProjectionName.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
-		Units.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
-		Epoch.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
-		Precision.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
-		Extent.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
-		Tolerance.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337401));
+		FalseEasting.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337309));
+		FalseNorthing.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337309));
+		CentralMeridian.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337309));
+		LatitudeOrigin.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337309));
+		ScaleFactor.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337309));
+		Zone.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337401));
+		Hemisphere.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337401));
+		Datum.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490479878));
+		Ellipsoid.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490479878));
+		ProjectionName.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337401));
+		Units.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337401));
+		Epoch.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337401));
+		Precision.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337401));
+		Extent.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337401));
+		Tolerance.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337401));
 	}
 }

@@ -19,15 +19,15 @@ internal sealed class PlotStyles : ReflectiveModel
     this.SecondaryStyle.AssignName(StringResolver.GetString(1490292117));
     this.TertiaryStyle.AssignName(StringResolver.GetString(1490292150));
     this.QuaternaryStyle.AssignName(StringResolver.GetString(1490292049));
-    // Every style gets the same SetSystemName and vla values, so changing one resource string changes all
+    // Every style gets the same SetSystemName and SetDatumName values, so changing one resource string changes all
     // four together.
     this.PrimaryStyle.GetGeographicPart().SetSystemName(StringResolver.GetString(1490295676));
     this.SecondaryStyle.GetGeographicPart().SetSystemName(StringResolver.GetString(1490295676));
     this.TertiaryStyle.GetGeographicPart().SetSystemName(StringResolver.GetString(1490295676));
     this.QuaternaryStyle.GetGeographicPart().SetSystemName(StringResolver.GetString(1490295676));
-    this.PrimaryStyle.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-    this.SecondaryStyle.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-    this.TertiaryStyle.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-    this.QuaternaryStyle.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
+    this.PrimaryStyle.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+    this.SecondaryStyle.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+    this.TertiaryStyle.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+    this.QuaternaryStyle.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
   }
 }

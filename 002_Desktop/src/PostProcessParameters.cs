@@ -87,7 +87,7 @@ internal sealed class PostProcessParameters : ReflectiveModel
 
         for (int i = 0; i < inputs.Length; i++)
         {
-            inputs[i].GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(DetailIds[i]));
+            inputs[i].GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(DetailIds[i]));
         }
     }
 

@@ -1,6 +1,6 @@
 /// <summary>
 /// Holds 45 handles that are each set up in four passes in the constructor: create, AssignName, GetGeographicPart().SetSystemName,
-/// then GetGeographicPart().GetGeodeticDatum().vla.
+/// then GetGeographicPart().GetGeodeticDatum().SetDatumName.
 /// </summary>
 internal sealed class ResourceSet : ReflectiveModel
 {
@@ -33,7 +33,7 @@ internal sealed class ResourceSet : ReflectiveModel
 	
 	/// <summary>
 	/// Resource22 to Resource32 are created from the same string ids as Resource02 to Resource12.
-	/// They differ only in their AssignName ids and in the SetSystemName and vla ids of their group.
+	/// They differ only in their AssignName ids and in the SetSystemName and SetDatumName ids of their group.
 	/// </summary>
 	public readonly ResourceHandle2 Resource22;
 	public readonly ResourceHandle2 Resource23;
@@ -107,7 +107,7 @@ internal sealed class ResourceSet : ReflectiveModel
 		Resource31 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490438590), null, -1);
 		Resource32 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490438524), null, -1);
 		
-		// Resource33 and Resource34 have their own creation ids but share the SetSystemName and vla ids of
+		// Resource33 and Resource34 have their own creation ids but share the SetSystemName and SetDatumName ids of
 		// the Resource35 to Resource45 group.
 		Resource33 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490433306), null, -1);
 		Resource34 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490433242), null, -1);
@@ -206,7 +206,7 @@ internal sealed class ResourceSet : ReflectiveModel
 		Resource21.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329112));
 		
 		// This is the only group whose SetSystemName id differs from both neighbours. Moving a handle in or
-		// out of Resource22 to Resource32 changes its SetSystemName and vla ids together.
+		// out of Resource22 to Resource32 changes its SetSystemName and SetDatumName ids together.
 		Resource22.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329150));
 		Resource23.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329150));
 		Resource24.GetGeographicPart().SetSystemName(StringResolver.GetString(1490329150));
@@ -235,57 +235,57 @@ internal sealed class ResourceSet : ReflectiveModel
 		
 		Resource45.GetGeographicPart().SetSystemName(StringResolver.GetString(1490328037));
 		
-		// The vla ids follow the same three groups as SetSystemName. Each call goes through GetGeographicPart().GetGeodeticDatum() on
+		// The SetDatumName ids follow the same three groups as SetSystemName. Each call goes through GetGeographicPart().GetGeodeticDatum() on
 		// the same handle as the matching SetSystemName line.
-		Resource01.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
-		Resource02.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
-		Resource03.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
-		Resource04.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
-		Resource05.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
-		Resource06.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
-		Resource07.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
-		Resource08.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
-		Resource09.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
-		Resource10.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
-		Resource11.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
-		Resource12.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
-		Resource13.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
-		Resource14.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
-		Resource15.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
+		Resource01.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327971));
+		Resource02.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327971));
+		Resource03.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327971));
+		Resource04.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327971));
+		Resource05.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327971));
+		Resource06.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327971));
+		Resource07.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327971));
+		Resource08.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327971));
+		Resource09.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327971));
+		Resource10.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327971));
+		Resource11.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327971));
+		Resource12.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327971));
+		Resource13.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327971));
+		Resource14.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327971));
+		Resource15.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327971));
 		
-		Resource16.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
-		Resource17.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
-		Resource18.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
-		Resource19.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
-		Resource20.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
-		Resource21.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327971));
+		Resource16.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327971));
+		Resource17.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327971));
+		Resource18.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327971));
+		Resource19.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327971));
+		Resource20.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327971));
+		Resource21.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327971));
 		
-		Resource22.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327883));
-		Resource23.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327883));
-		Resource24.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327883));
-		Resource25.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327883));
-		Resource26.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327883));
-		Resource27.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327883));
-		Resource28.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327883));
-		Resource29.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327883));
-		Resource30.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327883));
-		Resource31.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327883));
-		Resource32.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327883));
+		Resource22.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327883));
+		Resource23.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327883));
+		Resource24.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327883));
+		Resource25.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327883));
+		Resource26.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327883));
+		Resource27.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327883));
+		Resource28.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327883));
+		Resource29.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327883));
+		Resource30.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327883));
+		Resource31.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327883));
+		Resource32.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327883));
 		
-		Resource33.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327926));
-		Resource34.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327926));
+		Resource33.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327926));
+		Resource34.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327926));
 		
-		Resource35.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327926));
-		Resource36.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327926));
-		Resource37.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327926));
-		Resource38.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327926));
-		Resource39.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327926));
-		Resource40.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327926));
-		Resource41.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327926));
-		Resource42.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327926));
-		Resource43.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327926));
-		Resource44.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327926));
+		Resource35.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327926));
+		Resource36.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327926));
+		Resource37.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327926));
+		Resource38.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327926));
+		Resource39.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327926));
+		Resource40.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327926));
+		Resource41.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327926));
+		Resource42.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327926));
+		Resource43.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327926));
+		Resource44.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327926));
 		
-		Resource45.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490327926));
+		Resource45.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490327926));
 	}
 }

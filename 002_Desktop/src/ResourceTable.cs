@@ -435,11 +435,11 @@ internal sealed class ResourceTable : ReflectiveModel
         // uses one fixed id for every entry, so all 123 entries get the same value.
         foreach (ResourceHandle2 entry in entries)
         {
-            // The chain GetGeographicPart().GetGeodeticDatum().vla(...) dereferences each intermediate result. If any link in
+            // The chain GetGeographicPart().GetGeodeticDatum().SetDatumName(...) dereferences each intermediate result. If any link in
             // that chain returned null, this loop would throw partway through. Entries later in
             // the array would then not get this setting, even though the earlier loop already
             // reached all of them.
-            entry.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337309));
+            entry.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337309));
         }
     }
 }

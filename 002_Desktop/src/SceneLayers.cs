@@ -1,6 +1,6 @@
 /// <summary>
 /// Registers the fixed set of scene layers. Layers left unnamed share the same resolver key, and
-/// Layer33 gets no name, path or vla setting.
+/// Layer33 gets no name, path or SetDatumName setting.
 /// </summary>
 internal sealed class SceneLayers : ReflectiveModel
 {
@@ -153,40 +153,40 @@ internal sealed class SceneLayers : ReflectiveModel
         Layer34.GetGeographicPart().SetSystemName(StringResolver.GetString(1490295676));
         Layer35.GetGeographicPart().SetSystemName(StringResolver.GetString(1490295676));
         Layer32.GetGeographicPart().SetSystemName(StringResolver.GetString(1490295676));
-        Layer01.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        Layer02.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        Layer03.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        Layer04.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        Layer05.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        Layer06.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        Layer07.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        Layer08.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        Layer09.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        Layer10.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        Layer11.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        Layer12.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        Layer13.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        Layer14.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        Layer15.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        Layer16.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        Layer17.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        Layer18.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        Layer19.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        Layer20.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        Layer21.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        Layer22.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        Layer23.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        Layer24.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        Layer25.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        Layer26.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        Layer27.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        // Layer28 is again the odd one out for vla.
-        Layer28.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490295979));
-        Layer29.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        Layer30.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        Layer31.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        Layer34.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        Layer35.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        Layer32.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
+        Layer01.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        Layer02.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        Layer03.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        Layer04.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        Layer05.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        Layer06.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        Layer07.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        Layer08.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        Layer09.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        Layer10.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        Layer11.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        Layer12.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        Layer13.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        Layer14.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        Layer15.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        Layer16.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        Layer17.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        Layer18.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        Layer19.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        Layer20.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        Layer21.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        Layer22.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        Layer23.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        Layer24.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        Layer25.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        Layer26.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        Layer27.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        // Layer28 is again the odd one out for SetDatumName.
+        Layer28.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490295979));
+        Layer29.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        Layer30.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        Layer31.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        Layer34.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        Layer35.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        Layer32.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
     }
 }

@@ -5,8 +5,8 @@ internal sealed partial class SectionHeader
 {
     public string GetName() => GetLabel();
     public void SetName(string value) => SetLabel(value);
-    public void vla(string value) => SetLabel(value);
-    private void vlm(string value) => SetLabel(value);
+    public void SetDatumName(string value) => SetLabel(value);
+    private void SetInitialName(string value) => SetLabel(value);
 
     public GeoPoint GetEllipsoid() => GetReference();
 }

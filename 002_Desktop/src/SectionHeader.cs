@@ -21,7 +21,7 @@ internal sealed partial class SectionHeader : RandomizableObject, ILocatable
 
     public SectionHeader(string name) : this()
     {
-        vlm(name);
+        SetInitialName(name);
     }
 
     /// <summary>

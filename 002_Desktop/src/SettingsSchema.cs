@@ -77,22 +77,22 @@ internal sealed class SettingsSchema : ReflectiveModel
         SettingNode16.GetGeographicPart().SetSystemName(StringResolver.GetString(1490295676));
         SettingNode17.GetGeographicPart().SetSystemName(StringResolver.GetString(1490295676));
 
-        SettingNode1.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        SettingNode2.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        SettingNode3.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        SettingNode4.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        SettingNode5.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        SettingNode6.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490332407));
-        SettingNode7.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490332396));
-        SettingNode8.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        SettingNode9.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        SettingNode10.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        SettingNode11.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        SettingNode12.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        SettingNode13.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        SettingNode14.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        SettingNode15.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        SettingNode16.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        SettingNode17.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
+        SettingNode1.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        SettingNode2.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        SettingNode3.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        SettingNode4.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        SettingNode5.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        SettingNode6.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490332407));
+        SettingNode7.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490332396));
+        SettingNode8.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        SettingNode9.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        SettingNode10.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        SettingNode11.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        SettingNode12.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        SettingNode13.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        SettingNode14.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        SettingNode15.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        SettingNode16.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        SettingNode17.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
     }
 }

@@ -33,7 +33,7 @@ internal sealed class ShaderBindings : ReflectiveModel
 
     /// <summary>
     /// The fields are readonly, so every setup step has to happen here. Each slot goes through four
-    /// passes in this order: creation with FromProj4String, then AssignName, then GetGeographicPart().SetSystemName, then GetGeographicPart().GetGeodeticDatum().vla.
+    /// passes in this order: creation with FromProj4String, then AssignName, then GetGeographicPart().SetSystemName, then GetGeographicPart().GetGeodeticDatum().SetDatumName.
     /// Every slot is created before any slot is configured.
     /// </summary>
     public ShaderBindings()
@@ -119,30 +119,30 @@ internal sealed class ShaderBindings : ReflectiveModel
         this.ParameterSlot25.GetGeographicPart().SetSystemName(StringResolver.GetString(1490325642));
         // Uses the same grouping as the previous pass (01 to 06, 07 to 09, 10 to 14, 15 to 25).
         // Moving a slot to another group means changing it in both passes.
-        this.ParameterSlot01.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490328584));
-        this.ParameterSlot02.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490328584));
-        this.ParameterSlot04.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490328584));
-        this.ParameterSlot05.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490328584));
-        this.ParameterSlot03.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490328584));
-        this.ParameterSlot06.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490328584));
-        this.ParameterSlot07.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490328593));
-        this.ParameterSlot08.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490328593));
-        this.ParameterSlot09.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490328593));
-        this.ParameterSlot10.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490328634));
-        this.ParameterSlot11.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490328634));
-        this.ParameterSlot12.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490328634));
-        this.ParameterSlot13.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490328634));
-        this.ParameterSlot14.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490328634));
-        this.ParameterSlot15.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490329539));
-        this.ParameterSlot17.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490329539));
-        this.ParameterSlot18.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490329539));
-        this.ParameterSlot16.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490329539));
-        this.ParameterSlot19.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490329539));
-        this.ParameterSlot20.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490329539));
-        this.ParameterSlot21.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490329539));
-        this.ParameterSlot22.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490329539));
-        this.ParameterSlot23.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490329539));
-        this.ParameterSlot24.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490329539));
-        this.ParameterSlot25.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490329539));
+        this.ParameterSlot01.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490328584));
+        this.ParameterSlot02.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490328584));
+        this.ParameterSlot04.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490328584));
+        this.ParameterSlot05.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490328584));
+        this.ParameterSlot03.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490328584));
+        this.ParameterSlot06.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490328584));
+        this.ParameterSlot07.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490328593));
+        this.ParameterSlot08.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490328593));
+        this.ParameterSlot09.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490328593));
+        this.ParameterSlot10.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490328634));
+        this.ParameterSlot11.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490328634));
+        this.ParameterSlot12.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490328634));
+        this.ParameterSlot13.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490328634));
+        this.ParameterSlot14.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490328634));
+        this.ParameterSlot15.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490329539));
+        this.ParameterSlot17.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490329539));
+        this.ParameterSlot18.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490329539));
+        this.ParameterSlot16.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490329539));
+        this.ParameterSlot19.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490329539));
+        this.ParameterSlot20.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490329539));
+        this.ParameterSlot21.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490329539));
+        this.ParameterSlot22.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490329539));
+        this.ParameterSlot23.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490329539));
+        this.ParameterSlot24.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490329539));
+        this.ParameterSlot25.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490329539));
     }
 }

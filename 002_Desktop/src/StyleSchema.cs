@@ -43,15 +43,15 @@ internal sealed class StyleSchema : ReflectiveModel
         WidthProperty.GetGeographicPart().SetSystemName(StringResolver.GetString(1490295676));
         HeightProperty.GetGeographicPart().SetSystemName(StringResolver.GetString(1490295676));
 
-        // Likewise each entry receives one shared string through GetGeodeticDatum and vla; keep these lists in
+        // Likewise each entry receives one shared string through GetGeodeticDatum and SetDatumName; keep these lists in
         // step when adding a property.
-        TitleProperty.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        SubtitleProperty.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        ValueProperty.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        UnitProperty.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        ColorProperty.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        WidthProperty.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
-        HeightProperty.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490337368));
+        TitleProperty.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        SubtitleProperty.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        ValueProperty.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        UnitProperty.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        ColorProperty.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        WidthProperty.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
+        HeightProperty.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490337368));
     }
 }
 

@@ -182,7 +182,7 @@ internal sealed class TerrainParameters : ReflectiveModel
 
         foreach (ResourceHandle2 parameter in parameters)
         {
-            parameter.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490329175));
+            parameter.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490329175));
         }
     }
 

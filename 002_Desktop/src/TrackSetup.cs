@@ -14,8 +14,8 @@ internal sealed class TrackSetup : ReflectiveModel {
 		this.primaryTrack.GetGeographicPart().SetSystemName(StringResolver.GetString(1490299435));
 		this.secondaryTrack.GetGeographicPart().SetSystemName(StringResolver.GetString(1490299435));
 		this.tertiaryTrack.GetGeographicPart().SetSystemName(StringResolver.GetString(1490299435));
-		this.primaryTrack.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490293786));
-		this.secondaryTrack.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490293786));
-		this.tertiaryTrack.GetGeographicPart().GetGeodeticDatum().vla(StringResolver.GetString(1490293786));
+		this.primaryTrack.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490293786));
+		this.secondaryTrack.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490293786));
+		this.tertiaryTrack.GetGeographicPart().GetGeodeticDatum().SetDatumName(StringResolver.GetString(1490293786));
 	}
 }
