@@ -543,7 +543,7 @@ internal sealed partial class ClashDetector
                                     {
                                         ModelDumpWriter.WriteModelDump(directory, bundle);
                                         ModelDumpWriter.WriteIndexList(directory, i, array);
-                                        ModelDumpWriter.vzt(directory, i, startOffsetOnP, passContext.Workspace.GetScratchBuffer(), array, subArrayFromChunks, num4, bundle);
+                                        ModelDumpWriter.WriteChunkBoxes(directory, i, startOffsetOnP, passContext.Workspace.GetScratchBuffer(), array, subArrayFromChunks, num4, bundle);
                                     }
                                     int num13 = 500000;
                                     SplitIntoTiles(passContext.State.PairBase, num5, num13, array, out var indexBuffs, out var containers, out var heads);

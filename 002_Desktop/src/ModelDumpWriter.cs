@@ -127,7 +127,7 @@ static class ModelDumpWriter
     /// Writes chunk n's boxes as the box pass left them in the scratch buffer (nine floats a row,
     /// boxCount rows), each row followed by the triangle counts of its pair (counts, two a pair).
     /// </summary>
-    public static void vzt(string b, int n, int boxCount, ID3D11Buffer boxes, int[] counts, int[] offsets, int h, ArrayBundle bd)
+    public static void WriteChunkBoxes(string b, int n, int boxCount, ID3D11Buffer boxes, int[] counts, int[] offsets, int h, ArrayBundle bd)
     {
         var values = GraphicsDevice.Context11.ReadBuffer<float>(boxes, boxes.Description.ByteWidth / 4);
         using (var writer = new StreamWriter(Path.Combine(b, string.Format(StringResolver.GetString(1490417569), nameof(boxes), n))))
