@@ -302,17 +302,17 @@ public sealed class ShaderLibrary<T0, T1, T2> where T0 : System.Enum, System.ICo
             {
                 string inLoadedIncludeFile = null;
 
-                using (System.IO.Stream inStream = kvp.xno.GetManifestResourceStream(kvp.xnp))
+                using (System.IO.Stream inStream = kvp.xno.GetManifestResourceStream(kvp.ResourceName))
                 {
                     if (inStream == null)
                     {
-                        throw new System.Exception(StringResolver.GetString(1490173071) + kvp.xnp + StringResolver.GetString(1490173080));
+                        throw new System.Exception(StringResolver.GetString(1490173071) + kvp.ResourceName + StringResolver.GetString(1490173080));
                     }
 
                     inLoadedIncludeFile = new System.IO.StreamReader(inStream).ReadToEnd();
                 }
 
-                string inIncludeFile = kvp.xnp;
+                string inIncludeFile = kvp.ResourceName;
                 // The key is the text after the second-to-last dot, lowercased; for example
                 // A.B.common.hlsl becomes common.hlsl, which is matched against the include file
                 // name.

@@ -6,11 +6,11 @@
 public sealed class ShaderMacro2
 {
     public readonly System.Reflection.Assembly xno;
-    public readonly string xnp;
+    public readonly string ResourceName;
 
     public ShaderMacro2(string fileName)
     {
         xno = typeof(ShaderMacro2).Assembly;
-        xnp = xno.GetName().Name + "." + fileName;
+        ResourceName = xno.GetName().Name + "." + fileName;
     }
 }
