@@ -23,35 +23,35 @@ public sealed class RenderStateTracker : IDisposable
 	private ID3D11SamplerState sampler;
 
 	/// <summary>
-	/// True when the scene texture has to be drawn into the output (xoh) rather than copied or
+	/// True when the scene texture has to be drawn into the output (DrawFullScreenQuad) rather than copied or
 	/// resolved: its format is not the output's R8G8B8A8.
 	/// </summary>
-	public bool xnq;
+	public bool MustDrawSceneTexture;
 
 	/// <summary>The scene targets were made anew with this description.</summary>
-	public void xob(Texture2DDescription sceneDescription)
+	public void OnSceneTargetsCreated(Texture2DDescription sceneDescription)
 	{
 		description = sceneDescription;
-		xnq = sceneDescription.Format != Format.R8G8B8A8_UNorm;
-		xoc();
+		MustDrawSceneTexture = sceneDescription.Format != Format.R8G8B8A8_UNorm;
+		ForgetBoundTargets();
 	}
 
-	/// <summary>Forgets the bound targets, so the next xoe binds them.</summary>
-	public void xoc()
+	/// <summary>Forgets the bound targets, so the next BindSceneTargets binds them.</summary>
+	public void ForgetBoundTargets()
 	{
 		boundDepth = null;
 		boundTarget = null;
 	}
 
-	/// <summary>The frame starts over: the targets are unbound until the next xoe.</summary>
-	public void xod()
+	/// <summary>The frame starts over: the targets are unbound until the next BindSceneTargets.</summary>
+	public void UnbindTargets()
 	{
-		xoc();
+		ForgetBoundTargets();
 		GraphicsDevice.Context11.OMSetRenderTargets((ID3D11RenderTargetView)null, null);
 	}
 
 	/// <summary>Binds the scene targets with a viewport of the scene size, unless they are bound.</summary>
-	public void xoe(ID3D11DepthStencilView depth, ID3D11RenderTargetView target)
+	public void BindSceneTargets(ID3D11DepthStencilView depth, ID3D11RenderTargetView target)
 	{
 		if (depth == boundDepth && target == boundTarget)
 		{
@@ -64,7 +64,7 @@ public sealed class RenderStateTracker : IDisposable
 	}
 
 	/// <summary>Draws texture over the bound target as a full-screen quad.</summary>
-	public void xoh(ID3D11Texture2D texture)
+	public void DrawFullScreenQuad(ID3D11Texture2D texture)
 	{
 		if (texture != source)
 		{

@@ -371,7 +371,7 @@ public sealed class ViewRenderer
 				sceneTexture = GraphicsDevice.Device11.CreateTexture2D(texture2DDescription);
 				sceneTargetView = GraphicsDevice.Device11.CreateRenderTargetView(sceneTexture);
 				renderTargets = new RenderTargetSet(scaledWidth, scaledHeight, texture2DDescription.SampleDescription);
-				stateTracker.xob(texture2DDescription);
+				stateTracker.OnSceneTargetsCreated(texture2DDescription);
 				// Every renderable must learn the new size and sample count before the next frame
 				// draws into these targets.
 				foreach (RenderableEntry item in renderables)
@@ -563,12 +563,12 @@ public sealed class ViewRenderer
 			direct.RenderUnsupported(source, targetView);
 			return;
 		}
-		if (stateTracker.xnq)
+		if (stateTracker.MustDrawSceneTexture)
 		{
 			GraphicsDevice.Context11.ClearRenderTargetView(targetView, ClearColor);
 			GraphicsDevice.Context11.OMSetRenderTargets(targetView);
 			GraphicsDevice.Context11.RSSetViewport(0f, 0f, width, height);
-			stateTracker.xoh(source);
+			stateTracker.DrawFullScreenQuad(source);
 			return;
 		}
 		// Skips the copy for the 1x1 placeholder target (1 + 1 is not greater than 2).
@@ -613,8 +613,8 @@ public sealed class ViewRenderer
 		ID3D11RenderTargetView captureView = GraphicsDevice.Device11.CreateRenderTargetView(captureTexture);
 		int count = captureDescription.SampleDescription.Count;
 		RenderTargetSet captureTargets = new RenderTargetSet(width, height, renderTargets.GetSampleDescription());
-		stateTracker.xob(captureDescription);
-		stateTracker.xoc();
+		stateTracker.OnSceneTargetsCreated(captureDescription);
+		stateTracker.ForgetBoundTargets();
 		captureTargets.ClearDepth();
 		GraphicsDevice.Context11.ClearRenderTargetView(captureView, ClearColor);
 		// Swaps the fields that BindTargets and ClearSceneTarget read, so callbacks made through
@@ -668,7 +668,7 @@ public sealed class ViewRenderer
 		{
 			renderable.SetFrameSize(sceneTexture.Description.Width, sceneTexture.Description.Height, count);
 		}
-		stateTracker.xob(sceneTexture.Description);
+		stateTracker.OnSceneTargetsCreated(sceneTexture.Description);
 		GraphicsDevice.Context11.OMSetRenderTargets(backBufferView);
 		GraphicsDevice.Context11.RSSetViewport(0f, 0f, GetRenderSize().czy, GetRenderSize().czz);
 		// Output is tightly packed RGBA, width * 4 bytes per row. Example: 100x50 gives 20000
@@ -764,7 +764,7 @@ public sealed class ViewRenderer
 				entry.index = 0;
 				entry.isQueued = false;
 			}
-			owner.stateTracker.xod();
+			owner.stateTracker.UnbindTargets();
 		}
 
 		/// <summary>
@@ -780,12 +780,12 @@ public sealed class ViewRenderer
 				entry.isInitialized = entry.isQueued = false;
 			}
 			owner.ClearSceneTarget();
-			owner.stateTracker.xod();
+			owner.stateTracker.UnbindTargets();
 		}
 
 		public override void BindTargets()
 		{
-			owner.stateTracker.xoe(owner.renderTargets.GetDepthView(), owner.sceneTargetView);
+			owner.stateTracker.BindSceneTargets(owner.renderTargets.GetDepthView(), owner.sceneTargetView);
 		}
 
 		public override bool AllInitialized()
