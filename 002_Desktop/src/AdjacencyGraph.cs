@@ -1,8 +1,8 @@
 public struct AdjacencyGraph {
-public int[] xqb;
-public int[] xqc;
-public short[] xqd;
-public float[] xqe;
+public int[] RowStarts;
+public int[] NeighborIds;
+public short[] EdgeWeights;
+public float[] NodeBoxes;
 public Vector3 xqf;
 public float xqg;
 }

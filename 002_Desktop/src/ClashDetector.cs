@@ -402,37 +402,37 @@ internal sealed partial class ClashDetector
         dispatchState.OnCountChanged = incrementCallback;
         dispatchState.OnCountChanged(0);
         diffOut = 0;
-        if (meshListIndices.xqc.Length == 0)
+        if (meshListIndices.NeighborIds.Length == 0)
         {
             clearanceLines = meshListIndices;
             return new AdjacencyGraph
             {
-                xqb = new int[meshListIndices.xqb.Length],
-                xqc = new int[0],
-                xqd = new short[0]
+                RowStarts = new int[meshListIndices.RowStarts.Length],
+                NeighborIds = new int[0],
+                EdgeWeights = new short[0]
             };
         }
         if (bundle.IntIndices.Length == 0)
         {
             clearanceLines = new AdjacencyGraph
             {
-                xqb = new int[meshListIndices.xqb.Length],
-                xqc = new int[0],
-                xqd = new short[0]
+                RowStarts = new int[meshListIndices.RowStarts.Length],
+                NeighborIds = new int[0],
+                EdgeWeights = new short[0]
             };
             return new AdjacencyGraph
             {
-                xqb = new int[meshListIndices.xqb.Length],
-                xqc = new int[0],
-                xqd = new short[0]
+                RowStarts = new int[meshListIndices.RowStarts.Length],
+                NeighborIds = new int[0],
+                EdgeWeights = new short[0]
             };
         }
         if (limited)
         {
             Directory.CreateDirectory(directory);
         }
-        Array.Resize(ref meshListIndices.xqb, meshListIndices.xqb.Length + 1);
-        meshListIndices.xqb[meshListIndices.xqb.Length - 1] = meshListIndices.xqc.Length;
+        Array.Resize(ref meshListIndices.RowStarts, meshListIndices.RowStarts.Length + 1);
+        meshListIndices.RowStarts[meshListIndices.RowStarts.Length - 1] = meshListIndices.NeighborIds.Length;
         List<int[]> chunkedOffsets = GetChunkedOffsets(bundle, trisPerBlock);
         int chunksTotalCount = chunkedOffsets.Count;
         try
@@ -466,7 +466,7 @@ internal sealed partial class ClashDetector
                         Dictionary<int, HashSet<int>> dictionary = new Dictionary<int, HashSet<int>>();
                         Dictionary<int, List<int>> dictionary2 = new Dictionary<int, List<int>>();
                         Dictionary<int, List<short>> dictionary3 = new Dictionary<int, List<short>>();
-                        for (int num2 = 0; num2 < meshListIndices.xqb.Length; num2++)
+                        for (int num2 = 0; num2 < meshListIndices.RowStarts.Length; num2++)
                         {
                             dictionary.Add(num2, new HashSet<int>());
                             dictionary2.Add(num2, new List<int>());
@@ -623,7 +623,7 @@ internal sealed partial class ClashDetector
                                     num6 = Math.Max(num6, 1);
                                     if (highLimitTris > 0 && diffOut > highLimitTris)
                                     {
-                                        throw new BuildException(string.Format(StringResolver.GetString(1490419357), meshListIndices.xqc.Length / 2));
+                                        throw new BuildException(string.Format(StringResolver.GetString(1490419357), meshListIndices.NeighborIds.Length / 2));
                                     }
                                 }
                                 finally
@@ -644,8 +644,8 @@ internal sealed partial class ClashDetector
                             GraphicsDevice.Context11.CSUnsetShaderResources(0, 12);
                             ProgressTracker.Update((int _k) => 0);
                         }
-                        Array.Resize(ref meshListIndices.xqb, meshListIndices.xqb.Length - 1);
-                        int num16 = meshListIndices.xqb.Length;
+                        Array.Resize(ref meshListIndices.RowStarts, meshListIndices.RowStarts.Length - 1);
+                        int num16 = meshListIndices.RowStarts.Length;
                         int[] array2 = new int[num16];
                         int[] array3 = new int[diffOut * 2];
                         short[] array4 = new short[diffOut * 2];
@@ -668,9 +668,9 @@ internal sealed partial class ClashDetector
                         clearanceLines = CsrGraph.FromAdjacency(dictionary, partIndex, num16, num3 * 2);
                         return new AdjacencyGraph
                         {
-                            xqb = array2,
-                            xqc = array3,
-                            xqd = array4
+                            RowStarts = array2,
+                            NeighborIds = array3,
+                            EdgeWeights = array4
                         };
                     }
                     finally
@@ -702,14 +702,14 @@ internal sealed partial class ClashDetector
         ParamsHolder paramsHolder = default(ParamsHolder);
         BufferHolder bufferHolder = default(BufferHolder);
         ContactMap result;
-        if (meshListIndices.xqc.Length == 0)
+        if (meshListIndices.NeighborIds.Length == 0)
         {
             result = default(ContactMap);
         }
         else
         {
-            Array.Resize(ref meshListIndices.xqb, meshListIndices.xqb.Length + 1);
-            meshListIndices.xqb[meshListIndices.xqb.Length - 1] = meshListIndices.xqc.Length;
+            Array.Resize(ref meshListIndices.RowStarts, meshListIndices.RowStarts.Length + 1);
+            meshListIndices.RowStarts[meshListIndices.RowStarts.Length - 1] = meshListIndices.NeighborIds.Length;
             int num = 500000;
             try
             {
@@ -722,7 +722,7 @@ internal sealed partial class ClashDetector
                     GeometryBuffers geometryBuffers = new GeometryBuffers(meshListIndices);
                     try
                     {
-                        MeshletBuffers meshletBuffers = new MeshletBuffers(meshListIndices.xqc.Length, num);
+                        MeshletBuffers meshletBuffers = new MeshletBuffers(meshListIndices.NeighborIds.Length, num);
                         try
                         {
                             BoxDispatcher boxDispatcher = new BoxDispatcher();
@@ -746,7 +746,7 @@ internal sealed partial class ClashDetector
                             paramsHolder.Params.PairStride = preset.GetItemCount();
                             paramsHolder.Params.Enabled = 0;
                             GraphicsDevice.Context11.CSSetShader(Kernels.GetComputeShaderByKind(ShaderKind.CSDefaultBoxSetter));
-                            int num3 = meshListIndices.xqc.Length;
+                            int num3 = meshListIndices.NeighborIds.Length;
                             paramsHolder.Params.Count = num3;
                             int num4 = (MaxDispatchGroups + 127) / 128;
                             for (int i = 0; i < ((num3 + 127) / 128 + num4 - 1) / num4; i++)
@@ -793,7 +793,7 @@ internal sealed partial class ClashDetector
                             {
                                 throw new BuildException(StringResolver.GetString(1490419242));
                             }
-                            Array.Resize(ref meshListIndices.xqb, meshListIndices.xqb.Length - 1);
+                            Array.Resize(ref meshListIndices.RowStarts, meshListIndices.RowStarts.Length - 1);
                             GraphicsDevice.Context11.CSUnsetShaderResources(0, 4);
                             GraphicsDevice.Context11.CSUnsetShaderResources(5, 3);
                             GraphicsDevice.Context11.CSUnsetUnorderedAccessViews(4, 3, -1);
@@ -878,16 +878,16 @@ internal sealed partial class ClashDetector
 
         public GeometryBuffers(AdjacencyGraph graph)
         {
-            BufferDescription offsetsDescription = new BufferDescription(graph.xqb.Length * 4, BindFlags.VertexBuffer | BindFlags.ShaderResource, ResourceUsage.Immutable);
-            BufferDescription indicesDescription = new BufferDescription(graph.xqc.Length * 4, BindFlags.VertexBuffer | BindFlags.ShaderResource, ResourceUsage.Immutable);
-            BufferDescription valuesDescription = new BufferDescription(graph.xqe.Length * 4, BindFlags.VertexBuffer | BindFlags.ShaderResource, ResourceUsage.Immutable);
+            BufferDescription offsetsDescription = new BufferDescription(graph.RowStarts.Length * 4, BindFlags.VertexBuffer | BindFlags.ShaderResource, ResourceUsage.Immutable);
+            BufferDescription indicesDescription = new BufferDescription(graph.NeighborIds.Length * 4, BindFlags.VertexBuffer | BindFlags.ShaderResource, ResourceUsage.Immutable);
+            BufferDescription valuesDescription = new BufferDescription(graph.NodeBoxes.Length * 4, BindFlags.VertexBuffer | BindFlags.ShaderResource, ResourceUsage.Immutable);
             ShaderResourceViewDescription offsetsView = new ShaderResourceViewDescription
             {
                 ViewDimension = ShaderResourceViewDimension.Buffer,
                 Format = Format.R32_SInt,
                 Buffer = new BufferShaderResourceView
                 {
-                    NumElements = graph.xqb.Length,
+                    NumElements = graph.RowStarts.Length,
                     FirstElement = 0
                 }
             };
@@ -897,7 +897,7 @@ internal sealed partial class ClashDetector
                 Format = Format.R32_SInt,
                 Buffer = new BufferShaderResourceView
                 {
-                    NumElements = graph.xqc.Length,
+                    NumElements = graph.NeighborIds.Length,
                     FirstElement = 0
                 }
             };
@@ -907,13 +907,13 @@ internal sealed partial class ClashDetector
                 Format = Format.R32_Float,
                 Buffer = new BufferShaderResourceView
                 {
-                    NumElements = graph.xqe.Length,
+                    NumElements = graph.NodeBoxes.Length,
                     FirstElement = 0
                 }
             };
-            _offsetsBuffer = D3D11BufferExtensions.CreateBuffer(GraphicsDevice.Device11, graph.xqb, offsetsDescription);
-            _indicesBuffer = D3D11BufferExtensions.CreateBuffer(GraphicsDevice.Device11, graph.xqc, indicesDescription);
-            _valuesBuffer = D3D11BufferExtensions.CreateBuffer(GraphicsDevice.Device11, graph.xqe, valuesDescription);
+            _offsetsBuffer = D3D11BufferExtensions.CreateBuffer(GraphicsDevice.Device11, graph.RowStarts, offsetsDescription);
+            _indicesBuffer = D3D11BufferExtensions.CreateBuffer(GraphicsDevice.Device11, graph.NeighborIds, indicesDescription);
+            _valuesBuffer = D3D11BufferExtensions.CreateBuffer(GraphicsDevice.Device11, graph.NodeBoxes, valuesDescription);
             IndexView = GraphicsDevice.Device11.CreateShaderResourceView(_offsetsBuffer, offsetsView);
             PairView = GraphicsDevice.Device11.CreateShaderResourceView(_indicesBuffer, indicesView);
             FloatView = GraphicsDevice.Device11.CreateShaderResourceView(_valuesBuffer, valuesView);

@@ -111,9 +111,9 @@ public sealed partial class CollisionSolver
         IsIdle = false;
         CurrentResult = new AdjacencyGraph
         {
-            xqb = new int[0],
-            xqc = new int[0],
-            xqd = new short[0]
+            RowStarts = new int[0],
+            NeighborIds = new int[0],
+            EdgeWeights = new short[0]
         };
         try
         {
@@ -124,7 +124,7 @@ public sealed partial class CollisionSolver
             RunSolve(e, token, p);
 
             token.ThrowIfCancellationRequested();
-            if (Result.Value.xqc.Length == 0)
+            if (Result.Value.NeighborIds.Length == 0)
             {
                 return;
             }
@@ -135,7 +135,7 @@ public sealed partial class CollisionSolver
             var weight = (short)(e.Threshold * 2000f);
             var filtered = CsrGraph.FilterAdjacency(Result.Value, e.Bits, e.Mask, weight, ToPairSet(b), 0u, e.IsMarked);
 
-            if (filtered.xqc.Length == 0)
+            if (filtered.NeighborIds.Length == 0)
             {
                 return;
             }
@@ -144,9 +144,9 @@ public sealed partial class CollisionSolver
 
             var empty = new AdjacencyGraph
             {
-                xqb = new int[filtered.xqb.Length],
-                xqc = new int[0],
-                xqd = new short[0]
+                RowStarts = new int[filtered.RowStarts.Length],
+                NeighborIds = new int[0],
+                EdgeWeights = new short[0]
             };
             var known = empty;
 
@@ -156,13 +156,13 @@ public sealed partial class CollisionSolver
                 // them as known, so only the remaining pairs are checked again.
                 known = History.Prune(ref filtered, weight, e.IsMarked);
             }
-            if (filtered.xqc.Length == 0)
+            if (filtered.NeighborIds.Length == 0)
             {
                 CurrentResult = known;
                 return;
             }
 
-            p(e.IsMarked ? ProgressStage.DetectingExpanded : ProgressStage.Detecting, string.Format(StringResolver.GetString(1490418765), known.xqc.Length / 2, filtered.xqc.Length / 2));
+            p(e.IsMarked ? ProgressStage.DetectingExpanded : ProgressStage.Detecting, string.Format(StringResolver.GetString(1490418765), known.NeighborIds.Length / 2, filtered.NeighborIds.Length / 2));
             token.ThrowIfCancellationRequested();
 
             // When IsMarked is set the distance is negated, and the expanded graph is built with
@@ -172,7 +172,7 @@ public sealed partial class CollisionSolver
             token.ThrowIfCancellationRequested();
 
             ArrayBundle bundle = CsrGraph.ExtractPairs(filtered, contacts, weight, out long _, out int sourceCount, out AdjacencyGraph direct);
-            int totalPairs = known.xqc.Length / 2 + direct.xqc.Length / 2;
+            int totalPairs = known.NeighborIds.Length / 2 + direct.NeighborIds.Length / 2;
             Action<int> report = v => p(e.IsMarked ? ProgressStage.DetectingExpanded : ProgressStage.Detecting,
                 string.Format(StringResolver.GetString(1490418765), v + totalPairs, sourceCount + totalPairs));
             token.ThrowIfCancellationRequested();
@@ -203,11 +203,11 @@ public sealed partial class CollisionSolver
                 {
                     History = new CsrMatrix();
                 }
-                if (detected.xqc.Length != 0)
+                if (detected.NeighborIds.Length != 0)
                 {
                     History.MergeWeights(detected, weight, e.IsMarked);
                 }
-                if (merged.xqc.Length != 0)
+                if (merged.NeighborIds.Length != 0)
                 {
                     History.MergeWeights(merged, (short)-weight, e.IsMarked);
                 }
@@ -215,7 +215,7 @@ public sealed partial class CollisionSolver
 
             // Pairs pruned from History were not checked again, so they are merged back in here
             // for the result to stay complete.
-            if (known.xqc.Length != 0)
+            if (known.NeighborIds.Length != 0)
             {
                 detected = CsrGraph.Union(known, detected);
             }
@@ -248,8 +248,8 @@ public sealed partial class CollisionSolver
         {
             CurrentResult = new AdjacencyGraph
             {
-                xqc = new int[0],
-                xqb = new int[0]
+                NeighborIds = new int[0],
+                RowStarts = new int[0]
             };
             return new int[0];
         }
@@ -297,16 +297,16 @@ public sealed partial class CollisionSolver
                 // Runs with c true, so these batch runs neither read nor write History.
                 RunAndExtract(a, item, (stage, message) => { }, count, b, c, true);
 
-                if (!CurrentResult.HasValue || CurrentResult.Value.xqc.Length == 0)
+                if (!CurrentResult.HasValue || CurrentResult.Value.NeighborIds.Length == 0)
                     continue;
 
                 var start = 0;
-                for (int i = 0; i < CurrentResult.Value.xqb.Length; i++)
+                for (int i = 0; i < CurrentResult.Value.RowStarts.Length; i++)
                 {
                     var row = i;
-                    var end = i < CurrentResult.Value.xqb.Length - 1
-                        ? CurrentResult.Value.xqb[i + 1]
-                        : CurrentResult.Value.xqc.Length;
+                    var end = i < CurrentResult.Value.RowStarts.Length - 1
+                        ? CurrentResult.Value.RowStarts[i + 1]
+                        : CurrentResult.Value.NeighborIds.Length;
 
                     for (int m = 0; m < e.Count; m++)
                     {
@@ -316,7 +316,7 @@ public sealed partial class CollisionSolver
                         {
                             for (int k = start; k < end; k++)
                             {
-                                var other = CurrentResult.Value.xqc[k];
+                                var other = CurrentResult.Value.NeighborIds[k];
                                 // EdgeFlags persist on the fingerprint across groups, so the
                                 // TryGetValue check keeps a pair from being added twice.
                                 if (IsPairActive(row, other, e[m].Bits, e[m].Mask) && !e[m].EdgeFlags.TryGetValue((row, other), out _))
@@ -384,23 +384,23 @@ public sealed partial class CollisionSolver
 
     public void BuildSortedPairs(uint[] a, uint[] e)
     {
-        if (!CurrentResult.HasValue || CurrentResult.Value.xqc.Length == 0)
+        if (!CurrentResult.HasValue || CurrentResult.Value.NeighborIds.Length == 0)
         {
             SortedPairs = new List<(int, int)>();
             return;
         }
 
         var counts = new List<(int, int)>();
-        for (int i = 0; i < Math.Min(CurrentResult.Value.xqb.Length, a.Length); i++)
+        for (int i = 0; i < Math.Min(CurrentResult.Value.RowStarts.Length, a.Length); i++)
         {
             if (a[i] == 0)
             {
                 continue;
             }
-            var start = CurrentResult.Value.xqb[i];
-            var end = i < CurrentResult.Value.xqb.Length - 1
-                ? CurrentResult.Value.xqb[i + 1]
-                : CurrentResult.Value.xqc.Length;
+            var start = CurrentResult.Value.RowStarts[i];
+            var end = i < CurrentResult.Value.RowStarts.Length - 1
+                ? CurrentResult.Value.RowStarts[i + 1]
+                : CurrentResult.Value.NeighborIds.Length;
             if (end - start == 0)
             {
                 continue;
@@ -408,7 +408,7 @@ public sealed partial class CollisionSolver
             var count = 0;
             for (int k = start; k < end; k++)
             {
-                if (IsPairActive(i, CurrentResult.Value.xqc[k], a, e) && CurrentResult.Value.xqd[k] > 0)
+                if (IsPairActive(i, CurrentResult.Value.NeighborIds[k], a, e) && CurrentResult.Value.EdgeWeights[k] > 0)
                 {
                     count++;
                 }
@@ -438,7 +438,7 @@ public sealed partial class CollisionSolver
         };
         // An empty result comes back when there is no graph, the start row is beyond the last row,
         // or no states are given.
-        if (CurrentResult == null || CurrentResult.Value.xqc.Length == 0 || start >= CurrentResult.Value.xqb.Length || states == null)
+        if (CurrentResult == null || CurrentResult.Value.NeighborIds.Length == 0 || start >= CurrentResult.Value.RowStarts.Length || states == null)
         {
             return result;
         }
@@ -448,13 +448,13 @@ public sealed partial class CollisionSolver
         // 添加去重哈希集，成对模型会从不同方向的一级索引中添加，需排除
         hashs = new Dictionary<(int, int), bool>();
         var r = new List<int>();
-        var s1 = CurrentResult.Value.xqb[start];
-        for (i = start; i < CurrentResult.Value.xqb.Length; i++)
+        var s1 = CurrentResult.Value.RowStarts[start];
+        for (i = start; i < CurrentResult.Value.RowStarts.Length; i++)
         {
             // 达到期望数量时结束
             if (n >= count) break;
 
-            var end = i < CurrentResult.Value.xqb.Length - 1 ? CurrentResult.Value.xqb[i + 1] : CurrentResult.Value.xqc.Length;
+            var end = i < CurrentResult.Value.RowStarts.Length - 1 ? CurrentResult.Value.RowStarts[i + 1] : CurrentResult.Value.NeighborIds.Length;
 
             // Only rows whose state holds this exact value are listed. Other rows still advance s1
             // to their end.
@@ -466,9 +466,9 @@ public sealed partial class CollisionSolver
                     // non-positive weights, so a page can return fewer pairs than count.
                     if (n++ >= count) break;
 
-                    var other = CurrentResult.Value.xqc[j];
+                    var other = CurrentResult.Value.NeighborIds[j];
 
-                    if (CurrentResult.Value.xqd[j] > 0 && !hashs.TryGetValue((i, other), out _)
+                    if (CurrentResult.Value.EdgeWeights[j] > 0 && !hashs.TryGetValue((i, other), out _)
                         && !hashs.TryGetValue((other, i), out _)
                         )
                     {
@@ -491,7 +491,7 @@ public sealed partial class CollisionSolver
     public CollisionInfo GetCollisionsForRow(int start, int count)
     {
         int i;
-        if (CurrentResult == null || CurrentResult.Value.xqc.Length == 0)
+        if (CurrentResult == null || CurrentResult.Value.NeighborIds.Length == 0)
         {
             return new CollisionInfo { Collisions = [], TotalCount = 0 };
         }
@@ -499,24 +499,24 @@ public sealed partial class CollisionSolver
         var result = new List<int>();
 
         // start must be a valid row index. Unlike GetCollisionsAt, nothing here checks its range.
-        var parent_v1 = CurrentResult.Value.xqb[start];
+        var parent_v1 = CurrentResult.Value.RowStarts[start];
         int parent_v2;
-        if (start < CurrentResult.Value.xqb.Length - 1)
+        if (start < CurrentResult.Value.RowStarts.Length - 1)
         {
-            parent_v2 = CurrentResult.Value.xqb[start + 1];
+            parent_v2 = CurrentResult.Value.RowStarts[start + 1];
         }
         else
         {
-            parent_v2 = CurrentResult.Value.xqc.Length;
+            parent_v2 = CurrentResult.Value.NeighborIds.Length;
         }
 
         for (i = parent_v1; i < parent_v2; i++)
         {
             if (result.Count >= count) break;
 
-            if (CurrentResult.Value.xqd[i] > 0)
+            if (CurrentResult.Value.EdgeWeights[i] > 0)
             {
-                result.Add(CurrentResult.Value.xqc[i]);
+                result.Add(CurrentResult.Value.NeighborIds[i]);
             }
         }
 
@@ -580,7 +580,7 @@ public sealed partial class CollisionSolver
 
     private void ComputeValidFlags(string a, AdjacencyGraph e)
     {
-        ValidFlags = new bool[e.xqb.Length];
+        ValidFlags = new bool[e.RowStarts.Length];
 
         string source = Path.Combine(workingDirectory, StringResolver.GetString(1490398278));
         string target = Path.Combine(a, PathHelper.ComputeUrlToken(source)) + StringResolver.GetString(1490416607);
@@ -592,16 +592,16 @@ public sealed partial class CollisionSolver
             Size = bounds.GetExtent().ToFloatVector(),
             Angle = 0f
         };
-        // xqe hold 7 floats per node: position x, y, z, size x, y, z, and angle. A node is valid
+        // NodeBoxes hold 7 floats per node: position x, y, z, size x, y, z, and angle. A node is valid
         // when its box touches or overlaps the manifest bounds, that is, the distance is at most
         // 0.
-        for (int i = 0; i < e.xqe.Length / 7; i++)
+        for (int i = 0; i < e.NodeBoxes.Length / 7; i++)
         {
             RotatedBox box = new()
             {
-                Position = new Vector3((double)e.xqe[i * 7], (double)e.xqe[i * 7 + 1], (double)e.xqe[i * 7 + 2]),
-                Size = new Vector34(e.xqe[i * 7 + 3], e.xqe[i * 7 + 4], e.xqe[i * 7 + 5]),
-                Angle = e.xqe[i * 7 + 6]
+                Position = new Vector3((double)e.NodeBoxes[i * 7], (double)e.NodeBoxes[i * 7 + 1], (double)e.NodeBoxes[i * 7 + 2]),
+                Size = new Vector34(e.NodeBoxes[i * 7 + 3], e.NodeBoxes[i * 7 + 4], e.NodeBoxes[i * 7 + 5]),
+                Angle = e.NodeBoxes[i * 7 + 6]
             };
             ValidFlags[i] = GeometryMath.ComputeDistance(reference, box, 0d) <= 0d;
         }

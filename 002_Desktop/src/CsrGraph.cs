@@ -1,49 +1,49 @@
 /// <summary>
-/// Compressed sparse row graph: xqb holds each node's row start, xqc the neighbour ids and xqd the
-/// edge weights; a row ends at the next start, and the last row ends at xqc.Length.
+/// Compressed sparse row graph: RowStarts holds each node's row start, NeighborIds the neighbour ids and EdgeWeights the
+/// edge weights; a row ends at the next start, and the last row ends at NeighborIds.Length.
 /// </summary>
 internal sealed class CsrGraph {
 	private AdjacencyGraph graph;
 
 	public CsrGraph() {
 		this.graph = new AdjacencyGraph {
-			xqb = new int[0],
-			xqc = new int[0],
-			xqd = new short[0],
-			xqe = new float[0],
+			RowStarts = new int[0],
+			NeighborIds = new int[0],
+			EdgeWeights = new short[0],
+			NodeBoxes = new float[0],
 			xqf = default(Vector3)
 		};
 	}
 
 	/// <summary>
-	/// Deep-copies xqb, xqc and xqd so that edits do not reach the source, while xqe, xqf and xqg
+	/// Deep-copies RowStarts, NeighborIds and EdgeWeights so that edits do not reach the source, while NodeBoxes, xqf and xqg
 	/// stay shared with it.
 	/// </summary>
 	public CsrGraph(AdjacencyGraph source) {
 		this.graph = new AdjacencyGraph {
-			xqb = new int[source.xqb.Length],
-			xqc = new int[source.xqc.Length],
-			xqd = new short[source.xqd.Length],
-			xqe = source.xqe,
+			RowStarts = new int[source.RowStarts.Length],
+			NeighborIds = new int[source.NeighborIds.Length],
+			EdgeWeights = new short[source.EdgeWeights.Length],
+			NodeBoxes = source.NodeBoxes,
 			xqf = source.xqf,
 			xqg = source.xqg
 		};
-		int nodeCount = this.graph.xqb.Length;
+		int nodeCount = this.graph.RowStarts.Length;
 		int start = 0;
-		// xqb[0] stays 0 from the new array, so only the offsets from index 1 onward are copied.
+		// RowStarts[0] stays 0 from the new array, so only the offsets from index 1 onward are copied.
 		for (int i = 0; i < nodeCount; i++) {
 			int next;
 			if (i < nodeCount - 1) {
-				int offset = source.xqb[i + 1];
-				this.graph.xqb[i + 1] = offset;
+				int offset = source.RowStarts[i + 1];
+				this.graph.RowStarts[i + 1] = offset;
 				next = offset;
 			} else {
-				next = source.xqc.Length;
+				next = source.NeighborIds.Length;
 			}
 			int end = next;
 			for (int k = start; k < end; k++) {
-				this.graph.xqc[k] = source.xqc[k];
-				this.graph.xqd[k] = source.xqd[k];
+				this.graph.NeighborIds[k] = source.NeighborIds[k];
+				this.graph.EdgeWeights[k] = source.EdgeWeights[k];
 			}
 			start = end;
 		}
@@ -80,19 +80,19 @@ internal sealed class CsrGraph {
 	/// Graphs with different node counts cannot be merged, and the result is then an empty graph.
 	/// </summary>
 	public static AdjacencyGraph Union(AdjacencyGraph first, AdjacencyGraph second) {
-		if (first.xqb.Length != second.xqb.Length) {
+		if (first.RowStarts.Length != second.RowStarts.Length) {
 			return new AdjacencyGraph {
-				xqb = new int[0],
-				xqc = new int[0],
-				xqd = new short[0]
+				RowStarts = new int[0],
+				NeighborIds = new int[0],
+				EdgeWeights = new short[0]
 			};
 		}
-		int nodeCount = first.xqb.Length;
-		int capacity = first.xqc.Length + second.xqc.Length;
+		int nodeCount = first.RowStarts.Length;
+		int capacity = first.NeighborIds.Length + second.NeighborIds.Length;
 		AdjacencyGraph result = new AdjacencyGraph {
-			xqb = new int[first.xqb.Length],
-			xqc = new int[capacity],
-			xqd = new short[capacity]
+			RowStarts = new int[first.RowStarts.Length],
+			NeighborIds = new int[capacity],
+			EdgeWeights = new short[capacity]
 		};
 		int firstStart = 0;
 		int secondStart = 0;
@@ -100,40 +100,40 @@ internal sealed class CsrGraph {
 		for (int i = 0; i < nodeCount; i++) {
 			int firstEnd;
 			int secondEnd;
-			if (i < first.xqb.Length - 1) {
-				firstEnd = first.xqb[i + 1];
-				secondEnd = second.xqb[i + 1];
+			if (i < first.RowStarts.Length - 1) {
+				firstEnd = first.RowStarts[i + 1];
+				secondEnd = second.RowStarts[i + 1];
 			} else {
-				firstEnd = first.xqc.Length;
-				secondEnd = second.xqc.Length;
+				firstEnd = first.NeighborIds.Length;
+				secondEnd = second.NeighborIds.Length;
 			}
 			// Zero-weight edges are dropped, and where both graphs hold the same neighbour, the
 			// weight from the second graph wins.
 			System.Collections.Generic.Dictionary<int, short> merged = new System.Collections.Generic.Dictionary<int, short>();
 			for (int k = firstStart; k < firstEnd; k++) {
-				if (first.xqd[k] != 0) {
-					merged[first.xqc[k]] = first.xqd[k];
+				if (first.EdgeWeights[k] != 0) {
+					merged[first.NeighborIds[k]] = first.EdgeWeights[k];
 				}
 			}
 			for (int l = secondStart; l < secondEnd; l++) {
-				if (second.xqd[l] != 0) {
-					merged[second.xqc[l]] = second.xqd[l];
+				if (second.EdgeWeights[l] != 0) {
+					merged[second.NeighborIds[l]] = second.EdgeWeights[l];
 				}
 			}
 			foreach (int neighbor in merged.Keys) {
-				result.xqc[count] = neighbor;
-				result.xqd[count++] = merged[neighbor];
+				result.NeighborIds[count] = neighbor;
+				result.EdgeWeights[count++] = merged[neighbor];
 			}
 			if (i < nodeCount - 1) {
-				result.xqb[i + 1] = count;
+				result.RowStarts[i + 1] = count;
 			}
 			firstStart = firstEnd;
 			secondStart = secondEnd;
 		}
 		// Capacity was the sum of both edge counts, so the arrays are trimmed to the edges
 		// actually written.
-		System.Array.Resize<int>(ref result.xqc, count);
-		System.Array.Resize<short>(ref result.xqd, count);
+		System.Array.Resize<int>(ref result.NeighborIds, count);
+		System.Array.Resize<short>(ref result.EdgeWeights, count);
 		return result;
 	}
 
@@ -145,12 +145,12 @@ internal sealed class CsrGraph {
 	public static int[] MarkEdges(AdjacencyGraph source, int count, short threshold, bool withinRange, bool[] excluded) {
 		int[] marks = new int[count];
 		int start = 0;
-		for (int i = 0; i < source.xqb.Length; i++) {
+		for (int i = 0; i < source.RowStarts.Length; i++) {
 			int end;
-			if (i < source.xqb.Length - 1) {
-				end = source.xqb[i + 1];
+			if (i < source.RowStarts.Length - 1) {
+				end = source.RowStarts[i + 1];
 			} else {
-				end = source.xqc.Length;
+				end = source.NeighborIds.Length;
 			}
 			// A node marked -1 here is overwritten with 1 if any of its own edges qualify, or any
 			// edge that reaches it from another node.
@@ -159,8 +159,8 @@ internal sealed class CsrGraph {
 			}
 			int j = start;
 			while (j < end) {
-				int neighbor = source.xqc[j];
-				short weight = source.xqd[j];
+				int neighbor = source.NeighborIds[j];
+				short weight = source.EdgeWeights[j];
 				bool flag;
 				if (withinRange) {
 					flag = weight > 0 && weight <= threshold;
@@ -183,30 +183,30 @@ internal sealed class CsrGraph {
 	public static AdjacencyGraph FilterAdjacency(AdjacencyGraph source, uint[] sourceGroups, uint[] targetGroups, short minWeight, System.Collections.Generic.Dictionary<System.ValueTuple<int, int>, bool> excludedPairs, uint group, bool keepAll) {
 		// Each kept edge is written into both endpoint rows, so the edge capacity is doubled.
 		AdjacencyGraph result = new AdjacencyGraph {
-			xqb = new int[source.xqb.Length],
-			xqc = new int[source.xqc.Length * 2],
-			xqd = new short[source.xqd.Length * 2],
-			xqe = source.xqe,
+			RowStarts = new int[source.RowStarts.Length],
+			NeighborIds = new int[source.NeighborIds.Length * 2],
+			EdgeWeights = new short[source.EdgeWeights.Length * 2],
+			NodeBoxes = source.NodeBoxes,
 			xqf = source.xqf
 		};
 		System.Collections.Generic.Dictionary<int, System.Collections.Generic.List<int>> neighbors = new System.Collections.Generic.Dictionary<int, System.Collections.Generic.List<int>>();
 		System.Collections.Generic.Dictionary<int, System.Collections.Generic.List<short>> weights = new System.Collections.Generic.Dictionary<int, System.Collections.Generic.List<short>>();
-		for (int i = 0; i < source.xqb.Length; i++) {
+		for (int i = 0; i < source.RowStarts.Length; i++) {
 			neighbors.Add(i, new System.Collections.Generic.List<int>());
 			weights.Add(i, new System.Collections.Generic.List<short>());
 		}
 		int start = 0;
-		for (int j = 0; j < source.xqb.Length; j++) {
+		for (int j = 0; j < source.RowStarts.Length; j++) {
 			int node = j;
 			int next;
-			if (j < source.xqb.Length - 1) {
-				next = source.xqb[j + 1];
+			if (j < source.RowStarts.Length - 1) {
+				next = source.RowStarts[j + 1];
 			} else {
-				next = source.xqc.Length;
+				next = source.NeighborIds.Length;
 			}
 			int end = next;
 			for (int k = start; k < end; k++) {
-				int neighbor = source.xqc[k];
+				int neighbor = source.NeighborIds[k];
 				bool ignored;
 				// An exclusion matches in either direction; only the presence of the key counts,
 				// not its value.
@@ -217,7 +217,7 @@ internal sealed class CsrGraph {
 				if (sourceGroups != null && targetGroups != null && !((sourceGroups[node] != group && targetGroups[neighbor] != group) || (sourceGroups[neighbor] != group && targetGroups[node] != group))) {
 					continue;
 				}
-				if (!keepAll && source.xqd[k] <= minWeight) {
+				if (!keepAll && source.EdgeWeights[k] <= minWeight) {
 					continue;
 				}
 				// Only the node < neighbor direction is processed, and it is mirrored below, so an
@@ -227,24 +227,24 @@ internal sealed class CsrGraph {
 				}
 				neighbors[neighbor].Add(node);
 				neighbors[node].Add(neighbor);
-				weights[neighbor].Add(source.xqd[k]);
-				weights[node].Add(source.xqd[k]);
+				weights[neighbor].Add(source.EdgeWeights[k]);
+				weights[node].Add(source.EdgeWeights[k]);
 			}
 			start = end;
 		}
 		int offset = 0;
-		for (int l = 0; l < source.xqb.Length; l++) {
-			if (l < source.xqb.Length - 1) {
-				result.xqb[l + 1] = neighbors[l].Count + offset;
+		for (int l = 0; l < source.RowStarts.Length; l++) {
+			if (l < source.RowStarts.Length - 1) {
+				result.RowStarts[l + 1] = neighbors[l].Count + offset;
 			}
 			for (int m = 0; m < neighbors[l].Count; m++) {
-				result.xqc[offset + m] = neighbors[l][m];
-				result.xqd[offset + m] = weights[l][m];
+				result.NeighborIds[offset + m] = neighbors[l][m];
+				result.EdgeWeights[offset + m] = weights[l][m];
 			}
 			offset += neighbors[l].Count;
 		}
-		System.Array.Resize<int>(ref result.xqc, offset);
-		System.Array.Resize<short>(ref result.xqd, offset);
+		System.Array.Resize<int>(ref result.NeighborIds, offset);
+		System.Array.Resize<short>(ref result.EdgeWeights, offset);
 		return result;
 	}
 
@@ -254,22 +254,22 @@ internal sealed class CsrGraph {
 	/// </summary>
 	public static AdjacencyGraph FromAdjacency(System.Collections.Generic.Dictionary<int, System.Collections.Generic.HashSet<int>> adjacency, short weight, int nodeCount, int edgeCount) {
 		AdjacencyGraph result = default(AdjacencyGraph);
-		result.xqb = new int[nodeCount];
-		result.xqc = new int[edgeCount];
-		result.xqd = new short[edgeCount];
+		result.RowStarts = new int[nodeCount];
+		result.NeighborIds = new int[edgeCount];
+		result.EdgeWeights = new short[edgeCount];
 		int offset = 0;
 		int i;
-		for (i = 0; i < result.xqb.Length; i++) {
-			if (i < result.xqb.Length - 1) {
-				result.xqb[i + 1] = adjacency[i].Count + offset;
+		for (i = 0; i < result.RowStarts.Length; i++) {
+			if (i < result.RowStarts.Length - 1) {
+				result.RowStarts[i + 1] = adjacency[i].Count + offset;
 			}
 			int index = 0;
 			using (System.Collections.Generic.HashSet<int>.Enumerator enumerator = adjacency[i].GetEnumerator()) {
 				while (enumerator.MoveNext()) {
 					int neighbor = enumerator.Current;
-					result.xqc[offset + index] = neighbor;
+					result.NeighborIds[offset + index] = neighbor;
 					// The cast wraps when weight is short.MinValue.
-					result.xqd[offset + index] = (short)(-weight);
+					result.EdgeWeights[offset + index] = (short)(-weight);
 					index++;
 				}
 			}
@@ -284,13 +284,13 @@ internal sealed class CsrGraph {
 	/// KeyNotFoundException.
 	/// </summary>
 	public static ArrayBundle ExtractPairs(AdjacencyGraph source, ContactMap contacts, short weight, out long totalProduct, out int pairCount, out AdjacencyGraph remaining) {
-		if (source.xqc.Length == 0) {
+		if (source.NeighborIds.Length == 0) {
 			totalProduct = 0L;
 			pairCount = 0;
 			remaining = new AdjacencyGraph {
-				xqb = new int[source.xqb.Length],
-				xqc = new int[0],
-				xqd = new short[0]
+				RowStarts = new int[source.RowStarts.Length],
+				NeighborIds = new int[0],
+				EdgeWeights = new short[0]
 			};
 			return new ArrayBundle {
 				ShortValues = new short[0],
@@ -304,23 +304,23 @@ internal sealed class CsrGraph {
 		totalProduct = 0L;
 		int pairs = 0;
 		System.Collections.Generic.Dictionary<int, System.Collections.Generic.HashSet<int>> pending = new System.Collections.Generic.Dictionary<int, System.Collections.Generic.HashSet<int>>();
-		for (int i = 0; i < source.xqb.Length; i++) {
+		for (int i = 0; i < source.RowStarts.Length; i++) {
 			pending.Add(i, new System.Collections.Generic.HashSet<int>());
 		}
 		System.Collections.Generic.Dictionary<System.Tuple<int, int>, int> counts = new System.Collections.Generic.Dictionary<System.Tuple<int, int>, int>();
 		System.Collections.Generic.Dictionary<System.Tuple<int, int>, BoundingBox2> boxes = new System.Collections.Generic.Dictionary<System.Tuple<int, int>, BoundingBox2>();
-		for (int j = 0; j < source.xqb.Length; j++) {
+		for (int j = 0; j < source.RowStarts.Length; j++) {
 			int node = j;
-			int rowStart = source.xqb[j];
+			int rowStart = source.RowStarts[j];
 			int rowEnd;
-			if (j < source.xqb.Length - 1) {
-				rowEnd = source.xqb[j + 1];
+			if (j < source.RowStarts.Length - 1) {
+				rowEnd = source.RowStarts[j + 1];
 			} else {
-				rowEnd = source.xqc.Length;
+				rowEnd = source.NeighborIds.Length;
 			}
 			int k = rowStart;
 			while (k < rowEnd) {
-				int neighbor = source.xqc[k];
+				int neighbor = source.NeighborIds[k];
 				int contactCount = contacts.ContactCounts[k];
 				BoundingBox2 box = new BoundingBox2(new Vector3(contacts.ContactBoxes[k * 6], contacts.ContactBoxes[k * 6 + 1], contacts.ContactBoxes[k * 6 + 2]), new Vector3(contacts.ContactBoxes[k * 6 + 3], contacts.ContactBoxes[k * 6 + 4], contacts.ContactBoxes[k * 6 + 5]));
 				System.Tuple<int, int> key = new System.Tuple<int, int>(node, neighbor);
@@ -344,29 +344,29 @@ internal sealed class CsrGraph {
 			}
 		}
 		int edgeCount = System.Linq.Enumerable.Sum<System.Collections.Generic.KeyValuePair<int, System.Collections.Generic.HashSet<int>>>(pending, (System.Collections.Generic.KeyValuePair<int, System.Collections.Generic.HashSet<int>> pair) => pair.Value.Count);
-		remaining = CsrGraph.FromAdjacency(pending, weight, source.xqb.Length, edgeCount);
+		remaining = CsrGraph.FromAdjacency(pending, weight, source.RowStarts.Length, edgeCount);
 		int[] pairCounts = new int[pairs * 2];
 		int[] endpoints = new int[pairs * 2];
 		short[] pairWeights = new short[pairs];
-		int[] edgeSlots = new int[source.xqc.Length];
+		int[] edgeSlots = new int[source.NeighborIds.Length];
 		float[] bounds = new float[pairs * 2 * 6];
 		for (int l = 0; l < edgeSlots.Length; l++) {
 			edgeSlots[l] = -1;
 		}
 		System.Collections.Generic.Dictionary<System.Tuple<int, int>, int> slots = new System.Collections.Generic.Dictionary<System.Tuple<int, int>, int>();
 		int pairOffset = 0;
-		for (int m = 0; m < source.xqb.Length; m++) {
+		for (int m = 0; m < source.RowStarts.Length; m++) {
 			int node = m;
-			int rowStart = source.xqb[m];
+			int rowStart = source.RowStarts[m];
 			int rowEnd;
-			if (m < source.xqb.Length - 1) {
-				rowEnd = source.xqb[m + 1];
+			if (m < source.RowStarts.Length - 1) {
+				rowEnd = source.RowStarts[m + 1];
 			} else {
-				rowEnd = source.xqc.Length;
+				rowEnd = source.NeighborIds.Length;
 			}
 			int added = 0;
 			for (int n = rowStart; n < rowEnd; n++) {
-				int neighbor = source.xqc[n];
+				int neighbor = source.NeighborIds[n];
 				System.Tuple<int, int> key = new System.Tuple<int, int>(node, neighbor);
 				System.Tuple<int, int> reverseKey = new System.Tuple<int, int>(neighbor, node);
 				int forwardCount = counts[key];
@@ -400,7 +400,7 @@ internal sealed class CsrGraph {
 						bounds[(pairIndex * 2 + 1) * 6 + 5] = (float)forwardBox.Max.Z;
 						endpoints[pairIndex * 2] = node;
 						endpoints[pairIndex * 2 + 1] = neighbor;
-						pairWeights[pairOffset + added] = source.xqd[n];
+						pairWeights[pairOffset + added] = source.EdgeWeights[n];
 						added++;
 						// This product is computed in int before being widened, so large counts
 						// overflow.

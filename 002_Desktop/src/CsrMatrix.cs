@@ -33,7 +33,7 @@ public sealed class CsrMatrix
             }
             if (!target.TryGetValue(row, out var list))
                 target[row] = list = new List<(int, short)>();
-            list.Add((column, target == known ? value : source.xqd[k]));
+            list.Add((column, target == known ? value : source.EdgeWeights[k]));
         });
         graph = ToGraph(open, graph);
         return ToGraph(known, graph);
@@ -41,12 +41,12 @@ public sealed class CsrMatrix
 
     private static AdjacencyGraph ToGraph(Dictionary<int, List<(int, short)>> rows, AdjacencyGraph shape)
     {
-        var result = new AdjacencyGraph { xqb = new int[shape.xqb.Length], xqe = shape.xqe, xqf = shape.xqf, xqg = shape.xqg };
+        var result = new AdjacencyGraph { RowStarts = new int[shape.RowStarts.Length], NodeBoxes = shape.NodeBoxes, xqf = shape.xqf, xqg = shape.xqg };
         var columns = new List<int>();
         var weights = new List<short>();
-        for (int i = 0; i < result.xqb.Length; i++)
+        for (int i = 0; i < result.RowStarts.Length; i++)
         {
-            result.xqb[i] = columns.Count;
+            result.RowStarts[i] = columns.Count;
             if (rows.TryGetValue(i, out var list))
             {
                 foreach (var (column, value) in list)
@@ -56,18 +56,18 @@ public sealed class CsrMatrix
                 }
             }
         }
-        result.xqc = columns.ToArray();
-        result.xqd = weights.ToArray();
+        result.NeighborIds = columns.ToArray();
+        result.EdgeWeights = weights.ToArray();
         return result;
     }
 
     private static void ForEachEdge(AdjacencyGraph graph, System.Action<int, int, int> visit)
     {
-        for (int i = 0; i < graph.xqb.Length; i++)
+        for (int i = 0; i < graph.RowStarts.Length; i++)
         {
-            int end = i < graph.xqb.Length - 1 ? graph.xqb[i + 1] : graph.xqc.Length;
-            for (int k = graph.xqb[i]; k < end; k++)
-                visit(i, graph.xqc[k], k);
+            int end = i < graph.RowStarts.Length - 1 ? graph.RowStarts[i + 1] : graph.NeighborIds.Length;
+            for (int k = graph.RowStarts[i]; k < end; k++)
+                visit(i, graph.NeighborIds[k], k);
         }
     }
 }

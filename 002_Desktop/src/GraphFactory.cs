@@ -25,23 +25,23 @@ public sealed class GraphFactory
             int j;
             int i;
             var tmp = new AdjacencyGraph();
-            tmp.xqb = new int[a.NodeCount];
-            tmp.xqc = new int[a.NeighborCount];
-            tmp.xqd = new short[a.NeighborCount];
+            tmp.RowStarts = new int[a.NodeCount];
+            tmp.NeighborIds = new int[a.NeighborCount];
+            tmp.EdgeWeights = new short[a.NeighborCount];
             var ret = tmp;
 
             var idxElementStart = 0;
             for (i = 0; i < a.NodeCount; i++)
             {
                 idxElementStart += a.Offsets[i];
-                ret.xqb[i] = idxElementStart;
+                ret.RowStarts[i] = idxElementStart;
             }
             var idxElementEnd = 0;
             for (j = 0; j < a.NeighborCount; j++)
             {
                 idxElementEnd += a.Offsets[a.NodeCount + j];
-                ret.xqc[j] = idxElementEnd;
-                ret.xqd[j] = (short) a.Weights[j];
+                ret.NeighborIds[j] = idxElementEnd;
+                ret.EdgeWeights[j] = (short) a.Weights[j];
             }
             return ret;
         }
@@ -51,27 +51,27 @@ public sealed class GraphFactory
             int j;
             int i;
             var tmp = new AdjacencyGraph();
-            tmp.xqb = new int[NodeCount];
-            tmp.xqc = new int[NeighborCount];
-            tmp.xqd = new short[NeighborCount];
+            tmp.RowStarts = new int[NodeCount];
+            tmp.NeighborIds = new int[NeighborCount];
+            tmp.EdgeWeights = new short[NeighborCount];
             var ret = tmp;
 
-            // xqb and xqc hold running totals. Offsets [2,3,1,4] with NodeCount 2 and
-            // NeighborCount 2 gives xqb [2,5] and xqc [1,5].
+            // RowStarts and NeighborIds hold running totals. Offsets [2,3,1,4] with NodeCount 2 and
+            // NeighborCount 2 gives RowStarts [2,5] and NeighborIds [1,5].
             var idxElementStart = 0;
             for (i = 0; i < NodeCount; i++)
             {
                 idxElementStart += Offsets[i];
-                ret.xqb[i] = idxElementStart;
+                ret.RowStarts[i] = idxElementStart;
             }
             var idxElementEnd = 0;
             for (j = 0; j < NeighborCount; j++)
             {
                 idxElementEnd += Offsets[NodeCount + j];
-                ret.xqc[j] = idxElementEnd;
+                ret.NeighborIds[j] = idxElementEnd;
                 // In an unchecked context, the cast drops the high bits of weights outside the
                 // short range.
-                ret.xqd[j] = (short) Weights[j];
+                ret.EdgeWeights[j] = (short) Weights[j];
             }
             return ret;
         }

@@ -141,14 +141,14 @@ static class ModelDumpWriter
     }
 
     /// <summary>
-    /// xqb holds the start of each row in xqc and xqd, which are read in parallel. The last row
-    /// runs to the end of xqc.
+    /// RowStarts holds the start of each row in NeighborIds and EdgeWeights, which are read in parallel. The last row
+    /// runs to the end of NeighborIds.
     /// </summary>
     public static void WriteMeshFile(AdjacencyGraph s, string a, string e)
     {
         // When no name is given, one is made from the MD5 hash of the row count (the first four
         // bytes read as an int). Graphs with the same row count therefore get the same file name.
-        e = e ?? BitConverter.ToInt32(System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(s.xqb.Length.ToString())), 0).ToString();
+        e = e ?? BitConverter.ToInt32(System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(s.RowStarts.Length.ToString())), 0).ToString();
         // CreateDirectory also creates any missing parent folders.
         if (!Directory.Exists(a)) Directory.CreateDirectory(a);
 
@@ -161,14 +161,14 @@ static class ModelDumpWriter
                 int start = 0;
                 int end = 0;
                 int i = 0;
-                for (i = 0; i < s.xqb.Length; i++)
+                for (i = 0; i < s.RowStarts.Length; i++)
                 {
-                    // Row i ends where row i + 1 starts, and the last row ends at xqc.Length.
-                    if (i < s.xqb.Length - 1)
-                        end = s.xqb[i + 1];
+                    // Row i ends where row i + 1 starts, and the last row ends at NeighborIds.Length.
+                    if (i < s.RowStarts.Length - 1)
+                        end = s.RowStarts[i + 1];
                     else
                     {
-                        end = s.xqc.Length;
+                        end = s.NeighborIds.Length;
                     }
                     // A row with equal bounds writes nothing. start already equals end in that
                     // case, so it does not need to advance.
@@ -178,8 +178,8 @@ static class ModelDumpWriter
                         var values = new List<short>();
                         for (var j = start; j < end; j++)
                         {
-                            corners.Add(s.xqc[j]);
-                            values.Add(s.xqd[j]);
+                            corners.Add(s.NeighborIds[j]);
+                            values.Add(s.EdgeWeights[j]);
                         }
                         start = end;
                         // Pairing each corner with its original index lets values be reordered in
@@ -206,45 +206,45 @@ static class ModelDumpWriter
     /// </summary>
     public static bool CompareMeshes(AdjacencyGraph sb, AdjacencyGraph d)
     {
-        _ = sb.xqb.Length != 0;
-        _ = d.xqb.Length != 0;
-        _ = sb.xqc.Length != 0;
-        _ = d.xqc.Length != 0;
-        _ = sb.xqd.Length != 0;
-        _ = d.xqd.Length != 0;
-        _ = sb.xqe.Length != 0;
-        _ = d.xqe.Length != 0;
-        for (int i = 0; i < sb.xqe.Length; i++)
+        _ = sb.RowStarts.Length != 0;
+        _ = d.RowStarts.Length != 0;
+        _ = sb.NeighborIds.Length != 0;
+        _ = d.NeighborIds.Length != 0;
+        _ = sb.EdgeWeights.Length != 0;
+        _ = d.EdgeWeights.Length != 0;
+        _ = sb.NodeBoxes.Length != 0;
+        _ = d.NodeBoxes.Length != 0;
+        for (int i = 0; i < sb.NodeBoxes.Length; i++)
         {
-            if (sb.xqe[i] != d.xqe[i])
+            if (sb.NodeBoxes[i] != d.NodeBoxes[i])
             {
-                // xqe is read as records of seven values. s rounds i down to the start of its
+                // NodeBoxes is read as records of seven values. s rounds i down to the start of its
                 // record, so i = 16 gives s = 14.
                 var s = i / 7 * 7;
-                _ = string.Format(StringResolver.GetString(1490417461), sb.xqe[s], sb.xqe[s + 1],
-                    sb.xqe[s + 2], sb.xqe[s + 3], sb.xqe[s + 4], sb.xqe[s + 5], sb.xqe[s + 6]);
-                _ = string.Format(StringResolver.GetString(1490417461), d.xqe[s], d.xqe[s + 1],
-                    d.xqe[s + 2], d.xqe[s + 3], d.xqe[s + 4], d.xqe[s + 5], d.xqe[s + 6]);
+                _ = string.Format(StringResolver.GetString(1490417461), sb.NodeBoxes[s], sb.NodeBoxes[s + 1],
+                    sb.NodeBoxes[s + 2], sb.NodeBoxes[s + 3], sb.NodeBoxes[s + 4], sb.NodeBoxes[s + 5], sb.NodeBoxes[s + 6]);
+                _ = string.Format(StringResolver.GetString(1490417461), d.NodeBoxes[s], d.NodeBoxes[s + 1],
+                    d.NodeBoxes[s + 2], d.NodeBoxes[s + 3], d.NodeBoxes[s + 4], d.NodeBoxes[s + 5], d.NodeBoxes[s + 6]);
                 // Skips the rest of the record so a mismatch is handled once per record. The
                 // loop's i++ then moves on to s + 7.
                 i = s + 6;
             }
         }
-        for (int i = 0; i < sb.xqb.Length; i++)
+        for (int i = 0; i < sb.RowStarts.Length; i++)
         {
-            int s = sb.xqb[i];
-            var j = d.xqb[i];
+            int s = sb.RowStarts[i];
+            var j = d.RowStarts[i];
         }
         int start = 0;
         int end = 0;
         // Uses the same row bounds as WriteMeshFile, taken from sb only.
-        for (int i = 0; i < sb.xqb.Length; i++)
+        for (int i = 0; i < sb.RowStarts.Length; i++)
         {
-            if (i < sb.xqb.Length - 1)
-                end = sb.xqb[i + 1];
+            if (i < sb.RowStarts.Length - 1)
+                end = sb.RowStarts[i + 1];
             else
             {
-                end = sb.xqc.Length;
+                end = sb.NeighborIds.Length;
             }
             if (start != end)
             {
@@ -254,10 +254,10 @@ static class ModelDumpWriter
                 var ds = new List<short>();
                 for (var j = start; j < end; j++)
                 {
-                    corners0.Add(sb.xqc[j]);
-                    corners1.Add(d.xqc[j]);
-                    values.Add(sb.xqd[j]);
-                    ds.Add(d.xqd[j]);
+                    corners0.Add(sb.NeighborIds[j]);
+                    corners1.Add(d.NeighborIds[j]);
+                    values.Add(sb.EdgeWeights[j]);
+                    ds.Add(d.EdgeWeights[j]);
                 }
                 start = end;
                 // Rows from both graphs are sorted by corner, so rows holding the same corners in

@@ -348,10 +348,10 @@ internal sealed class NavMapIO
 
         AdjacencyGraph graph = new AdjacencyGraph
         {
-            xqb = new int[header.PointCount / 7],
-            xqc = new int[header.EdgeCount],
-            xqd = new short[header.EdgeCount],
-            xqe = new float[(header.PointCount / 7) * 7],
+            RowStarts = new int[header.PointCount / 7],
+            NeighborIds = new int[header.EdgeCount],
+            EdgeWeights = new short[header.EdgeCount],
+            NodeBoxes = new float[(header.PointCount / 7) * 7],
             xqf = header.Origin,
             xqg = header.Resolution,
         };
@@ -395,7 +395,7 @@ internal sealed class NavMapIO
         costBytes = new byte[header.EdgeIndexCount * 2];
         streams[header.EdgeIndexFile].Seek(0, SeekOrigin.Begin); // Start position
         streams[header.EdgeIndexFile].Read(costBytes, 0, header.EdgeIndexCount * 2);
-        Buffer.BlockCopy(costBytes, 0, graph.xqd, 0, header.EdgeIndexCount * 2);
+        Buffer.BlockCopy(costBytes, 0, graph.EdgeWeights, 0, header.EdgeIndexCount * 2);
 
         foreach (MemoryStream stream in streams)
         { stream.Dispose(); }
@@ -413,8 +413,8 @@ internal sealed class NavMapIO
                 edgeEnd = header.EdgeCount;
             }
 
-            if (node + 1 < graph.xqb.Length)
-            { graph.xqb[node + 1] = edgeEnd; }
+            if (node + 1 < graph.RowStarts.Length)
+            { graph.RowStarts[node + 1] = edgeEnd; }
 
             Vector3 origin = default(Vector3);
             for (int originIndex = 0; originIndex < origins.Count; originIndex++)
@@ -427,35 +427,35 @@ internal sealed class NavMapIO
             if (points[node * 7 + 3] != 0f || points[node * 7 + 4] != 0f || points[node * 7 + 5] != 0f)
             {
                 float padding = 0.0025f;
-                graph.xqe[node * 7] = points[node * 7] + (float)origin.X;
-                graph.xqe[node * 7 + 1] = points[node * 7 + 1] + (float)origin.Y;
-                graph.xqe[node * 7 + 2] = points[node * 7 + 2] + (float)origin.Z;
-                graph.xqe[node * 7 + 3] = points[node * 7 + 3] + (points[node * 7 + 3] == 0.0f ? padding : 0f);
-                graph.xqe[node * 7 + 4] = points[node * 7 + 4] + (points[node * 7 + 4] == 0.0f ? padding : 0f);
-                graph.xqe[node * 7 + 5] = points[node * 7 + 5] + (points[node * 7 + 5] == 0.0f ? padding : 0f);
-                graph.xqe[node * 7 + 6] = points[node * 7 + 6];
+                graph.NodeBoxes[node * 7] = points[node * 7] + (float)origin.X;
+                graph.NodeBoxes[node * 7 + 1] = points[node * 7 + 1] + (float)origin.Y;
+                graph.NodeBoxes[node * 7 + 2] = points[node * 7 + 2] + (float)origin.Z;
+                graph.NodeBoxes[node * 7 + 3] = points[node * 7 + 3] + (points[node * 7 + 3] == 0.0f ? padding : 0f);
+                graph.NodeBoxes[node * 7 + 4] = points[node * 7 + 4] + (points[node * 7 + 4] == 0.0f ? padding : 0f);
+                graph.NodeBoxes[node * 7 + 5] = points[node * 7 + 5] + (points[node * 7 + 5] == 0.0f ? padding : 0f);
+                graph.NodeBoxes[node * 7 + 6] = points[node * 7 + 6];
             }
 
             for (int i = edgeStart; i < edgeEnd; i++)
             {
                 target += edgeDeltas[i];
-                graph.xqc[i] = target;
+                graph.NeighborIds[i] = target;
             }
 
             for (int j = lastNode + 1; j < node + 1; j++)
             {
-                if (j < graph.xqb.Length)
+                if (j < graph.RowStarts.Length)
                 {
-                    graph.xqb[j] = graph.xqb[lastNode + 1];
+                    graph.RowStarts[j] = graph.RowStarts[lastNode + 1];
                 }
             }
 
             lastNode = node;
             edgeStart = edgeEnd;
         }
-        for (int k = lastNode + 1; k < graph.xqb.Length; k++)
+        for (int k = lastNode + 1; k < graph.RowStarts.Length; k++)
         {
-            graph.xqb[k] = edgeDeltas.Length;
+            graph.RowStarts[k] = edgeDeltas.Length;
         }
 
         return new CsrGraph(graph);

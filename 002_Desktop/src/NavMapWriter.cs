@@ -18,7 +18,7 @@ public sealed class NavMapWriter
 
     public void MergeGraph(GraphFactory factory)
     {
-        if (GraphData.xqb == null)
+        if (GraphData.RowStarts == null)
         {
             GraphData = GraphFactory.BuildFrom(factory);
             return;
@@ -83,9 +83,9 @@ public sealed class NavMapWriter
             // Treat node and edge data as integers as they will be combined anyway
             List<int> nodeValues = new List<int>();
             List<int> edgeValues = new List<int>();
-            nodeValues.AddRange(GraphData.xqb);
+            nodeValues.AddRange(GraphData.RowStarts);
             CsrGraph.ToDeltas(nodeValues);
-            edgeValues.AddRange(GraphData.xqc);
+            edgeValues.AddRange(GraphData.NeighborIds);
             CsrGraph.ToDeltas(edgeValues);
 
             // Combine the node and edge data into one array of integers
@@ -101,19 +101,19 @@ public sealed class NavMapWriter
             xmlWriter.WriteAttributeString(StringResolver.GetString(1490415876), (nodeValues.Count).ToString());
             xmlWriter.WriteAttributeString(StringResolver.GetString(1490419126), StringResolver.GetString(1490419017));
             xmlWriter.WriteAttributeString(StringResolver.GetString(1490415812), StringResolver.GetString(1490415993));
-            xmlWriter.WriteAttributeString(StringResolver.GetString(1490415912), (GraphData.xqc.Length).ToString());  // Number of edge data
-            xmlWriter.WriteAttributeString(StringResolver.GetString(1490415894), (GraphData.xqb).Length.ToString()); // Number of nodes
+            xmlWriter.WriteAttributeString(StringResolver.GetString(1490415912), (GraphData.NeighborIds.Length).ToString());  // Number of edge data
+            xmlWriter.WriteAttributeString(StringResolver.GetString(1490415894), (GraphData.RowStarts).Length.ToString()); // Number of nodes
             xmlWriter.WriteEndElement();
             xmlWriter.WriteStartElement(StringResolver.GetString(1490415951));
 
             // Populate a memory stream with the edge values
-            for (int edgeIndex = 0; edgeIndex < GraphData.xqd.Length; edgeIndex++)
-            { edgeWriter.Write(GraphData.xqd[edgeIndex]); }
+            for (int edgeIndex = 0; edgeIndex < GraphData.EdgeWeights.Length; edgeIndex++)
+            { edgeWriter.Write(GraphData.EdgeWeights[edgeIndex]); }
 
             bufferWriters.Add(edgeWriter);
 
             xmlWriter.WriteAttributeString(StringResolver.GetString(1490415985), StringResolver.GetString(1490415993));
-            xmlWriter.WriteAttributeString(StringResolver.GetString(1490415876), (GraphData.xqd.Length).ToString());
+            xmlWriter.WriteAttributeString(StringResolver.GetString(1490415876), (GraphData.EdgeWeights.Length).ToString());
             xmlWriter.WriteAttributeString(StringResolver.GetString(1490419126), StringResolver.GetString(1490419038));
             xmlWriter.WriteAttributeString(StringResolver.GetString(1490415812), StringResolver.GetString(1490419027));
             xmlWriter.WriteEndElement();

@@ -64,9 +64,9 @@ public class ClashTests : IDisposable
         // (3-1 with a negative weight: found apart on the other side).
         solver.CurrentResult = new AdjacencyGraph
         {
-            xqb = new[] { 0, 2, 3, 4 },
-            xqc = new[] { 2, 3, 3, 0, 0, 1 },
-            xqd = new short[] { 5, 4, 6, 5, 4, -6 },
+            RowStarts = new[] { 0, 2, 3, 4 },
+            NeighborIds = new[] { 2, 3, 3, 0, 0, 1 },
+            EdgeWeights = new short[] { 5, 4, 6, 5, 4, -6 },
         };
 
         solver.BuildSortedPairs(new uint[] { 1, 1, 0, 0 }, new uint[] { 0, 0, 1, 1 });

@@ -26,25 +26,25 @@ public class ComputeTests : IDisposable
     public void GraphIsBuiltFromDeltaCodedEdgesAndFilteredIntoBothRows()
     {
         var graph = Triangle();
-        Assert.Equal(new[] { 0, 2, 3 }, graph.xqb);
-        Assert.Equal(new[] { 1, 2, 2 }, graph.xqc);
-        Assert.Equal(new short[] { 5, 6, 7 }, graph.xqd);
+        Assert.Equal(new[] { 0, 2, 3 }, graph.RowStarts);
+        Assert.Equal(new[] { 1, 2, 2 }, graph.NeighborIds);
+        Assert.Equal(new short[] { 5, 6, 7 }, graph.EdgeWeights);
 
         // Weights above 5 are kept and mirrored into both end rows.
         var filtered = CsrGraph.FilterAdjacency(graph, null, null, 5, null, 0u, false);
-        Assert.Equal(new[] { 0, 1, 2 }, filtered.xqb);
-        Assert.Equal(new[] { 2, 2, 0, 1 }, filtered.xqc);
-        Assert.Equal(new short[] { 6, 7, 6, 7 }, filtered.xqd);
+        Assert.Equal(new[] { 0, 1, 2 }, filtered.RowStarts);
+        Assert.Equal(new[] { 2, 2, 0, 1 }, filtered.NeighborIds);
+        Assert.Equal(new short[] { 6, 7, 6, 7 }, filtered.EdgeWeights);
 
         // An excluded pair is dropped in either direction.
         var excluded = new Dictionary<(int, int), bool> { [(2, 1)] = true };
-        Assert.Equal(new[] { 2, 0 }, CsrGraph.FilterAdjacency(graph, null, null, 5, excluded, 0u, false).xqc);
+        Assert.Equal(new[] { 2, 0 }, CsrGraph.FilterAdjacency(graph, null, null, 5, excluded, 0u, false).NeighborIds);
 
         // The second graph's weight wins where both hold an edge; zero weights are dropped.
-        var other = new AdjacencyGraph { xqb = new[] { 0, 1, 1 }, xqc = new[] { 2 }, xqd = new short[] { 9 } };
+        var other = new AdjacencyGraph { RowStarts = new[] { 0, 1, 1 }, NeighborIds = new[] { 2 }, EdgeWeights = new short[] { 9 } };
         var union = CsrGraph.Union(graph, other);
-        Assert.Equal(new short[] { 5, 9, 7 }, union.xqd);
-        Assert.Empty(CsrGraph.Union(graph, new AdjacencyGraph { xqb = new int[1], xqc = new int[0], xqd = new short[0] }).xqc);
+        Assert.Equal(new short[] { 5, 9, 7 }, union.EdgeWeights);
+        Assert.Empty(CsrGraph.Union(graph, new AdjacencyGraph { RowStarts = new int[1], NeighborIds = new int[0], EdgeWeights = new short[0] }).NeighborIds);
     }
 
     [Fact]
@@ -59,10 +59,10 @@ public class ComputeTests : IDisposable
         Assert.False(factory.HasError);
         Assert.Equal(1, factory.EdgeCount);
         var graph = GraphFactory.BuildFrom(factory);
-        Assert.Equal(new[] { 0, 1, 1, 1 }, graph.xqb);
-        Assert.Equal(new[] { 1 }, graph.xqc);
+        Assert.Equal(new[] { 0, 1, 1, 1 }, graph.RowStarts);
+        Assert.Equal(new[] { 1 }, graph.NeighborIds);
         // The overlap in units of 1/2000.
-        Assert.Equal(new short[] { 1000 }, graph.xqd);
+        Assert.Equal(new short[] { 1000 }, graph.EdgeWeights);
 
         // More edges than allowed fail the build with a message instead of a graph.
         var refused = new GraphBuilder(boxes, area, double.MaxValue, 0.001, 0, null, 0, null, null, false, null, null).Build();
@@ -101,8 +101,8 @@ public class ComputeTests : IDisposable
         // Slot 0 of the pair takes the reverse edge's box (slot 2), slot 1 the forward edge's (slot 0).
         Assert.Equal(new float[] { 12, 13, 14, 15, 16, 17, 0, 1, 2, 3, 4, 5 }, bundle.FloatValues);
         Assert.Equal(7, bundle.SumOfValues());
-        Assert.Equal(new[] { 2, 1 }, remaining.xqc);
-        Assert.Equal(new short[] { -20, -20 }, remaining.xqd);
+        Assert.Equal(new[] { 2, 1 }, remaining.NeighborIds);
+        Assert.Equal(new short[] { -20, -20 }, remaining.EdgeWeights);
     }
 
     [Fact]
