@@ -124,7 +124,7 @@ public sealed class SettingsForm : Form
         outsider.Controls.Add(
             CreateGroup("Debug Rendering", x =>
             {
-                x.Add(CreateCheckBox(StringResolver.GetString(1490394760), session, bhz.yan, v => bhz.yan = v));
+                x.Add(CreateCheckBox(StringResolver.GetString(1490394760), session, bhz.DebugRendering, v => bhz.DebugRendering = v));
                 x.Add(
                     Control(
                         "Debug",

@@ -135,12 +135,12 @@ public sealed class ViewportRenderer : IRenderable2
 
     public void PushPickItem(IRenderPass item)
     {
-        this.pickStack.yas(item);
+        this.pickStack.PushPass(item);
     }
 
     public IRenderPass PopPickItem()
     {
-        return this.pickStack.yat();
+        return this.pickStack.PopPass();
     }
 
     public Containers GetScene()
@@ -284,7 +284,7 @@ public sealed class ViewportRenderer : IRenderable2
 
         if (first)
         {
-            var csCollector = this.pickStack.yar();
+            var csCollector = this.pickStack.GetActivePass();
             if (csCollector != null)
             {
                 ShaderBundle cb = new()
@@ -385,7 +385,7 @@ public sealed class ViewportRenderer : IRenderable2
         ctx.VSSetShaderResources(0, new D3D11.ID3D11ShaderResourceView[] { this.containers.GetBoundsView(), this.containers.GetPlacementView(), this.containers.GetIdView(), this.containers.GetSlotView(), this.overlayBuffer.ShaderView });
 
         this.renderStates.ApplyDrawStates(renderMode.IsRemoved());
-        this.pickStack.yar()?.Detach(cb);
+        this.pickStack.GetActivePass()?.Detach(cb);
 
         // Culling and indirect argument generation run only for frames that are not removed.
         // Removed frames redraw the existing buckets with the overlay pass.
@@ -457,7 +457,7 @@ public sealed class ViewportRenderer : IRenderable2
         ctx.VSUnsetShaderResources(0, 5);
         ctx.CSUnsetShaderResources(0, 5);
 
-        this.pickStack.yar()?.Release();
+        this.pickStack.GetActivePass()?.Release();
     }
 
     /// <summary>
@@ -504,7 +504,7 @@ public sealed class ViewportRenderer : IRenderable2
         settings.ItemLimit = (int)this.transparencyPass.GetVisibilityState();
 
         // Opaque items occupy the range [0, GetOpaqueItemCount()); transparent items follow in [GetOpaqueItemCount(), GetItemCount()).
-        this.culler.Cull(settings, new Vortice.Mathematics.Int2(0, this.containers.GetOpaqueItemCount()), this.ResolveSettings(), mipChain, this.transparencyPass.StatusBuffer, this.transparencyPass.OpaqueQueryLayer.frameTimer, Desktop.Settings.Instance.Splatting && this.pickStack.yaq(), this.renderer.yyy, this.transparencyPass.OpaqueTracker.Upload, this.buffers, this.stats, this.drawStage.pze);
+        this.culler.Cull(settings, new Vortice.Mathematics.Int2(0, this.containers.GetOpaqueItemCount()), this.ResolveSettings(), mipChain, this.transparencyPass.StatusBuffer, this.transparencyPass.OpaqueQueryLayer.frameTimer, Desktop.Settings.Instance.Splatting && this.pickStack.HasNoActivePass(), this.renderer.yyy, this.transparencyPass.OpaqueTracker.Upload, this.buffers, this.stats, this.drawStage.pze);
     }
 
     private void DrawOpaque(bool removed, ShaderBundle cb)
@@ -560,7 +560,7 @@ public sealed class ViewportRenderer : IRenderable2
             this.ResolveSettings(), mipChain, this.transparencyPass.StatusBuffer,
             this.transparencyPass.TransparentQueryLayer.frameTimer,
             Desktop.Settings.Instance.Splatting
-                && this.pickStack.yaq(),
+                && this.pickStack.HasNoActivePass(),
             this.renderer.yyy,
             this.transparencyPass.TransparentTracker.Upload, this.buffers,
             this.stats, this.drawStage.pze);
@@ -636,7 +636,7 @@ public sealed class ViewportRenderer : IRenderable2
             this.containers.UploadChanges(this.UpdateMemoryUsage);
         }
 
-        var rs = this.picker.lrr(this.containers, this.pickStack.yar(), this.drawStage.pze.AsBucketView(12), this.overlayBuffer.ShaderView, pairs, firstOption, secondOption, thirdOption);
+        var rs = this.picker.lrr(this.containers, this.pickStack.GetActivePass(), this.drawStage.pze.AsBucketView(12), this.overlayBuffer.ShaderView, pairs, firstOption, secondOption, thirdOption);
         return rs;
     }
 
@@ -654,7 +654,7 @@ public sealed class ViewportRenderer : IRenderable2
             this.containers.UploadChanges(this.UpdateMemoryUsage);
         }
 
-        var rs = this.picker.lrs(this.containers, this.pickStack.yar(), this.drawStage.pze.AsBucketView(12), this.overlayBuffer.ShaderView, cutterClipped, planeClipped, option);
+        var rs = this.picker.lrs(this.containers, this.pickStack.GetActivePass(), this.drawStage.pze.AsBucketView(12), this.overlayBuffer.ShaderView, cutterClipped, planeClipped, option);
         return rs;
     }
 

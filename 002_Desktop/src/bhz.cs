@@ -2,20 +2,20 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The render passes pushed onto the viewport (the compare pass of Commands; null pushes none):
-/// the top one takes part in every frame. With yan set (the settings window's debug rendering) the
+/// the top one takes part in every frame. With DebugRendering set (the settings window's debug rendering) the
 /// debug shading pass takes its place.
 /// </summary>
 public sealed class bhz
 {
-	public static bool yan;
+	public static bool DebugRendering;
 
 	private readonly Stack<IRenderPass> passes = new Stack<IRenderPass>();
 
 	private ShaderDebugPass debugPass;
 
-	public IRenderPass yar()
+	public IRenderPass GetActivePass()
 	{
-		if (yan)
+		if (DebugRendering)
 		{
 			return debugPass ?? (debugPass = new ShaderDebugPass());
 		}
@@ -23,9 +23,9 @@ public sealed class bhz
 	}
 
 	/// <summary>Whether no pass takes part, so the culler may size the splatted items.</summary>
-	public bool yaq() => yar() == null;
+	public bool HasNoActivePass() => GetActivePass() == null;
 
-	public void yas(IRenderPass pass) => passes.Push(pass);
+	public void PushPass(IRenderPass pass) => passes.Push(pass);
 
-	public IRenderPass yat() => passes.Count > 0 ? passes.Pop() : null;
+	public IRenderPass PopPass() => passes.Count > 0 ? passes.Pop() : null;
 }
