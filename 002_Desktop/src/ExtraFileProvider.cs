@@ -23,7 +23,7 @@ public sealed class ExtraFileProvider
     }
 
     /// <summary>The file the record is kept in.</summary>
-    public string yck() => Path.Combine(RootDirectory, nameof(ExtraFileProvider));
+    public string GetRecordPath() => Path.Combine(RootDirectory, nameof(ExtraFileProvider));
 
     /// <summary>
     /// Reads the record if there is one; throws when it is unreadable or was kept for another
@@ -31,12 +31,12 @@ public sealed class ExtraFileProvider
     /// </summary>
     public void Load()
     {
-        if (!File.Exists(yck()))
+        if (!File.Exists(GetRecordPath()))
             return;
-        using (var reader = new BinaryReader(File.OpenRead(yck())))
+        using (var reader = new BinaryReader(File.OpenRead(GetRecordPath())))
         {
             if (reader.ReadInt32() != length)
-                throw new InvalidDataException(yck());
+                throw new InvalidDataException(GetRecordPath());
             distance = reader.ReadSingle();
             for (int kind = 0; kind < 2; kind++)
                 built[kind] = reader.ReadBoolean() ? Enumerable.Range(0, length).Select(i => reader.ReadUInt32()).ToArray() : null;
@@ -83,7 +83,7 @@ public sealed class ExtraFileProvider
         if (!dirty)
             return null;
         Directory.CreateDirectory(RootDirectory);
-        using (var writer = new BinaryWriter(File.Create(yck())))
+        using (var writer = new BinaryWriter(File.Create(GetRecordPath())))
         {
             writer.Write(length);
             writer.Write(distance);
@@ -95,13 +95,13 @@ public sealed class ExtraFileProvider
             }
         }
         dirty = false;
-        return yck();
+        return GetRecordPath();
     }
 
     public void Delete()
     {
-        if (File.Exists(yck()))
-            File.Delete(yck());
+        if (File.Exists(GetRecordPath()))
+            File.Delete(GetRecordPath());
         built[0] = built[1] = null;
         dirty = false;
     }

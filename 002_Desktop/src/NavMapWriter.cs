@@ -155,7 +155,7 @@ public sealed class NavMapWriter
         }
 
         if (ExtraSource != null)
-        { files.Add(ExtraSource.yck()); }
+        { files.Add(ExtraSource.GetRecordPath()); }
 
         return (files);
     }
