@@ -293,7 +293,7 @@ internal static class GeoTransformMath
         // source grid runs first and the target grid (flag true) runs last.
         if (sourceDatum.GetKind() == ParamKind2.GridShift)
         {
-            GridShiftApplier.ydh(source.GetGeographicPart().GetGeodeticDatum().GetNames(), false, xy, startIndex, endIndex);
+            GridShiftApplier.ApplyShifts(source.GetGeographicPart().GetGeodeticDatum().GetNames(), false, xy, startIndex, endIndex);
             sourceSemiMajor = wgs84.SemiMajorAxis();
             sourceEccentricity = wgs84.uyo();
         }
@@ -328,7 +328,7 @@ internal static class GeoTransformMath
         }
         if (targetDatum.GetKind() == ParamKind2.GridShift)
         {
-            GridShiftApplier.ydh(target.GetGeographicPart().GetGeodeticDatum().GetNames(), true, xy, startIndex, endIndex);
+            GridShiftApplier.ApplyShifts(target.GetGeographicPart().GetGeodeticDatum().GetNames(), true, xy, startIndex, endIndex);
         }
     }
 

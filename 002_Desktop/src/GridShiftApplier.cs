@@ -18,7 +18,7 @@ internal static class GridShiftApplier
     /// grid that can't be read throws ProjectionException(38). The inverse finds the point whose
     /// shift lands on the given one.
     /// </summary>
-    public static void ydh(string[] names, bool inverse, double[] xy, int startIndex, int endIndex)
+    public static void ApplyShifts(string[] names, bool inverse, double[] xy, int startIndex, int endIndex)
     {
         List<GridDataBase> loaded = new List<GridDataBase>();
         foreach (string entry in names ?? new string[0])

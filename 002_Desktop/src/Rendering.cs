@@ -47,7 +47,7 @@ sealed class BodySet : SerializableBase
                     dc.dtn(coords, prevZ, from, to);
                     needOpen = false;
                 }
-                bik.ydh(new[] { StringResolver.GetString(1490395298) + slice.__nf56599865d108027b5d8bbbb() }, slice.__n9074f9a87ee32f151ebbead4(), coords, from, to);
+                bik.ApplyShifts(new[] { StringResolver.GetString(1490395298) + slice.__nf56599865d108027b5d8bbbb() }, slice.__n9074f9a87ee32f151ebbead4(), coords, from, to);
             }
             else
             {
