@@ -4,7 +4,7 @@
 /// </summary>
 public static class ShaderLoader
 {
-	public static void yhi()
+	public static void PreloadShaders()
 	{
 		ShaderHelper.ShadingEffect.InitializeShaders();
 		SceneRenderer.Preload();

@@ -136,7 +136,7 @@ public sealed class ViewRenderer
 			}
 		});
 		ViewportRenderer viewport = new ViewportRenderer();
-		ShaderLoader.yhi();
+		ShaderLoader.PreloadShaders();
 		task.Wait();
 		AddRenderable(primary);
 		AddRenderable(secondary);
