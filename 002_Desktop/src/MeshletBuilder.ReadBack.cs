@@ -7,7 +7,7 @@ public sealed partial class MeshletBuilder
     /// Reads the two per-meshlet outputs of the kernel back: the triangle counts and the areas
     /// (float bits); a meshlet's weight is its area per triangle.
     /// </summary>
-    private void yup(MeshletBindings bindings, int count, ref MeshletInfo[] results)
+    private void ReadResults(MeshletBindings bindings, int count, ref MeshletInfo[] results)
     {
         int[] polys = ReadBack(bindings.countBuffer, count);
         int[] areas = ReadBack(bindings.outputBuffer, count);

@@ -191,7 +191,7 @@ public sealed partial class MeshletBuilder {
         GraphicsDevice.Context11.Dispatch((containers.GetItemCount() + 511) / 512, 1, 1);
         // Results are read back while the UAVs are still bound and before the resources are
         // released below.
-        yup(bindings, count, ref results);
+        ReadResults(bindings, count, ref results);
         GraphicsDevice.Context11.CSUnsetShaderResources(0, 4);
         ReleaseBindings(bindings);
     }
