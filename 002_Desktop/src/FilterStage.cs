@@ -27,7 +27,7 @@ public sealed class FilterStage
     }
 
     /// <summary>Filters the scene's instances through the overlay's slots (hidden items drop out).</summary>
-    public void ywt(Containers scene, ID3D11ShaderResourceView overlay)
+    public void FilterInstances(Containers scene, ID3D11ShaderResourceView overlay)
     {
         ID3D11DeviceContext context = GraphicsDevice.Context11;
         context.CSSetShader(this.shaders.GetComputeShader(FilterKind.CS_FilterInstances));

@@ -680,7 +680,7 @@ public sealed class ViewportRenderer : IRenderable2
         // view.
         if (rebuild)
         {
-            this.filterStage.ywt(this.containers, this.overlayBuffer.ShaderView);
+            this.filterStage.FilterInstances(this.containers, this.overlayBuffer.ShaderView);
             this.buffers?.Dispose();
             this.buffers = this.bufferFactory.BuildItemStates(this.containers, this.overlayBuffer.ShaderView);
         }
