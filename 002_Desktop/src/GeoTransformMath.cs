@@ -105,7 +105,7 @@ internal static class GeoTransformMath
         // Points already marked +infinity keep that mark. The offset is added here and the
         // target's is subtracted after the datum step, so the datum step works on longitudes
         // measured from one common meridian.
-        double meridianShift = source.GetGeographicPart().GetPrimeMeridian().yxg() * source.GetGeographicPart().GetAngleUnit().GetRadians();
+        double meridianShift = source.GetGeographicPart().GetPrimeMeridian().LongitudeDegrees() * source.GetGeographicPart().GetAngleUnit().GetRadians();
         if (meridianShift != 0D)
         {
             for (int i = startIndex; i < endIndex; i++)
@@ -129,7 +129,7 @@ internal static class GeoTransformMath
         {
             datumShift.Interpolate(source, target, xy, z, startIndex, endIndex);
         }
-        meridianShift = target.GetGeographicPart().GetPrimeMeridian().yxg() * target.GetGeographicPart().GetAngleUnit().GetRadians();
+        meridianShift = target.GetGeographicPart().GetPrimeMeridian().LongitudeDegrees() * target.GetGeographicPart().GetAngleUnit().GetRadians();
         if (meridianShift != 0D)
         {
             for (int i = startIndex; i < endIndex; i++)

@@ -166,7 +166,7 @@ internal sealed class MeridianLocation : RandomizableObject, ILocatable
         return this.longitude;
     }
 
-    public double yxg() => GetLongitude();
+    public double LongitudeDegrees() => GetLongitude();
 
     public void SetLongitude(double v)
     {
