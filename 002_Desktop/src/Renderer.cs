@@ -43,20 +43,20 @@ public sealed class Renderer : IDisposable
 	/// <summary>One uint per item, set by the culler for the items a pick ray passes.</summary>
 	public sealed class PickingTarget : IDisposable
 	{
-		public readonly ID3D11Buffer yzp;
+		public readonly ID3D11Buffer Buffer;
 
 		public readonly ID3D11UnorderedAccessView Uav;
 
 		public PickingTarget(int count)
 		{
-			yzp = GraphicsDevice.Device11.CreateBuffer(count * 4, BindFlags.UnorderedAccess | BindFlags.ShaderResource);
-			Uav = GraphicsDevice.Device11.CreateUnorderedAccessView(yzp, new UnorderedAccessViewDescription(yzp, Format.R32_UInt, 0, count, BufferUnorderedAccessViewFlags.None));
+			Buffer = GraphicsDevice.Device11.CreateBuffer(count * 4, BindFlags.UnorderedAccess | BindFlags.ShaderResource);
+			Uav = GraphicsDevice.Device11.CreateUnorderedAccessView(Buffer, new UnorderedAccessViewDescription(Buffer, Format.R32_UInt, 0, count, BufferUnorderedAccessViewFlags.None));
 		}
 
 		public void Dispose()
 		{
 			Uav.Dispose();
-			yzp.Dispose();
+			Buffer.Dispose();
 		}
 	}
 
@@ -65,7 +65,7 @@ public sealed class Renderer : IDisposable
 
 	public readonly ShaderLibrary<VertexShader, PixelShader, ComputeShader> yyw;
 
-	public PickingTarget yyy;
+	public PickingTarget PickTarget;
 
 	private readonly ID3D11Buffer indexBuffer;
 
@@ -84,14 +84,14 @@ public sealed class Renderer : IDisposable
 	}
 
 	/// <summary>A new scene: the picking target is sized to its items.</summary>
-	public void yzf(Containers scene)
+	public void SetScene(Containers scene)
 	{
-		ResourceHelper.qba(ref yyy);
-		yyy = new PickingTarget(Math.Max(1, scene.GetItemCount()));
+		ResourceHelper.qba(ref PickTarget);
+		PickTarget = new PickingTarget(Math.Max(1, scene.GetItemCount()));
 	}
 
 	/// <summary>Writes the draw arguments of the tracker's windows.</summary>
-	public void yzi(StreamingBufferPair tracker)
+	public void WriteDrawArgs(StreamingBufferPair tracker)
 	{
 		int[] args = new int[]
 		{
@@ -123,7 +123,7 @@ public sealed class Renderer : IDisposable
 
 	public void Dispose()
 	{
-		ResourceHelper.qba(ref yyy);
+		ResourceHelper.qba(ref PickTarget);
 		indexBuffer.Dispose();
 		constantBuffer.Dispose();
 	}

@@ -117,7 +117,7 @@ public sealed class ViewportRenderer : IRenderable2
         this.culler.SizeBuckets(scene);
         this.drawStage.CreateInstanceData(this.culler.Buckets.MaxItems);
         this.cutlineBinding = null;
-        this.renderer.yzf(scene);
+        this.renderer.SetScene(scene);
         // An overlay buffer of at least one element must exist before the scene buffers are built,
         // because they take its shader view.
         ColorOverlayState.EnsureBuffer(ref this.overlayBuffer, 1);
@@ -402,7 +402,7 @@ public sealed class ViewportRenderer : IRenderable2
 
             if (this.transparencyPass.OpaqueTracker.HasAnySpan())
             {
-                this.renderer.yzi(this.transparencyPass.OpaqueTracker);
+                this.renderer.WriteDrawArgs(this.transparencyPass.OpaqueTracker);
             }
 
             if (!this.transparencyPass.OpaqueQueryLayer.IsBlocked())
@@ -438,7 +438,7 @@ public sealed class ViewportRenderer : IRenderable2
 
             if (this.transparencyPass.TransparentTracker.HasAnySpan())
             {
-                this.renderer.yzi(this.transparencyPass.TransparentTracker);
+                this.renderer.WriteDrawArgs(this.transparencyPass.TransparentTracker);
             }
 
             if (!this.transparencyPass.TransparentQueryLayer.IsBlocked())
@@ -504,7 +504,7 @@ public sealed class ViewportRenderer : IRenderable2
         settings.ItemLimit = (int)this.transparencyPass.GetVisibilityState();
 
         // Opaque items occupy the range [0, GetOpaqueItemCount()); transparent items follow in [GetOpaqueItemCount(), GetItemCount()).
-        this.culler.Cull(settings, new Vortice.Mathematics.Int2(0, this.containers.GetOpaqueItemCount()), this.ResolveSettings(), mipChain, this.transparencyPass.StatusBuffer, this.transparencyPass.OpaqueQueryLayer.frameTimer, Desktop.Settings.Instance.Splatting && this.pickStack.HasNoActivePass(), this.renderer.yyy, this.transparencyPass.OpaqueTracker.Upload, this.buffers, this.stats, this.drawStage.pze);
+        this.culler.Cull(settings, new Vortice.Mathematics.Int2(0, this.containers.GetOpaqueItemCount()), this.ResolveSettings(), mipChain, this.transparencyPass.StatusBuffer, this.transparencyPass.OpaqueQueryLayer.frameTimer, Desktop.Settings.Instance.Splatting && this.pickStack.HasNoActivePass(), this.renderer.PickTarget, this.transparencyPass.OpaqueTracker.Upload, this.buffers, this.stats, this.drawStage.pze);
     }
 
     private void DrawOpaque(bool removed, ShaderBundle cb)
@@ -561,7 +561,7 @@ public sealed class ViewportRenderer : IRenderable2
             this.transparencyPass.TransparentQueryLayer.frameTimer,
             Desktop.Settings.Instance.Splatting
                 && this.pickStack.HasNoActivePass(),
-            this.renderer.yyy,
+            this.renderer.PickTarget,
             this.transparencyPass.TransparentTracker.Upload, this.buffers,
             this.stats, this.drawStage.pze);
     }
@@ -706,7 +706,7 @@ public sealed class ViewportRenderer : IRenderable2
             SizeOf(this.containers?.GetSlotBuffer()),
             SizeOf(this.culler?.Buckets?.ItemBuffer),
             SizeOf(this.culler?.Buckets?.CountBuffer),
-            SizeOf(this.renderer?.yyy?.yzp),
+            SizeOf(this.renderer?.PickTarget?.Buffer),
             SizeOf(this.buffers?.Buffer),
         ];
 
