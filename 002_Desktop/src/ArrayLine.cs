@@ -50,11 +50,11 @@ internal sealed class ArrayLine : EventPayload, IRecordSet
 			builder.Append(',');
 			builder.Append(item.zip.ToString(StringResolver.GetString(1490343912), Culture));
 			builder.Append(',');
-			builder.Append(item.zir.ToString(StringResolver.GetString(1490343763), Culture));
+			builder.Append(item.ElevationAngle.ToString(StringResolver.GetString(1490343763), Culture));
 			builder.Append(',');
-			builder.Append(item.ziq.ToString(StringResolver.GetString(1490343786), Culture));
+			builder.Append(item.Azimuth.ToString(StringResolver.GetString(1490343786), Culture));
 			builder.Append(',');
-			builder.Append(item.zis.GetValue().ToString(StringResolver.GetString(1490343912), Culture));
+			builder.Append(item.SignalToNoise.GetValue().ToString(StringResolver.GetString(1490343912), Culture));
 			index++;
 		}
 		SetSentence(builder.ToString());

@@ -1,14 +1,14 @@
 /// <summary>
-/// A satellite as the sentences carry it: its number (zip), azimuth (ziq), elevation (zir),
-/// signal-to-noise ratio (zis) and whether the fix uses it (ziu).
+/// A satellite as the sentences carry it: its number (zip), azimuth (Azimuth), elevation (ElevationAngle),
+/// signal-to-noise ratio (SignalToNoise) and whether the fix uses it (UsedInFix).
 /// </summary>
 internal struct Filter2
 {
     public int zip;
-    public Altitude2 ziq;
-    public Elevation zir;
-    public Range zis;
-    public bool ziu;
+    public Altitude2 Azimuth;
+    public Elevation ElevationAngle;
+    public Range SignalToNoise;
+    public bool UsedInFix;
 
     /// <summary>
     /// A satellite named only by its number, as a fix lists the satellites it uses.
@@ -20,9 +20,9 @@ internal struct Filter2
     public Filter2(int number, Altitude2 azimuth, Elevation elevation, Range ratio, bool used)
     {
         zip = number;
-        ziq = azimuth;
-        zir = elevation;
-        zis = ratio;
-        ziu = used;
+        Azimuth = azimuth;
+        ElevationAngle = elevation;
+        SignalToNoise = ratio;
+        UsedInFix = used;
     }
 }

@@ -263,7 +263,7 @@ internal abstract class PollingBufferStream : Stream
     }
     public int CountItems()
     {
-        return (from pt in this.items where pt.ziu select pt).Count();
+        return (from pt in this.items where pt.UsedInFix select pt).Count();
     }
 
     public Algorithm GetMode() { return this.mode; }

@@ -130,7 +130,7 @@ class SimulationLoop : PollingBufferStream
             {
                 IList<Filter2> items = GetItems();
                 // Counts only items whose value is positive as active for the fix record.
-                int activeCount = items.Count(item => item.zis.fed() > 0);
+                int activeCount = items.Count(item => item.SignalToNoise.fed() > 0);
                 lastFix = GetUtcNow();
                 dt = GetUtcNow();
                 QueueMessage(new GpsFixRecord(dt.TimeOfDay, GetCurrentState(), unit, activeCount, speedX, GetProfile().ozx(RandomDisplacement(speedY)), Altitude.oyw, TimeSpan.Zero, -1));

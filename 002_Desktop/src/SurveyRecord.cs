@@ -48,11 +48,11 @@ internal sealed class SurveyRecord : EventPayload, IReadingSource, IQualitySourc
 
         empty.Append(',');
         var num = 0;
-        // Only readings with ziu set are written, and at most twelve, so extra or unused ones are
+        // Only readings with UsedInFix set are written, and at most twelve, so extra or unused ones are
         // dropped silently.
         foreach (var reading in readings)
         {
-            if (!reading.ziu)
+            if (!reading.UsedInFix)
                 continue;
 
             empty.Append(reading.zip.ToString(drr));
