@@ -60,7 +60,7 @@ public sealed class BoundingBoxRefiner
     /// bounds, the refine pass tightens it to the items the state buffer leaves shown. Null when
     /// the box stayed empty (no items, or the GPU wrote nothing).
     /// </summary>
-    public BoundingBox2 Compute(Containers scene, avj.avo items)
+    public BoundingBox2 Compute(Containers scene, ItemStateBuilder.ItemStateBuffer items)
     {
         int count = scene.GetItemCount();
         if (count == 0)

@@ -141,7 +141,7 @@ public sealed class CompareRenderPass : IRenderPass, IDisposable
         GraphicsDevice.Context11.PSSetShaderResource(4, target?.GetShaderView());
     }
 
-    public ShaderLibrary<EmptyEnum, EmptyEnum, abi.CS> Transform(ShaderLibrary<EmptyEnum, EmptyEnum, abi.CS> library)
+    public ShaderLibrary<EmptyEnum, EmptyEnum, GpuRayPicker.CS> Transform(ShaderLibrary<EmptyEnum, EmptyEnum, GpuRayPicker.CS> library)
     {
         return library;
     }

@@ -214,11 +214,11 @@ public sealed class Contour
         {
             bool isHole = !Metrics.gpl(b);
             var wn = Metrics.grd(p, b, 2);
-            if (wn == awd.Interior & isHole)
+            if (wn == RingLocation.Interior & isHole)
             {
                 return false;
             }
-            if (wn == awd.Interior && !isHole)
+            if (wn == RingLocation.Interior && !isHole)
             {
                 result = true;
             }

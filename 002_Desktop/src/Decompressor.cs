@@ -4,7 +4,7 @@ using System.IO;
 /// <summary>
 /// LZMA decoder. The properties method must run before Transcode.
 /// </summary>
-internal sealed class Decompressor : IStreamTranscoder, alw
+internal sealed class Decompressor : IStreamTranscoder, ISetDecoderProperties
 {
     private sealed class LiteralDecoder
     {
@@ -247,11 +247,11 @@ internal sealed class Decompressor : IStreamTranscoder, alw
     {
         if (posBits > 8)
         {
-            throw new awm();
+            throw new InvalidParamException();
         }
         if (prevBits > 8)
         {
-            throw new awm();
+            throw new InvalidParamException();
         }
         literalDecoder.Init(posBits, prevBits);
     }
@@ -260,7 +260,7 @@ internal sealed class Decompressor : IStreamTranscoder, alw
     {
         if (posBits > 4)
         {
-            throw new awm();
+            throw new InvalidParamException();
         }
         uint posStates = 1u << posBits;
         lenDecoder.SetPosStates(posStates);
@@ -318,7 +318,7 @@ internal sealed class Decompressor : IStreamTranscoder, alw
         {
             if (isMatchDecoders[(int)state.StateValue << 4].Decode(rangeDecoder) != 0u)
             {
-                throw new ww();
+                throw new DataErrorException();
             }
             state.NextLiteralState();
             byte first = literalDecoder.DecodeNormal(rangeDecoder, 0u, 0);
@@ -428,7 +428,7 @@ internal sealed class Decompressor : IStreamTranscoder, alw
                 {
                     break;
                 }
-                throw new ww();
+                throw new DataErrorException();
             }
             outWindow.CopyMatch(rep0, length);
             position += length;
@@ -447,7 +447,7 @@ internal sealed class Decompressor : IStreamTranscoder, alw
     {
         if (properties.Length < 5)
         {
-            throw new awm();
+            throw new InvalidParamException();
         }
         int prevBits = properties[0] % 9;
         int remainder = properties[0] / 9;
@@ -455,7 +455,7 @@ internal sealed class Decompressor : IStreamTranscoder, alw
         int posBits = remainder / 5;
         if (posBits > 4)
         {
-            throw new awm();
+            throw new InvalidParamException();
         }
         uint size = 0u;
         for (int i = 0; i < 4; i++)

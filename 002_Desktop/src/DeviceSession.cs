@@ -20,7 +20,7 @@ public sealed partial class DeviceSession
     private volatile bool _isReady;
     private volatile bool _renderedFirstFrame;
     private Result _lastRes;
-    public readonly lg Reporter = new lg();
+    public readonly CommandRecorder Reporter = new CommandRecorder();
     private readonly RpcDispatchQueue _commandQueue = new RpcDispatchQueue();
     private readonly CancellationTokenSource _panelModelsFetchingCancellationTokenSource = new CancellationTokenSource();
 
@@ -181,7 +181,7 @@ public sealed partial class DeviceSession
         }
     }
 
-    public void EnqueueRecords(IEnumerable<lg.lh> results)
+    public void EnqueueRecords(IEnumerable<CommandRecorder.CommandRecord> results)
     {
         _commandQueue.StartSession(results);
     }

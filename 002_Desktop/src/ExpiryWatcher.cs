@@ -2,13 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using static lg;
+using static CommandRecorder;
 
 /// <summary>   A thread that dispatches work packets once each one's time has come. </summary>
 public sealed class
 ExpiryWatcher
 {
-    private readonly IEnumerable<lh> workPackets;
+    private readonly IEnumerable<CommandRecord> workPackets;
     private readonly DateTime? firstExpiry;
     private readonly DateTime startTime;
     private readonly RpcDispatchQueue dispatchQueue;
@@ -19,7 +19,7 @@ ExpiryWatcher
     /// <summary>Constructor, to create and start the thread.</summary>
     /// <param name="queue">The queue that receives the work packets.</param>
     /// <param name="packets">The work packets.</param>
-    public ExpiryWatcher(RpcDispatchQueue queue, IEnumerable<lh> packets)
+    public ExpiryWatcher(RpcDispatchQueue queue, IEnumerable<CommandRecord> packets)
     {
         // The sequence is enumerated here and again on the worker thread, so it must yield the
         // same packets in the same order both times.
@@ -55,7 +55,7 @@ ExpiryWatcher
     {
         hasDispatched = false;
     }
-    private TimeSpan GetWaitTime(lh p)
+    private TimeSpan GetWaitTime(CommandRecord p)
     {
         if (p.fjg is null)
         {
@@ -78,7 +78,7 @@ ExpiryWatcher
     }
     private void Run()
     {
-        foreach(lh workpacket in workPackets)
+        foreach(CommandRecord workpacket in workPackets)
         {
             while (true)
             {

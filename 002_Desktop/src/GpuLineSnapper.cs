@@ -217,8 +217,8 @@ public sealed partial class GpuLineSnapper
         return ret;
     }
 
-    public Snap2DResult SnapOnGpu(Containers containers, avj.avo points, ClipVolume clipVolume, Vector3 cursor, double snapDistMeters,
-        aoi.aoj input, TaskCuller.BucketBuffers buckets, CutlineGenerator cutlineGenerator)
+    public Snap2DResult SnapOnGpu(Containers containers, ItemStateBuilder.ItemStateBuffer points, ClipVolume clipVolume, Vector3 cursor, double snapDistMeters,
+        IndirectDrawStage.InstanceDataBuffer input, TaskCuller.BucketBuffers buckets, CutlineGenerator cutlineGenerator)
     {
         SnapState state = new SnapState();
         state.Input = input;
@@ -309,7 +309,7 @@ public sealed partial class GpuLineSnapper
 
     private sealed partial class SnapState
     {
-        public aoi.aoj Input;
+        public IndirectDrawStage.InstanceDataBuffer Input;
         public Vector4 Grid;
         public List<(Vector34, Vector34)> Candidates;
     }

@@ -6,7 +6,7 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Collections.Generic;
-using static lg;
+using static CommandRecorder;
 /// <summary>   Image streaming. </summary>
 public static class
 ImageGrouping

@@ -9,7 +9,7 @@ internal interface TranscodeOptions
 /// <summary>
 /// A coder that takes its properties (for LZMA, the 5-byte header) before it runs.
 /// </summary>
-internal interface alw
+internal interface ISetDecoderProperties
 {
     void __n92e7b8d63c02f97a6ceda1db(byte[] properties);
 }
@@ -17,13 +17,13 @@ internal interface alw
 /// <summary>
 /// Properties outside the LZMA ranges (lc or lp above 8, pb above 4, fewer than 5 bytes).
 /// </summary>
-internal sealed class awm : System.ArgumentException
+internal sealed class InvalidParamException : System.ArgumentException
 {
 }
 
 /// <summary>
 /// Compressed data that can't be decoded (a match before the data's start or beyond the dictionary).
 /// </summary>
-internal sealed class ww : System.IO.IOException
+internal sealed class DataErrorException : System.IO.IOException
 {
 }

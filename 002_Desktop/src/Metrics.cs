@@ -24,8 +24,8 @@ public static class Metrics
     public static bool gpl(Line2 ring) => Clipper.IsPositive(ToPath(ring));
 
     /// <summary>Where the point lies against the ring, compared at the given decimal precision.</summary>
-    public static awd grd(DoubleVector point, Line2 ring, int precision)
-        => (awd)Clipper.PointInPolygon(new Clipper2Lib.PointD(point.X, point.Y), ToPath(ring), precision);
+    public static RingLocation grd(DoubleVector point, Line2 ring, int precision)
+        => (RingLocation)Clipper.PointInPolygon(new Clipper2Lib.PointD(point.X, point.Y), ToPath(ring), precision);
 
     /// <summary>A ring of the coordinate pairs x0, y0, x1, y1, ...</summary>
     public static Line2 MakeRing(double[] coordinates) => ToRing(Clipper.MakePath(coordinates));
@@ -73,7 +73,7 @@ public enum TurnStatus
 }
 
 /// <summary>Where a point lies against a ring (Clipper2's PointInPolygonResult).</summary>
-public enum awd
+public enum RingLocation
 {
     Interior = (int)PointInPolygonResult.IsInside
 }

@@ -226,7 +226,7 @@ public sealed class RenderStates : IDisposable {
 		// Bit 1 of RenderFlags marks wireframe debug and bit 2 marks a cutter. The debug value is
 		// ORed in after these, so it can overlap those bits.
 		if(Loc.Cutter != null) cSet.RenderFlags |= 2;
-		if(bhz.DebugRendering) cSet.RenderFlags |= ShaderDebugPass.ComputeDebugValue(ShaderDebugPass.ActiveDebugMode);
+		if(RenderPassStack.DebugRendering) cSet.RenderFlags |= ShaderDebugPass.ComputeDebugValue(ShaderDebugPass.ActiveDebugMode);
 
 		// The constants must be uploaded before binding, and the same buffer feeds both vertex and
 		// pixel stages at slot 0.

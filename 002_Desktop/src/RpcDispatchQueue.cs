@@ -51,7 +51,7 @@ public sealed class RpcDispatchQueue {
         }
     }
     public void DispatchNow(IEnumerable<LogEntry> entries) { lock (syncRoot) { Deliver(entries); } }
-    public void StartSession(IEnumerable<lg.lh> items) {
+    public void StartSession(IEnumerable<CommandRecorder.CommandRecord> items) {
         lock (syncRoot) {
             // A session can only start after Attach. Starting a new one stops any running watcher
             // first.

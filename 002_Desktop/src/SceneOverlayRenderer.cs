@@ -25,7 +25,7 @@ public sealed class SceneOverlayRenderer
 
 	private ShaderHelper.ShadingEffect overlayEffect;
 
-	private qg offscreenPass;
+	private SelectionBoxPass offscreenPass;
 
 	private readonly Lazy<TextRenderer> textRenderer;
 
@@ -40,7 +40,7 @@ public sealed class SceneOverlayRenderer
 		textRenderer = new Lazy<TextRenderer>(() => new TextRenderer(null));
 		overlayLayer = new OverlayLayer();
 		layers = new SlotRegistry2();
-		offscreenPass = new qg();
+		offscreenPass = new SelectionBoxPass();
 		spriteEffect = new ShaderHelper.ShadingEffect { Blend = new ShaderHelper.BlendSettings(), Cull = CullMode.None, DepthWrite = false };
 		overlayEffect = new ShaderHelper.ShadingEffect { Blend = new ShaderHelper.BlendSettings(), Cull = CullMode.None, DepthWrite = false };
 		// A unit quad from -1 to 1, so a scale of size / extent covers size pixels of clip space.

@@ -86,16 +86,16 @@ public sealed class SettingsForm : Form
         outsider.Controls.Add(
             CreateGroup("Logging", x =>
             {
-                x.Add(CreateCheckBox(StringResolver.GetString(1490394891), lg.Enabled, v => lg.Enabled = v));
+                x.Add(CreateCheckBox(StringResolver.GetString(1490394891), CommandRecorder.Enabled, v => CommandRecorder.Enabled = v));
                 x.Add(
                     Control(
                         "Log Level",
                         new[] { StringResolver.GetString(1490394940), StringResolver.GetString(1490394930), StringResolver.GetString(1490394825) },
-                        lg.fiy,
-                        v => { lg.fiy = v; if (v == default(lg.LogSetting)) session.Reporter.ClearLogFile(); }
+                        CommandRecorder.fiy,
+                        v => { CommandRecorder.fiy = v; if (v == default(CommandRecorder.LogSetting)) session.Reporter.ClearLogFile(); }
                     )
                 );
-                x.Add(Control("Dump event log", lg.GetLogFile(), v => Settings.Instance.CommandLogFile = v));
+                x.Add(Control("Dump event log", CommandRecorder.GetLogFile(), v => Settings.Instance.CommandLogFile = v));
                 var syncButton = new Button { Text = "Sync" };
                 syncButton.Click += (s, e) =>
                 {
@@ -109,7 +109,7 @@ public sealed class SettingsForm : Form
                                 // The file text is wrapped by the two resolved strings before it
                                 // is parsed as a list, so the file itself need not be a complete
                                 // JSON array.
-                                var content = JsonConvert.DeserializeObject<List<lg.lh>>(StringResolver.GetString(1490394872) + fileContent + StringResolver.GetString(1490394864));
+                                var content = JsonConvert.DeserializeObject<List<CommandRecorder.CommandRecord>>(StringResolver.GetString(1490394872) + fileContent + StringResolver.GetString(1490394864));
                                 session.EnqueueRecords(content);
                             }
                         }
@@ -124,7 +124,7 @@ public sealed class SettingsForm : Form
         outsider.Controls.Add(
             CreateGroup("Debug Rendering", x =>
             {
-                x.Add(CreateCheckBox(StringResolver.GetString(1490394760), session, bhz.DebugRendering, v => bhz.DebugRendering = v));
+                x.Add(CreateCheckBox(StringResolver.GetString(1490394760), session, RenderPassStack.DebugRendering, v => RenderPassStack.DebugRendering = v));
                 x.Add(
                     Control(
                         "Debug",

@@ -97,7 +97,7 @@ public sealed class ShaderDebugPass : IRenderPass, IDisposable {
         GraphicsDevice.Context11.PSSetConstantBuffer(1, constantBuffer);
     }
     public void Reset() { }
-    public ShaderLibrary<DXUtils.EmptyEnum, DXUtils.EmptyEnum, abi.CS> Transform(ShaderLibrary<DXUtils.EmptyEnum, DXUtils.EmptyEnum, abi.CS> library) { return library; }
+    public ShaderLibrary<DXUtils.EmptyEnum, DXUtils.EmptyEnum, GpuRayPicker.CS> Transform(ShaderLibrary<DXUtils.EmptyEnum, DXUtils.EmptyEnum, GpuRayPicker.CS> library) { return library; }
     public void Release() { }
     public bool IsValid() { return false; }
     public bool IsInitialized() { return true; }

@@ -85,7 +85,7 @@ public sealed partial class TaskCuller : IDisposable
 	#endregion
 
 	#region Culling
-	public void Cull(CullSettings settings, Int2 range, ClipVolume clipVolume, MipChain mipChain, TransparencyPass.OcclusionBuffer occlusion, SampleHistogram histogram, bool computePixelScale, Renderer.PickingTarget picking, StreamingBufferPair.GpuCounterBuffer counters, avj.avo depth, DoubleBufferedStats stats, aoi.aoj instances)
+	public void Cull(CullSettings settings, Int2 range, ClipVolume clipVolume, MipChain mipChain, TransparencyPass.OcclusionBuffer occlusion, SampleHistogram histogram, bool computePixelScale, Renderer.PickingTarget picking, StreamingBufferPair.GpuCounterBuffer counters, ItemStateBuilder.ItemStateBuffer depth, DoubleBufferedStats stats, IndirectDrawStage.InstanceDataBuffer instances)
 	{
 		ID3D11DeviceContext context = GraphicsDevice.Context11;
 		// Bucket counts and indirect arguments are cleared before any dispatch, because the

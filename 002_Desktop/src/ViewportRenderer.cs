@@ -11,7 +11,7 @@ public sealed class ViewportRenderer : IRenderable2
 
     private Containers containers;
 
-    private avj.avo buffers;
+    private ItemStateBuilder.ItemStateBuffer buffers;
     private ColorOverlayState.ShaderBuffer overlayBuffer;
     private CutlineGenerator.CutlineBinding cutlineBinding;
 
@@ -19,11 +19,11 @@ public sealed class ViewportRenderer : IRenderable2
 
     private readonly TaskCuller culler;
 
-    private readonly wa clipResolver;
+    private readonly ItemClipClassifier clipResolver;
 
     private readonly CutlineGenerator cutlineGenerator;
 
-    private readonly aoi drawStage;
+    private readonly IndirectDrawStage drawStage;
 
     private readonly RenderStates renderStates;
 
@@ -31,17 +31,17 @@ public sealed class ViewportRenderer : IRenderable2
 
     private readonly Renderer renderer;
 
-    private readonly abi picker;
+    private readonly GpuRayPicker picker;
 
     private readonly FilterStage filterStage;
 
-    private readonly avj bufferFactory;
+    private readonly ItemStateBuilder bufferFactory;
 
-    private readonly aeb flagSource;
+    private readonly OverlayFlagSource flagSource;
 
     private readonly DoubleBufferedStats stats = new();
 
-    private readonly bhz pickStack = new();
+    private readonly RenderPassStack pickStack = new();
 
     private DebugOverlay debugOverlay;
 
@@ -67,18 +67,18 @@ public sealed class ViewportRenderer : IRenderable2
     {
         this.transparencyPass = new TransparencyPass();
         this.culler = new TaskCuller();
-        this.clipResolver = new wa();
+        this.clipResolver = new ItemClipClassifier();
         this.cutlineGenerator = new CutlineGenerator();
-        this.drawStage = new aoi();
+        this.drawStage = new IndirectDrawStage();
         this.renderStates = new RenderStates();
         this.renderer = new Renderer();
         this.indirectDraw = new IndirectDrawResources();
 
-        this.picker = new abi();
+        this.picker = new GpuRayPicker();
         this.filterStage = new FilterStage();
-        this.bufferFactory = new avj();
-        this.flagSource = new aeb();
-        this.pickStack = new bhz();
+        this.bufferFactory = new ItemStateBuilder();
+        this.flagSource = new OverlayFlagSource();
+        this.pickStack = new RenderPassStack();
     }
 
     /// <summary>
@@ -149,7 +149,7 @@ public sealed class ViewportRenderer : IRenderable2
         return this.containers;
     }
 
-    public avj.avo GetBuffers()
+    public ItemStateBuilder.ItemStateBuffer GetBuffers()
     {
         return this.buffers;
     }
@@ -159,7 +159,7 @@ public sealed class ViewportRenderer : IRenderable2
         return this.culler.Buckets;
     }
 
-    public aoi.aoj GetShadowState()
+    public IndirectDrawStage.InstanceDataBuffer GetShadowState()
     {
         return this.drawStage.pze;
     }
@@ -485,7 +485,7 @@ public sealed class ViewportRenderer : IRenderable2
                 var argsBuffer = this.drawStage.GetIndexBuffer(range, i);
                 if (argsBuffer != null)
                 {
-                    this.renderStates.DrawIndirectIndexed(this.drawStage.GetArgsBuffer(), aoi.GetArgsOffset(range.Key, i), argsBuffer);
+                    this.renderStates.DrawIndirectIndexed(this.drawStage.GetArgsBuffer(), IndirectDrawStage.GetArgsOffset(range.Key, i), argsBuffer);
                 }
             }
         }
@@ -693,7 +693,7 @@ public sealed class ViewportRenderer : IRenderable2
     /// </summary>
     public void UpdateMemoryUsage()
     {
-        if (!vu.IsMemoryLimited())
+        if (!VideoMemoryEstimate.IsMemoryLimited())
         {
             return;
         }
@@ -710,7 +710,7 @@ public sealed class ViewportRenderer : IRenderable2
             SizeOf(this.buffers?.Buffer),
         ];
 
-        vu.SetEstimatedMegabytes((int)(((long)this.pixelCount * this.sampleCount * 24 / 1024 / 1024) + (rs.Sum() / 1024 / 1024) + (this.resourceCounter?.TotalLength() ?? 0)));
+        VideoMemoryEstimate.SetEstimatedMegabytes((int)(((long)this.pixelCount * this.sampleCount * 24 / 1024 / 1024) + (rs.Sum() / 1024 / 1024) + (this.resourceCounter?.TotalLength() ?? 0)));
     }
 
     private static long SizeOf(D3D11.ID3D11Buffer buffer)

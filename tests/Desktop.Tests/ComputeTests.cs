@@ -213,13 +213,13 @@ public class ComputeTests : IDisposable
         var refiner = new BoundingBoxRefiner();
         var tile = new Containers.Triangle("t", new Vector34(1, 2, 3), 0, null);
         using (var scene = Containers.Create(new List<Containers.Triangle> { tile }, true))
-        using (var items = new avj.avo(scene.GetItemCount()))
+        using (var items = new ItemStateBuilder.ItemStateBuffer(scene.GetItemCount()))
         {
             // Both passes run and the box comes back still inverted: no bounds.
             Assert.Null(refiner.Compute(scene, items));
         }
         using (var empty = Containers.Create(new List<Containers.Triangle>(), true))
-        using (var none = new avj.avo(0))
+        using (var none = new ItemStateBuilder.ItemStateBuffer(0))
             Assert.Null(refiner.Compute(empty, none));
     }
 }

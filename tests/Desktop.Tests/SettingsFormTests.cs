@@ -72,8 +72,8 @@ public class SettingsFormTests
             replay = Stopwatch.StartNew();
             session.EnqueueRecords(new[]
             {
-                new lg.lh { fjg = ran, Message = "first@GetMachineInfo@{\"args\":{}}" },
-                new lg.lh { fjg = ran.AddSeconds(1), Message = "second@GetMachineInfo@{\"args\":{}}" }
+                new CommandRecorder.CommandRecord { fjg = ran, Message = "first@GetMachineInfo@{\"args\":{}}" },
+                new CommandRecorder.CommandRecord { fjg = ran.AddSeconds(1), Message = "second@GetMachineInfo@{\"args\":{}}" }
             });
         }, "first", "second");
         Assert.True(replay.ElapsedMilliseconds >= 1000);

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// bounds are not known to the overlay in this build (the element box computation,
 /// BoundingBoxRefiner, is missing its part), so the batch it draws stays empty.
 /// </summary>
-public sealed class qg
+public sealed class SelectionBoxPass
 {
 	private List<ResponseKey> keys = new List<ResponseKey>();
 
@@ -14,7 +14,7 @@ public sealed class qg
 
 	private readonly PrimitiveBatch boxes = new PrimitiveBatch();
 
-	public qg()
+	public SelectionBoxPass()
 	{
 		boxes.SetTopology(BufferKind.LineList);
 	}

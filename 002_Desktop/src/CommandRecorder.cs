@@ -8,7 +8,7 @@ using Newtonsoft.Json;
 /// runs is shown in the debug overlay's command history and appended to the command log file as a
 /// record; the settings window's Sync replays such a file (DeviceSession.EnqueueRecords).
 /// </summary>
-public sealed class lg
+public sealed class CommandRecorder
 {
     /// <summary>Logging is on.</summary>
     public static bool Enabled;
@@ -40,7 +40,7 @@ public sealed class lg
             return;
         string[] parts = entry.Id.Split(new[] { '@' }, 3);
         overlay.PushCommand(parts.Length == 3 ? parts[1] : entry.Id);
-        lh record = new lh { Message = entry.Id };
+        CommandRecord record = new CommandRecord { Message = entry.Id };
         if (fiy != LogSetting.Untimed)
             record.fjg = entry.TimeStamp;
         if (fiy == LogSetting.Replies)
@@ -71,7 +71,7 @@ public sealed class lg
     }
 
     /// <summary>One command of the log.</summary>
-    public sealed class lh
+    public sealed class CommandRecord
     {
         /// <summary>When it ran (UTC); none in an untimed log.</summary>
         public DateTime? fjg;

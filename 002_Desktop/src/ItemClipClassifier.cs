@@ -5,7 +5,7 @@ using WinDX.DXUtils;
 /// Classifies the scene items against the clip planes (inside, cut, outside) into their item
 /// states, so the culler can skip clipped items and send cut ones to the clipping shaders.
 /// </summary>
-public sealed class wa
+public sealed class ItemClipClassifier
 {
 	private enum Kernel
 	{
@@ -16,7 +16,7 @@ public sealed class wa
 
 	private readonly ID3D11Buffer constantBuffer = ShaderHelper.CreateConstantBuffer<PathBuilder>(GraphicsDevice.Device11);
 
-	public void ClassifyItems(Containers scene, avj.avo states, ColorOverlayState.ShaderBuffer overlay, ClipVolume clip)
+	public void ClassifyItems(Containers scene, ItemStateBuilder.ItemStateBuffer states, ColorOverlayState.ShaderBuffer overlay, ClipVolume clip)
 	{
 		ID3D11DeviceContext context = GraphicsDevice.Context11;
 		ShaderHelper.UpdateConstantBuffer(context, constantBuffer, clip.ComputeClip(true, Matrix4x4.Identity()).Item1);

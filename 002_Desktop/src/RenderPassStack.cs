@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// the top one takes part in every frame. With DebugRendering set (the settings window's debug rendering) the
 /// debug shading pass takes its place.
 /// </summary>
-public sealed class bhz
+public sealed class RenderPassStack
 {
 	public static bool DebugRendering;
 

@@ -1,7 +1,7 @@
 using System.Linq;
 
 /// <summary>The overlay's enable flags of a scene: one per item, 1 (enabled) for every item.</summary>
-public sealed class aeb
+public sealed class OverlayFlagSource
 {
 	public uint[] GetEnabledFlags(Containers scene)
 	{

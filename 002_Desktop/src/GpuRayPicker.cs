@@ -13,7 +13,7 @@ using WinDX.DXUtils;
 /// which are read back and turned into hits. A render pass on the viewport may swap the kernels
 /// (IRenderPass.Transform).
 /// </summary>
-public sealed class abi : IDisposable
+public sealed class GpuRayPicker : IDisposable
 {
 	public enum CS
 	{
@@ -46,7 +46,7 @@ public sealed class abi : IDisposable
 
 	private readonly ID3D11Buffer constantBuffer;
 
-	public abi()
+	public GpuRayPicker()
 	{
 		shaders = new ShaderLibrary<EmptyEnum, EmptyEnum, CS>(GraphicsDevice.Device11, "ViewportRenderer.hlsl", "Shaders", StringResolver.GetString(1490419578));
 		constantBuffer = GraphicsDevice.Device11.CreateBuffer(16, BindFlags.ConstantBuffer);

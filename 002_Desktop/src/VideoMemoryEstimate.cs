@@ -2,7 +2,7 @@
 /// The viewport's video memory estimate, kept while rendering is limited to the video memory
 /// (Limit Video Memory in the settings).
 /// </summary>
-internal static class vu
+internal static class VideoMemoryEstimate
 {
 	/// <summary>The last estimate in megabytes.</summary>
 	public static int EstimatedMegabytes;

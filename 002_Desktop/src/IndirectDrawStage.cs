@@ -8,10 +8,10 @@ using WinDX.DXUtils;
 /// arguments of every bucket and count mode (one 20-byte record per scan key and mode, GetArgsOffset), and
 /// keeps the per-item instance data the culler writes (pze).
 /// </summary>
-public sealed class aoi : IDisposable
+public sealed class IndirectDrawStage : IDisposable
 {
 	/// <summary>The instance data: ItemSize uints per item the culler keeps.</summary>
-	public sealed class aoj : IDisposable
+	public sealed class InstanceDataBuffer : IDisposable
 	{
 		private readonly ID3D11Buffer buffer;
 
@@ -23,7 +23,7 @@ public sealed class aoi : IDisposable
 
 		private bool written;
 
-		public aoj(int maxItems)
+		public InstanceDataBuffer(int maxItems)
 		{
 			elementCount = Math.Max(1, maxItems) * ItemSize;
 			buffer = GraphicsDevice.Device11.CreateBuffer(elementCount * 4, BindFlags.ShaderResource | BindFlags.UnorderedAccess);
@@ -68,7 +68,7 @@ public sealed class aoi : IDisposable
 	/// <summary>Scan keys of the bucket counters (two per counter) times two count modes.</summary>
 	private const int ArgsRecords = 252 * 2 * 2;
 
-	public aoj pze;
+	public InstanceDataBuffer pze;
 
 	private readonly ShaderLibrary<EmptyEnum, EmptyEnum, Kernel> shaders;
 
@@ -80,7 +80,7 @@ public sealed class aoi : IDisposable
 
 	private readonly ID3D11Buffer indexBuffer;
 
-	public aoi()
+	public IndirectDrawStage()
 	{
 		shaders = new ShaderLibrary<EmptyEnum, EmptyEnum, Kernel>(GraphicsDevice.Device11, "ViewportRenderer.hlsl", "Shaders", StringResolver.GetString(1490419578));
 		argsBuffer = GraphicsDevice.Device11.CreateBuffer(ArgsRecords * 20, BindFlags.UnorderedAccess, ResourceUsage.Default, CpuAccessFlags.None, ResourceOptionFlags.DrawIndirectArguments);
@@ -98,7 +98,7 @@ public sealed class aoi : IDisposable
 	public void CreateInstanceData(int maxItems)
 	{
 		ReleaseInstanceData();
-		pze = new aoj(maxItems);
+		pze = new InstanceDataBuffer(maxItems);
 	}
 
 	public void ReleaseInstanceData()

@@ -5,12 +5,12 @@ using WinDX.DXUtils;
 
 /// <summary>
 /// Builds the per-item state of a scene: one uint per item combining its overlay slot (hidden,
-/// coloured) and its clip class (wa), read by the culler, picking and snapping.
+/// coloured) and its clip class (ItemClipClassifier), read by the culler, picking and snapping.
 /// </summary>
-public sealed class avj
+public sealed class ItemStateBuilder
 {
 	/// <summary>The item states: suc items, in Buffer, seen through sue (and written through Uav).</summary>
-	public sealed class avo : IDisposable
+	public sealed class ItemStateBuffer : IDisposable
 	{
 		public readonly int suc;
 
@@ -20,7 +20,7 @@ public sealed class avj
 
 		public readonly ID3D11UnorderedAccessView Uav;
 
-		public avo(int count)
+		public ItemStateBuffer(int count)
 		{
 			suc = count;
 			int elements = Math.Max(1, count);
@@ -44,9 +44,9 @@ public sealed class avj
 
 	private readonly ShaderLibrary<EmptyEnum, EmptyEnum, Kernel> shaders = new ShaderLibrary<EmptyEnum, EmptyEnum, Kernel>(GraphicsDevice.Device11, "ViewportRenderer.hlsl", "Shaders", StringResolver.GetString(1490419578));
 
-	public avo BuildItemStates(Containers scene, ID3D11ShaderResourceView overlay)
+	public ItemStateBuffer BuildItemStates(Containers scene, ID3D11ShaderResourceView overlay)
 	{
-		avo states = new avo(scene.GetItemCount());
+		ItemStateBuffer states = new ItemStateBuffer(scene.GetItemCount());
 		ID3D11DeviceContext context = GraphicsDevice.Context11;
 		context.ClearUnorderedAccessView(states.Uav, new Vortice.Mathematics.Int4(0));
 		context.CSSetShader(shaders.GetComputeShader(Kernel.CSItemState));
