@@ -30,9 +30,9 @@ public sealed class BufferResources : ResourceHandle, IDisposable
     /// </summary>
     public void Dispose()
     {
-        ResourceHelper.qba(ref FirstView);
-        ResourceHelper.qba(ref SecondView);
-        ResourceHelper.qba(ref ThirdView);
+        ResourceHelper.DisposeAndClear(ref FirstView);
+        ResourceHelper.DisposeAndClear(ref SecondView);
+        ResourceHelper.DisposeAndClear(ref ThirdView);
     }
 
     /// <summary>

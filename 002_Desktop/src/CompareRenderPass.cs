@@ -70,10 +70,10 @@ public sealed class CompareRenderPass : IRenderPass, IDisposable
 
     private OffscreenTarget GetTarget(int width, int height)
     {
-        // Any width or height change, or no target yet, releases the old target through qba, so
+        // Any width or height change, or no target yet, releases the old target through DisposeAndClear, so
         // the target always matches the viewport.
         if (!(width == target?.GetWidth() && height == target?.GetHeight()))
-            ResourceHelper.qba(ref target);
+            ResourceHelper.DisposeAndClear(ref target);
 
         if (target == null)
             target = new OffscreenTarget(width, height);

@@ -234,14 +234,14 @@ public sealed class Containers : IDisposable
 
 	private void ReleaseBuffers()
 	{
-		ResourceHelper.qba(ref boundsView);
-		ResourceHelper.qba(ref boundsBuffer);
-		ResourceHelper.qba(ref placementView);
-		ResourceHelper.qba(ref placementBuffer);
-		ResourceHelper.qba(ref idView);
-		ResourceHelper.qba(ref idBuffer);
-		ResourceHelper.qba(ref slotView);
-		ResourceHelper.qba(ref slotBuffer);
+		ResourceHelper.DisposeAndClear(ref boundsView);
+		ResourceHelper.DisposeAndClear(ref boundsBuffer);
+		ResourceHelper.DisposeAndClear(ref placementView);
+		ResourceHelper.DisposeAndClear(ref placementBuffer);
+		ResourceHelper.DisposeAndClear(ref idView);
+		ResourceHelper.DisposeAndClear(ref idBuffer);
+		ResourceHelper.DisposeAndClear(ref slotView);
+		ResourceHelper.DisposeAndClear(ref slotBuffer);
 	}
 
 	public void Dispose()

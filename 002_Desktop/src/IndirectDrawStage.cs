@@ -103,7 +103,7 @@ public sealed class IndirectDrawStage : IDisposable
 
 	public void ReleaseInstanceData()
 	{
-		ResourceHelper.qba(ref pze);
+		ResourceHelper.DisposeAndClear(ref pze);
 	}
 
 	/// <summary>Writes the draw arguments from the bucket counts (transparent: the see-through pass).</summary>

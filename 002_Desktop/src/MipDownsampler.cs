@@ -20,7 +20,7 @@ public sealed class MipDownsampler : IDisposable
 		{
 			if (target != chain)
 			{
-				ResourceHelper.qba(ref targetView);
+				ResourceHelper.DisposeAndClear(ref targetView);
 				targetView = GraphicsDevice.Device11.CreateUnorderedAccessView(chain.Texture);
 				target = chain;
 			}
@@ -42,7 +42,7 @@ public sealed class MipDownsampler : IDisposable
 
 	public void Dispose()
 	{
-		ResourceHelper.qba(ref targetView);
+		ResourceHelper.DisposeAndClear(ref targetView);
 		target = null;
 	}
 }

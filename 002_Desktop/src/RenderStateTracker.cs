@@ -68,7 +68,7 @@ public sealed class RenderStateTracker : IDisposable
 	{
 		if (texture != source)
 		{
-			ResourceHelper.qba(ref sourceView);
+			ResourceHelper.DisposeAndClear(ref sourceView);
 			sourceView = GraphicsDevice.Device11.CreateShaderResourceView(texture);
 			source = texture;
 		}
@@ -96,8 +96,8 @@ public sealed class RenderStateTracker : IDisposable
 
 	public void Dispose()
 	{
-		ResourceHelper.qba(ref sourceView);
-		ResourceHelper.qba(ref sampler);
+		ResourceHelper.DisposeAndClear(ref sourceView);
+		ResourceHelper.DisposeAndClear(ref sampler);
 		source = null;
 	}
 }

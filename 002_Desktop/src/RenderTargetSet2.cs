@@ -99,16 +99,16 @@ internal sealed class RenderTargetSet2 : System.IDisposable {
 		}
 	}
 	/// <summary>
-	/// Passes all eight resources to qba. The constructor also calls this before creating anything.
+	/// Passes all eight resources to DisposeAndClear. The constructor also calls this before creating anything.
 	/// </summary>
 	public void Dispose() {
-		ResourceHelper.qba(ref ColorTexture);
-		ResourceHelper.qba(ref ResolveTexture);
-		ResourceHelper.qba(ref DepthTexture);
-		ResourceHelper.qba(ref ColorShaderResourceView);
-		ResourceHelper.qba(ref ColorRenderTargetView);
-		ResourceHelper.qba(ref ResolveRenderTargetView);
-		ResourceHelper.qba(ref DepthStencilView);
-		ResourceHelper.qba(ref RasterizerState);
+		ResourceHelper.DisposeAndClear(ref ColorTexture);
+		ResourceHelper.DisposeAndClear(ref ResolveTexture);
+		ResourceHelper.DisposeAndClear(ref DepthTexture);
+		ResourceHelper.DisposeAndClear(ref ColorShaderResourceView);
+		ResourceHelper.DisposeAndClear(ref ColorRenderTargetView);
+		ResourceHelper.DisposeAndClear(ref ResolveRenderTargetView);
+		ResourceHelper.DisposeAndClear(ref DepthStencilView);
+		ResourceHelper.DisposeAndClear(ref RasterizerState);
 	}
 }

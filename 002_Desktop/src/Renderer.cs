@@ -86,7 +86,7 @@ public sealed class Renderer : IDisposable
 	/// <summary>A new scene: the picking target is sized to its items.</summary>
 	public void SetScene(Containers scene)
 	{
-		ResourceHelper.qba(ref PickTarget);
+		ResourceHelper.DisposeAndClear(ref PickTarget);
 		PickTarget = new PickingTarget(Math.Max(1, scene.GetItemCount()));
 	}
 
@@ -123,7 +123,7 @@ public sealed class Renderer : IDisposable
 
 	public void Dispose()
 	{
-		ResourceHelper.qba(ref PickTarget);
+		ResourceHelper.DisposeAndClear(ref PickTarget);
 		indexBuffer.Dispose();
 		constantBuffer.Dispose();
 	}

@@ -144,7 +144,7 @@ public sealed class SceneOverlayRenderer
 			{
 				desc.Texture2D.MipLevels = 1;
 			}
-			ResourceHelper.qba(ref overlayEffect.SecondaryTexture);
+			ResourceHelper.DisposeAndClear(ref overlayEffect.SecondaryTexture);
 			overlayEffect.SecondaryTexture = GraphicsDevice.Device11.CreateShaderResourceView(sceneDepth, desc);
 			// Sprites and overlays sample the same scene-depth view, so both effects must point at
 			// the one created here.
@@ -222,7 +222,7 @@ public sealed class SceneOverlayRenderer
 		CameraBuffer camera = new CameraBuffer(viewProjection);
 		// Releases the depth view left over from the previous frame before any batch creates a new
 		// one.
-		ResourceHelper.qba(ref overlayEffect.SecondaryTexture);
+		ResourceHelper.DisposeAndClear(ref overlayEffect.SecondaryTexture);
 		foreach (OverlayBatch batch in layers.GetOrderedEntries())
 		{
 			DrawBatch(extent, renderTarget, sceneDepth, sceneRenderer, viewProjection, batch);
@@ -256,7 +256,7 @@ public sealed class SceneOverlayRenderer
 				desc.Texture2D.MipLevels = 1;
 			}
 			overlayEffect.Camera = RenderSettings.GetView() * RenderSettings.GetProjection();
-			ResourceHelper.qba(ref overlayEffect.SecondaryTexture);
+			ResourceHelper.DisposeAndClear(ref overlayEffect.SecondaryTexture);
 			overlayEffect.SecondaryTexture = GraphicsDevice.Device11.CreateShaderResourceView(sceneDepth, desc);
 			spriteEffect.SecondaryTexture = overlayEffect.SecondaryTexture;
 			sceneRenderer.RenderOverlays(GraphicsDevice.Context11, overlayEffect.SecondaryTexture, camera, true, overlayLayer.BuildTuples());

@@ -32,8 +32,8 @@ public sealed class TextRenderer : IDisposable
 
     public void Dispose()
     {
-        ResourceHelper.qba(ref samplerState);
-        ResourceHelper.qba(ref blendState);
+        ResourceHelper.DisposeAndClear(ref samplerState);
+        ResourceHelper.DisposeAndClear(ref blendState);
         // Dispose may run more than once; clearing the array makes later calls skip the texture
         // loop.
         if (textures == null)

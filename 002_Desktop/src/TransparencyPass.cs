@@ -98,7 +98,7 @@ public sealed class TransparencyPass
 
 	public void ReleaseStatusBuffer()
 	{
-		ResourceHelper.qba(ref StatusBuffer);
+		ResourceHelper.DisposeAndClear(ref StatusBuffer);
 	}
 
 	/// <summary>The number of items the culler may put into the buckets.</summary>

@@ -164,7 +164,7 @@ public partial class VertexBatch : BatchBase
 			resource.Dispose();
 		}
 		resourceSlots.Clear();
-		ResourceHelper.qba(ref indexBuffer);
+		ResourceHelper.DisposeAndClear(ref indexBuffer);
 		InputElements.Clear();
 		// The view list is cleared as well, so later AddVertexData calls compare against an empty
 		// list.
@@ -178,7 +178,7 @@ public partial class VertexBatch : BatchBase
 		}
 		combinedResourceViews = null;
 		VertexCount = 0;
-		ResourceHelper.qba(ref indexResourceView);
+		ResourceHelper.DisposeAndClear(ref indexResourceView);
 		ReleaseInputLayouts();
 	}
 

@@ -91,8 +91,8 @@ public abstract class VertexSource : ResourceHandle
 			binding.GetBuffer().Dispose();
 		}
 		VertexBuffers.Clear();
-		ResourceHelper.qba(ref IndexBuffer);
-		ResourceHelper.qba(ref TextureView);
-		ResourceHelper.qba(ref ConstantData);
+		ResourceHelper.DisposeAndClear(ref IndexBuffer);
+		ResourceHelper.DisposeAndClear(ref TextureView);
+		ResourceHelper.DisposeAndClear(ref ConstantData);
 	}
 }

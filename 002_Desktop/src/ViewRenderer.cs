@@ -156,8 +156,8 @@ public sealed class ViewRenderer
 			Windowed = true,
 			OutputWindow = windowHandle
 		};
-		ResourceHelper.qba(ref backBufferView);
-		ResourceHelper.qba(ref backBuffer);
+		ResourceHelper.DisposeAndClear(ref backBufferView);
+		ResourceHelper.DisposeAndClear(ref backBuffer);
 		if (swapChain == null)
 		{
 			using (IDXGIFactory3 dXGIFactory = ((IDXGIDevice)device.dxgiDevice).GetAdapter().GetParent<IDXGIFactory3>())
@@ -306,9 +306,9 @@ public sealed class ViewRenderer
 	public void ReleaseResources()
 	{
 		Overlay?.ReleaseCanvas();
-		ResourceHelper.qba(ref backBufferView);
-		ResourceHelper.qba(ref backBuffer);
-		ResourceHelper.qba(ref swapChain);
+		ResourceHelper.DisposeAndClear(ref backBufferView);
+		ResourceHelper.DisposeAndClear(ref backBuffer);
+		ResourceHelper.DisposeAndClear(ref swapChain);
 		// The context is cleared and flushed before disposal so that no pending work still refers
 		// to the released swap chain buffers.
 		GraphicsDevice.Context11.ClearState();
@@ -316,14 +316,14 @@ public sealed class ViewRenderer
 		GraphicsDevice.Context11.Dispose();
 		device.Dispose();
 		device = null;
-		ResourceHelper.qba(ref stateTracker);
+		ResourceHelper.DisposeAndClear(ref stateTracker);
 		renderables.Clear();
-		ResourceHelper.qba(ref sceneTexture);
-		ResourceHelper.qba(ref sceneTargetView);
+		ResourceHelper.DisposeAndClear(ref sceneTexture);
+		ResourceHelper.DisposeAndClear(ref sceneTargetView);
 		GraphicsDevice.Context11 = null;
 		GraphicsDevice.Device11 = null;
-		ResourceHelper.qba(ref mipDownsampler);
-		ResourceHelper.qba(ref dummyBuffer);
+		ResourceHelper.DisposeAndClear(ref mipDownsampler);
+		ResourceHelper.DisposeAndClear(ref dummyBuffer);
 	}
 
 	public bool ResizeRenderTargets(int width, int height, int left, int top, int referenceWidth)
@@ -352,9 +352,9 @@ public sealed class ViewRenderer
 			renderSize = new Extent(scaledWidth, scaledHeight);
 			if (device != null)
 			{
-				ResourceHelper.qba(ref sceneTexture);
-				ResourceHelper.qba(ref sceneTargetView);
-				ResourceHelper.qba(ref renderTargets);
+				ResourceHelper.DisposeAndClear(ref sceneTexture);
+				ResourceHelper.DisposeAndClear(ref sceneTargetView);
+				ResourceHelper.DisposeAndClear(ref renderTargets);
 				Texture2DDescription texture2DDescription = new Texture2DDescription
 				{
 					Width = scaledWidth,
@@ -657,11 +657,11 @@ public sealed class ViewRenderer
 		DeviceContextExtensions.CopyResourceFrom(GraphicsDevice.Context11, outputTexture, stagingTexture);
 		sceneTargetView = savedView;
 		renderTargets = savedTargets;
-		ResourceHelper.qba(ref outputTexture);
-		ResourceHelper.qba(ref outputView);
-		ResourceHelper.qba(ref captureTexture);
-		ResourceHelper.qba(ref captureView);
-		ResourceHelper.qba(ref captureTargets);
+		ResourceHelper.DisposeAndClear(ref outputTexture);
+		ResourceHelper.DisposeAndClear(ref outputView);
+		ResourceHelper.DisposeAndClear(ref captureTexture);
+		ResourceHelper.DisposeAndClear(ref captureView);
+		ResourceHelper.DisposeAndClear(ref captureTargets);
 		// Restores the live frame size on every renderable; count comes from the capture
 		// description, which equals the scene sample count.
 		foreach (IRenderable2 renderable in renderables.Select((RenderableEntry entry) => entry.renderable))
@@ -694,7 +694,7 @@ public sealed class ViewRenderer
 		}
 		// Unmapped only after all rows have been read; the staging texture is released after that.
 		GraphicsDevice.Context11.Unmap(stagingTexture, 0);
-		ResourceHelper.qba(ref stagingTexture);
+		ResourceHelper.DisposeAndClear(ref stagingTexture);
 		return array;
 	}
 

@@ -171,10 +171,10 @@ public sealed class ViewportRenderer : IRenderable2
 
     private void ReleaseResources()
     {
-        ResourceHelper.qba(ref this.containers);
-        ResourceHelper.qba(ref this.buffers);
-        ResourceHelper.qba(ref this.overlayBuffer);
-        ResourceHelper.qba(ref this.cutlineBinding);
+        ResourceHelper.DisposeAndClear(ref this.containers);
+        ResourceHelper.DisposeAndClear(ref this.buffers);
+        ResourceHelper.DisposeAndClear(ref this.overlayBuffer);
+        ResourceHelper.DisposeAndClear(ref this.cutlineBinding);
 
         this.transparencyPass.ReleaseStatusBuffer();
         this.culler.ReleaseBuckets();
@@ -189,7 +189,7 @@ public sealed class ViewportRenderer : IRenderable2
     /// </summary>
     public bool ComputeDirtyState(int level)
     {
-        ResourceHelper.qba(ref this.cutlineBinding);
+        ResourceHelper.DisposeAndClear(ref this.cutlineBinding);
 
         var complete = (this?.drawStage?.pze?.ConsumeWritten()) ?? false;
         var any = false;
@@ -223,7 +223,7 @@ public sealed class ViewportRenderer : IRenderable2
     {
         var rs = this.containers;
         this.containers = null;
-        ResourceHelper.qba(ref this.resourceCounter);
+        ResourceHelper.DisposeAndClear(ref this.resourceCounter);
         this.ReleaseResources();
         this.PushPickItem(null);
 
@@ -532,7 +532,7 @@ public sealed class ViewportRenderer : IRenderable2
             // after a resize, so cutlines never write to a stale texture.
             if (this.cutlineBinding == null || this.cutlineBinding.OutputView.Resource != this.drawStage.pze.GetBuffer())
             {
-                ResourceHelper.qba(ref this.cutlineBinding);
+                ResourceHelper.DisposeAndClear(ref this.cutlineBinding);
                 this.cutlineBinding = this.cutlineGenerator.CreateBufferBinding(this.drawStage.pze.GetBuffer(), Vortice.DXGI.Format.R16G16B16A16_Float);
             }
 
