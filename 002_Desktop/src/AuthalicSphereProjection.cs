@@ -18,10 +18,10 @@ internal sealed class AuthalicSphereProjection : ProjectionBase
 	public AuthalicSphereProjection()
 	{
 		SetProjectionName(StringResolver.GetString(1490171603));
-		__n978826d366502e3cb71d3fd1(StringResolver.GetString(1490171623));
+		SetProj4Name(StringResolver.GetString(1490171623));
 	}
 
-	protected override void __n201dec5cc520f7ae5f2d306f(double[] o, double[] t, int f, int l)
+	protected override void OnForward(double[] o, double[] t, int f, int l)
 	{
 		for (int j = f; j < f + l; j++)
 		{
@@ -100,7 +100,7 @@ internal sealed class AuthalicSphereProjection : ProjectionBase
 		}
 	}
 
-	protected override void __n609acedf15e80798adca4bca(double[] o, double[] t, int f, int l)
+	protected override void OnInverse(double[] o, double[] t, int f, int l)
 	{
 		for (int j = f; j < f + l; j++)
 		{

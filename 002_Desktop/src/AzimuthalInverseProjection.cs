@@ -11,7 +11,7 @@ internal sealed class AzimuthalInverseProjection : ProjectionBase
       public AzimuthalInverseProjection()
       {
             SetProjectionName(StringResolver.GetString(1490177801));
-            __n978826d366502e3cb71d3fd1(StringResolver.GetString(1490177820));
+            SetProj4Name(StringResolver.GetString(1490177820));
       }
 
       /// <summary>
@@ -21,7 +21,7 @@ internal sealed class AzimuthalInverseProjection : ProjectionBase
       /// <param name="xyz">Array of x,y pairs.</param>
       /// <param name="offset">Index to first coordinate pair of input array.</param>
       /// <param name="count">Number of points to transform.</param>
-      protected override void __n201dec5cc520f7ae5f2d306f(
+      protected override void OnForward(
                    double[] xy,
                    double[] xyz,
                    int offset,

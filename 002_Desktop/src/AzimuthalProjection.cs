@@ -19,7 +19,7 @@ internal sealed class AzimuthalProjection : ProjectionBase
     /// Points are interleaved pairs: longitude at 2i and latitude at 2i+1, with x and y written to
     /// the same slots. Only points block through block+num-1 are touched.
     /// </summary>
-    protected override void __n201dec5cc520f7ae5f2d306f(double[] lp, double[] xy, int block, int num)
+    protected override void OnForward(double[] lp, double[] xy, int block, int num)
     {
         for (int i = block; i < block + num; i++)
         {
@@ -81,7 +81,7 @@ internal sealed class AzimuthalProjection : ProjectionBase
         }
     }
 
-    protected override void __n609acedf15e80798adca4bca(double[] xy, double[] lp, int block, int num)
+    protected override void OnInverse(double[] xy, double[] lp, int block, int num)
     {
         for (int i = block; i < block + num; i++)
         {

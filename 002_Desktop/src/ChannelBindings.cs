@@ -14,9 +14,9 @@ internal sealed class ChannelBindings : ReflectiveModel
     public ChannelBindings()
     {
         MainChannel = new ResourceHandle2();
-        MainChannel.__nb58addc1f9be1ce966783dce(StringResolver.GetString(1490290981));
+        MainChannel.ParseProj4String(StringResolver.GetString(1490290981));
         AuxChannel = new ResourceHandle2();
-        AuxChannel.__nb58addc1f9be1ce966783dce(StringResolver.GetString(1490291593));
+        AuxChannel.ParseProj4String(StringResolver.GetString(1490291593));
         DepthChannel = ResourceHandle2.FromProj4String(StringResolver.GetString(1490291308), null, -1);
         NormalChannel = ResourceHandle2.FromProj4String(StringResolver.GetString(1490548173), null, -1);
         ColorChannel = ResourceHandle2.FromProj4String(StringResolver.GetString(1490548155), null, -1);

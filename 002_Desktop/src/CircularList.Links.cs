@@ -2,7 +2,7 @@ internal sealed partial class CircularList<TValue>
 {
     private void Initialize()
     {
-        this.sentinel = this.allocator.__nce56902a32f9d09931a28a44<Node>();
+        this.sentinel = this.allocator.Get<Node>();
         this.sentinel.next = this.sentinel;
         this.sentinel.previous = this.sentinel;
     }
@@ -18,7 +18,7 @@ internal sealed partial class CircularList<TValue>
             node = node.previous;
         }
         while (node.value != null && !this.matcher(node.value, value));
-        Node added = this.allocator.__nce56902a32f9d09931a28a44<Node>();
+        Node added = this.allocator.Get<Node>();
         added.value = value;
         added.next = node.next;
         node.next.previous = added;

@@ -34,7 +34,7 @@ public void Clear()
 
   {
 // Hands the sentinel back to the allocator. The list relies on Initialize to be usable again.
-this.allocator.__nddccaab62ba226d51d9aa00f<Node>(ref this.sentinel);
+this.allocator.Free<Node>(ref this.sentinel);
   }
 
 public Node Add(TValue value)
@@ -75,7 +75,7 @@ public void Remove(Node node)
 // Unlinks the node before freeing it, because freeing clears both of its links.
 node.next.previous = node.previous;
 node.previous.next = node.next;
-this.allocator.__nddccaab62ba226d51d9aa00f<Node>(ref node);
+this.allocator.Free<Node>(ref node);
   }
 
 public sealed class Node : IPoolItem<Node>

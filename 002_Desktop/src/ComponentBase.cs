@@ -33,7 +33,7 @@ internal class ComponentBase : ProjectionBase
         }
     }
 
-    protected override void __n201dec5cc520f7ae5f2d306f(double[] lp, double[] xy, int startIndex, int numPoints)
+    protected override void OnForward(double[] lp, double[] xy, int startIndex, int numPoints)
     {
         for (int i = startIndex; i < startIndex + numPoints; i++)
         {
@@ -82,7 +82,7 @@ internal class ComponentBase : ProjectionBase
         }
     }
 
-    protected override void __n609acedf15e80798adca4bca(double[] xy, double[] lp, int startIndex, int numPoints)
+    protected override void OnInverse(double[] xy, double[] lp, int startIndex, int numPoints)
     {
         for (int i = startIndex; i < startIndex + numPoints; i++)
         {

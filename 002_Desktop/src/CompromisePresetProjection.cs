@@ -6,7 +6,7 @@ internal sealed class CompromisePresetProjection : ShapeBase
 	public CompromisePresetProjection()
 	{
 		SetProjectionName(StringResolver.GetString(1490171540));
-		__n978826d366502e3cb71d3fd1(StringResolver.GetString(1490171561));
+		SetProj4Name(StringResolver.GetString(1490171561));
 	}
 
 	/// <summary>

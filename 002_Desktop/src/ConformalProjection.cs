@@ -11,14 +11,14 @@ internal sealed class ConformalProjection : ProjectionBase {
 
     public ConformalProjection() {
         SetProjectionName(StringResolver.GetString(1490176589));
-        __n978826d366502e3cb71d3fd1(StringResolver.GetString(1490176577));
+        SetProj4Name(StringResolver.GetString(1490176577));
     }
 
     /// <summary>
     /// Forward direction, working on pairs p to p+bb-1. The output latitude slot is first used to
     /// hold the latitude difference from the origin.
     /// </summary>
-    protected override void __n201dec5cc520f7ae5f2d306f(double[] a, double[] e, int p, int bb) {
+    protected override void OnForward(double[] a, double[] e, int p, int bb) {
         int i = p;
         for (int j = p + bb; i < j; i++) {
             int k;
@@ -47,7 +47,7 @@ internal sealed class ConformalProjection : ProjectionBase {
         }
     }
 
-    protected override void __n609acedf15e80798adca4bca(double[] a, double[] e, int p, int bb) {
+    protected override void OnInverse(double[] a, double[] e, int p, int bb) {
         int i = p;
         for (int j = p + bb; i < j; i++) {
             int l = 2 * i + 1;

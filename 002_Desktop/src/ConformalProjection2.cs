@@ -35,7 +35,7 @@ internal sealed class ConformalProjection2 : ProjectionBase
     /// Forward: ellipsoid to sphere. Point i reads and writes slots 2i and 2i+1, so both arrays
     /// must hold 2*(offset+count) values.
     /// </summary>
-    protected override void __n201dec5cc520f7ae5f2d306f(double[] input, double[] output, int offset, int count)
+    protected override void OnForward(double[] input, double[] output, int offset, int count)
     {
         for (int i = offset; i < offset + count; i++)
         {
@@ -50,7 +50,7 @@ internal sealed class ConformalProjection2 : ProjectionBase
     /// Inverse. This overwrites input latitudes with intermediate iterates, so the caller's input
     /// array is changed.
     /// </summary>
-    protected override void __n609acedf15e80798adca4bca(double[] input, double[] output, int offset, int count)
+    protected override void OnInverse(double[] input, double[] output, int offset, int count)
     {
         for (int i = offset; i < offset + count; i++)
         {

@@ -15,15 +15,15 @@ internal sealed class ConicProjection2 : ProjectionBase
     public ConicProjection2()
     {
         SetProjectionName(StringResolver.GetString(1490177574));
-        __n978826d366502e3cb71d3fd1(StringResolver.GetString(1490171011));
+        SetProj4Name(StringResolver.GetString(1490171011));
         SetAliases(new[] { StringResolver.GetString(1490177593) });
     }
 
-    protected override void __n201dec5cc520f7ae5f2d306f(double[] input, double[] output, int offset, int count)
+    protected override void OnForward(double[] input, double[] output, int offset, int count)
     {
         // Points are copied first because the conformal step works in place on the output.
         System.Array.Copy(input, offset * 2, output, offset * 2, count * 2);
-        conformal.__n65aa82dae14fb2a0a2328694(output, offset, count);
+        conformal.Forward(output, offset, count);
         for (int i = offset; i < offset + count; i++)
         {
             int i1 = i * 2 + 1, i0 = i * 2;
@@ -43,7 +43,7 @@ internal sealed class ConicProjection2 : ProjectionBase
         }
     }
 
-    protected override void __n609acedf15e80798adca4bca(double[] input, double[] output, int offset, int count)
+    protected override void OnInverse(double[] input, double[] output, int offset, int count)
     {
         int i;
         for (i = offset; i < offset + count; i++)
@@ -70,7 +70,7 @@ internal sealed class ConicProjection2 : ProjectionBase
                 output[i0] = 0;
             }
         }
-        conformal.__n9f5af081a3a08bcb252115e0(output, offset, count);
+        conformal.Inverse(output, offset, count);
     }
 
     protected override void Initialize(ResourceHandle2 resource)

@@ -13,10 +13,10 @@ internal class CylindricalProjection : ProjectionBase
     public CylindricalProjection()
     {
         this.SetProjectionName(StringResolver.GetString(1490170898));
-        this.__n978826d366502e3cb71d3fd1(StringResolver.GetString(1490170916));
+        this.SetProj4Name(StringResolver.GetString(1490170916));
     }
 
-    protected override void __n201dec5cc520f7ae5f2d306f(double[] P, double[] path, int start, int numPts)
+    protected override void OnForward(double[] P, double[] path, int start, int numPts)
     {
         int i = start;
         while (i < start + numPts)
@@ -46,7 +46,7 @@ internal class CylindricalProjection : ProjectionBase
         }
     }
 
-    protected override void __n609acedf15e80798adca4bca(double[] x, double[] c, int start, int count)
+    protected override void OnInverse(double[] x, double[] c, int start, int count)
     {
         int i = start;
         while (i < start + count)

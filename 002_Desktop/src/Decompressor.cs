@@ -443,7 +443,7 @@ internal sealed class Decompressor : IStreamTranscoder, ISetDecoderProperties
     /// Byte 0 packs (posBits*5 + posBitsLiteral)*9 + prevBits; bytes 1–4 hold a little-endian size.
     /// Example: 93 gives prevBits 3, posBitsLiteral 0, posBits 2. Fewer than 5 bytes throws.
     /// </summary>
-    public void __n92e7b8d63c02f97a6ceda1db(byte[] properties)
+    public void SetDecoderProperties(byte[] properties)
     {
         if (properties.Length < 5)
         {

@@ -3,7 +3,7 @@ internal sealed class DoubleChannelProcessor : NarrowStageFilter
 	public DoubleChannelProcessor() : base()
 	{
 		SetProjectionName(StringResolver.GetString(1490176150));
-		__n978826d366502e3cb71d3fd1(StringResolver.GetString(1490176168));
+		SetProj4Name(StringResolver.GetString(1490176168));
 	}
 	
 	/// <summary>

@@ -74,7 +74,7 @@ internal class DrawableShape : ProjectionBase
         return Math.Tan(0.5 * (HalfPi + phi)) * Math.Pow((1 - sinPhi) / (1 + sinPhi), 0.5 * e);
     }
 
-    protected override void __n201dec5cc520f7ae5f2d306f(double[] lp, double[] xy, int startIndex, int numPoints)
+    protected override void OnForward(double[] lp, double[] xy, int startIndex, int numPoints)
     {
         for (int i = startIndex; i < startIndex + numPoints; i++)
         {
@@ -145,7 +145,7 @@ internal class DrawableShape : ProjectionBase
         }
     }
 
-    protected override void __n609acedf15e80798adca4bca(double[] xy, double[] lp, int startIndex, int numPoints)
+    protected override void OnInverse(double[] xy, double[] lp, int startIndex, int numPoints)
     {
         for (int i = startIndex; i < startIndex + numPoints; i++)
         {

@@ -4,7 +4,7 @@
 /// </summary>
 internal class DualStepSolver : ProjectionBase
 {
-    protected override void __n201dec5cc520f7ae5f2d306f(double[] source, double[] target, int start, int count)
+    protected override void OnForward(double[] source, double[] target, int start, int count)
     {
         if (UsesEllipsoid())
             ApplyForwardCore(source, target, start, count);
@@ -20,7 +20,7 @@ internal class DualStepSolver : ProjectionBase
     {
     }
 
-    protected override void __n609acedf15e80798adca4bca(double[] source, double[] target, int start, int count)
+    protected override void OnInverse(double[] source, double[] target, int start, int count)
     {
         if (UsesEllipsoid())
             ApplyInverseCore(source, target, start, count);

@@ -10,7 +10,7 @@ internal sealed class EllipticMapping : ProjectionBase
     /// Data is stored as interleaved pairs, with longitude or x at 2i and latitude or y at 2i+1.
     /// Example: lat 1.0 gives y = 0.94745, and the x scale is sqrt(1 - 0.30396) ≈ 0.8343.
     /// </summary>
-    protected override void __n201dec5cc520f7ae5f2d306f(double[] input, double[] output, int start, int count)
+    protected override void OnForward(double[] input, double[] output, int start, int count)
     {
         int i = start;
         while (i < start + count)
@@ -25,7 +25,7 @@ internal sealed class EllipticMapping : ProjectionBase
         }
     }
 
-    protected override void __n609acedf15e80798adca4bca(double[] input, double[] output, int start, int count)
+    protected override void OnInverse(double[] input, double[] output, int start, int count)
     {
         int i = start;
         while (i < start + count)

@@ -21,7 +21,7 @@ internal sealed class EllipticalMercatorProjection : ProjectionBase
       public EllipticalMercatorProjection()
       {
             SetProjectionName(StringResolver.GetString(1490171831));
-            __n978826d366502e3cb71d3fd1(StringResolver.GetString(1490171722));
+            SetProj4Name(StringResolver.GetString(1490171722));
       }
 
       /// <summary>
@@ -55,7 +55,7 @@ internal sealed class EllipticalMercatorProjection : ProjectionBase
       /// <param name="xyz">Array of x,y pairs.</param>
       /// <param name="offset">Index to first coordinate pair of input array.</param>
       /// <param name="count">Number of points to transform.</param>
-      protected override void __n201dec5cc520f7ae5f2d306f(
+      protected override void OnForward(
                    double[] xy,
                    double[] xyz,
                    int offset,
@@ -92,7 +92,7 @@ internal sealed class EllipticalMercatorProjection : ProjectionBase
       /// <param name="xy">Array of (lambda,phi) pairs.</param>
       /// <param name="offset">Index to first coordinate pair of input array.</param>
       /// <param name="count">Number of points to transform.</param>
-      protected override void __n609acedf15e80798adca4bca(
+      protected override void OnInverse(
                    double[] xyz,
                    double[] xy,
                    int offset,

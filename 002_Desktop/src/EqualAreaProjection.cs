@@ -5,13 +5,13 @@ internal sealed class EqualAreaProjection : ProjectionBase
 	public EqualAreaProjection()
 		{
 		SetProjectionName(StringResolver.GetString(1490176484));
-		__n978826d366502e3cb71d3fd1(StringResolver.GetString(1490176505));
+		SetProj4Name(StringResolver.GetString(1490176505));
 		}
 	/// <summary>
 	/// Coordinates are interleaved as x,y pairs: point index i uses slots 2i and 2i+1 in both
 	/// arrays.
 	/// </summary>
-	protected override void __n201dec5cc520f7ae5f2d306f(double[] input, double[] output, int start, int count)
+	protected override void OnForward(double[] input, double[] output, int start, int count)
 		{
 		for (int index = start; index < start + count; index++)
 			{
@@ -30,7 +30,7 @@ internal sealed class EqualAreaProjection : ProjectionBase
 			}
 		}
 
-	protected override void __n609acedf15e80798adca4bca(double[] input, double[] output, int start, int count)
+	protected override void OnInverse(double[] input, double[] output, int start, int count)
 		{
 		{
 			int outY;

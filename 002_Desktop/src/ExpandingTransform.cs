@@ -14,7 +14,7 @@ internal class ExpandingTransform : ProjectionBase
     /// Coordinates are interleaved x,y pairs; offset and count are counted in pairs, not array
     /// slots.
     /// </summary>
-    protected override void __n201dec5cc520f7ae5f2d306f(double[] source, double[] target, int offset, int count)
+    protected override void OnForward(double[] source, double[] target, int offset, int count)
     {
         for (int i = offset; i < offset + count; i++)
         {
@@ -25,7 +25,7 @@ internal class ExpandingTransform : ProjectionBase
         }
     }
 
-    protected override void __n609acedf15e80798adca4bca(double[] source, double[] target, int offset, int count)
+    protected override void OnInverse(double[] source, double[] target, int offset, int count)
     {
         for (int i = offset; i < offset + count; i++)
         {

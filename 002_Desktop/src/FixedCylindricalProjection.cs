@@ -3,7 +3,7 @@ internal sealed class FixedCylindricalProjection : CylindricalProjection
     public FixedCylindricalProjection()
     {
         SetProjectionName(StringResolver.GetString(1490176306));
-        __n978826d366502e3cb71d3fd1(StringResolver.GetString(1490176199));
+        SetProj4Name(StringResolver.GetString(1490176199));
     }
 
     /// <summary>

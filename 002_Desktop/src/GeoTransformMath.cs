@@ -233,7 +233,7 @@ internal static class GeoTransformMath
             }
         }
         // This step receives radians relative to the central meridian, before any scaling.
-        target.GetProjection().__n65aa82dae14fb2a0a2328694(xy, startIndex, endIndex);
+        target.GetProjection().Forward(xy, startIndex, endIndex);
         // With a factor of 1, z is never touched and may be null.
         if (zFactor == 1D)
         {
@@ -383,7 +383,7 @@ internal static class GeoTransformMath
         }
         if (source.GetProjection() != null)
         {
-            source.GetProjection().__n9f5af081a3a08bcb252115e0(xy, startIndex, endIndex);
+            source.GetProjection().Inverse(xy, startIndex, endIndex);
         }
         for (int i = startIndex; i < endIndex; i++)
         {

@@ -28,7 +28,7 @@ internal sealed class GeodesicSolver2 : ProjectionBase
     public GeodesicSolver2()
     {
         SetProjectionName(StringResolver.GetString(1490171763));
-        __n978826d366502e3cb71d3fd1(StringResolver.GetString(1490171655));
+        SetProj4Name(StringResolver.GetString(1490171655));
     }
 
     protected override void Initialize(ResourceHandle2 handle)
@@ -72,7 +72,7 @@ internal sealed class GeodesicSolver2 : ProjectionBase
         distance *= distance;
     }
 
-    protected override void __n201dec5cc520f7ae5f2d306f(double[] input, double[] output, int start, int count)
+    protected override void OnForward(double[] input, double[] output, int start, int count)
     {
         for (int i = start; i < start + count; i++)
         {
@@ -109,7 +109,7 @@ internal sealed class GeodesicSolver2 : ProjectionBase
         }
     }
 
-    protected override void __n609acedf15e80798adca4bca(double[] input, double[] output, int start, int count)
+    protected override void OnInverse(double[] input, double[] output, int start, int count)
     {
         for (int i = start; i < start + count; i++)
         {

@@ -80,7 +80,7 @@ internal sealed class Graph
     {
         if (mesh == null)
         {
-            mesh = allocator.__nce56902a32f9d09931a28a44<RedBlackTree>();
+            mesh = allocator.Get<RedBlackTree>();
         }
         HalfEdge edge = null;
         for (int i = 0; i < contour.Length; i++)

@@ -3,14 +3,14 @@ internal sealed class HammerProjector : ProjectionBase
     public HammerProjector()
     {
         SetProjectionName(StringResolver.GetString(1490170894));
-        __n978826d366502e3cb71d3fd1(StringResolver.GetString(1490170882));
+        SetProj4Name(StringResolver.GetString(1490170882));
     }
 
     /// <summary>
     /// Points are interleaved as x, y pairs, and only pairs RPos through RPos + Count - 1 are
     /// written.
     /// </summary>
-    protected override void __n201dec5cc520f7ae5f2d306f(double[] In, double[] Out, int RPos, int Count)
+    protected override void OnForward(double[] In, double[] Out, int RPos, int Count)
     {
         for (int i = RPos; i < RPos + Count; i++)
         {
@@ -23,7 +23,7 @@ internal sealed class HammerProjector : ProjectionBase
     /// Undoes the forward mapping: y is recovered first, then used to rebuild the x factor. At y =
     /// 0 that factor is 1.8949 * 0.5 = 0.94745.
     /// </summary>
-    protected override void __n609acedf15e80798adca4bca(double[] In, double[] Out, int RPos, int Count)
+    protected override void OnInverse(double[] In, double[] Out, int RPos, int Count)
     {
         for (int i = RPos; i < RPos + Count; i++)
         {

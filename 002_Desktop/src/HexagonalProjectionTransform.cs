@@ -11,7 +11,7 @@ internal sealed class HexagonalProjectionTransform : ProjectionBase
         SetCode(StringResolver.GetString(1490176861));
         SetName(StringResolver.GetString(1490176850));
     }
-    protected override void __n201dec5cc520f7ae5f2d306f(double[] lamChn, double[] phiChn, int start, int count)
+    protected override void OnForward(double[] lamChn, double[] phiChn, int start, int count)
     {
         for (int i = start; i < start + count; i++)
         {
@@ -26,7 +26,7 @@ internal sealed class HexagonalProjectionTransform : ProjectionBase
             phiChn[num4] = 0.8660254037844 * lamChn[num3] * MathUtil.SafeSqrt(1.0 - 0.3039635509270133 * lamChn[num2] * lamChn[num2]);
         }
     }
-    protected override void __n609acedf15e80798adca4bca(double[] phiChn, double[] lamChn, int start, int count)
+    protected override void OnInverse(double[] phiChn, double[] lamChn, int start, int count)
     {
         for (int i = start; i < start + count; i++)
         {

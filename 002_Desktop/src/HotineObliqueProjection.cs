@@ -7,14 +7,14 @@ internal sealed class HotineObliqueProjection : ProjectionBase
     public HotineObliqueProjection()
     {
         SetProjectionName(StringResolver.GetString(1490176894));
-        __n978826d366502e3cb71d3fd1(StringResolver.GetString(1490180356));
+        SetProj4Name(StringResolver.GetString(1490180356));
     }
 
     /// <summary>
     /// Points are interleaved pairs: element 2i is longitude or x, element 2i+1 is latitude or y.
     /// Only pairs offset to offset+count-1 are read and written.
     /// </summary>
-    protected override void __n201dec5cc520f7ae5f2d306f(double[] source, double[] target, int offset, int count)
+    protected override void OnForward(double[] source, double[] target, int offset, int count)
     {
         for (int i = offset; i < offset + count; i++)
         {
@@ -73,7 +73,7 @@ internal sealed class HotineObliqueProjection : ProjectionBase
     /// Undoes the axis handling of the forward method before inverting the cone. The swap and
     /// negation are written back into the source array, so the caller's input pairs are changed.
     /// </summary>
-    protected override void __n609acedf15e80798adca4bca(double[] source, double[] target, int offset, int count)
+    protected override void OnInverse(double[] source, double[] target, int offset, int count)
     {
         double factor = default(double);
         for (int i = offset; i < offset + count; i++)

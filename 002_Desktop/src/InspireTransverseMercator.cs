@@ -25,7 +25,7 @@ internal sealed class InspireTransverseMercator : ProjectionBase
     /// <param name="lpTo">Output array of projected x and y values.</param>
     /// <param name="ztFrom">Index of the first point to convert.</param>
     /// <param name="count">The number of values to convert.</param>
-    protected override void __n201dec5cc520f7ae5f2d306f(double[] lpFrom, double[] lpTo, int ztFrom, int count)
+    protected override void OnForward(double[] lpFrom, double[] lpTo, int ztFrom, int count)
     {
         for (int x = ztFrom; x < ztFrom + count; x++)
         {
@@ -91,7 +91,7 @@ internal sealed class InspireTransverseMercator : ProjectionBase
     /// <param name="lpTo">Output array of geodetic longitude and latitude values in radians.</param>
     /// <param name="ptFrom">Index of the first point to convert.</param>
     /// <param name="count">The number of values to convert.</param>
-    protected override void __n609acedf15e80798adca4bca(double[] src, double[] lpTo, int ptFrom, int count)
+    protected override void OnInverse(double[] src, double[] lpTo, int ptFrom, int count)
     {
         // r = sign(n) * sqrt(x * x + y * y)
         // theta = atan(x / y)

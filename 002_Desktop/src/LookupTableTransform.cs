@@ -8,7 +8,7 @@ using System;
 internal sealed class LookupTableTransform : ProjectionBase {
     private readonly double[] xCoefficients;
     private readonly double[] yCoefficients;
-    protected override void __n201dec5cc520f7ae5f2d306f(double[] lp, double[] xy, int startIndex, int numPoints) {
+    protected override void OnForward(double[] lp, double[] xy, int startIndex, int numPoints) {
         for (int i = startIndex; i < startIndex + numPoints; i++) {
             int phi = i * 2 + 1;
             int lam = i * 2;
@@ -31,7 +31,7 @@ internal sealed class LookupTableTransform : ProjectionBase {
             }
         }
     }
-    protected override void __n609acedf15e80798adca4bca(double[] xy, double[] lp, int startIndex, int numPoints) {
+    protected override void OnInverse(double[] xy, double[] lp, int startIndex, int numPoints) {
         for (int i = startIndex; i < startIndex + numPoints; i++) {
             int phi = i * 2 + 1;
             int lam = i * 2;

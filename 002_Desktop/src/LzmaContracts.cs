@@ -11,7 +11,7 @@ internal interface TranscodeOptions
 /// </summary>
 internal interface ISetDecoderProperties
 {
-    void __n92e7b8d63c02f97a6ceda1db(byte[] properties);
+    void SetDecoderProperties(byte[] properties);
 }
 
 /// <summary>

@@ -8,8 +8,8 @@ internal static partial class MeshOps
         internal static EdgePair Create(NodeAllocator allocator)
         {
             EdgePair pair;
-            pair.first = allocator.__nce56902a32f9d09931a28a44<HalfEdge>();
-            pair.last = allocator.__nce56902a32f9d09931a28a44<HalfEdge>();
+            pair.first = allocator.Get<HalfEdge>();
+            pair.last = allocator.Get<HalfEdge>();
             pair.first.twin = pair.last;
             pair.last.twin = pair.first;
             pair.first.ring = pair;
@@ -24,7 +24,7 @@ internal static partial class MeshOps
     /// </summary>
     public static void AddFace(NodeAllocator allocator, HalfEdge edge, Face next)
     {
-        Face face = allocator.__nce56902a32f9d09931a28a44<Face>();
+        Face face = allocator.Get<Face>();
         Face prior = next.prevFace;
         face.prevFace = prior;
         prior.nextFace = face;
@@ -46,7 +46,7 @@ internal static partial class MeshOps
     /// </summary>
     public static void AddLoop(NodeAllocator allocator, HalfEdge edge, Loop next)
     {
-        Loop loop = allocator.__nce56902a32f9d09931a28a44<Loop>();
+        Loop loop = allocator.Get<Loop>();
         Loop prior = next.prev;
         loop.prev = prior;
         prior.next = loop;

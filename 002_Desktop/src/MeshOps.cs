@@ -291,8 +291,8 @@ internal static partial class MeshOps
 		prior.twin.next = following;
 		following.twin.next = prior;
 		// The twin is released first, while edge.twin still points to it.
-		allocator.__nddccaab62ba226d51d9aa00f<HalfEdge>(ref edge.twin);
-		allocator.__nddccaab62ba226d51d9aa00f<HalfEdge>(ref edge);
+		allocator.Free<HalfEdge>(ref edge.twin);
+		allocator.Free<HalfEdge>(ref edge);
 	}
 
 	/// <summary>
@@ -313,7 +313,7 @@ internal static partial class MeshOps
 		Face following = face.nextFace;
 		following.prevFace = prior;
 		prior.nextFace = following;
-		allocator.__nddccaab62ba226d51d9aa00f<Face>(ref face);
+		allocator.Free<Face>(ref face);
 	}
 
 	/// <summary>
@@ -333,7 +333,7 @@ internal static partial class MeshOps
 		Loop following = loop.next;
 		following.prev = prior;
 		prior.next = following;
-		allocator.__nddccaab62ba226d51d9aa00f<Loop>(ref loop);
+		allocator.Free<Loop>(ref loop);
 	}
 
 	/// <summary>

@@ -2,7 +2,7 @@ using System;
 
 internal sealed class ObjectFactory : NodeAllocator
 {
-    public override T __nce56902a32f9d09931a28a44<T>()
+    public override T Get<T>()
     {
         // T needs a public parameterless constructor and must implement IPoolItem<T>, otherwise
         // the cast throws InvalidCastException.
@@ -16,7 +16,7 @@ internal sealed class ObjectFactory : NodeAllocator
     /// <summary>
     /// Only clears the caller's reference; the object is not kept for reuse.
     /// </summary>
-    public override void __nddccaab62ba226d51d9aa00f<T>(ref T value)
+    public override void Free<T>(ref T value)
     {
         value = default;
     }

@@ -24,14 +24,14 @@ internal sealed class ObliqueMercatorProjection : ProjectionBase
     public ObliqueMercatorProjection()
     {
         SetProjectionName(StringResolver.GetString(1490176968));
-        __n978826d366502e3cb71d3fd1(StringResolver.GetString(1490176911));
+        SetProj4Name(StringResolver.GetString(1490176911));
     }
 
     /// <summary>
     /// Forward transform over coordinate pairs stored as x at 2*i and y at 2*i+1; only pairs from
     /// start to start+count-1 are read and written.
     /// </summary>
-    protected override void __n201dec5cc520f7ae5f2d306f(double[] input, double[] output, int start, int count)
+    protected override void OnForward(double[] input, double[] output, int start, int count)
     {
         for (int i = start; i < start + count; i++)
         {
@@ -100,7 +100,7 @@ internal sealed class ObliqueMercatorProjection : ProjectionBase
     /// <summary>
     /// Inverse transform over the same interleaved pair layout as the forward transform.
     /// </summary>
-    protected override void __n609acedf15e80798adca4bca(double[] input, double[] output, int start, int count)
+    protected override void OnInverse(double[] input, double[] output, int start, int count)
     {
         for (int i = start; i < start + count; i++)
         {

@@ -28,7 +28,7 @@ internal class ObliqueMercatorProjection2 : ProjectionBase
         SetAliases(new[] { StringResolver.GetString(1490176911) });
     }
 
-    protected override void __n201dec5cc520f7ae5f2d306f(double[] input, double[] output, int offset, int count) {
+    protected override void OnForward(double[] input, double[] output, int offset, int count) {
         for (int i = offset; i < offset + count; ++i) {
             int lat = i * 2 + 1;
             int lon = i * 2;
@@ -79,7 +79,7 @@ internal class ObliqueMercatorProjection2 : ProjectionBase
         }
     }
 
-    protected override void __n609acedf15e80798adca4bca(double[] input, double[] output, int offset, int count) {
+    protected override void OnInverse(double[] input, double[] output, int offset, int count) {
         for (int i = offset; i < offset + count; ++i) {
             int lat = i * 2 + 1;
             int lon = i * 2;

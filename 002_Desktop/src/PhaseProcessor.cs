@@ -6,7 +6,7 @@ internal sealed class PhaseProcessor : ProjectionBase
     public PhaseProcessor()
     {
         SetProjectionName(StringResolver.GetString(1490171492));
-        __n978826d366502e3cb71d3fd1(StringResolver.GetString(1490171512));
+        SetProj4Name(StringResolver.GetString(1490171512));
     }
     /// <summary>
     /// The cosine is cached when the projection is updated so each point does not have to recompute
@@ -18,7 +18,7 @@ internal sealed class PhaseProcessor : ProjectionBase
     /// Coordinates are interleaved pairs, x at 2*i and y at 2*i+1. The y entries of the input array
     /// are overwritten in place.
     /// </summary>
-    protected override void __n201dec5cc520f7ae5f2d306f(double[] input, double[] output, int start, int count)
+    protected override void OnForward(double[] input, double[] output, int start, int count)
     {
         for (int point = start; point < start + count; point++)
         {

@@ -4,7 +4,7 @@ internal sealed class PolarStereographicShape : DrawableShape
 {
     public PolarStereographicShape()
     {
-        __n978826d366502e3cb71d3fd1(StringResolver.GetString(1490171691));
+        SetProj4Name(StringResolver.GetString(1490171691));
         SetProjectionName(StringResolver.GetString(1490171591));
     }
 

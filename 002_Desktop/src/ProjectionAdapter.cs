@@ -15,14 +15,14 @@ internal sealed class ProjectionAdapter : ProjectionBase
     public ProjectionAdapter()
     {
         SetProjectionName(StringResolver.GetString(1490177574));
-        __n978826d366502e3cb71d3fd1(StringResolver.GetString(1490177593));
+        SetProj4Name(StringResolver.GetString(1490177593));
     }
 
-    protected override void __n201dec5cc520f7ae5f2d306f(double[] source, double[] target, int start, int count)
+    protected override void OnForward(double[] source, double[] target, int start, int count)
     {
         // The source is copied first because the conformal step works in place on target.
         Array.Copy(source, start * 2, target, start * 2, count * 2);
-        conformal.__n65aa82dae14fb2a0a2328694(target, start, count);
+        conformal.Forward(target, start, count);
         for (int i = start; i < start + count; i++)
         {
             int x = i * 2;
@@ -43,7 +43,7 @@ internal sealed class ProjectionAdapter : ProjectionBase
     /// <summary>
     /// Divides the source coordinates by ScaleFactor() in place, so the caller's array is changed.
     /// </summary>
-    protected override void __n609acedf15e80798adca4bca(double[] source, double[] target, int start, int count)
+    protected override void OnInverse(double[] source, double[] target, int start, int count)
     {
         for (int i = start; i < start + count; i++)
         {
@@ -68,7 +68,7 @@ internal sealed class ProjectionAdapter : ProjectionBase
                 target[x] = 0d;
             }
         }
-        conformal.__n9f5af081a3a08bcb252115e0(target, start, count);
+        conformal.Inverse(target, start, count);
     }
 
     /// <summary>

@@ -44,27 +44,27 @@ internal abstract class ProjectionBase
     /// <summary>
     /// Projects xy (longitude, latitude pairs in radians) in place; start and count are in points.
     /// </summary>
-    public void __n65aa82dae14fb2a0a2328694(double[] xy, int startIndex, int numPoints)
+    public void Forward(double[] xy, int startIndex, int numPoints)
     {
         double[] result = (double[])xy.Clone();
-        __n201dec5cc520f7ae5f2d306f(xy, result, startIndex, numPoints);
+        OnForward(xy, result, startIndex, numPoints);
         Array.Copy(result, startIndex * 2, xy, startIndex * 2, numPoints * 2);
     }
 
     /// <summary>
     /// Reverse of the forward step, in place.
     /// </summary>
-    public void __n9f5af081a3a08bcb252115e0(double[] xy, int startIndex, int numPoints)
+    public void Inverse(double[] xy, int startIndex, int numPoints)
     {
         double[] result = (double[])xy.Clone();
-        __n609acedf15e80798adca4bca(xy, result, startIndex, numPoints);
+        OnInverse(xy, result, startIndex, numPoints);
         Array.Copy(result, startIndex * 2, xy, startIndex * 2, numPoints * 2);
     }
 
     /// <summary>
     /// Takes the ellipsoid, scale factor and origin from the handle, then runs the init hook.
     /// </summary>
-    public void __n68f5b5ded1f491b9034d137c(ResourceHandle2 info)
+    public void Init(ResourceHandle2 info)
     {
         GeoPoint spheroid = info.GetGeographicPart().GetGeodeticDatum().GetReference();
         SetSemiMajorAxis(spheroid.SemiMajorAxis());
@@ -80,11 +80,11 @@ internal abstract class ProjectionBase
         Initialize(info);
     }
 
-    protected virtual void __n201dec5cc520f7ae5f2d306f(double[] lp, double[] xy, int startIndex, int numPoints)
+    protected virtual void OnForward(double[] lp, double[] xy, int startIndex, int numPoints)
     {
     }
 
-    protected virtual void __n609acedf15e80798adca4bca(double[] xy, double[] lp, int startIndex, int numPoints)
+    protected virtual void OnInverse(double[] xy, double[] lp, int startIndex, int numPoints)
     {
     }
 
@@ -103,7 +103,6 @@ internal abstract class ProjectionBase
 
     public string GetProj4Name() => proj4Name;
     public void SetProj4Name(string value) => proj4Name = value;
-    protected void __n978826d366502e3cb71d3fd1(string value) => SetProj4Name(value);
     protected void SetDescription(string value) => SetProj4Name(value);
     protected void SetIdentifier(string value) => SetProj4Name(value);
     protected void SetCode(string value) => SetProj4Name(value);

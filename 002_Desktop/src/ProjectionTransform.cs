@@ -1,7 +1,7 @@
 internal sealed class ProjectionTransform : DualStepSolver {
 	public ProjectionTransform() {
 		base.SetProjectionName(StringResolver.GetString(1490176543));
-		this.__n978826d366502e3cb71d3fd1(StringResolver.GetString(1490176532));
+		this.SetProj4Name(StringResolver.GetString(1490176532));
 	}
 
 	protected override void ApplyForwardCore(double[] source, double[] target, int start, int count) {

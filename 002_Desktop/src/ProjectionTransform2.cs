@@ -11,7 +11,7 @@ internal sealed class ProjectionTransform2 : ProjectionBase
     public ProjectionTransform2()
     {
         SetProjectionName(StringResolver.GetString(1490171159));
-        __n978826d366502e3cb71d3fd1(StringResolver.GetString(1490171180));
+        SetProj4Name(StringResolver.GetString(1490171180));
         complexCoefficients = new double[6][]
         {
             new double[2] { 0.7557853228, 0.0 },
@@ -41,7 +41,7 @@ internal sealed class ProjectionTransform2 : ProjectionBase
     /// Lon sits at even and lat at odd indexes of each pair. The input lat slot is overwritten with
     /// the scaled offset from GetOriginLatitude(), so xy does not keep its values.
     /// </summary>
-    protected override void __n201dec5cc520f7ae5f2d306f(double[] xy, double[] uv, int offset, int points)
+    protected override void OnForward(double[] xy, double[] uv, int offset, int points)
     {
         for (int i = offset; i < offset + points; i++)
         {
@@ -69,7 +69,7 @@ internal sealed class ProjectionTransform2 : ProjectionBase
     /// <summary>
     /// Newton's method inverts the complex series, starting from the target values themselves.
     /// </summary>
-    protected override void __n609acedf15e80798adca4bca(double[] xy, double[] uv, int offset, int points)
+    protected override void OnInverse(double[] xy, double[] uv, int offset, int points)
     {
         for (int i = offset; i < offset + points; i++)
         {

@@ -24,7 +24,7 @@ internal sealed class ProjectionTransform3 : DualStepSolver {
     public ProjectionTransform3()
     {
         SetProjectionName("La Condamine");
-        __n978826d366502e3cb71d3fd1("Cassini");
+        SetProj4Name("Cassini");
     }
 
     /// <inheritdoc />

@@ -5,7 +5,7 @@ internal sealed class PseudoCylindricalProjection : ProjectionBase
         SetOperationParams(StringResolver.GetString(1490176414));
     }
 
-    protected override void __n201dec5cc520f7ae5f2d306f(double[] input, double[] output, int offset, int count) {
+    protected override void OnForward(double[] input, double[] output, int offset, int count) {
         for (int i = offset; i < offset + count; ++i) {
             int j = i * 2 + 1;
             int k = i * 2;
@@ -18,7 +18,7 @@ internal sealed class PseudoCylindricalProjection : ProjectionBase
         }
     }
 
-    protected override void __n609acedf15e80798adca4bca(double[] input, double[] output, int offset, int count) {
+    protected override void OnInverse(double[] input, double[] output, int offset, int count) {
         for (int i = offset; i < offset + count; ++i) {
             int j = i * 2 + 1;
             int k = i * 2;

@@ -12,9 +12,9 @@ internal sealed class RedBlackTree : IPoolItem<RedBlackTree>
     /// the head pair.
     /// </summary>
     public void Accept(NodeAllocator allocator) {
-        LeafSentinel = allocator.__nce56902a32f9d09931a28a44<MeshOps.Face>();
+        LeafSentinel = allocator.Get<MeshOps.Face>();
         LeafSentinel.nextFace = LeafSentinel.prevFace = LeafSentinel;
-        HeaderNode = allocator.__nce56902a32f9d09931a28a44<MeshOps.Loop>();
+        HeaderNode = allocator.Get<MeshOps.Loop>();
         HeaderNode.next = HeaderNode.prev = HeaderNode;
         MeshOps.EdgePair pair = MeshOps.EdgePair.Create(allocator);
         RootNode = pair.first;
@@ -35,7 +35,7 @@ internal sealed class RedBlackTree : IPoolItem<RedBlackTree>
         while (loop.next != null)
         {
             nextLoop = loop.next;
-            allocator.__nddccaab62ba226d51d9aa00f(ref loop);
+            allocator.Free(ref loop);
             loop = nextLoop;
         }
 
@@ -44,7 +44,7 @@ internal sealed class RedBlackTree : IPoolItem<RedBlackTree>
         for (; face.nextFace != null; face = nextFace)
         {
             nextFace = face.nextFace;
-            allocator.__nddccaab62ba226d51d9aa00f(ref face);
+            allocator.Free(ref face);
         }
 
         edge = RootNode;
@@ -53,8 +53,8 @@ internal sealed class RedBlackTree : IPoolItem<RedBlackTree>
         {
             nextEdge = edge.next;
             // The twin is freed before the edge, because it is reached through the edge.
-            allocator.__nddccaab62ba226d51d9aa00f(ref edge.twin);
-            allocator.__nddccaab62ba226d51d9aa00f(ref edge);
+            allocator.Free(ref edge.twin);
+            allocator.Free(ref edge);
         }
 
         LeafSentinel = null;
@@ -270,7 +270,7 @@ internal sealed class RedBlackTree : IPoolItem<RedBlackTree>
         nextLoop.prev = prevLoop;
         prevLoop.next = nextLoop;
 
-        allocator.__nddccaab62ba226d51d9aa00f(ref loop);
+        allocator.Free(ref loop);
     }
 
     /// <summary>

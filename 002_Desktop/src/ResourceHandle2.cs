@@ -29,7 +29,7 @@ internal sealed class ResourceHandle2
     public static ResourceHandle2 Create(string definition, string authority, int code)
     {
         ResourceHandle2 handle = new ResourceHandle2();
-        handle.__nb58addc1f9be1ce966783dce(definition);
+        handle.ParseProj4String(definition);
         if (authority != null)
         {
             handle.SetAuthority(authority);
@@ -59,7 +59,7 @@ internal sealed class ResourceHandle2
     /// ProjectionException(4), a name no projection registers 5, an unknown unit 7, an unknown
     /// ellipsoid or datum 9; the projection's own checks throw their codes.
     /// </summary>
-    public void __nb58addc1f9be1ce966783dce(string definition)
+    public void ParseProj4String(string definition)
     {
         parameters.Clear();
         foreach (string token in (definition ?? string.Empty).Split(new[] { ' ', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries))
@@ -92,7 +92,7 @@ internal sealed class ResourceHandle2
             {
                 throw new ProjectionException(5);
             }
-            transform.__n68f5b5ded1f491b9034d137c(this);
+            transform.Init(this);
         }
     }
 

@@ -10,7 +10,7 @@ internal sealed class RotatedLifting : ProjectionBase
 		SetDescription(StringResolver.GetString(1490177672));
 	}
 
-	protected override void __n201dec5cc520f7ae5f2d306f(double[] source, double[] target, int offset, int count)
+	protected override void OnForward(double[] source, double[] target, int offset, int count)
 	{
 		for (int i = offset; i < offset + count; i++)
 		{
@@ -141,7 +141,7 @@ internal sealed class RotatedLifting : ProjectionBase
 	/// Overwrites source x and y in place (unrotation and pole shift), so callers lose their
 	/// projected input.
 	/// </summary>
-	protected override void __n609acedf15e80798adca4bca(double[] source, double[] target, int offset, int count)
+	protected override void OnInverse(double[] source, double[] target, int offset, int count)
 	{
 		for (int i = offset; i < offset + count; i++)
 		{

@@ -1,7 +1,7 @@
 internal sealed class ScalingPreset : CylindricalProjection {
     public ScalingPreset() {
         this.SetProjectionName(StringResolver.GetString(1490176954));
-        this.__n978826d366502e3cb71d3fd1(StringResolver.GetString(1490176847));
+        this.SetProj4Name(StringResolver.GetString(1490176847));
     }
     
     /// <summary>

@@ -10,7 +10,7 @@ internal sealed class ScalingTransform : ProjectionBase
         this.SetIdentifier(StringResolver.GetString(1490337313));
     }
 
-    protected override void __n201dec5cc520f7ae5f2d306f(double[] source, double[] target, int offset, int count)
+    protected override void OnForward(double[] source, double[] target, int offset, int count)
     {
         for (int i = offset; i < offset + count; i++)
         {
@@ -21,7 +21,7 @@ internal sealed class ScalingTransform : ProjectionBase
         }
     }
 
-    protected override void __n609acedf15e80798adca4bca(double[] source, double[] target, int offset, int count)
+    protected override void OnInverse(double[] source, double[] target, int offset, int count)
     {
         for (int i = offset; i < offset + count; i++)
         {

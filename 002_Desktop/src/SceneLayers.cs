@@ -80,7 +80,7 @@ internal sealed class SceneLayers : ReflectiveModel
         Layer32.hnt(1);
         Layer32.hmo(default(pd));
         Layer32.GetGeographicPart().GetGeodeticDatum().vlc(new GeoPoint(Layer32.GetGeographicPart().GetGeodeticDatum().vlb().SemiMajorAxis()));
-        Layer32.GetProjection().__n68f5b5ded1f491b9034d137c(Layer32);
+        Layer32.GetProjection().Init(Layer32);
         Layer33 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490135974), null, -1);
         Layer34 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490135974), null, -1);
         Layer35 = ResourceHandle2.FromProj4String(StringResolver.GetString(1490135974), null, -1);

@@ -6,7 +6,7 @@ internal sealed class ServiceContainer : NodeAllocator
     /// earlier pool.
     /// </summary>
     public override void __n7f2b9964635b8fd534dc2044<T>(PoolBase pool) { if (pools == null) { pools = new System.Collections.Generic.Dictionary<System.Type, PoolBase>(); } pools[typeof(T)] = pool; }
-      public override T __nce56902a32f9d09931a28a44<T>()
+      public override T Get<T>()
       {
             T instance = default;
             if (pools != null && pools.TryGetValue(typeof(T), out var pool)) instance = pool.GetValue() as T;
@@ -16,7 +16,7 @@ internal sealed class ServiceContainer : NodeAllocator
             instance.Accept(this);
             return instance;
       }
-      public override void __nddccaab62ba226d51d9aa00f<T>(ref T item)
+      public override void Free<T>(ref T item)
       {
             // Released items are only handed back when a pool for T exists; the caller's reference
             // is always cleared. Calling this before any Register throws, because pools is still

@@ -14,7 +14,7 @@ internal class ShapeBase : ProjectionBase
 	public ShapeBase()
 	{
 		SetProjectionName(StringResolver.GetString(1490171250));
-		__n978826d366502e3cb71d3fd1(StringResolver.GetString(1490171143));
+		SetProj4Name(StringResolver.GetString(1490171143));
 	}
 
 	protected double GetParamA()
@@ -47,7 +47,7 @@ internal class ShapeBase : ProjectionBase
 		paramC = value;
 	}
 
-	protected override void __n201dec5cc520f7ae5f2d306f(double[] input, double[] output, int offset, int count)
+	protected override void OnForward(double[] input, double[] output, int offset, int count)
 	{
 		for (int i = offset; i < offset + count; i++)
 		{
@@ -84,7 +84,7 @@ internal class ShapeBase : ProjectionBase
 		}
 	}
 
-	protected override void __n609acedf15e80798adca4bca(double[] input, double[] output, int offset, int count)
+	protected override void OnInverse(double[] input, double[] output, int offset, int count)
 	{
 		for (int i = offset; i < offset + count; i++)
 		{

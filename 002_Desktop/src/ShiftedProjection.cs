@@ -1,10 +1,10 @@
 internal sealed class ShiftedProjection : ProjectionBase {
 	public ShiftedProjection() {
 		base.SetProjectionName(StringResolver.GetString(1490176012));
-		this.__n978826d366502e3cb71d3fd1(StringResolver.GetString(1490176000));
+		this.SetProj4Name(StringResolver.GetString(1490176000));
 	}
 
-	protected override void __n201dec5cc520f7ae5f2d306f(double[] source, double[] target, int start, int count) {
+	protected override void OnForward(double[] source, double[] target, int start, int count) {
 		// The input is copied into target first, because both sub-projections work in place on
 		// target.
 		System.Array.Copy(source, start * 2, target, start * 2, count * 2);
@@ -14,9 +14,9 @@ internal sealed class ShiftedProjection : ProjectionBase {
 			// The switch between the two sub-projections is set at |lat| = 0.71093078197902363
 			// radians.
 			if (System.Math.Abs(source[latIndex]) <= 0.71093078197902363) {
-				this.lowLatitudeProjection.__n65aa82dae14fb2a0a2328694(target, i * 2, 1);
+				this.lowLatitudeProjection.Forward(target, i * 2, 1);
 			} else {
-				this.highLatitudeProjection.__n65aa82dae14fb2a0a2328694(target, i * 2, 1);
+				this.highLatitudeProjection.Forward(target, i * 2, 1);
 				// The high-latitude y is shifted toward the equator by 0.0528 so the two
 				// sub-projections meet at the switch.
 				target[yIndex] -= ((source[latIndex] >= 0.0) ? 0.0528 : -0.0528);
@@ -24,17 +24,17 @@ internal sealed class ShiftedProjection : ProjectionBase {
 		}
 	}
 
-	protected override void __n609acedf15e80798adca4bca(double[] source, double[] target, int start, int count) {
+	protected override void OnInverse(double[] source, double[] target, int start, int count) {
 		System.Array.Copy(source, start * 2, target, start * 2, count * 2);
 		for (int i = start; i < start + count; i++) {
 			int yIndex = i * 2 + 1;
 			if (System.Math.Abs(target[yIndex]) <= 0.71093078197902363) {
-				this.lowLatitudeProjection.__n9f5af081a3a08bcb252115e0(target, i * 2, 1);
+				this.lowLatitudeProjection.Inverse(target, i * 2, 1);
 			} else {
 				// Undoes the forward shift before inverting. The sign is taken from y itself, so
 				// the inverse depends on y keeping the latitude's sign.
 				target[yIndex] += ((target[yIndex] >= 0.0) ? 0.0528 : -0.0528);
-				this.highLatitudeProjection.__n9f5af081a3a08bcb252115e0(target, i * 2, 1);
+				this.highLatitudeProjection.Inverse(target, i * 2, 1);
 			}
 		}
 	}
@@ -44,9 +44,9 @@ internal sealed class ShiftedProjection : ProjectionBase {
 	/// </summary>
 	protected override void Initialize(ResourceHandle2 parameters) {
 		this.highLatitudeProjection = new ShapeBase();
-		this.highLatitudeProjection.__n68f5b5ded1f491b9034d137c(parameters);
+		this.highLatitudeProjection.Init(parameters);
 		this.lowLatitudeProjection = new NarrowStageFilter();
-		this.lowLatitudeProjection.__n68f5b5ded1f491b9034d137c(parameters);
+		this.lowLatitudeProjection.Init(parameters);
 	}
 
 	private ShapeBase highLatitudeProjection;

@@ -3,7 +3,7 @@ internal sealed class SphericalProjection : DualStepSolver {
 	private double authalicQ;
 
 	public SphericalProjection() {
-		__n978826d366502e3cb71d3fd1(StringResolver.GetString(1490177549));
+		SetProj4Name(StringResolver.GetString(1490177549));
 		SetProjectionName(StringResolver.GetString(1490177552));
 	}
 	/// <summary>

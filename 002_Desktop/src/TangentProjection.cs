@@ -10,10 +10,10 @@ internal sealed class TangentProjection : ProjectionBase
   public TangentProjection()
   {
     this.SetProjectionName(StringResolver.GetString(1490176217));
-    this.__n978826d366502e3cb71d3fd1(StringResolver.GetString(1490176238));
+    this.SetProj4Name(StringResolver.GetString(1490176238));
   }
 
-  protected override void __n201dec5cc520f7ae5f2d306f(
+  protected override void OnForward(
     double[] unprojected,double[] projected,
     int firstPointIndex,
     int pointsCount)
@@ -33,7 +33,7 @@ internal sealed class TangentProjection : ProjectionBase
     }
   }
 
-  protected override void __n609acedf15e80798adca4bca(
+  protected override void OnInverse(
     double[] projected,double[] unprojected,
     int firstPointIndex,
     int pointsCount)

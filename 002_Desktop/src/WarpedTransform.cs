@@ -20,7 +20,7 @@ internal sealed class WarpedTransform : ProjectionBase {
     private double referenceCosine;
     public WarpedTransform() {
         this.SetProjectionName(StringResolver.GetString(1490171487));
-        this.__n978826d366502e3cb71d3fd1(StringResolver.GetString(1490171475));
+        this.SetProj4Name(StringResolver.GetString(1490171475));
     }
     /// <summary>
     /// Runs once per parameter change; the angle from GetTrueScaleLatitudeRadians() must be in radians, as Math.Cos
@@ -33,7 +33,7 @@ internal sealed class WarpedTransform : ProjectionBase {
     /// Coordinates are interleaved x,y pairs; point i uses slots 2i and 2i+1, so both arrays need
     /// at least 2*(start+count) entries.
     /// </summary>
-    protected override void __n201dec5cc520f7ae5f2d306f(double[] source, double[] target, int start, int count) {
+    protected override void OnForward(double[] source, double[] target, int start, int count) {
         int index = start;
         while (index < start + count) {
             int sourceY = index * 2 + 1;
@@ -50,7 +50,7 @@ internal sealed class WarpedTransform : ProjectionBase {
     /// <summary>
     /// y must be copied before x is computed, because the divisor uses the output latitude.
     /// </summary>
-    protected override void __n609acedf15e80798adca4bca(double[] source, double[] target, int start, int count) {
+    protected override void OnInverse(double[] source, double[] target, int start, int count) {
         int index = start;
         while (index < start + count) {
             int targetY = index * 2 + 1;

@@ -79,7 +79,7 @@ internal static class ZipHelper {
     entry.CompressedSize -= 5;
     stream = fileStream;
     decompressor = new Decompressor();
-    decompressor.__n92e7b8d63c02f97a6ceda1db(header);
+    decompressor.SetDecoderProperties(header);
   }
 
   private static bool ZipEntryExtractTo(System.IO.Stream stream, string outputDirOrFileName, string fileName) {
