@@ -20,17 +20,7 @@ namespace RalsaRo.ServiceLib.RPC.CodeGeneration.TypeScript
             }
         }
 
-        public sealed override string GetString() => "Record<" + GetKeyString(KeyType) + ", " + ValueType.GetString() + ">";
-
-        private static string GetKeyString(ITypeScriptType keyType)
-        {
-            if (keyType is TsUnionType unionType)
-            {
-                return string.Join(" | ", unionType.Types.Where(t => !(t is TsNullType)).Select(GetKeyString));
-            }
-
-            return keyType.GetString();
-        }
+        public sealed override string GetString() => "Record<" + (KeyType is TsUnionType union ? union.MakeNonNullable() : KeyType).GetString() + ", " + ValueType.GetString() + ">";
 
         public sealed override IReadOnlyList<string> GetImportStrings() => KeyType.GetImportStrings().Concat(ValueType.GetImportStrings()).ToList();
 
