@@ -21,6 +21,12 @@ internal sealed partial class GraphBuilder
     private bool includeExtraPairs;
     private Dictionary<int, List<KeyValuePair<int, int>>> extraPairs;
     private Dictionary<int, List<int>> excludedPairs;
+
+    /// <summary>
+    /// With masks present, a pair qualifies only if one side is in the from set and the other in
+    /// the to set.
+    /// </summary>
+    private bool IsFromToPair(int a, int b) => fromMask == null || toMask == null || ((fromMask[a] != 0U && toMask[b] != 0U) || (fromMask[b] != 0U && toMask[a] != 0U));
     private int[] nodeStarts;
     private int[] nodeCounts;
     private int[] clusterOffsets;
@@ -393,9 +399,8 @@ internal sealed partial class GraphBuilder
                 if (boxes[other] != null && other != node)
                 {
                     // Two large boxes are compared only once, from the lower id's side; a large
-                    // box is compared with non-large boxes. With masks present, a pair qualifies
-                    // only if one side is in the from set and the other in the to set.
-                    if ((!largeBoxes.ContainsKey(other) || other >= node) && (fromMask == null || toMask == null || ((fromMask[node] != 0U && toMask[other] != 0U) || (fromMask[other] != 0U && toMask[node] != 0U))))
+                    // box is compared with non-large boxes, and only pairs across the masks are kept.
+                    if ((!largeBoxes.ContainsKey(other) || other >= node) && IsFromToPair(node, other))
                     {
                         if (!(extraPairs != null && excludedPairs[node].Contains(other)))
                         {
@@ -476,9 +481,7 @@ internal sealed partial class GraphBuilder
                         // voxels.
                         if (other > node && !excluded)
                         {
-                            // With masks present, a pair qualifies only if one side is in the from
-                            // set and the other in the to set.
-                            if (fromMask == null || toMask == null || ((fromMask[node] != 0U && toMask[other] != 0U) || (fromMask[other] != 0U && toMask[node] != 0U)))
+                            if (IsFromToPair(node, other))
                             {
                                 candidates.Add(other);
                             }
