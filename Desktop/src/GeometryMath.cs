@@ -211,42 +211,18 @@ internal static class GeometryMath
             hit.X = start.X + maxT.X * dir.X;
             hit.Y = start.Y + maxT.X * dir.Y;
             hit.Z = start.Z + maxT.X * dir.Z;
-            if (hit.X < min.X && Math.Abs(hit.X - min.X) > tolerance)
-            {
-                return false;
-            }
-            if (hit.X > max.X && Math.Abs(hit.X - max.X) > tolerance)
-            {
-                return false;
-            }
         }
         else if (plane == 1)
         {
             hit.Y = start.Y + maxT.Y * dir.Y;
             hit.X = start.X + maxT.Y * dir.X;
             hit.Z = start.Z + maxT.Y * dir.Z;
-            if (hit.Y < min.Y && Math.Abs(hit.Y - min.Y) > tolerance)
-            {
-                return false;
-            }
-            if (hit.Y > max.Y && Math.Abs(hit.Y - max.Y) > tolerance)
-            {
-                return false;
-            }
         }
         else
         {
             hit.Z = start.Z + maxT.Z * dir.Z;
             hit.X = start.X + maxT.Z * dir.X;
             hit.Y = start.Y + maxT.Z * dir.Y;
-            if (hit.Z < min.Z && Math.Abs(hit.Z - min.Z) > tolerance)
-            {
-                return false;
-            }
-            if (hit.Z > max.Z && Math.Abs(hit.Z - max.Z) > tolerance)
-            {
-                return false;
-            }
         }
         if (OutOfRange(hit.X, min.X, max.X, tolerance) || OutOfRange(hit.Y, min.Y, max.Y, tolerance) || OutOfRange(hit.Z, min.Z, max.Z, tolerance))
         {
