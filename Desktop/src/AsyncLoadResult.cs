@@ -14,11 +14,11 @@ public sealed class AsyncLoadResult
     }
 
     /// <summary>
-    /// These sums return -1 until the load task finishes, because reading Result earlier would
-    /// block the caller.
+    /// These sums return -1 until the load task finishes with its batches, because reading Result
+    /// earlier would block the caller, and a cancelled or failed load has none.
     /// </summary>
     public int SumPrimary() {
-        bool completed = loadTask.IsCompleted;
+        bool completed = loadTask.Status == TaskStatus.RanToCompletion;
         if (!completed)
         {
             return -1;
@@ -29,7 +29,7 @@ public sealed class AsyncLoadResult
     }
 
     public int SumSecondary() {
-        if (!loadTask.IsCompleted)
+        if (loadTask.Status != TaskStatus.RanToCompletion)
         {
             return -1;
         }
@@ -39,7 +39,7 @@ public sealed class AsyncLoadResult
     }
 
     public long SumSizeA() {
-        if (!loadTask.IsCompleted)
+        if (loadTask.Status != TaskStatus.RanToCompletion)
         {
             return -1;
         }
@@ -49,7 +49,7 @@ public sealed class AsyncLoadResult
     }
 
     public long SumSizeB() {
-        if (!loadTask.IsCompleted)
+        if (loadTask.Status != TaskStatus.RanToCompletion)
         {
             return -1;
         }
@@ -160,13 +160,14 @@ public sealed class AsyncLoadResult
     }
 
     /// <summary>
-    /// While loading is unfinished, this only waits on the load task for up to timeout. After that,
-    /// it waits on the first incomplete batch only.
+    /// While loading is unfinished, this only waits on the load task for up to timeout (a cancelled
+    /// or failed load ends the wait without throwing). After that, it waits on the first incomplete
+    /// batch only.
     /// </summary>
     public void ApplyToFirstReady(int timeout) {
-        if (!loadTask.IsCompleted)
+        if (loadTask.Status != TaskStatus.RanToCompletion)
         {
-            loadTask.Wait(timeout);
+            ((IAsyncResult)loadTask).AsyncWaitHandle.WaitOne(timeout);
             return;
         }
 

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using static System.Math;
 
 /// <summary>
@@ -100,7 +101,8 @@ internal sealed class BinaryTableLoader : GridDataBase
 
     /// <summary>
     /// The companion name is derived from the main one by a case-insensitive text replacement, from
-    /// a file or an embedded resource as the main source is.
+    /// a file or an embedded resource as the main source is; a resource name keeps its case, since
+    /// resources are looked up by exact name.
     /// </summary>
     private Stream OpenCompanionStream()
     {
@@ -109,6 +111,6 @@ internal sealed class BinaryTableLoader : GridDataBase
         {
             return File.Open(GetFilePath().ToLower().Replace(StringResolver.GetString(1490290057), StringResolver.GetString(1490290078)), FileMode.Open, FileAccess.Read);
         }
-        return assembly.GetManifestResourceStream(GetResourceName().ToLower().Replace(StringResolver.GetString(1490290057), StringResolver.GetString(1490290078)));
+        return assembly.GetManifestResourceStream(Regex.Replace(GetResourceName(), Regex.Escape(StringResolver.GetString(1490290057)), StringResolver.GetString(1490290078), RegexOptions.IgnoreCase));
     }
 }

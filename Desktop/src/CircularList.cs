@@ -33,8 +33,11 @@ return (object)this.sentinel.next == (object)this.sentinel;
 public void Clear()
 
   {
-// Hands the sentinel back to the allocator. The list relies on Initialize to be usable again.
+// Hands every node, the sentinel last, back to the allocator and starts again with a new
+// sentinel, so the list is empty and usable.
+while (!IsEmpty()) Remove(First());
 this.allocator.Free<Node>(ref this.sentinel);
+Initialize();
   }
 
 public Node Add(TValue value)

@@ -54,12 +54,12 @@ internal sealed class HotineObliqueProjection : ProjectionBase
             double d = Math.Asin(Math.Cos(u) * Math.Sin(deltaV) / Math.Cos(s));
             theta = n * d;
             rho = rho0 * Math.Pow(Math.Tan(1.470439894805223), n) / Math.Pow(Math.Tan(s / 2.0 + Math.PI / 4.0), n);
-            // Without negation, y takes the sine term and x the cosine term. With negation, the
-            // roles swap as well as the signs, so x = -rho sin(theta) and y = -rho cos(theta).
+            // x takes the sine term and y the cosine term; with negation both signs flip, so x =
+            // -rho sin(theta) and y = -rho cos(theta).
             if (!negateAxes)
             {
-                target[yIndex] = rho * Math.Sin(theta) / 1.0;
-                target[xIndex] = rho * Math.Cos(theta) / 1.0;
+                target[yIndex] = rho * Math.Cos(theta) / 1.0;
+                target[xIndex] = rho * Math.Sin(theta) / 1.0;
             }
             else
             {

@@ -256,7 +256,7 @@ internal sealed class LayoutSettings
 
 	public Vector2D GetOffsetPoint()
 	{
-		double x = this.GetAngle();
+		double x = this.GetOffsetX();
 		return new Vector2D(x, this.GetOffsetY());
 	}
 

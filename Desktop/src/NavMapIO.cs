@@ -119,8 +119,9 @@ internal sealed class NavMapIO
 
                 dataStream.Seek(0, SeekOrigin.Begin);
                 dataStream.Read(buffer, offset * 4, count * 4);
-                offset = (index == entries.Count - 1 ? 0 : entries[index + 1].FirstBoxIndex * 7);
             }
+            // The next entry's place is set whether or not this one was read.
+            offset = (index == entries.Count - 1 ? 0 : entries[index + 1].FirstBoxIndex * 7);
         }
         float[] points;
         points = new float[header.PointCount];

@@ -386,11 +386,11 @@ internal static class RenderFiles
 
         // The primary file is written and closed before it is loaded, because the encodings of the
         // other entries come from it.
-        using (var fs = System.IO.File.OpenWrite(fn_semanticData))
+        using (var fs = System.IO.File.Create(fn_semanticData))
             action(path, fs, StringResolver.GetString(1490415848));
 
         var m = PackageReader.Load(fn_semanticData);
-        using (var fs = System.IO.File.OpenWrite(fn_positions))
+        using (var fs = System.IO.File.Create(fn_positions))
             action(path, fs, m.GetParameter(StringResolver.GetString(1490411624)).EncodingName);
 
         using (var p = EncodeEntry(path, m, StringResolver.GetString(1490411604), action))
@@ -399,14 +399,14 @@ internal static class RenderFiles
         using (var r = EncodeEntry(path, m, StringResolver.GetString(1490412473), action))
         using (var i = EncodeEntry(path, m, StringResolver.GetString(1490412357), action))
         using (var f = EncodeEntry(path, m, StringResolver.GetString(1490412369), action))
-        using (var fs = System.IO.File.OpenWrite(fn_full))
+        using (var fs = System.IO.File.Create(fn_full))
         {
             MergeLods(fs, p, n, c, r, i, f, m.limit);
             // The same stream p was consumed by MergeLods, so it is rewound before being copied to
             // the metadata file.
             p.Position = 0;
-            // FileMode.Create truncates any earlier metadata file. The OpenWrite calls above do
-            // not truncate, so stale trailing bytes can remain in those files.
+            // FileMode.Create truncates any earlier metadata file, as File.Create does for the
+            // files above, so no stale trailing bytes remain.
             using (var metaFs = new System.IO.FileStream(fn_metadata, FileMode.Create, FileAccess.Write, FileShare.None))
                 p.CopyTo(metaFs);
         }

@@ -50,15 +50,15 @@ internal sealed class RotatedLifting : ProjectionBase
 				distance = -0.3420201433256687 * sinLat + 0.9396926207859084 * cosLat * cosDeltaLon;
 				if (Math.Abs(distance) > 1.0)
 				{
-					// Rounding just past the valid range is clamped; anything beyond 1.000000001
-					// yields NaN for both outputs.
+					// Rounding just past the valid range is clamped to the arc cosine of -1 or 1;
+					// anything beyond 1.000000001 yields NaN for both outputs.
 					if (Math.Abs(distance) > 1.000000001)
 					{
 						target[xIndex] = double.NaN;
 						target[yIndex] = double.NaN;
 						continue;
 					}
-					distance = ((distance < 0.0) ? (-1) : 1);
+					distance = ((distance < 0.0) ? Math.PI : 0.0);
 				}
 				else
 				{
@@ -82,7 +82,7 @@ internal sealed class RotatedLifting : ProjectionBase
 						target[yIndex] = double.NaN;
 						continue;
 					}
-					distance = ((distance < 0.0) ? (-1) : 1);
+					distance = ((distance < 0.0) ? Math.PI : 0.0);
 				}
 				else
 				{
@@ -115,7 +115,7 @@ internal sealed class RotatedLifting : ProjectionBase
 					target[yIndex] = double.NaN;
 					continue;
 				}
-				limit = ((limit < 0.0) ? (-1) : 1);
+				limit = ((limit < 0.0) ? Math.PI : 0.0);
 			}
 			else
 			{

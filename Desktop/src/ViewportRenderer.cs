@@ -550,7 +550,7 @@ public sealed class ViewportRenderer : IRenderable2
         settings.ResetCounters = this.transparencyPass.TransparentQueryLayer.IsPrimaryOnly();
         settings.IsSecondary = frame.ShouldCheckFirstPass();
         settings.UseAlternate = true;
-        settings.MinDistance = this.transparencyPass.TransparentQueryLayer.GetSecondaryAngle();
+        settings.MinDistance = this.transparencyPass.TransparentQueryLayer.GetPrimaryAngle();
         settings.MaxDistance = this.transparencyPass.TransparentQueryLayer.GetSecondaryAngle();
         settings.ItemLimit = (int)this.transparencyPass.GetVisibilityState();
 

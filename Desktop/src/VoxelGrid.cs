@@ -215,15 +215,14 @@ internal sealed class VoxelGrid
 			var x = BitConverter.ToUInt16(tmp, 0);
 			var y = BitConverter.ToUInt16(tmp, 2);
 			var z = BitConverter.ToUInt16(tmp, 4);
-			StreamExtensions.ReadFully(stream, tmp, 2, 0);
-			var idx = BitConverter.ToUInt16(tmp, 0);
+			// A file that ends inside a record ends its index list as the terminator would.
+			var idx = StreamExtensions.ReadFully(stream, tmp, 2, 0) == 2 ? BitConverter.ToUInt16(tmp, 0) : ushort.MaxValue;
 			while (idx != ushort.MaxValue)
 			{
 				if (g[x, y, z] == null)
 					g[x, y, z] = new VoxelCell() { center = new Vector3(x + 0.5f, y + 0.5f, z + 0.5f) * vs + new Vector3(ox, oy, oz) };
 				g[x, y, z].AddIndex(idx);
-				StreamExtensions.ReadFully(stream, tmp, 2, 0);
-				idx = BitConverter.ToUInt16(tmp, 0);
+				idx = StreamExtensions.ReadFully(stream, tmp, 2, 0) == 2 ? BitConverter.ToUInt16(tmp, 0) : ushort.MaxValue;
 			}
 		}
 		// This is the half-diagonal of a cube: for vs 8 it is sqrt(4*4*3) ≈ 6.93, the radius of
@@ -250,7 +249,8 @@ internal sealed class VoxelGrid
 		Vector3 bigger = Vector3.Max(tMin, tMax);
 		var tFar = Math.Min(Math.Min(bigger.X, bigger.Y), bigger.Z);
 		var tNear = Math.Max(Math.Max(smaller.X, smaller.Y), smaller.Z);
-		if (tFar >= tNear)
+		// A box that lies wholly behind the start (tFar negative) is missed.
+		if (tFar >= tNear && tFar >= 0)
 		{
 			return tNear * lineDirection + lineStart;
 		}

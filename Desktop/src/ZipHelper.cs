@@ -111,9 +111,11 @@ internal static class ZipHelper {
         return false;
       }
 
-      // For stored entries the data is copied by opening the archive again through ZipArchive and
-      // matching the entry by name; only the first entry with that name is written.
-      using (var archive = new System.IO.Compression.ZipArchive(stream, System.IO.Compression.ZipArchiveMode.Read)) {
+      // For stored entries the data is copied by opening the archive again through ZipArchive (which
+      // moves the stream and is left to keep it open) and matching the entry by name; only the first
+      // entry with that name is written.
+      long streamPos = stream.Position;
+      using (var archive = new System.IO.Compression.ZipArchive(stream, System.IO.Compression.ZipArchiveMode.Read, true)) {
         using (var outputFilea = fileName != null
           ? System.IO.File.Create(outputDirOrFileName)
           : System.IO.File.Create(GetEntryOutputPath(outputDirOrFileName, entry.FileName))) {
@@ -124,9 +126,9 @@ internal static class ZipHelper {
                 unzippedEntryStream.Read(buffer, 0, (int)unzippedEntryStream.Length);
                 outputFilea.Write(buffer, 0, buffer.Length);
                 outputFilea.Flush();
-                // The stream is moved by the uncompressed size, which for stored entries equals
-                // the data length, minus the 4 counted for a zero extra length.
-                stream.Position += entry.UncompressedSize - 4L;
+                // The stream is set past the data by the uncompressed size, which for stored
+                // entries equals the data length, minus the 4 counted for a zero extra length.
+                stream.Position = streamPos + entry.UncompressedSize - 4L;
                 break;
               }
             }

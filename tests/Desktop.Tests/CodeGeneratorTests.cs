@@ -118,6 +118,11 @@ public class CodeGeneratorTests
         Assert.Contains("import {Shape} from './contracts/generatorContracts/shape';", service);
         Assert.Contains("import { Shape } from './shape';", Read("contracts/generatorContracts/part.ts"));
         Assert.Contains("export enum Unit {", Read("contracts/generatorContracts/unit.ts"));
+
+        // With base classes, each class's extending file goes with the base files, apart from its interface file.
+        var types = new TypesCodeGenerator { GenerateBaseClasses = true }.GetTypeScriptTypes(new TypeScriptSettings(), new List<Type> { typeof(GeneratorContracts.Part) });
+        Assert.Equal(types.SourceFiles.Count, types.SourceFiles.Select(file => file.Path + "/" + file.Filename).Distinct().Count());
+        Assert.Contains("export class Part extends BasePart {", types.BaseSourceFiles.Single(file => file.Filename == "Part").Content);
     }
 
     [Fact]

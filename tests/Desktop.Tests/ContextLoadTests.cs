@@ -50,4 +50,15 @@ public class ContextLoadTests
             server.Kill();
         }
     }
+
+    [Fact]
+    public void ACancelledBackgroundLoadCountsNothingAndEndsItsWaitWithoutThrowing()
+    {
+        var cancelled = new CancellationTokenSource();
+        cancelled.Cancel();
+        AsyncLoadResult load = AsyncLoadResult.Start(null, new List<string> { "demo" }, cancelled.Token);
+        load.ApplyToFirstReady(10000);
+        Assert.True(load.IsDone());
+        Assert.Equal((-1, -1, -1L, -1L), (load.SumPrimary(), load.SumSecondary(), load.SumSizeA(), load.SumSizeB()));
+    }
 }

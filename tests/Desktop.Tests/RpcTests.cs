@@ -149,6 +149,10 @@ public class RpcTests
         string package = Path.Combine(folder, "model.pkg");
         ServerData.WritePackage(package);
         string into = Path.Combine(folder, "out");
+        // Files of an earlier, larger package at the same paths are replaced, not overwritten in part.
+        Directory.CreateDirectory(into);
+        foreach (string stale in new[] { RenderFiles.GetPrimaryPath(package, into), RenderFiles.GetTertiaryPath(package, into), RenderFiles.GetQuaternaryPath(package, into) })
+            File.WriteAllBytes(stale, new byte[64 * 1024]);
 
         RenderFiles.WritePackage(package, (path, stream, entry) => ArchiveAccess.ExtractEntryToStream(path, stream, entry, ArchiveContext.None), into);
 

@@ -484,7 +484,7 @@ namespace RalsaRo.ServiceLib.RPC.CodeGeneration.TypeScript
                     code.AppendLine($"\t{'}'}");
                     code.AppendLine($"{'}'}");
 
-                    list.Add(new TypeScriptFile(codeClass.Name, code.ToString(), TypeScriptUtilities.GetAbsoluteIncludePath(codeClass.Type)));
+                    baseSourceFiles.Add(new TypeScriptFile(codeClass.Name, code.ToString(), TypeScriptUtilities.GetAbsoluteIncludePath(codeClass.Type)));
                 }
             }
 

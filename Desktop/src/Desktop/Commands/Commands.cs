@@ -2289,6 +2289,7 @@ namespace Desktop.Commands
                 _secondaryContext.Unload();
 
                 _spacesManagerEdgeGrid = null;
+                _snap2dCompute = null;
                 _clashDetector = null;
                 _meshletBoundingBoxCompute = null;
                 _cutlineExtractor = null;
