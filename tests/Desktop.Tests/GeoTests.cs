@@ -58,19 +58,19 @@ public class GeoTests
     {
         // EPSG Guidance Note 7-2, Krovak example (Bessel 1841): 50°12'32.442"N 16°50'59.179"E gives
         // Southing 1050538.643 Westing 568990.997; with the axes kept (czech=0) they come as y and x.
-        string bessel = " +a=6377397.155 +rf=299.1528128";
+        string bessel = " +a=6377397.155 +rf=299.1528128", geographic = Proj(new ScalingTransform()) + bessel;
         string krovak = Proj(new HotineObliqueProjection()) + " +lat_0=49.5 +lon_0=24.833333333333333 +k=0.9999 +czech=0" + bessel + " +units=m";
         double[] point = { Dms(16, 50, 59.179), Dms(50, 12, 32.442), 0 };
-        double[] projected = Transform(Proj(new ScalingTransform()) + bessel, krovak, point[0], point[1], 0);
+        double[] projected = Transform(geographic, krovak, point[0], point[1], 0);
         AssertPoint(new[] { 568990.997, 1050538.643 }, projected, 0.02);
-        AssertPoint(point, Transform(krovak, Proj(new ScalingTransform()) + bessel, projected[0], projected[1], 0), 1e-9);
+        AssertPoint(point, Transform(krovak, geographic, projected[0], projected[1], 0), 1e-9);
     }
 
     [Fact]
     public void BipolarConicTakesARoundedCosineAtItsPoleAsZeroDistance()
     {
-        // At the first pole (20°W less its offset, 45°N) the cosine of the distance rounds to 1 + 2e-16: the point
-        // lands where the pole's own 1.0 puts it, on the pole line's end.
+        // Two latitudes a few ulps apart at the first pole (about 20°W, 45°N): for the first the cosine of the
+        // distance rounds to 1 + 2e-16, for the second it is exactly 1. Both are distance 0 and land on one point.
         double[] rounded = { -0.3489497672625068, 0.785398163397449 }, exact = { -0.3489497672625068, 0.7853981633974488 };
         new RotatedLifting().Forward(rounded, 0, 1);
         new RotatedLifting().Forward(exact, 0, 1);
