@@ -120,7 +120,7 @@ internal static class ZipHelper {
           ? System.IO.File.Create(outputDirOrFileName)
           : System.IO.File.Create(GetEntryOutputPath(outputDirOrFileName, entry.FileName))) {
           foreach (var f in archive.Entries) {
-            if (f.Name == entry.FileName) {
+            if (f.FullName == entry.FileName) {
               using (var unzippedEntryStream = f.Open()) {
                 byte[] buffer = new byte[unzippedEntryStream.Length];
                 unzippedEntryStream.Read(buffer, 0, (int)unzippedEntryStream.Length);

@@ -43,6 +43,7 @@ namespace GeneratorContracts
     }
 
     public class BadKeyService { public BadKey Get() => null; }
+    public class UploadService { public void Attach(byte[] Data) { } }
     public enum Level : byte { Low = 1, High = 2 }
     public class LevelService { public Level Get() => Level.Low; }
     public interface IPartApi { Part GetPart(int id); }
@@ -159,6 +160,8 @@ public class CodeGeneratorTests
         Assert.Contains("\t\t\tfile: ':file',\n\t\t};\n\t\tconst body = new FormData();\n\t\tbody.append('json', null);\n\t\tbody.append('file', file);", code);
         Assert.Contains("return this.serviceCaller.callServiceWithFormData(this.createWrapper(parameters, 'Upload'), body);", code);
         Assert.Contains("return this.serviceCaller.callService(this.createWrapper(parameters, 'GetPart'));", code);
+        Assert.Contains("\t\t\tData: ':Data',\n\t\t};\n\t\tconst body = new FormData();\n\t\tbody.append('json', null);\n\t\tbody.append('Data', data);",
+            TypeScript(new TypeScriptSettings(), typeof(GeneratorContracts.UploadService)));
     }
 
     [Fact]

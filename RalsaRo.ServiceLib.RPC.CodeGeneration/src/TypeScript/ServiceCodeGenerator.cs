@@ -285,7 +285,7 @@ namespace RalsaRo.ServiceLib.RPC.CodeGeneration.TypeScript
                     serviceMethod.AppendLine($"\t\tbody.append('json', null);");
                     foreach (var name in byteArrayParameterNames)
                     {
-                        serviceMethod.AppendLine($"\t\tbody.append('{name}', {name});");
+                        serviceMethod.AppendLine($"\t\tbody.append('{name}', {TypeScriptUtilities.ToCamelCase(name, false)});");
                     }
                     // For binary commands the form body goes with the wrapper, whichever caller
                     // was chosen.

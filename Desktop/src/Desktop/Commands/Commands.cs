@@ -1612,7 +1612,7 @@ namespace Desktop.Commands
             Action<bool, string, string> progress = (isComplete, message, progressPercent) => SendCallback(RpcCallback.Progress(new DownloadProgress { Completed = isComplete, LoadingMessage = message, LoadingProgress = progressPercent }));
 
             // If the meshlet engine is not initialized, take the render offset from the point cloud
-            if (!MeshletEngine.IsActive())
+            if (!(MeshletEngine?.IsActive() ?? false))
                 this._renderOffset = PointCloudRenderEngine.ComputeCenter(selectedGroups);
 
             PointCloudRenderEngine.StartRender(selectedGroups, RenderOffset(), refresh, progress);
